@@ -44,6 +44,9 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 			case BPProtocol.PlatformMessageType.Invitee:
 				ProtoBuf.ProtoWriter.WriteInt32(5, writer);
 				break;
+			case BPProtocol.PlatformMessageType.Normal:
+				ProtoBuf.ProtoWriter.WriteInt32(6, writer);
+				break;
 			default:
 				{
 					ProtoBuf.ProtoWriter.ThrowEnumException(writer, (object)platformMessageType);
@@ -153,7 +156,7 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 					}
 					number = reader.ReadInt32();
 					{
-						// Wire numbers outside 0 to 5 go to ThrowEnumException and are never
+						// Wire numbers outside 0 to 6 go to ThrowEnumException and are never
 						// stored as an undefined enum value.
 						switch (number)
 						{
@@ -174,6 +177,9 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 							break;
 						case 5:
 							platformMessageType = BPProtocol.PlatformMessageType.Invitee;
+							break;
+						case 6:
+							platformMessageType = BPProtocol.PlatformMessageType.Normal;
 							break;
 						default:
 							{
@@ -287,7 +293,7 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 		if (playType != 0)
 		{
 			ProtoBuf.ProtoWriter.WriteFieldHeader(2, (ProtoBuf.WireType)0, writer);
-			// The wire numbers 0, 1, 10, 100, 101 and 200 are fixed here and must match the
+			// The wire numbers 0, 1, 2, 3, 4, 5, 10, 100, 101 and 200 are fixed here and must match the
 			// matching switch in the read path.
 			switch (playType)
 			{
@@ -308,6 +314,18 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 				break;
 			case BPProtocol.PlayType.DailyStart:
 				ProtoBuf.ProtoWriter.WriteInt32(200, writer);
+				break;
+			case BPProtocol.PlayType.Hard:
+				ProtoBuf.ProtoWriter.WriteInt32(2, writer);
+				break;
+			case BPProtocol.PlayType.GrandOpen:
+				ProtoBuf.ProtoWriter.WriteInt32(3, writer);
+				break;
+			case BPProtocol.PlayType.Ranking:
+				ProtoBuf.ProtoWriter.WriteInt32(4, writer);
+				break;
+			case BPProtocol.PlayType.Weekend:
+				ProtoBuf.ProtoWriter.WriteInt32(5, writer);
 				break;
 			default:
 				{
@@ -461,6 +479,18 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 						case 200:
 							playType = BPProtocol.PlayType.DailyStart;
 							break;
+						case 2:
+							playType = BPProtocol.PlayType.Hard;
+							break;
+						case 3:
+							playType = BPProtocol.PlayType.GrandOpen;
+							break;
+						case 4:
+							playType = BPProtocol.PlayType.Ranking;
+							break;
+						case 5:
+							playType = BPProtocol.PlayType.Weekend;
+							break;
 						default:
 							{
 								reader.ThrowEnumException(typeof(BPProtocol.PlayType), number);
@@ -582,6 +612,18 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 				break;
 			case BPProtocol.PlayType.DailyStart:
 				ProtoBuf.ProtoWriter.WriteInt32(200, writer);
+				break;
+			case BPProtocol.PlayType.Hard:
+				ProtoBuf.ProtoWriter.WriteInt32(2, writer);
+				break;
+			case BPProtocol.PlayType.GrandOpen:
+				ProtoBuf.ProtoWriter.WriteInt32(3, writer);
+				break;
+			case BPProtocol.PlayType.Ranking:
+				ProtoBuf.ProtoWriter.WriteInt32(4, writer);
+				break;
+			case BPProtocol.PlayType.Weekend:
+				ProtoBuf.ProtoWriter.WriteInt32(5, writer);
 				break;
 			default:
 				{
@@ -751,6 +793,18 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 								case 200:
 									playType = BPProtocol.PlayType.DailyStart;
 									break;
+								case 2:
+									playType = BPProtocol.PlayType.Hard;
+									break;
+								case 3:
+									playType = BPProtocol.PlayType.GrandOpen;
+									break;
+								case 4:
+									playType = BPProtocol.PlayType.Ranking;
+									break;
+								case 5:
+									playType = BPProtocol.PlayType.Weekend;
+									break;
 								default:
 									{
 										reader.ThrowEnumException(typeof(BPProtocol.PlayType), number);
@@ -871,5 +925,69 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 			Write(giftBoxReward, writer);
 			ProtoBuf.ProtoWriter.EndSubItem(giftBoxRewardToken, writer);
 		}
+	}
+
+	/// <summary>
+	/// Reads what Write(StageClearResultMessage) writes; RewardInfos entries are appended to an
+	/// existing list, like the other lists.
+	/// </summary>
+	private static BPProtocol.StageClearResultMessage Read(BPProtocol.StageClearResultMessage message, ProtoBuf.ProtoReader reader)
+	{
+		if ((object)message == null)
+		{
+			message = new BPProtocol.StageClearResultMessage();
+			ProtoBuf.ProtoReader.NoteObject((object)message, reader);
+		}
+		int field;
+		while ((field = reader.ReadFieldHeader()) > 0)
+		{
+			switch (field)
+			{
+			case 1:
+				message.Ranking = reader.ReadInt64();
+				break;
+			case 2:
+				{
+					System.Collections.Generic.List<BPProtocol.StageClearRewardInfo> list = message.RewardInfos;
+					if (list == null)
+					{
+						list = new System.Collections.Generic.List<BPProtocol.StageClearRewardInfo>();
+						message.RewardInfos = list;
+					}
+					do
+					{
+						ProtoBuf.SubItemToken itemToken = ProtoBuf.ProtoReader.StartSubItem(reader);
+						list.Add(Read((BPProtocol.StageClearRewardInfo)null, reader));
+						ProtoBuf.ProtoReader.EndSubItem(itemToken, reader);
+					}
+					while (reader.TryReadFieldHeader(field));
+				}
+				break;
+			case 3:
+				message.ReceivedRewardTier = reader.ReadInt32();
+				break;
+			case 4:
+				message.CashChest = reader.ReadInt32();
+				break;
+			case 5:
+				{
+					ProtoBuf.SubItemToken giftBoxToken = ProtoBuf.ProtoReader.StartSubItem(reader);
+					message.GiftBox = Read(message.GiftBox, reader);
+					ProtoBuf.ProtoReader.EndSubItem(giftBoxToken, reader);
+				}
+				break;
+			case 6:
+				{
+					ProtoBuf.SubItemToken giftBoxRewardToken = ProtoBuf.ProtoReader.StartSubItem(reader);
+					message.GiftBoxReward = Read(message.GiftBoxReward, reader);
+					ProtoBuf.ProtoReader.EndSubItem(giftBoxRewardToken, reader);
+				}
+				break;
+			default:
+				reader.SkipField();
+				break;
+			}
+		}
+		return message;
 	}
 }

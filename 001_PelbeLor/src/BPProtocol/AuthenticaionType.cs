@@ -1,0 +1,7 @@
+namespace BPProtocol
+{
+	public enum AuthenticaionType
+	{
+		SessionAuth = 1
+	}
+}

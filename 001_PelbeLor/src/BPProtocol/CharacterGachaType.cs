@@ -1,0 +1,10 @@
+namespace BPProtocol
+{
+	/// <summary>
+	/// A gacha table's type id; the client casts table ints to it, so it has no named members and
+	/// its number goes on the wire as it is.
+	/// </summary>
+	public enum CharacterGachaType
+	{
+	}
+}

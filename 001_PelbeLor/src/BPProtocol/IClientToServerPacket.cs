@@ -1,0 +1,9 @@
+namespace BPProtocol
+{
+	/// <summary>
+	/// A packet the client posts to the server (RequestPacket).
+	/// </summary>
+	public interface IClientToServerPacket
+	{
+	}
+}

@@ -1,0 +1,8 @@
+namespace BPProtocol
+{
+	public class LifeSendFriendInfo
+	{
+		public string UID { get; set; }
+		public int SendCount { get; set; }
+	}
+}

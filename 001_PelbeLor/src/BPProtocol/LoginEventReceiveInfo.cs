@@ -1,0 +1,6 @@
+namespace BPProtocol
+{
+	public class LoginEventReceiveInfo
+	{
+	}
+}

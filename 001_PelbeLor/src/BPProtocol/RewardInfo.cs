@@ -1,0 +1,9 @@
+namespace BPProtocol
+{
+	public class RewardInfo
+	{
+		public RewardType RewardType { get; set; }
+		public int TypeID { get; set; }
+		public int Amount { get; set; }
+	}
+}

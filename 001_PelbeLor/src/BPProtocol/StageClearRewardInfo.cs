@@ -1,0 +1,7 @@
+namespace BPProtocol
+{
+	public class StageClearRewardInfo
+	{
+		public RewardResultInfo RewardResult { get; set; }
+	}
+}

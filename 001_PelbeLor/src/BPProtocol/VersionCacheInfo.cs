@@ -1,0 +1,7 @@
+namespace BPProtocol
+{
+	public class VersionCacheInfo
+	{
+		public int Value { get; set; }
+	}
+}
