@@ -249,6 +249,12 @@ public sealed partial class PrecompiledSerializer : TypeModel
             case 23:
                 Write((BPProtocol.DecoEquipResult)value, dest);
                 break;
+            case 28:
+                Write((BPProtocol.IAPValidationRequest)value, dest);
+                break;
+            case 29:
+                Write((BPProtocol.IAPValidationResult)value, dest);
+                break;
             case 30:
                 Write((BPProtocol.MissionInfoRequest)value, dest);
                 break;
@@ -557,6 +563,10 @@ public sealed partial class PrecompiledSerializer : TypeModel
                 return Read((BPProtocol.DecoEquipRequest)value, source);
             case 23:
                 return Read((BPProtocol.DecoEquipResult)value, source);
+            case 28:
+                return Read((BPProtocol.IAPValidationRequest)value, source);
+            case 29:
+                return Read((BPProtocol.IAPValidationResult)value, source);
             case 30:
                 return Read((BPProtocol.MissionInfoRequest)value, source);
             case 31:

@@ -879,6 +879,52 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 		return message;
 	}
 
+	private static void Write(BPProtocol.IAPValidationRequest message, ProtoBuf.ProtoWriter writer)
+	{
+		if (((object)message).GetType() != typeof(BPProtocol.IAPValidationRequest))
+		{
+			ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(BPProtocol.IAPValidationRequest), ((object)message).GetType());
+		}
+	}
+
+	private static BPProtocol.IAPValidationRequest Read(BPProtocol.IAPValidationRequest message, ProtoBuf.ProtoReader reader)
+	{
+		if ((object)message == null)
+		{
+			message = new BPProtocol.IAPValidationRequest();
+			ProtoBuf.ProtoReader.NoteObject((object)message, reader);
+		}
+		int field;
+		while ((field = reader.ReadFieldHeader()) > 0)
+		{
+			reader.SkipField();
+		}
+		return message;
+	}
+
+	private static void Write(BPProtocol.IAPValidationResult message, ProtoBuf.ProtoWriter writer)
+	{
+		if (((object)message).GetType() != typeof(BPProtocol.IAPValidationResult))
+		{
+			ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(BPProtocol.IAPValidationResult), ((object)message).GetType());
+		}
+	}
+
+	private static BPProtocol.IAPValidationResult Read(BPProtocol.IAPValidationResult message, ProtoBuf.ProtoReader reader)
+	{
+		if ((object)message == null)
+		{
+			message = new BPProtocol.IAPValidationResult();
+			ProtoBuf.ProtoReader.NoteObject((object)message, reader);
+		}
+		int field;
+		while ((field = reader.ReadFieldHeader()) > 0)
+		{
+			reader.SkipField();
+		}
+		return message;
+	}
+
 	private static void Write(BPProtocol.MissionInfoRequest message, ProtoBuf.ProtoWriter writer)
 	{
 		if (((object)message).GetType() != typeof(BPProtocol.MissionInfoRequest))
