@@ -1,0 +1,61 @@
+// The host side of the engine stand-in (no Unity counterpart): what the Unity player itself does,
+// for examples/Player and the tests: reset, scene table, running frames, input keys.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public static class EngineHost
+	{
+		/// <summary>Scene name -> the root MonoBehaviour type that the scene file would hold.</summary>
+		public static readonly Dictionary<string, Type> SceneTable = new Dictionary<string, Type>();
+
+		/// <summary>Destroys every object (kept ones too), keeps SceneTable, sets the paths, restarts
+		/// the clock, drops the cached PlayerPrefs (reloaded from the new folder), clears input.</summary>
+		public static void Reset(string dataPath, string persistentDataPath)
+		{
+			Engine.Clear();
+			Application.s_dataPath = dataPath;
+			Application.s_persistentDataPath = persistentDataPath;
+			Time.ResetClock();
+			PlayerPrefs.Drop();
+			Input.Clear();
+			Resources.Clear();
+		}
+
+		/// <summary>Same as SceneManager.LoadScene(name). Called outside a frame it takes effect at once;
+		/// inside a frame, at the start of the next frame.</summary>
+		public static void LoadScene(string name) { Engine.RequestScene(name); }
+
+		/// <summary>One frame: pending scene load, Start, Update, coroutines, tweens, LateUpdate,
+		/// end-of-frame coroutines, due destroys, then the clock advances.</summary>
+		public static void Step() { Engine.Step(); }
+
+		public static void RunFrames(int n) { for (int i = 0; i < n; i++) Step(); }
+
+		/// <summary>Runs frames until the simulated clock advanced by seconds (unscaled time, so a paused
+		/// game cannot stall it).</summary>
+		public static void RunSeconds(float seconds)
+		{
+			float end = Time.unscaledTime + seconds;
+			while (Time.unscaledTime < end - 1e-5f) Step();
+		}
+
+		/// <summary>Runs frames until done() is true (checked before each frame); false when maxSeconds
+		/// of unscaled simulated time passed first.</summary>
+		public static bool RunUntil(Func<bool> done, float maxSeconds)
+		{
+			float end = Time.unscaledTime + maxSeconds;
+			while (!done())
+			{
+				if (Time.unscaledTime >= end) return false;
+				Step();
+			}
+			return true;
+		}
+
+		public static IEnumerable<MonoBehaviour> LiveBehaviours { get { return Engine.LiveBehaviours(); } }
+
+		public static void SetKey(KeyCode key, bool down) { Input.SetKey(key, down); }
+	}
+}

@@ -1,0 +1,46 @@
+// Stands in for UnityEngine.Animator, AnimatorStateInfo and StateMachineBehaviour: Play records
+// the state, parameters are kept; no controller runs, so a played animation counts as finished
+// at once (normalizedTime 1).
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public class Animator : Behaviour
+	{
+		int m_stateHash;
+		readonly Dictionary<int, int> m_integers = new Dictionary<int, int>();
+		readonly HashSet<int> m_triggers = new HashSet<int>();
+
+		/// <summary>Stable 32-bit FNV-1a hash of the name.</summary>
+		public static int StringToHash(string name)
+		{
+			uint h = 2166136261;
+			foreach (char c in name ?? "") { h ^= c; h *= 16777619; }
+			return (int)h;
+		}
+
+		public void Play(string stateName) { m_stateHash = StringToHash(stateName); }
+		public void Play(int stateNameHash) { m_stateHash = stateNameHash; }
+		public void Play(string stateName, int layer, float normalizedTime) { Play(stateName); }
+
+		public void SetTrigger(string name) { m_triggers.Add(StringToHash(name)); }
+		public void SetInteger(int id, int value) { m_integers[id] = value; }
+
+		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo(m_stateHash); }
+	}
+
+	public struct AnimatorStateInfo
+	{
+		readonly int m_hash;
+		internal AnimatorStateInfo(int hash) { m_hash = hash; }
+		public bool IsName(string name) { return Animator.StringToHash(name) == m_hash; }
+		public float normalizedTime { get { return 1f; } }
+	}
+
+	public abstract class StateMachineBehaviour : ScriptableObject
+	{
+		public virtual void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
+	}
+
+	public class ScriptableObject : Object { }
+}
