@@ -11,7 +11,8 @@ namespace UnityEngine
 		public static readonly Dictionary<string, Type> SceneTable = new Dictionary<string, Type>();
 
 		/// <summary>Destroys every object (kept ones too), keeps SceneTable, sets the paths, restarts
-		/// the clock, drops the cached PlayerPrefs (reloaded from the new folder), clears input.</summary>
+		/// the clock, drops the cached PlayerPrefs (reloaded from the new folder), clears input and the quit flag. Plug-in state that a device keeps across runs
+		/// (Facebook sign-in, scheduled local notifications) is kept.</summary>
 		public static void Reset(string dataPath, string persistentDataPath)
 		{
 			Engine.Clear();
@@ -20,6 +21,7 @@ namespace UnityEngine
 			Time.ResetClock();
 			PlayerPrefs.Drop();
 			Input.Clear();
+			Application.QuitRequested = false;
 			Resources.Clear();
 		}
 

@@ -28,7 +28,7 @@ namespace UnityEngine
 		public static void OpenURL(string url) { LastOpenedURL = url; Debug.Log("[Application] OpenURL " + url); }
 
 		/// <summary>Set once the game called Quit; the host ends its loop.</summary>
-		public static bool QuitRequested { get; private set; }
+		public static bool QuitRequested { get; internal set; }
 		public static void Quit() { QuitRequested = true; Debug.Log("[Application] Quit"); }
 
 		public static AsyncOperation LoadLevelAsync(string name) { return Engine.RequestScene(name); }

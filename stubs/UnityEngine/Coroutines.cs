@@ -1,5 +1,5 @@
 // Stands in for Unity's coroutine and yield types: Coroutine, YieldInstruction, WaitForSeconds,
-// WaitForSecondsRealtime, WaitForEndOfFrame, CustomYieldInstruction, WaitUntil, WaitWhile,
+// WaitForEndOfFrame, CustomYieldInstruction, WaitUntil, WaitWhile,
 // AsyncOperation and ResourceRequest.
 using System;
 using System.Collections;
@@ -37,13 +37,6 @@ namespace UnityEngine
 		public object Current { get { return null; } }
 		public bool MoveNext() { return keepWaiting; }
 		public virtual void Reset() { }
-	}
-
-	public class WaitForSecondsRealtime : CustomYieldInstruction
-	{
-		float m_until;
-		public WaitForSecondsRealtime(float time) { m_until = Time.realtimeSinceStartup + time; }
-		public override bool keepWaiting { get { return Time.realtimeSinceStartup < m_until; } }
 	}
 
 	public sealed class WaitUntil : CustomYieldInstruction

@@ -105,7 +105,7 @@ namespace UnityEngine
 		{
 			foreach (var g in go.Descendants(true).ToArray())
 			{
-				if (!g.m_activeSelf) continue;
+				if (g != go && !g.m_activeSelf) continue;
 				if (active && !g.activeInHierarchy) continue;
 				foreach (var c in g.m_components.ToArray())
 				{

@@ -46,8 +46,6 @@ namespace UnityEngine
 		public GameObject gameObject { get { return this; } }
 
 		public string tag { get { return m_tag; } set { m_tag = value; } }
-		public bool CompareTag(string tag) { return m_tag == tag; }
-		public int layer { get; set; }
 
 		public bool activeSelf { get { return m_activeSelf; } }
 		public bool activeInHierarchy
@@ -93,8 +91,6 @@ namespace UnityEngine
 		public T GetComponent<T>() { return (T)(object)GetOrMake(typeof(T)); }
 		public Component GetComponent(Type type) { return GetOrMake(type); }
 
-		public T[] GetComponents<T>() { return m_components.Where(c => !c.m_destroyed && c is T).Cast<T>().ToArray(); }
-
 		internal IEnumerable<GameObject> Descendants(bool includeInactive)
 		{
 			if (!includeInactive && !activeInHierarchy) yield break;
@@ -126,16 +122,6 @@ namespace UnityEngine
 				foreach (var c in g.m_components)
 					if (!c.m_destroyed && c is T t) list.Add(t);
 			return list.ToArray();
-		}
-
-		public T GetComponentInParent<T>()
-		{
-			for (var t = m_transform; t != null; t = t.m_parent)
-			{
-				var c = t.gameObject.FindComponent(typeof(T));
-				if (c != null) return (T)(object)c;
-			}
-			return default(T);
 		}
 
 		// ---- find ----

@@ -23,9 +23,7 @@ namespace UnityEngine
 
 	public static class Random
 	{
-		static System.Random s_random = new System.Random(12345);
-
-		public static void InitState(int seed) { s_random = new System.Random(seed); }
+		static readonly System.Random s_random = new System.Random(12345);
 
 		/// <summary>Integer range: max exclusive (min when max &lt;= min).</summary>
 		public static int Range(int min, int max) { return max <= min ? min : s_random.Next(min, max); }

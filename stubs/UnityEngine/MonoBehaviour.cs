@@ -42,7 +42,5 @@ namespace UnityEngine
 		{
 			foreach (var c in m_coroutines.ToArray()) Engine.StopCoroutine(c);
 		}
-
-		public static void print(object message) { Debug.Log(message); }
 	}
 }

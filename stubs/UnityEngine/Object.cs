@@ -15,8 +15,6 @@ namespace UnityEngine
 
 		public virtual string name { get { return m_name; } set { m_name = value; } }
 
-		public int GetInstanceID() { return m_id; }
-
 		internal static bool IsNull(Object o) { return ReferenceEquals(o, null) || o.m_destroyed; }
 
 		public static bool operator ==(Object a, Object b)
@@ -50,30 +48,13 @@ namespace UnityEngine
 
 		// ---- Instantiate ----
 		public static Object Instantiate(Object original) { return ObjectCloner.Clone(original, null); }
-		public static Object Instantiate(Object original, Transform parent) { return ObjectCloner.Clone(original, parent); }
-		public static Object Instantiate(Object original, Transform parent, bool worldPositionStays) { return ObjectCloner.Clone(original, parent); }
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-		{
-			return Instantiate(original, position, rotation, null);
-		}
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent)
-		{
-			var o = ObjectCloner.Clone(original, parent);
-			var t = ObjectCloner.TransformOf(o);
-			if (t != null) { t.position = position; t.rotation = rotation; }
-			return o;
-		}
-		public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original); }
-		public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Instantiate((Object)original, parent); }
-		public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object { return (T)Instantiate((Object)original, parent); }
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Instantiate((Object)original, position, rotation); }
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object { return (T)Instantiate((Object)original, position, rotation, parent); }
+		public static T Instantiate<T>(T original) where T : Object { return (T)ObjectCloner.Clone(original, null); }
+		public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)ObjectCloner.Clone(original, parent); }
 
 		// ---- Destroy ----
 		public static void Destroy(Object obj) { Destroy(obj, 0f); }
 		public static void Destroy(Object obj, float t) { if (!IsNull(obj)) Engine.QueueDestroy(obj, t); }
 		public static void DestroyImmediate(Object obj) { if (!IsNull(obj)) Engine.DestroyNow(obj); }
-		public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) { DestroyImmediate(obj); }
 
 		public static void DontDestroyOnLoad(Object target)
 		{
@@ -82,10 +63,20 @@ namespace UnityEngine
 		}
 
 		// ---- Find ----
-		public static T FindObjectOfType<T>() where T : Object { return FindObjectsOfType<T>().FirstOrDefault(); }
-		public static Object FindObjectOfType(Type type) { return FindObjectsOfType(type).FirstOrDefault(); }
-		public static T[] FindObjectsOfType<T>() where T : Object { return FindObjectsOfType(typeof(T)).Cast<T>().ToArray(); }
-		public static Object[] FindObjectsOfType(Type type)
+		/// <summary>A live active one. The scene files are not shipped, so for a game script that
+		/// nothing live holds yet a blank placeholder scene object with it is made, as the scene
+		/// would hold it.</summary>
+		public static T FindObjectOfType<T>() where T : Object
+		{
+			var found = FindObjectsOfType<T>().FirstOrDefault();
+			if (found == null && typeof(T).Assembly != typeof(Object).Assembly && Placeholders.CanMake(typeof(T)))
+				found = (T)(object)new GameObject(typeof(T).Name, true, false).AddComponent(typeof(T));
+			return found;
+		}
+
+		internal static T[] FindObjectsOfType<T>() where T : Object { return FindObjectsOfType(typeof(T)).Cast<T>().ToArray(); }
+
+		static Object[] FindObjectsOfType(Type type)
 		{
 			var list = new List<Object>();
 			foreach (var go in Engine.LiveObjects())

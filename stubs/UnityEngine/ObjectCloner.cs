@@ -11,11 +11,6 @@ namespace UnityEngine
 {
 	internal static class ObjectCloner
 	{
-		internal static Transform TransformOf(Object o)
-		{
-			return (o as GameObject)?.transform ?? (o as Component)?.transform;
-		}
-
 		internal static Object Clone(Object original, Transform parent)
 		{
 			if (Object.IsNull(original)) throw new ArgumentException("The Object you want to instantiate is null.");
@@ -47,7 +42,6 @@ namespace UnityEngine
 			var go = new GameObject(src.name, src.m_placeholder, asset, false);
 			go.m_activeSelf = src.m_activeSelf;
 			go.tag = src.tag;
-			go.layer = src.layer;
 			go.m_placeholderDepth = src.m_placeholderDepth;
 			map[src] = go;
 			foreach (var c in src.m_components)

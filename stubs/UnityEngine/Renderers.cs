@@ -41,7 +41,7 @@ namespace UnityEngine
 			get
 			{
 				foreach (var c in FindObjectsOfType<Camera>())
-					if (c.CompareTag("MainCamera")) return c;
+					if (c.gameObject.tag == "MainCamera") return c;
 				var go = new GameObject("Main Camera", true, false) { tag = "MainCamera" };
 				return go.AddComponent<Camera>();
 			}

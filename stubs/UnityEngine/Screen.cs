@@ -12,23 +12,17 @@ namespace UnityEngine
 
 	public static class SystemInfo
 	{
-		static string s_id;
-
-		/// <summary>Stable per persistentDataPath (kept in a file there), like a device id.</summary>
+		/// <summary>A random id kept in persistentDataPath/DeviceId.txt, so it stays the same per device folder.</summary>
 		public static string deviceUniqueIdentifier
 		{
 			get
 			{
 				string file = System.IO.Path.Combine(Application.persistentDataPath, "DeviceId.txt");
-				if (s_id != null && s_id.Length > 0 && System.IO.File.Exists(file)) return s_id;
-				if (System.IO.File.Exists(file)) s_id = System.IO.File.ReadAllText(file).Trim();
-				if (string.IsNullOrEmpty(s_id))
-				{
-					s_id = Guid.NewGuid().ToString("N");
-					System.IO.Directory.CreateDirectory(Application.persistentDataPath);
-					System.IO.File.WriteAllText(file, s_id);
-				}
-				return s_id;
+				if (System.IO.File.Exists(file)) return System.IO.File.ReadAllText(file).Trim();
+				string id = Guid.NewGuid().ToString("N");
+				System.IO.Directory.CreateDirectory(Application.persistentDataPath);
+				System.IO.File.WriteAllText(file, id);
+				return id;
 			}
 		}
 

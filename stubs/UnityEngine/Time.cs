@@ -8,11 +8,8 @@ namespace UnityEngine
 
 		public static float timeScale { get; set; } = 1f;
 		public static float deltaTime { get { return FrameSeconds * timeScale; } }
-		public static float unscaledDeltaTime { get { return FrameSeconds; } }
 		public static float time { get { return (float)s_time; } }
 		public static float unscaledTime { get { return (float)s_unscaled; } }
-		public static float realtimeSinceStartup { get { return (float)s_unscaled; } }
-		public static float timeSinceLevelLoad { get { return (float)s_time; } }
 		public static int frameCount { get; private set; }
 
 		internal static void Advance()

@@ -50,7 +50,6 @@ namespace UnityEngine
 		/// <summary>A texture of the downloaded image's size (PNG/JPEG header); null when the request failed.</summary>
 		public Texture2D texture { get { return string.IsNullOrEmpty(error) ? Texture2D.FromImageBytes(m_bytes) : null; } }
 
-		public string url { get; private set; }
 		public string error { get; private set; }
 		public bool isDone { get; private set; }
 		public float progress { get { return isDone ? 1f : 0f; } }
@@ -68,7 +67,6 @@ namespace UnityEngine
 
 		void Perform(string url, WWWForm form)
 		{
-			this.url = url;
 			try
 			{
 				if (url.StartsWith("file://"))
