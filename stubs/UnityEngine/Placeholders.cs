@@ -13,10 +13,14 @@ namespace UnityEngine
 		// made only on demand (Find / GetComponent), so reference cycles cannot explode.
 		const int MaxDepth = 4;
 
+		// Abstract types get nothing, nor singletons (X : Base<X>), which are only made by their Create.
 		internal static bool CanMake(Type t)
 		{
-			return typeof(Component).IsAssignableFrom(t) && !t.IsAbstract && !t.ContainsGenericParameters
-				&& t != typeof(Component) && t != typeof(Behaviour) && t != typeof(MonoBehaviour);
+			if (!typeof(Component).IsAssignableFrom(t) || t.IsAbstract || t.ContainsGenericParameters
+				|| t == typeof(Component) || t == typeof(Behaviour) || t == typeof(MonoBehaviour)) return false;
+			for (var b = t.BaseType; b != null; b = b.BaseType)
+				if (b.IsGenericType && Array.IndexOf(b.GetGenericArguments(), t) >= 0) return false;
+			return true;
 		}
 
 		internal static GameObject MakeChild(GameObject parent, string name)
