@@ -5,6 +5,7 @@ using System;
 using System.IO;
 using System.Net;
 using System.Text;
+using System.Text.RegularExpressions;
 using System.Threading;
 using BPProtocol;
 
@@ -17,6 +18,8 @@ namespace PelbeLor.GameServer
 		readonly string m_url;
 		readonly string m_stateFile;
 		readonly object m_lock = new object();
+		/// <summary>Held while a request is served, so Stop waits for the answer in hand.</summary>
+		readonly object m_serveLock = new object();
 		GameState m_state;
 		GameRules m_rules;
 		HttpListener m_listener;
@@ -75,7 +78,10 @@ namespace PelbeLor.GameServer
 			{
 				return;
 			}
-			listener.Abort();
+			lock (m_serveLock)
+			{
+				listener.Abort();
+			}
 			if (m_thread != null && m_thread != Thread.CurrentThread)
 			{
 				m_thread.Join(5000);
@@ -97,14 +103,17 @@ namespace PelbeLor.GameServer
 				{
 					return;
 				}
-				try
+				lock (m_serveLock)
 				{
-					serve(context);
-				}
-				catch (Exception e)
-				{
-					Console.Error.WriteLine("GameServer: " + e.Message);
-					try { reply(context, 500, e.Message); } catch (Exception) { }
+					try
+					{
+						serve(context);
+					}
+					catch (Exception e)
+					{
+						Console.Error.WriteLine("GameServer: " + e.Message);
+						try { reply(context, 500, e.Message); } catch (Exception) { }
+					}
 				}
 			}
 		}
@@ -186,7 +195,7 @@ namespace PelbeLor.GameServer
 						continue;
 					}
 					string headers = part.Substring(0, headerEnd);
-					if (headers.IndexOf("name=\"" + name + "\"", StringComparison.OrdinalIgnoreCase) >= 0)
+					if (Regex.IsMatch(headers, "name=\"?" + Regex.Escape(name) + "(\"|;|\\s|$)", RegexOptions.IgnoreCase))
 					{
 						string value = part.Substring(headerEnd + 4);
 						return value.EndsWith("\r\n") ? value.Substring(0, value.Length - 2) : value;
