@@ -12,6 +12,7 @@ namespace UnityEngine.SceneManagement
 	{
 		/// <summary>Inside a frame the load happens at the start of the next frame; outside, at once.</summary>
 		public static void LoadScene(string sceneName) { Engine.RequestScene(sceneName); }
+		public static AsyncOperation LoadSceneAsync(string sceneName) { return Engine.RequestScene(sceneName); }
 		public static Scene GetActiveScene() { return new Scene { m_name = Engine.s_activeScene }; }
 	}
 }

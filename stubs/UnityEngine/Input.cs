@@ -7,7 +7,7 @@ namespace UnityEngine
 {
 	public enum KeyCode
 	{
-		None = 0, Tab = 9, A = 97, D = 100, F = 102, S = 115, W = 119, RightShift = 303, LeftShift = 304
+		None = 0, Tab = 9, Escape = 27, A = 97, D = 100, F = 102, S = 115, W = 119, RightShift = 303, LeftShift = 304
 	}
 
 	public static class Input

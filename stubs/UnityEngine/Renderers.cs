@@ -64,8 +64,18 @@ namespace UnityEngine
 
 	public sealed class AudioSource : Behaviour
 	{
+		public AudioClip clip { get; set; }
+		public bool loop { get; set; }
 		public bool isPlaying { get; private set; }
-		public void Play() { isPlaying = true; }
+		public AudioClip lastPlayed { get; private set; }
+		public void Play() { isPlaying = true; lastPlayed = clip; }
+		public void PlayOneShot(AudioClip oneShot) { lastPlayed = oneShot; }
+		public void Stop() { isPlaying = false; }
+	}
+
+	/// <summary>A blank sound: nothing is played.</summary>
+	public sealed class AudioClip : Object
+	{
 	}
 
 	public sealed class Rigidbody2D : Component

@@ -8,6 +8,9 @@ namespace UnityEngine
 	{
 		public static int width { get; set; } = 720;
 		public static int height { get; set; } = 1280;
+		/// <summary>The whole screen unless the host sets a notch.</summary>
+		public static Rect? s_safeArea;
+		public static Rect safeArea { get { return s_safeArea ?? new Rect(0, 0, width, height); } }
 	}
 
 	public static class SystemInfo
@@ -26,6 +29,7 @@ namespace UnityEngine
 			}
 		}
 
+		public static int systemMemorySize { get; set; } = 4096;
 		public static string deviceModel { get { return "StandIn Device"; } }
 		public static string operatingSystem { get { return Environment.OSVersion.ToString(); } }
 	}

@@ -1,0 +1,9 @@
+/// <summary>
+/// Frame rate and effect levels that QualityManager applies.
+/// </summary>
+public enum Quality
+{
+	Default,
+	Low,
+	High,
+}

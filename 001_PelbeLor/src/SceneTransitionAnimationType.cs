@@ -1,0 +1,8 @@
+/// <summary>
+/// How SceneManager covers the screen while it changes scenes.
+/// </summary>
+public enum SceneTransitionAnimationType
+{
+	kNone,
+	kFadeInOut,
+}

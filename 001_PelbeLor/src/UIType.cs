@@ -1,0 +1,38 @@
+/// <summary>
+/// Every screen and popup that UIManager opens; each has a prefab under Resources/UI/.
+/// </summary>
+public enum UIType
+{
+	kLoginBase,
+	kMainState,
+	kCurrency,
+	kGame,
+	kEventStage,
+	kRank,
+	kRankingUp,
+	kCharacterSelect,
+	kCharacterCombine,
+	kReward,
+	kStagePopup,
+	kPopUpResult,
+	kMessagePopUp,
+	kBuyItemPopUp,
+	kGachaPopup,
+	kCharacterGachaPopup,
+	kDailyReward,
+	kEventPopup,
+	kEventRewardPopup,
+	kFriendInfo,
+	kGetRewardPopup,
+	kHeart,
+	kImageMessagePopup,
+	kNewUserRewardPopup,
+	kNoHeartLeft,
+	kRatingPopup,
+	kScrollEventPopup,
+	kSetting,
+	kShopPopup,
+	kSpecialOffer,
+	kSpecialRewardPopup,
+	kStartGoalPopUp,
+}
