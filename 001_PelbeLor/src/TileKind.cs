@@ -1,13 +1,14 @@
 /// <summary>
 /// What a board cell holds. 0 is no cell, 1 the plain coloured tile; values below 99 get a toggle in
 /// the editor's kind palette, the k* tools at 100 and above do not. kBlock and magicBox are the
-/// editor's spellings of normal and MagicBox.
+/// editor's spellings of normal and MagicBox; they are declared first so that ToString (logs, the
+/// goal export) gives the game's spelling.
 /// </summary>
 public enum TileKind
 {
 	kEmpty = 0,
-	normal = 1,
-	kBlock = normal,
+	kBlock = 1,
+	normal = kBlock,
 	normal_fake = 2,
 	normal_Spining = 3,
 	normal_colorchanger = 4,
@@ -21,8 +22,8 @@ public enum TileKind
 	Ice = 12,
 	IceMaker = 13,
 	Honey = 14,
-	MagicBox = 15,
-	magicBox = MagicBox,
+	magicBox = 15,
+	MagicBox = magicBox,
 	MergeObject = 16,
 	BigMultilayeredObject = 17,
 	MultilayeredHeavyObject = 18,
