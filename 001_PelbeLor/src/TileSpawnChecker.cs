@@ -44,7 +44,7 @@ public class TileSpawnChecker
 	{
 		int current;
 		counts.TryGetValue(key, out current);
-		counts[key] = Mathf.Max(0, current + amount);
+		counts[key] = System.Math.Max(0, current + amount);
 	}
 
 	/// <summary>
