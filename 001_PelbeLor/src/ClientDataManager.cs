@@ -1746,7 +1746,7 @@ public class ClientDataManager
     public IAPCountInfo UpdateIAPCount (int iapID)
     {
         BPCore.Logic.IAPData iapData = null;
-        TMonoSingleton<BPCore.Logic.LogicDataManager>.Instance.IAPDataStorage.IAPDataDict.TryGetValue (iapID, out iapData);
+        TMonoSingleton<LogicDataManager>.Instance.IAPDataStorage.IAPDataDict.TryGetValue (iapID, out iapData);
 
         if (iapData == null)
         {
@@ -1765,7 +1765,7 @@ public class ClientDataManager
             IAPCountInfos.Add (info);
         }
 
-        GameConstantsData constantsData = TMonoSingleton<BPCore.Logic.LogicDataManager>.Instance.GameConstantsDataStorage.GameConstantsData;
+        GameConstantsData constantsData = TMonoSingleton<LogicDataManager>.Instance.GameConstantsDataStorage.GameConstantsData;
 
         switch (iapData.buy_type)
         {
@@ -1809,7 +1809,7 @@ public class ClientDataManager
     public bool CheckIAPCount(int iapID)
     {
         BPCore.Logic.IAPData iapData = null;
-        TMonoSingleton<BPCore.Logic.LogicDataManager>.Instance.IAPDataStorage.IAPDataDict.TryGetValue (iapID, out iapData);
+        TMonoSingleton<LogicDataManager>.Instance.IAPDataStorage.IAPDataDict.TryGetValue (iapID, out iapData);
 
         if (iapData == null)
         {
