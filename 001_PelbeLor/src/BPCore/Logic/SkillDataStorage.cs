@@ -29,16 +29,6 @@ namespace BPCore.Logic
 			return data;
 		}
 
-		// A new in-game skill for the skill id, or null when the id is not in the table.
-		public Skill GetSkill(int skillID)
-		{
-			SkillData data;
-			if (m_skillDataDict.TryGetValue(skillID, out data) == false) {
-				return null;
-			}
-			return new Skill(data);
-		}
-
 		// Keys are decimal ids; a repeated id throws.
 		public override void Load(PList plist)
 		{
