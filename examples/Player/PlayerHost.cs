@@ -15,6 +15,11 @@ public static class PlayerHost
 	public const string BootScene = "LogoScene";
 
 	/// <summary>
+	/// The game scenes, whose screens SceneManager opens; they hold no root component.
+	/// </summary>
+	private static readonly SceneType[] m_gameScenes = { SceneType.kLogin, SceneType.kMain, SceneType.kGame, SceneType.kEventStage, SceneType.kWeelkyRank };
+
+	/// <summary>
 	/// The scene files' root components, by scene name.
 	/// </summary>
 	private static readonly string[][] m_sceneRoots =
@@ -49,6 +54,10 @@ public static class PlayerHost
 	{
 		Directory.CreateDirectory(persistentDataPath);
 		EngineHost.Reset(dataPath, persistentDataPath);
+		foreach (SceneType gameScene in m_gameScenes)
+		{
+			EngineHost.SceneTable[SceneManager.GetSceneName(gameScene)] = null;
+		}
 		Assembly game = typeof(ApplicationMain).Assembly;
 		foreach (string[] root in m_sceneRoots)
 		{

@@ -313,6 +313,8 @@ namespace UnityEngine
 			s_activeScene = name;
 			if (EngineHost.SceneTable.TryGetValue(name, out var type))
 			{
+				// A scene whose content is all placeholders and screens has no root component.
+				if (type == null) { if (op != null) op.m_isDone = true; return; }
 				var root = new GameObject(type.Name, true, false);
 				root.AddComponent(type);
 			}
