@@ -344,7 +344,7 @@ public class BPNetworkManager : PelbeLor.Library.TMonoSingleton<BPNetworkManager
 
         UIManager.Instance.OnLoadingActive(true);
 
-        NetworkManager.Instance.RequestMessage(joinRequestMessage,
+        NetworkManager.Instance.RequestMessage<UserJoinRequestMessage, UserJoinResultMessage>(joinRequestMessage,
             (joinResultMessage) =>
             {
                 UIManager.Instance.OnLoadingActive(false);
@@ -392,7 +392,7 @@ public class BPNetworkManager : PelbeLor.Library.TMonoSingleton<BPNetworkManager
 
         UIManager.Instance.OnLoadingActive(true);
 
-        NetworkManager.Instance.RequestMessage(loginRequestMessage,
+        NetworkManager.Instance.RequestMessage<UserLoginRequestMessage, UserLoginResultMessage>(loginRequestMessage,
             (loginResultMessage) =>
             {
                 // This must run before the fields below are filled, or the reset would wipe them.
@@ -818,7 +818,7 @@ public class BPNetworkManager : PelbeLor.Library.TMonoSingleton<BPNetworkManager
 
         UIManager.Instance.OnLoadingActive(true);
 
-        NetworkManager.Instance.RequestMessage(platformLoadAccountRequestMessage,
+        NetworkManager.Instance.RequestMessage<PlatformLoadAccountRequestMessage, PlatformLoadAccountResultMessage>(platformLoadAccountRequestMessage,
             (platformLoadAccountResulttMessage) =>
             {
                 UserManager.Instance.SaveUserInfo(platformLoadAccountResulttMessage.ID, platformLoadAccountResulttMessage.Password);
@@ -909,7 +909,7 @@ public class BPNetworkManager : PelbeLor.Library.TMonoSingleton<BPNetworkManager
 
         UIManager.Instance.OnLoadingActive(true);
 
-        NetworkManager.Instance.RequestMessageAsync(platformFriendInfoRequestMessage,
+        NetworkManager.Instance.RequestMessageAsync<PlatformFriendInfoRequestMessage, PlatformFriendInfoResultMessage>(platformFriendInfoRequestMessage,
             (platformFriendInfoResultMessage) =>
             {
                 UIManager.Instance.OnLoadingActive(false);
@@ -967,7 +967,7 @@ public class BPNetworkManager : PelbeLor.Library.TMonoSingleton<BPNetworkManager
 
         UIManager.Instance.OnLoadingActive(true);
 
-        NetworkManager.Instance.RequestMessage(stageEnterRequestMessage,
+        NetworkManager.Instance.RequestMessage<StageEnterRequestMessage, StageEnterResultMessage>(stageEnterRequestMessage,
             (stageEnterResultMessage) =>
             {
                 if(itemList != null)
@@ -1038,7 +1038,7 @@ public class BPNetworkManager : PelbeLor.Library.TMonoSingleton<BPNetworkManager
             stageClearRequestMessage.EventID = WeekendStageManager.Instance.GetSeasonID();
         }
 
-        NetworkManager.Instance.RequestMessage(stageClearRequestMessage,
+        NetworkManager.Instance.RequestMessage<StageClearRequestMessage, StageClearResultMessage>(stageClearRequestMessage,
             (stageClearResultMessage) =>
             {
                 ClientDataManager.Instance.ClearUsedItemInfo();
@@ -1133,7 +1133,7 @@ public class BPNetworkManager : PelbeLor.Library.TMonoSingleton<BPNetworkManager
         RankingGlobalRequestMessage rankingGlobalRequestMessage = new RankingGlobalRequestMessage();
         rankingGlobalRequestMessage.Stage = stageNum;
 
-        NetworkManager.Instance.RequestMessageAsync(rankingGlobalRequestMessage,
+        NetworkManager.Instance.RequestMessageAsync<RankingGlobalRequestMessage, RankingGlobalResultMessage>(rankingGlobalRequestMessage,
             (rankingGlobalResultMessage) =>
             {
                 rankingRequestMessageSuccess(rankingGlobalResultMessage.ScoreInfos , rankingGlobalResultMessage.userRanking);
@@ -1177,7 +1177,7 @@ public class BPNetworkManager : PelbeLor.Library.TMonoSingleton<BPNetworkManager
 
             rankingFriendsRequestMessage.FriendList = friendList;
 
-            NetworkManager.Instance.RequestMessageAsync(rankingFriendsRequestMessage,
+            NetworkManager.Instance.RequestMessageAsync<RankingFriendsRequestMessage, RankingFriendsResultMessage>(rankingFriendsRequestMessage,
             (rankingFriendsResultMessage) =>
             {
                 if (rankingFriendsResultMessage.ScoreInfos == null)
@@ -1215,7 +1215,7 @@ public class BPNetworkManager : PelbeLor.Library.TMonoSingleton<BPNetworkManager
 
         UIManager.Instance.OnLoadingActive(true);
 
-        NetworkManager.Instance.RequestMessage(gachaCharacterRequest,
+        NetworkManager.Instance.RequestMessage<CharacterGachaBuyRequest, CharacterGachaBuyResult>(gachaCharacterRequest,
             (characterGachaBuyResult) =>
             {
                 if(isAD)
@@ -1300,7 +1300,7 @@ public class BPNetworkManager : PelbeLor.Library.TMonoSingleton<BPNetworkManager
         characterCombineReqeust.StockId = combineGachaData.stockId;
         characterCombineReqeust.MaterialCharacters = selectedCharacterUID;
 
-        NetworkManager.Instance.RequestMessage(characterCombineReqeust,
+        NetworkManager.Instance.RequestMessage<CharacterCombineRequest, CharacterCombineResult>(characterCombineReqeust,
             (characterCombineResult) =>
             {
                 UIManager.Instance.OnLoadingActive(false);
@@ -1366,7 +1366,7 @@ public class BPNetworkManager : PelbeLor.Library.TMonoSingleton<BPNetworkManager
 
         UIManager.Instance.OnLoadingActive(true);
 
-        NetworkManager.Instance.RequestMessage(dailyRewardRefreshRequest,
+        NetworkManager.Instance.RequestMessage<DailyRewardRefreshRequest, DailyRewardRefreshResult>(dailyRewardRefreshRequest,
             (dailyRewardRefreshResult) =>
             {
                 DailyRewardRefreshSuccess(dailyRewardRefreshResult);
@@ -1390,7 +1390,7 @@ public class BPNetworkManager : PelbeLor.Library.TMonoSingleton<BPNetworkManager
 
         UIManager.Instance.OnLoadingActive(true);
 
-        NetworkManager.Instance.RequestMessage(dailyRewardClaimRequest,
+        NetworkManager.Instance.RequestMessage<DailyRewardClaimRequest, DailyRewardClaimResult>(dailyRewardClaimRequest,
             (dailyRewardClaimResult) =>
             {
                 UIManager.Instance.OnLoadingActive(false);
@@ -1423,7 +1423,7 @@ public class BPNetworkManager : PelbeLor.Library.TMonoSingleton<BPNetworkManager
     {
         PostDataRequestMessage postDataRequestMessage = new PostDataRequestMessage();
 
-        NetworkManager.Instance.RequestMessageAsync(postDataRequestMessage,
+        NetworkManager.Instance.RequestMessageAsync<PostDataRequestMessage, PostDataResultMessage>(postDataRequestMessage,
             (postDataResultMessage) =>
             {
                 ClientDataManager.Instance.PostInfos = postDataResultMessage.PostList;
@@ -1455,7 +1455,7 @@ public class BPNetworkManager : PelbeLor.Library.TMonoSingleton<BPNetworkManager
 
         UIManager.Instance.OnLoadingActive(true);
 
-        NetworkManager.Instance.RequestMessageAsync(postReceiveRequestMessage,
+        NetworkManager.Instance.RequestMessageAsync<PostReceiveRequestMessage, PostReceiveResultMessage>(postReceiveRequestMessage,
             (postReceiveResultMessage) =>
             {
                 UIManager.Instance.OnLoadingActive(false);
@@ -1476,7 +1476,7 @@ public class BPNetworkManager : PelbeLor.Library.TMonoSingleton<BPNetworkManager
 
         UIManager.Instance.OnLoadingActive(true);
 
-        NetworkManager.Instance.RequestMessage(platformSendLifeRequesMessage,
+        NetworkManager.Instance.RequestMessage<PlatformSendLifeRequestMessage, PlatformSendLifeResultMessage>(platformSendLifeRequesMessage,
             (resultMessage) =>
             {
                 UIManager.Instance.OnLoadingActive(false);
@@ -1519,7 +1519,7 @@ public class BPNetworkManager : PelbeLor.Library.TMonoSingleton<BPNetworkManager
         storeStockBuyRequestMessage.StockId = stockId;
         UIManager.Instance.OnLoadingActive(true);
 
-        NetworkManager.Instance.RequestMessageAsync(storeStockBuyRequestMessage,
+        NetworkManager.Instance.RequestMessageAsync<StoreStockBuyRequestMessage, StoreStockBuyResultMessage>(storeStockBuyRequestMessage,
             (storeStockBuyResultMessage) =>
             {
                 ClientDataManager.Instance.GiveReward(storeStockBuyResultMessage.RewardResult);
@@ -1584,7 +1584,7 @@ public class BPNetworkManager : PelbeLor.Library.TMonoSingleton<BPNetworkManager
 
         UIManager.Instance.OnLoadingActive(true);
 
-        NetworkManager.Instance.RequestMessageAsync(decoBuyReqeust,
+        NetworkManager.Instance.RequestMessageAsync<DecoBuyRequest, DecoBuyResult>(decoBuyReqeust,
         (decoBuyResult) =>
         {
             UIManager.Instance.OnLoadingActive(false);
@@ -1611,7 +1611,7 @@ public class BPNetworkManager : PelbeLor.Library.TMonoSingleton<BPNetworkManager
         DecoEquipRequest decoEquipReqeust = new DecoEquipRequest();
         decoEquipReqeust.decoList = dList;
 
-        NetworkManager.Instance.RequestMessageAsync(decoEquipReqeust,
+        NetworkManager.Instance.RequestMessageAsync<DecoEquipRequest, DecoEquipResult>(decoEquipReqeust,
         (decoEquipResult) =>
         {
         },
@@ -1634,7 +1634,7 @@ public class BPNetworkManager : PelbeLor.Library.TMonoSingleton<BPNetworkManager
         UIManager.Instance.OnLoadingActive(true);
         m_waitForServer = true;
 
-        NetworkManager.Instance.RequestMessageAsync(missionRewardRequest,
+        NetworkManager.Instance.RequestMessageAsync<MissionRewardRequest, MissionRewardResult>(missionRewardRequest,
         (missionRewardResult) =>
         {
             UIMainState uiMainState = (UIMainState)UIManager.Instance.GetUI(UIType.kMainState);
@@ -1666,7 +1666,7 @@ public class BPNetworkManager : PelbeLor.Library.TMonoSingleton<BPNetworkManager
 
         UIManager.Instance.OnLoadingActive(true);
 
-        NetworkManager.Instance.RequestMessageAsync(missionInfoRequest,
+        NetworkManager.Instance.RequestMessageAsync<MissionInfoRequest, MissionInfoResult>(missionInfoRequest,
         (missionInfoResult) =>
         {
             MissionManager.Instance.ResetAll();
@@ -1701,7 +1701,7 @@ public class BPNetworkManager : PelbeLor.Library.TMonoSingleton<BPNetworkManager
         UIManager.Instance.OnLoadingActive(true);
         m_waitForServer = true;
 
-        NetworkManager.Instance.RequestMessageAsync(achievementRewardRequest,
+        NetworkManager.Instance.RequestMessageAsync<AchievementRewardRequest, AchievementRewardResult>(achievementRewardRequest,
         (achievementRewardResult) =>
         {
             UIMainState uiMainState = (UIMainState)UIManager.Instance.GetUI(UIType.kMainState);
@@ -1744,7 +1744,7 @@ public class BPNetworkManager : PelbeLor.Library.TMonoSingleton<BPNetworkManager
 
         UIManager.Instance.OnLoadingActive(true);
 
-        NetworkManager.Instance.RequestMessage(shareRewardRequest,
+        NetworkManager.Instance.RequestMessage<ShareRewardRequest, ShareRewardResult>(shareRewardRequest,
         (shareRewardResult) =>
         {
             ClientDataManager.Instance.GiveReward(shareRewardResult.RewardResult);
@@ -1770,7 +1770,7 @@ public class BPNetworkManager : PelbeLor.Library.TMonoSingleton<BPNetworkManager
 
         UIManager.Instance.OnLoadingActive(true);
 
-        NetworkManager.Instance.RequestMessage(attendanceRewardRequest,
+        NetworkManager.Instance.RequestMessage<AttendanceRewardRequest, AttendanceRewardResult>(attendanceRewardRequest,
         (attendanceRewardResult) =>
         {
             // Attendance days cycle 1 to 7: after day 7 it goes back to day 1.
@@ -1853,7 +1853,7 @@ public class BPNetworkManager : PelbeLor.Library.TMonoSingleton<BPNetworkManager
     {
         RankingMapRequestMessage rankingMapRequestMessage = new RankingMapRequestMessage();
 
-        NetworkManager.Instance.RequestMessage(rankingMapRequestMessage,
+        NetworkManager.Instance.RequestMessage<RankingMapRequestMessage, RankingMapResultMessage>(rankingMapRequestMessage,
         (rankingMapResultMessage) =>
         {
             WeeklyRankManager.Instance.SetRankingUserInfoList(rankingMapResultMessage.RankingUserInfoList);
@@ -1871,7 +1871,7 @@ public class BPNetworkManager : PelbeLor.Library.TMonoSingleton<BPNetworkManager
         ADRequest adResultMessage = new ADRequest();
         adResultMessage.adType = adType;
 
-        NetworkManager.Instance.RequestMessage(adResultMessage,
+        NetworkManager.Instance.RequestMessage<ADRequest, ADResult>(adResultMessage,
         (result) =>
         {
             onSuccess(result);

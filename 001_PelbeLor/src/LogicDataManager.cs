@@ -23,6 +23,7 @@ public class LogicDataManager : TMonoSingleton<LogicDataManager>
 	private GachaStockDataStorage m_gachaStockDataStorage;
 	private AchievementDataStorage m_achievementDataStorage;
 	private ADPolicyDataStorage m_adPolicyDataStorage;
+	private MissionDataStorage m_missionDataStorage;
 
 	public StringBagStorage StringBagStorage { get { return m_stringBagStorage; } }
 	public GameConstantsDataStorage GameConstantsDataStorage { get { return m_gameConstantsDataStorage; } }
@@ -39,6 +40,7 @@ public class LogicDataManager : TMonoSingleton<LogicDataManager>
 	public GachaStockDataStorage GachaStockDataStorage { get { return m_gachaStockDataStorage; } }
 	public AchievementDataStorage AchievementDataStorage { get { return m_achievementDataStorage; } }
 	public ADPolicyDataStorage ADPolicyDataStorage { get { return m_adPolicyDataStorage; } }
+	public MissionDataStorage MissionDataStorage { get { return m_missionDataStorage; } }
 
 	public override void Initialize()
 	{
@@ -75,6 +77,7 @@ public class LogicDataManager : TMonoSingleton<LogicDataManager>
 		m_gachaStockDataStorage = new GachaStockDataStorage(string.Empty);
 		m_achievementDataStorage = new AchievementDataStorage(string.Empty);
 		m_adPolicyDataStorage = new ADPolicyDataStorage(string.Empty);
+		m_missionDataStorage = new MissionDataStorage(string.Empty);
 
 		m_isLoaded = true;
 	}

@@ -97,10 +97,22 @@ public class SceneManager : TMonoSingleton<SceneManager>
 		SetCurrentScene(scene);
 		uiManager.InitUI();
 
+		// The login scene makes the managers its screen and the login use before the screen
+		// opens, and logs in once it is open.
+		if (scene == SceneType.kLogin)
+		{
+			TMonoSingleton<LoginManager>.Create();
+		}
+
 		UIType uiType;
 		if (m_sceneUITypes.TryGetValue(scene, out uiType))
 		{
 			uiManager.Open(uiType);
+		}
+
+		if (scene == SceneType.kLogin)
+		{
+			TMonoSingleton<LoginManager>.Instance.StartLogin();
 		}
 
 		if (transition == SceneTransitionAnimationType.kFadeInOut)

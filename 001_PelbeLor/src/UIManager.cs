@@ -280,6 +280,20 @@ public class UIManager : TMonoSingleton<UIManager>
 		}
 	}
 
+	/// <summary>
+	/// Shows an error in the message popup with one button (its text, or OK when empty); the
+	/// button runs onClick.
+	/// </summary>
+	public void OpenErrorMessage(string title, string message, string buttonText = "", Action onClick = null)
+	{
+		UIMessagePopUp popup = Open(UIType.kMessagePopUp) as UIMessagePopUp;
+		if (string.IsNullOrEmpty(buttonText))
+		{
+			buttonText = LogicDataManager.Instance.StringBagStorage.GetString("common.ui.ok");
+		}
+		popup.SetMassegePopUp(BPMessageType.kOk, title, message, buttonText, null, null, false, onClick);
+	}
+
 	public void ShowToastMessage(string message)
 	{
 		Debug.Log("Toast: " + message);

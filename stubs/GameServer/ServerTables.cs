@@ -11,7 +11,7 @@ namespace PelbeLor.GameServer
 		// A new user
 		public const int StartGold = 1000;
 		public const int StartCash = 20;
-		public const int StartCharacterDataID = 1006;
+		public const int StartCharacterDataID = 1001;
 		public static readonly RewardInfo WelcomePost = Reward(RewardType.kCash, 10);
 
 		// Lives (GameConstantsData.MaxLife, LifeRefreshMinute, LifeRefreshAmount)
@@ -31,7 +31,7 @@ namespace PelbeLor.GameServer
 		};
 
 		// Share (ShareDailyLimit, ShareRewardGold) and ads
-		public const int ShareDailyLimit = 1;
+		public const int ShareDailyLimit = 3;
 		public const int ShareRewardGold = 100;
 		public static readonly Dictionary<ADType, RewardInfo> AdRewards = new Dictionary<ADType, RewardInfo>
 		{
@@ -47,7 +47,7 @@ namespace PelbeLor.GameServer
 
 		// Cash chest (CashChestMinStage, CashChestStartCash, CashChestMaxCash): each new main stage
 		// cleared from the minimum stage on adds cash to it, up to the maximum.
-		public const int CashChestMinStage = 10;
+		public const int CashChestMinStage = 5;
 		public const int CashChestStartCash = 10;
 		public const int CashChestMaxCash = 100;
 		public const int CashChestPerStage = 2;
@@ -61,10 +61,10 @@ namespace PelbeLor.GameServer
 		public static readonly RewardResultInfo GiftBoxReward = new RewardResultInfo { Gold = 300, Life = 1 };
 
 		// Shop: characters, combine, decorations, stock items
-		public static readonly int[] GachaCharacters = { 1001, 1002, 1003, 1004, 1005, 1006 };
+		public static readonly int[] GachaCharacters = { 1001, 1002, 1006, 2041, 3001 };
 		public const int GachaPrice = 30;
-		public const int GachaDiscountPrice = 15;
-		public const int GachaCouponItemID = 100;
+		public const int GachaDiscountPrice = 25;
+		public const int GachaCouponItemID = 101;
 		public const int CombineMaterialCount = 2;
 		public const int CombinePriceGold = 500;
 		public const int DecoPriceGold = 300;
@@ -106,11 +106,11 @@ namespace PelbeLor.GameServer
 		/// <summary>Achievements: a new user starts with FirstAchievement; claiming one gives its NextID.</summary>
 		public static readonly Quest[] Achievements =
 		{
-			new Quest { ID = 101, Goal = Goal.ClearStage, Target = 10, Reward = Reward(RewardType.kCash, 5), NextID = 102 },
-			new Quest { ID = 102, Goal = Goal.ClearStage, Target = 30, Reward = Reward(RewardType.kCash, 10), NextID = 103 },
-			new Quest { ID = 103, Goal = Goal.ClearStage, Target = 100, Reward = Reward(RewardType.kCash, 20) }
+			new Quest { ID = 1, Goal = Goal.ClearStage, Target = 10, Reward = Reward(RewardType.kCash, 5), NextID = 2 },
+			new Quest { ID = 2, Goal = Goal.ClearStage, Target = 30, Reward = Reward(RewardType.kCash, 10), NextID = 3 },
+			new Quest { ID = 3, Goal = Goal.ClearStage, Target = 100, Reward = Reward(RewardType.kCash, 20) }
 		};
-		public const int FirstAchievement = 101;
+		public const int FirstAchievement = 1;
 
 		public static Quest FindQuest(Quest[] table, int id)
 		{

@@ -6,5 +6,6 @@ namespace UnityEngine
 	{
 		public static void ShowAchievementsUI() { Debug.Log("[Social] ShowAchievementsUI"); }
 		public static void ShowLeaderboardUI() { Debug.Log("[Social] ShowLeaderboardUI"); }
+		public static void ReportProgress(string achievementID, double progress, System.Action<bool> callback) { Debug.Log("[Social] ReportProgress " + achievementID + " " + progress); if (callback != null) callback(true); }
 	}
 }

@@ -1,0 +1,58 @@
+using System.Collections;
+using PelbeLor.Library;
+
+/// <summary>
+/// The login scene's part: it makes the managers the login screen and the login result use, and
+/// logs the device's account in (joining one on the first run) each time the login scene opens.
+/// </summary>
+public class LoginManager : TMonoSingleton<LoginManager>
+{
+	/// <summary>
+	/// Set when the first login went straight into the tutorial stage.
+	/// </summary>
+	public bool isFirstLogin;
+
+	public override void Initialize()
+	{
+		TMonoSingleton<SPASSNSManager>.Create();
+		TMonoSingleton<BPNetworkManager>.Create();
+		TMonoSingleton<MissionManager>.Create();
+		TMonoSingleton<AchievementManager>.Create();
+		TMonoSingleton<AttendanceManager>.Create();
+		TMonoSingleton<NoticeManager>.Create();
+		TMonoSingleton<GameCenterManager>.Create();
+		TMonoSingleton<IAPManager>.Create();
+		TMonoSingleton<BPNotificationManager>.Create();
+		TMonoSingleton<StageManager>.Create();
+		TMonoSingleton<EventStageManager>.Create();
+	}
+
+	public override void Destroy()
+	{
+	}
+
+	/// <summary>
+	/// Logs in again from the start, dropping the previous account's missions and achievements
+	/// and any login still waited for.
+	/// </summary>
+	public void StartLogin()
+	{
+		StopAllCoroutines();
+		TMonoSingleton<MissionManager>.Instance.ResetAll();
+		TMonoSingleton<AchievementManager>.Instance.ResetAll();
+		TMonoSingleton<BPNetworkManager>.Instance.IsLoggedIn = false;
+		TMonoSingleton<BPNetworkManager>.Instance.initNetwork();
+		StartCoroutine(LoginCheck());
+	}
+
+	/// <summary>
+	/// Waits until the login has been answered and ClientDataManager holds the user.
+	/// </summary>
+	public IEnumerator LoginCheck()
+	{
+		while (!TMonoSingleton<BPNetworkManager>.Instance.IsLoggedIn)
+		{
+			yield return null;
+		}
+	}
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// What a notice banner tells of.
+/// </summary>
+public enum NoticeType
+{
+	Achievement,
+}

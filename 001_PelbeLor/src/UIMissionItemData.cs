@@ -1,0 +1,36 @@
+using BPCore.Logic;
+
+/// <summary>
+/// One daily mission as the mission panel shows it: its data, the progress toward its count, and
+/// whether its reward has been taken.
+/// </summary>
+public class UIMissionItemData
+{
+	private MissionData m_missionData;
+
+	public MissionData MissionData { get { return m_missionData; } }
+	public int CurrentMissionProgress { get; set; }
+	public int MaxMissionProgress { get; set; }
+	public bool IsAlreadyCleared { get; set; }
+
+	public void Initialize(MissionData data)
+	{
+		m_missionData = data;
+		MaxMissionProgress = data.count;
+	}
+
+	/// <summary>
+	/// Returns true when the mission has just reached its count.
+	/// </summary>
+	public bool UpdateProgress(int progress, bool isComplete)
+	{
+		bool wasComplete = CurrentMissionProgress >= MaxMissionProgress;
+		CurrentMissionProgress = isComplete ? MaxMissionProgress : System.Math.Min(progress, MaxMissionProgress);
+		return !wasComplete && CurrentMissionProgress >= MaxMissionProgress;
+	}
+
+	public string GetDescriptionString()
+	{
+		return string.Format(LogicDataManager.Instance.StringBagStorage.GetString(m_missionData.description), MaxMissionProgress);
+	}
+}
