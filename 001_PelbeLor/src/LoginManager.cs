@@ -1,5 +1,6 @@
 using System.Collections;
 using PelbeLor.Library;
+using UnityEngine;
 
 /// <summary>
 /// The login scene's part: it makes the managers the login screen and the login result use, and
@@ -25,6 +26,7 @@ public class LoginManager : TMonoSingleton<LoginManager>
 		TMonoSingleton<BPNotificationManager>.Create();
 		TMonoSingleton<StageManager>.Create();
 		TMonoSingleton<EventStageManager>.Create();
+		TMonoSingleton<GameManager>.Create();
 	}
 
 	public override void Destroy()
@@ -54,5 +56,7 @@ public class LoginManager : TMonoSingleton<LoginManager>
 		{
 			yield return null;
 		}
+		ClientDataManager data = ClientDataManager.Instance;
+		Debug.Log(string.Format("Logged in: user {0}, gold {1}, cash {2}, lives {3}, last cleared stage {4}", data.UserUID, data.Gold, data.Cash, data.LifeInfo.Value, data.LastClearedStage));
 	}
 }

@@ -3,6 +3,7 @@ using System.Collections;
 using BPProtocol;
 using BPProtocol.Utility;
 using PelbeLor.Library;
+using UnityEngine;
 
 /// <summary>
 /// A request packet sent to the server as one form field and its answer: the packet goes out as
@@ -37,6 +38,11 @@ public abstract class NetworkJob<T, U> : INetworkJob where T : IEncodable, IClie
 
 	public IEnumerator DoJob()
 	{
+		RequestPacket packet = m_requestPacket as RequestPacket;
+		if (packet != null && packet.RequestMessage != null)
+		{
+			Debug.Log("Network: " + packet.RequestMessage.MessageType + " to " + m_url);
+		}
 		return post(m_url, m_kDataField, Utility.BytesToBase64String(m_requestPacket.Encode()), m_timeOut);
 	}
 
@@ -55,6 +61,11 @@ public abstract class NetworkJob<T, U> : INetworkJob where T : IEncodable, IClie
 			return;
 		}
 		m_error = null;
+		ResultPacket result = m_result as ResultPacket;
+		if (result != null)
+		{
+			Debug.Log("Network: answer " + result.ErrorType + (result.ResultMessage != null ? " " + result.ResultMessage.MessageType : string.Empty));
+		}
 		if (m_isDirectProcess)
 		{
 			Process();
@@ -65,6 +76,7 @@ public abstract class NetworkJob<T, U> : INetworkJob where T : IEncodable, IClie
 	{
 		m_result = null;
 		m_error = error ?? string.Empty;
+		Debug.Log("Network: failed (" + m_error + ")");
 		if (m_isDirectProcess)
 		{
 			Process();

@@ -179,9 +179,19 @@ public class UIManager : TMonoSingleton<UIManager>
 		}
 		else
 		{
-			ui.Open();
+			show(ui);
 		}
 		return ui;
+	}
+
+	/// <summary>
+	/// A screen shows when it opens, also one whose Open does not show itself (the login screen
+	/// sits in its scene shown).
+	/// </summary>
+	private void show(UIBase ui)
+	{
+		ui.gameObject.SetActive(true);
+		ui.Open();
 	}
 
 	public T Open<T>(UIType type) where T : UIBase
@@ -192,7 +202,7 @@ public class UIManager : TMonoSingleton<UIManager>
 	private IEnumerator openAfter(UIBase ui, float delay)
 	{
 		yield return Yielders.WaitForSeconds(delay);
-		ui.Open();
+		show(ui);
 	}
 
 	public void Close(UIType type)
