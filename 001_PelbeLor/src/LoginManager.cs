@@ -40,6 +40,8 @@ public class LoginManager : TMonoSingleton<LoginManager>
 	public void StartLogin()
 	{
 		StopAllCoroutines();
+		Debug.Log("Login: " + (TMonoSingleton<UserManager>.Instance.IsRecoverID() ? "recovering account " + TMonoSingleton<UserManager>.Instance.RecoverID
+			: string.IsNullOrEmpty(TMonoSingleton<UserManager>.Instance.UserProperty.userID) ? "a new guest account" : "account " + TMonoSingleton<UserManager>.Instance.UserProperty.userID));
 		TMonoSingleton<MissionManager>.Instance.ResetAll();
 		TMonoSingleton<AchievementManager>.Instance.ResetAll();
 		TMonoSingleton<BPNetworkManager>.Instance.IsLoggedIn = false;
