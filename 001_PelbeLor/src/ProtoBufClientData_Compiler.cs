@@ -163,6 +163,9 @@ public sealed class ProtoBufClientData_Compiler : TypeModel
         WriteBytes(15, message.underlayKindPreset, writer);
         WriteBytes(16, message.underlayColorPreset, writer);
         WriteBytes(17, message.underlayCountPreset, writer);
+        WriteBytes(24, message.wrapperKindPreset, writer);
+        WriteBytes(25, message.wrapperColorPreset, writer);
+        WriteBytes(26, message.wrapperCountPreset, writer);
         if (message.clearConditions != null)
         {
             // A map entry: key in field 1, goal count in field 2.
@@ -262,6 +265,9 @@ public sealed class ProtoBufClientData_Compiler : TypeModel
                 case 15: message.underlayKindPreset = ProtoReader.AppendBytes(message.underlayKindPreset, reader); break;
                 case 16: message.underlayColorPreset = ProtoReader.AppendBytes(message.underlayColorPreset, reader); break;
                 case 17: message.underlayCountPreset = ProtoReader.AppendBytes(message.underlayCountPreset, reader); break;
+                case 24: message.wrapperKindPreset = ProtoReader.AppendBytes(message.wrapperKindPreset, reader); break;
+                case 25: message.wrapperColorPreset = ProtoReader.AppendBytes(message.wrapperColorPreset, reader); break;
+                case 26: message.wrapperCountPreset = ProtoReader.AppendBytes(message.wrapperCountPreset, reader); break;
                 case 18:
                     {
                         int key = 0;

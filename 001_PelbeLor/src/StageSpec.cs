@@ -37,6 +37,9 @@ public class StageSpec
         m_protoBufData.underlayKindPreset = FitPreset( m_protoBufData.underlayKindPreset, cellCount );
         m_protoBufData.underlayColorPreset = FitPreset( m_protoBufData.underlayColorPreset, cellCount );
         m_protoBufData.underlayCountPreset = FitPreset( m_protoBufData.underlayCountPreset, cellCount );
+        m_protoBufData.wrapperKindPreset = FitPreset( m_protoBufData.wrapperKindPreset, cellCount );
+        m_protoBufData.wrapperColorPreset = FitPreset( m_protoBufData.wrapperColorPreset, cellCount );
+        m_protoBufData.wrapperCountPreset = FitPreset( m_protoBufData.wrapperCountPreset, cellCount );
     }
 
     private static byte[] FitPreset( byte[] preset, int cellCount )
@@ -181,6 +184,31 @@ public class StageSpec
     {
         get { return m_protoBufData.underlayCountPreset; }
         set { m_protoBufData.underlayCountPreset = value; }
+    }
+
+    // The wrapper layer over the tiles, edited on the editor's over layer.
+    public byte[] WrapperKindPreset
+    {
+        get { return m_protoBufData.wrapperKindPreset; }
+        set { m_protoBufData.wrapperKindPreset = value; }
+    }
+
+    public byte[] WrapperColorPreset
+    {
+        get { return m_protoBufData.wrapperColorPreset; }
+        set { m_protoBufData.wrapperColorPreset = value; }
+    }
+
+    public byte[] WrapperCountPreset
+    {
+        get { return m_protoBufData.wrapperCountPreset; }
+        set { m_protoBufData.wrapperCountPreset = value; }
+    }
+
+    public List<ProtoBufClientData.Portal> Portals
+    {
+        get { return m_protoBufData.portals; }
+        set { m_protoBufData.portals = value; }
     }
 
     public List<ProtoBufClientData.TileInfo> SpawnableTileInfos

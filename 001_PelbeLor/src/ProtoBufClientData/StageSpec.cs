@@ -26,6 +26,10 @@ namespace ProtoBufClientData
         public byte[] underlayKindPreset;
         public byte[] underlayColorPreset;
         public byte[] underlayCountPreset;
+        // The wrapper layer over the tiles (wraps, tunnels).
+        public byte[] wrapperKindPreset;
+        public byte[] wrapperColorPreset;
+        public byte[] wrapperCountPreset;
         // Goal count by ClearCondition.GetKey(kind, color), in the order the goals were added.
         public Dictionary<int, int> clearConditions;
         public List<TileInfo> spawnableTileInfos;
