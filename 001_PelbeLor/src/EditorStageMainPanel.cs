@@ -139,11 +139,12 @@ public class EditorStageMainPanel : MonoBehaviour
 
     /// <summary>
     /// Draws the stage on an empty board (after ReSetStageMain) and lists its portals and conveyor
-    /// portals.
+    /// portals. A new stage gets its missing layers here.
     /// </summary>
     public void InitTiles(StageSpec sSpec)
     {
         StageEditorManager editor = TMonoSingleton<StageEditorManager>.Instance;
+        sSpec.Initialize();
         m_row = sSpec.Row;
         m_col = sSpec.Column;
         m_tileWidth = sSpec.TileWidth * StageEditorManager.kButtonScaleValue;
