@@ -1,6 +1,8 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
+using UnityEngine;
 
 public static class BPUtillity
 {
@@ -70,5 +72,59 @@ public static class BPUtillity
             }
         }
         return copy;
+    }
+
+    /// <summary>
+    /// Waits the given seconds, then runs endEvent.
+    /// </summary>
+    public static IEnumerator SleepEndEvent(Action endEvent, float seconds)
+    {
+        yield return Yielders.WaitForSeconds(seconds);
+        endEvent();
+    }
+
+    /// <summary>
+    /// Moves target's local position from start to destination evenly over time seconds, then runs
+    /// endEvent (if any).
+    /// </summary>
+    public static IEnumerator LocalPositionMove(Transform target, Vector3 start, Vector3 destination, float time, Action endEvent = null)
+    {
+        float elapsed = 0f;
+        while (elapsed < time)
+        {
+            target.localPosition = Vector3.Lerp(start, destination, elapsed / time);
+            yield return null;
+            elapsed += Time.deltaTime;
+        }
+        target.localPosition = destination;
+        if (endEvent != null)
+        {
+            endEvent();
+        }
+    }
+
+    /// <summary>
+    /// Puts every renderer of target and its children on the sorting layer.
+    /// </summary>
+    public static void SetSortingLayer(GameObject target, int sortingLayerID)
+    {
+        foreach (Renderer renderer in target.GetComponentsInChildren<Renderer>(true))
+        {
+            renderer.sortingLayerID = sortingLayerID;
+        }
+    }
+
+    /// <summary>
+    /// Waits until the animator has played the state stateName to its end, then runs endEvent.
+    /// </summary>
+    public static IEnumerator ActionEndAnimation(Animator animator, string stateName, Action endEvent)
+    {
+        // The state the animator was told to play starts on the next frame.
+        yield return null;
+        while (animator.GetCurrentAnimatorStateInfo(0).IsName(stateName) && animator.GetCurrentAnimatorStateInfo(0).normalizedTime < 1f)
+        {
+            yield return null;
+        }
+        endEvent();
     }
 }

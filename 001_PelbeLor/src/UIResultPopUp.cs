@@ -1,7 +1,6 @@
 using BPCore;
 using BPCore.Logic;
 using BPProtocol;
-using BPUnityClientCoreLib;
 using System.Collections;
 using System.Collections.Generic;
 using PelbeLor.Library;
@@ -458,7 +457,7 @@ public class UIResultPopUp : UIPopupBase
 		// scene, and does nothing if that object is absent.
 		if (TMonoSingleton<SPASSNSManager>.Instance.IsLogin)
 		{
-			TMonoSingleton<SPASSNSManager>.Instance.FeedShare(text, text2);
+			TMonoSingleton<SPASSNSManager>.Instance.FeedShare(text, text2, null);
 		}
 		else
 		{

@@ -9,6 +9,7 @@ namespace UnityEngine
 	{
 		int m_stateHash;
 		readonly Dictionary<int, int> m_integers = new Dictionary<int, int>();
+		readonly Dictionary<int, bool> m_bools = new Dictionary<int, bool>();
 		readonly HashSet<int> m_triggers = new HashSet<int>();
 
 		/// <summary>Stable 32-bit FNV-1a hash of the name.</summary>
@@ -25,6 +26,7 @@ namespace UnityEngine
 
 		public void SetTrigger(string name) { m_triggers.Add(StringToHash(name)); }
 		public void SetInteger(int id, int value) { m_integers[id] = value; }
+		public void SetBool(int id, bool value) { m_bools[id] = value; }
 
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo(m_stateHash); }
 	}

@@ -7,6 +7,8 @@ namespace UnityEngine
 		Material m_shared = new Material { name = "Default-Material" };
 		Material m_instance;
 
+		public int sortingLayerID { get; set; }
+
 		public Material sharedMaterial { get { return m_shared; } set { m_shared = value; m_instance = null; } }
 
 		/// <summary>Like Unity: the first read makes this renderer's own copy of the shared material.</summary>

@@ -29,6 +29,13 @@ namespace BPCore.Logic
 			return data;
 		}
 
+		// A fresh in-stage skill of that id, or null when the table has none.
+		public Skill GetSkill(int skillID)
+		{
+			SkillData data;
+			return m_skillDataDict.TryGetValue(skillID, out data) ? new Skill(data) : null;
+		}
+
 		// Keys are decimal ids; a repeated id throws.
 		public override void Load(PList plist)
 		{

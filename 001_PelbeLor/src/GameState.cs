@@ -1,0 +1,8 @@
+/// <summary>
+/// Where GameManager is in a stage's play.
+/// </summary>
+public enum GameState
+{
+	// No stage is being played (set before a restart, and by the editor).
+	kInvalid = 0,
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// A tile that covers several cells (GameManager keeps them by id).
+/// </summary>
+public class MultiTile
+{
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// The stage's tile portals (GameManager holds one per stage).
+/// </summary>
+public class PortalManager
+{
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// The board's background cells (GameManager holds one per stage).
+/// </summary>
+public class TileBackground
+{
+}
