@@ -17,12 +17,11 @@ public class DefaultTileView : TileView
 	}
 
 	/// <summary>
-	/// Null takes the overlay away.
+	/// Null shows no overlay.
 	/// </summary>
 	public void SetOverlay(Sprite sprite)
 	{
 		m_overlaySpriteRenderer.sprite = sprite;
-		m_overlaySpriteRenderer.gameObject.SetActive(sprite != null);
 	}
 
 	/// <summary>
@@ -31,6 +30,5 @@ public class DefaultTileView : TileView
 	public void SetCountdownText(int count, TileColorInfo colorInfo)
 	{
 		m_countdownText.text = count.ToString();
-		m_countdownText.gameObject.SetActive(true);
 	}
 }
