@@ -7,16 +7,13 @@ using PelbeLor.Library;
 
 /// <summary>
 /// The stage ranking beside the stage popup: the best scores of the player, the friends and the
-/// NPCs on the current stage, best first, one slot per rank.
+/// NPCs on the current stage, best first, one row each, made from the row prefab.
 /// </summary>
 public class UIRank : UIBase
 {
-	[SerializeField]
-	private GameObject[] m_rankItems;
-	[SerializeField]
-	private TextMeshProUGUI[] m_textNames;
-	[SerializeField]
-	private TextMeshProUGUI[] m_textScores;
+	private const string m_kItemPrefabPath = "Prefabs/UI/UIRankItem";
+
+	private List<GameObject> m_itemList = new List<GameObject>();
 
 	public override void Initialize()
 	{
@@ -41,24 +38,29 @@ public class UIRank : UIBase
 	}
 
 	/// <summary>
-	/// Shows a sorted score list; slots past its end are hidden, entries past the last slot are
-	/// not shown.
+	/// Shows a sorted score list; rows left from a longer list are hidden.
 	/// </summary>
 	public void ShowCurrentRank(List<ScoreInfo> scoreList)
 	{
-		for (int i = 0; i < m_rankItems.Length; i++)
+		for (int i = 0; i < scoreList.Count; i++)
 		{
-			bool hasEntry = i < scoreList.Count;
-			m_rankItems[i].SetActive(hasEntry);
-			if (!hasEntry)
+			if (i == m_itemList.Count)
 			{
-				continue;
+				GameObject item = Instantiate(TMonoSingleton<ResourceManager>.Instance.Load<GameObject>(m_kItemPrefabPath));
+				item.transform.SetParent(transform, false);
+				m_itemList.Add(item);
 			}
 
 			string uid = scoreList[i].UID;
-			m_textNames[i].text = uid == ClientDataManager.Instance.UserUID ? TMonoSingleton<LogicDataManager>.Instance.StringBagStorage.GetString("ui.me")
-			                                                               : ClientDataManager.Instance.GetFriendName(uid);
-			m_textScores[i].text = string.Format("{0:N0}", scoreList[i].Score);
+			string userName = uid == ClientDataManager.Instance.UserUID ? TMonoSingleton<LogicDataManager>.Instance.StringBagStorage.GetString("ui.me")
+			                                                            : ClientDataManager.Instance.GetFriendName(uid);
+			m_itemList[i].SetActive(true);
+			m_itemList[i].transform.Find("Text").GetComponent<TextMeshProUGUI>().text = string.Format("{0}. {1} {2:N0}", i + 1, userName, scoreList[i].Score);
+		}
+
+		for (int i = scoreList.Count; i < m_itemList.Count; i++)
+		{
+			m_itemList[i].SetActive(false);
 		}
 	}
 }
