@@ -20,13 +20,15 @@ public class UIMissionItemData
 	}
 
 	/// <summary>
-	/// Returns true when the mission has just reached its count.
+	/// Takes the server's progress and whether the reward is taken; true when this update reaches
+	/// the count of a mission whose reward is not taken yet.
 	/// </summary>
-	public bool UpdateProgress(int progress, bool isComplete)
+	public bool UpdateProgress(int progress, bool isCleared)
 	{
 		bool wasComplete = CurrentMissionProgress >= MaxMissionProgress;
-		CurrentMissionProgress = isComplete ? MaxMissionProgress : System.Math.Min(progress, MaxMissionProgress);
-		return !wasComplete && CurrentMissionProgress >= MaxMissionProgress;
+		CurrentMissionProgress = progress;
+		IsAlreadyCleared = isCleared;
+		return !wasComplete && !isCleared && CurrentMissionProgress >= MaxMissionProgress;
 	}
 
 	public string GetDescriptionString()

@@ -562,11 +562,12 @@ namespace PelbeLor.GameServer
 		{
 			MissionInfo mission = m_user.Missions.Find(x => x.MissionID == m.MissionID);
 			ServerTables.Quest quest = ServerTables.FindQuest(ServerTables.DailyMissions, m.MissionID);
-			if (mission == null || quest == null || !mission.IsClear)
+			// IsClear: the reward is taken (the client's UIMissionItemData.IsAlreadyCleared).
+			if (mission == null || quest == null || mission.IsClear || mission.Count < quest.Target)
 			{
 				throw new RuleException(RequestErrorType.NotInApplicableTime);
 			}
-			m_user.Missions.Remove(mission);
+			mission.IsClear = true;
 			return new MissionRewardResult { RewardResult = grant(quest.Reward) };
 		}
 
@@ -574,7 +575,7 @@ namespace PelbeLor.GameServer
 		{
 			AchievementInfo achievement = m_user.Achievements.Find(x => x.AchievementID == m.AchievementID);
 			ServerTables.Quest quest = ServerTables.FindQuest(ServerTables.Achievements, m.AchievementID);
-			if (achievement == null || quest == null || !achievement.IsClear)
+			if (achievement == null || quest == null || achievement.Count < quest.Target)
 			{
 				throw new RuleException(RequestErrorType.NotInApplicableTime);
 			}
@@ -584,7 +585,7 @@ namespace PelbeLor.GameServer
 			if (next != null)
 			{
 				// The count goes on: the next tier counts the same thing further.
-				result.NextAchievement = new AchievementInfo { AchievementID = next.ID, Count = achievement.Count, IsClear = achievement.Count >= next.Target };
+				result.NextAchievement = new AchievementInfo { AchievementID = next.ID, Count = achievement.Count };
 				m_user.Achievements.Add(result.NextAchievement);
 			}
 			return result;
@@ -666,7 +667,6 @@ namespace PelbeLor.GameServer
 					if (quest != null && quest.Goal == goal && !mission.IsClear)
 					{
 						mission.Count = Math.Min(quest.Target, mission.Count + count);
-						mission.IsClear = mission.Count >= quest.Target;
 						(m_update.MissionList ?? (m_update.MissionList = new List<MissionInfo>())).Add(mission);
 					}
 				}
@@ -674,10 +674,9 @@ namespace PelbeLor.GameServer
 			foreach (AchievementInfo achievement in m_user.Achievements)
 			{
 				ServerTables.Quest quest = ServerTables.FindQuest(ServerTables.Achievements, achievement.AchievementID);
-				if (quest != null && quest.Goal == goal && !achievement.IsClear)
+				if (quest != null && quest.Goal == goal)
 				{
 					achievement.Count += count;
-					achievement.IsClear = achievement.Count >= quest.Target;
 					(m_update.AchivementList ?? (m_update.AchivementList = new List<AchievementInfo>())).Add(achievement);
 				}
 			}
