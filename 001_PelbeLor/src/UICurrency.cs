@@ -1,3 +1,4 @@
+using BPCore.Data;
 using BPCore.Logic;
 using PelbeLor.Library;
 using UnityEngine;
