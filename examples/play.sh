@@ -25,6 +25,7 @@ server=$!
 stop_server() {
 	pkill -P "$server" 2>/dev/null || true
 	kill "$server" 2>/dev/null || true
+	wait "$server" 2>/dev/null || true
 	rm -f "$log"
 }
 trap stop_server EXIT
