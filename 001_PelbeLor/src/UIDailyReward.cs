@@ -421,7 +421,7 @@ public class UIDailyReward : UIPopupBase
                          TMonoSingleton<LogicDataManager>.Instance.StringBagStorage.GetString("common.stage.bonus.notice"),
                          "Cancel", "No", false, () => { updateGetDailyRewardState(); }, null, null, MessageXButtonType.kOk, false, null);
                  }
-             }, adMode: true);
+             }, isAD: true);
          });
     }
 }

@@ -4,6 +4,7 @@ using System;
 using System.Collections;
 using PelbeLor.Library;
 using BPClient.Logic;
+using BPCore.Logic;
 
 /// <summary>
 /// Event banner popup. The image is an asset bundle fetched per platform and language; tapping it

@@ -280,6 +280,36 @@ public class UIManager : TMonoSingleton<UIManager>
 		}
 	}
 
+	/// <summary>
+	/// The game's page in the store of this platform (the App Store on iOS, Google Play otherwise).
+	/// </summary>
+	public string StoreURL
+	{
+		get
+		{
+			if (Application.platform == RuntimePlatform.IPhonePlayer)
+			{
+				return "itms-apps://itunes.apple.com/app/" + Application.identifier;
+			}
+			return "market://details?id=" + Application.identifier;
+		}
+	}
+
+	/// <summary>
+	/// Opens the rating popup unless the player has rated already or was asked today; true if it
+	/// opened.
+	/// </summary>
+	public bool CheckRatingPopup()
+	{
+		if (ClientDataManager.Instance.IsAlreadyRateToday())
+		{
+			return false;
+		}
+		ClientDataManager.Instance.SaveRateToday();
+		Open(UIType.kRatingPopup);
+		return true;
+	}
+
 	public void ShowToastMessage(string message)
 	{
 		Debug.Log("Toast: " + message);

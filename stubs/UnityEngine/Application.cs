@@ -1,5 +1,5 @@
 // Stands in for UnityEngine.Application and RuntimePlatform/SystemLanguage/NetworkReachability:
-// paths set by the host, a platform that is neither iOS nor Android, and recorded OpenURL/Quit.
+// paths set by the host, the app id, a platform that is neither iOS nor Android, and recorded OpenURL/Quit.
 using System;
 using System.IO;
 
@@ -22,6 +22,7 @@ namespace UnityEngine
 		public static RuntimePlatform platform { get { return RuntimePlatform.WindowsPlayer; } }
 		public static int targetFrameRate { get; set; } = -1;
 		public static string version { get; set; } = "1.0";
+		public static string identifier { get; set; } = "com.DefaultCompany.PelbeLor";
 
 		/// <summary>The last URL the game asked to open (the host may read it).</summary>
 		public static string LastOpenedURL { get; private set; }

@@ -8,7 +8,7 @@ namespace BPCore.Logic
     [System.Serializable]
     public class EventPopupData
     {
-        public int type { get; set; }
+        public EventPopupType type { get; set; }
         public string path { get; set; }
         public string path2 { get; set; }
         public string resource { get; set; }
@@ -16,6 +16,12 @@ namespace BPCore.Logic
         public int shortcut { get; set; }
         public System.DateTime start_time { get; set; }
         public System.DateTime end_time { get; set; }
+        // The web list (EventPopupDataWebStorage) also carries these: the banner per language, the
+        // lowest stage level that sees it and the client build it needs.
+        public string resource_kr { get; set; }
+        public string resource_jp { get; set; }
+        public int level { get; set; }
+        public int version { get; set; }
 
 
         // 读取数据
@@ -25,7 +31,7 @@ namespace BPCore.Logic
             // must be boxed ints.
             EventPopupData data = new EventPopupData
             {
-                type = (int)plist["type"],
+                type = (EventPopupType)(int)plist["type"],
                 path = (string)plist["path"],
                 path2 = (string)plist["path2"],
                 resource = (string)plist["resource"],
@@ -33,6 +39,10 @@ namespace BPCore.Logic
                 shortcut = (int)plist["shortcut"],
 				start_time = System.Convert.ToDateTime((string)plist["start_time"]),
 				end_time = System.Convert.ToDateTime((string)plist["end_time"]),
+                resource_kr = (string)plist["resource_kr"],
+                resource_jp = (string)plist["resource_jp"],
+                level = (int)plist["level"],
+                version = (int)plist["version"],
             };
             return data;
         }
