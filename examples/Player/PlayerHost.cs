@@ -127,9 +127,17 @@ public static class PlayerHost
 		}
 		string className = target.Substring(0, dot);
 		string methodName = target.Substring(dot + 1);
+		// Class[Name] picks the component on the object of that name, where several are live.
+		string objectName = null;
+		int bracket = className.IndexOf('[');
+		if (bracket > 0 && className.EndsWith("]"))
+		{
+			objectName = className.Substring(bracket + 1, className.Length - bracket - 2);
+			className = className.Substring(0, bracket);
+		}
 
 		MonoBehaviour component = EngineHost.LiveBehaviours
-			.Where(b => b.GetType().Name == className)
+			.Where(b => b.GetType().Name == className && (objectName == null || b.gameObject.name == objectName))
 			.OrderByDescending(b => b.gameObject.activeInHierarchy)
 			.FirstOrDefault();
 		if (component == null)
