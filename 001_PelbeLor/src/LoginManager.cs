@@ -13,6 +13,8 @@ public class LoginManager : TMonoSingleton<LoginManager>
 	/// </summary>
 	public bool isFirstLogin;
 
+	private const string m_kStageDataBundleName = "stagedata";
+
 	public override void Initialize()
 	{
 		TMonoSingleton<SPASSNSManager>.Create();
@@ -25,8 +27,13 @@ public class LoginManager : TMonoSingleton<LoginManager>
 		TMonoSingleton<IAPManager>.Create();
 		TMonoSingleton<BPNotificationManager>.Create();
 		TMonoSingleton<StageManager>.Create();
-		TMonoSingleton<EventStageManager>.Create();
 		TMonoSingleton<GameManager>.Create();
+		TMonoSingleton<SpriteManager>.Create();
+		TMonoSingleton<TileSpriteManager>.Create();
+		TMonoSingleton<NPCManager>.Create();
+		TMonoSingleton<TutorialMananger>.Create();
+		TMonoSingleton<WeeklyRankManager>.Create();
+		TMonoSingleton<SpecialOfferManager>.Create();
 	}
 
 	public override void Destroy()
@@ -40,13 +47,43 @@ public class LoginManager : TMonoSingleton<LoginManager>
 	public void StartLogin()
 	{
 		StopAllCoroutines();
+		StartCoroutine(login());
+	}
+
+	private IEnumerator login()
+	{
+		yield return StartCoroutine(loadAssetBundles());
 		Debug.Log("Login: " + (TMonoSingleton<UserManager>.Instance.IsRecoverID() ? "recovering account " + TMonoSingleton<UserManager>.Instance.RecoverID
 			: string.IsNullOrEmpty(TMonoSingleton<UserManager>.Instance.UserProperty.userID) ? "a new guest account" : "account " + TMonoSingleton<UserManager>.Instance.UserProperty.userID));
 		TMonoSingleton<MissionManager>.Instance.ResetAll();
 		TMonoSingleton<AchievementManager>.Instance.ResetAll();
 		TMonoSingleton<BPNetworkManager>.Instance.IsLoggedIn = false;
 		TMonoSingleton<BPNetworkManager>.Instance.initNetwork();
-		StartCoroutine(LoginCheck());
+		yield return StartCoroutine(LoginCheck());
+	}
+
+	/// <summary>
+	/// On the first login, checks the bundle versions on the bundle server, downloads the bundles
+	/// (or takes them from the cache) and makes the stage managers that read the stage data
+	/// bundle; the login screen's version shows the stage data's version.
+	/// </summary>
+	private IEnumerator loadAssetBundles()
+	{
+		AssetBundleDownLoader downLoader = TMonoSingleton<AssetBundleDownLoader>.Instance;
+		if (downLoader == null)
+		{
+			downLoader = TMonoSingleton<AssetBundleDownLoader>.Create();
+			downLoader.SetURL(NetworkConfig.AssetBundleUrl, NetworkConfig.AssetBundleUrl2);
+			yield return StartCoroutine(downLoader.CheckNewVersion((isNewVersion) => Debug.Log("Bundles: " + (isNewVersion ? "new version" : "up to date"))));
+			yield return StartCoroutine(downLoader.Download((info) => Debug.Log(string.Format("Bundles: {0}/{1} {2:0}%", info.current, info.total, info.currentProgress * 100f))));
+
+			TMonoSingleton<BonusStageManager>.Create();
+			TMonoSingleton<EventStageManager>.Create();
+			TMonoSingleton<WeekendStageManager>.Create();
+		}
+
+		UILogin uiLogin = TMonoSingleton<UIManager>.Instance.GetUI<UILogin>(UIType.kLoginBase);
+		uiLogin.UpdateVersionText(downLoader.GetBundleVersion(m_kStageDataBundleName));
 	}
 
 	/// <summary>

@@ -5,7 +5,8 @@ using UnityEngine;
 
 /// <summary>
 /// The server addresses and network settings, read from StreamingAssets/NetworkConfig.txt (lines
-/// key=value): RequestUrl (the game server), EventPopUp (the event popup list) and
+/// key=value): RequestUrl (the game server), EventPopUp (the event popup list),
+/// AssetBundleUrl and AssetBundleUrl2 (the asset bundle server and its fallback) and
 /// TimeOutAssetBundle (seconds).
 /// </summary>
 public static class NetworkConfig
@@ -23,6 +24,16 @@ public static class NetworkConfig
 	public static string EventPopUp
 	{
 		get { return getValue("EventPopUp"); }
+	}
+
+	public static string AssetBundleUrl
+	{
+		get { return getValue("AssetBundleUrl"); }
+	}
+
+	public static string AssetBundleUrl2
+	{
+		get { return getValue("AssetBundleUrl2"); }
 	}
 
 	public static TimeSpan TimeOutAssetBundle

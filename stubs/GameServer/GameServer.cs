@@ -121,6 +121,11 @@ namespace PelbeLor.GameServer
 		void serve(HttpListenerContext context)
 		{
 			HttpListenerRequest request = context.Request;
+			if (request.HttpMethod == "GET" && request.Url.AbsolutePath.StartsWith(BundleFiles.UrlPrefix))
+			{
+				BundleFiles.Serve(context);
+				return;
+			}
 			if (request.HttpMethod != "POST")
 			{
 				reply(context, 405, "POST a form with one field \"" + FieldName + "\"");

@@ -1,5 +1,6 @@
 // Stands in for UnityEngine.WWW and WWWForm: the request is carried out at once (real HTTP,
-// blocking, or a file:// read), so it is finished before the next frame.
+// blocking, or a file:// read) and reports done from the next frame on, as a request finished
+// before the next frame would.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -15,6 +16,8 @@ namespace UnityEngine
 
 		string m_folder;	// a file:// URL naming a folder (an unpacked asset bundle)
 		AssetBundle m_bundle;
+
+		readonly int m_startFrame = Time.frameCount;
 
 		public WWW(string url) { Perform(url, null); }
 		public WWW(string url, WWWForm form) { Perform(url, form); }
@@ -51,7 +54,8 @@ namespace UnityEngine
 		public Texture2D texture { get { return string.IsNullOrEmpty(error) ? Texture2D.FromImageBytes(m_bytes) : null; } }
 
 		public string error { get; private set; }
-		public bool isDone { get; private set; }
+		bool m_performed;
+		public bool isDone { get { return m_performed && Time.frameCount > m_startFrame; } }
 		public float progress { get { return isDone ? 1f : 0f; } }
 		public byte[] bytes { get { return m_bytes; } }
 		public string text
@@ -89,7 +93,7 @@ namespace UnityEngine
 			{
 				error = e.InnerException != null ? e.InnerException.Message : e.Message;
 			}
-			isDone = true;
+			m_performed = true;
 		}
 
 		public void Dispose() { }

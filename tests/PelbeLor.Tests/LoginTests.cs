@@ -45,7 +45,7 @@ public class LoginTests : IDisposable
 	}
 
 	/// <summary>
-	/// The game's folder with the real Resources and a StreamingAssets whose RequestUrl is url.
+	/// The game's folder with the real Resources and a StreamingAssets whose server URLs are url.
 	/// </summary>
 	private static string dataPathFor(string url)
 	{
@@ -56,7 +56,8 @@ public class LoginTests : IDisposable
 		{
 			File.Copy(file, Path.Combine(streamingAssets, Path.GetFileName(file)));
 		}
-		File.WriteAllText(Path.Combine(streamingAssets, "NetworkConfig.txt"), "RequestUrl=" + url + "\nEventPopUp=" + url + "eventpopup\nTimeOutAssetBundle=30\n");
+		string config = Path.Combine(streamingAssets, "NetworkConfig.txt");
+		File.WriteAllText(config, File.ReadAllText(config).Replace("http://127.0.0.1:18080/", url));
 		Directory.CreateSymbolicLink(Path.Combine(dataPath, "Resources"), Path.Combine(TestHost.DataPath, "Resources"));
 		return dataPath;
 	}
@@ -98,7 +99,7 @@ public class LoginTests : IDisposable
 		string saveFolder = TestHost.NewSaveFolder();
 		bootAndLogin(saveFolder);
 		Assert.Contains("m_termPanel: on", screenText());
-		Assert.Contains("m_textVersion: on \"v1.0.0\"", screenText());
+		Assert.Contains("m_textVersion: on \"v1.0.0.1\"", screenText());
 		string uid = ClientDataManager.Instance.UserUID;
 		Assert.Equal(1001, ClientDataManager.Instance.CurrentCharacter.m_id);
 
