@@ -14,6 +14,7 @@ public class LogicDataManager : TMonoSingleton<LogicDataManager>
 	private BonusStageDataStorage m_bonusStageDataStorage;
 	private RankingMapDataStorage m_rankingMapDataStorage;
 	private EventMapDataStorage m_eventMapDataStorage;
+	private WeekendMapDataStorage m_weekendMapDataStorage;
 	private CharacterDataStorage m_characterDataStorage;
 	private SkillDataStorage m_skillDataStorage;
 	private CharacterCombineDataStorage m_characterCombineDataStorage;
@@ -31,6 +32,7 @@ public class LogicDataManager : TMonoSingleton<LogicDataManager>
 	public BonusStageDataStorage BonusStageDataStorage { get { return m_bonusStageDataStorage; } }
 	public RankingMapDataStorage RankingMapDataStorage { get { return m_rankingMapDataStorage; } }
 	public EventMapDataStorage EventMapDataStorage { get { return m_eventMapDataStorage; } }
+	public WeekendMapDataStorage WeekendMapDataStorage { get { return m_weekendMapDataStorage; } }
 	public CharacterDataStorage CharacterDataStorage { get { return m_characterDataStorage; } }
 	public SkillDataStorage SkillDataStorage { get { return m_skillDataStorage; } }
 	public CharacterCombineDataStorage CharacterCombineDataStorage { get { return m_characterCombineDataStorage; } }
@@ -68,6 +70,7 @@ public class LogicDataManager : TMonoSingleton<LogicDataManager>
 		m_bonusStageDataStorage = new BonusStageDataStorage(string.Empty);
 		m_rankingMapDataStorage = new RankingMapDataStorage(string.Empty);
 		m_eventMapDataStorage = new EventMapDataStorage(string.Empty);
+		m_weekendMapDataStorage = new WeekendMapDataStorage(string.Empty);
 		m_characterDataStorage = new CharacterDataStorage(string.Empty);
 		m_skillDataStorage = new SkillDataStorage(string.Empty);
 		m_characterCombineDataStorage = new CharacterCombineDataStorage(string.Empty);

@@ -104,6 +104,17 @@ public class SceneManager : TMonoSingleton<SceneManager>
 			TMonoSingleton<LoginManager>.Create();
 		}
 
+		// The main screen shows the event running by server time, and on its first visit loads the
+		// server's notice banners, which the world map shows once it has loaded.
+		if (scene == SceneType.kMain)
+		{
+			TMonoSingleton<EventStageManager>.Instance.UpdateCurrentEventStageNewData();
+			if (TMonoSingleton<EventPopupManager>.Instance == null)
+			{
+				yield return StartCoroutine(TMonoSingleton<EventPopupManager>.Create().LoadEventPopupData());
+			}
+		}
+
 		UIType uiType;
 		if (m_sceneUITypes.TryGetValue(scene, out uiType))
 		{

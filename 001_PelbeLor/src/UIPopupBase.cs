@@ -12,6 +12,8 @@ public abstract class UIPopupBase : UIBase
 	protected static readonly int m_kClosePopupHashID = Animator.StringToHash("ClosePopup");
 	protected static readonly int m_kBackPopupHashID = Animator.StringToHash("BackPopup");
 
+	private Coroutine m_closeAnimationEnd;
+
 	public override void Open()
 	{
 		base.Open();
@@ -28,6 +30,12 @@ public abstract class UIPopupBase : UIBase
 	/// </summary>
 	public void OpenAnimationPopup(Animator animator, int stateHash)
 	{
+		// The open animation replaces a close animation still playing, whose end then never comes.
+		if (m_closeAnimationEnd != null)
+		{
+			StopCoroutine(m_closeAnimationEnd);
+			m_closeAnimationEnd = null;
+		}
 		if (animator != null)
 		{
 			animator.Play(stateHash);
@@ -53,7 +61,7 @@ public abstract class UIPopupBase : UIBase
 
 		if (gameObject.activeInHierarchy)
 		{
-			StartCoroutine(animationEnd(aniEventDisableObject));
+			m_closeAnimationEnd = StartCoroutine(animationEnd(aniEventDisableObject));
 		}
 		else
 		{

@@ -1,13 +1,15 @@
 using System.Collections.Generic;
 using UnityEngine;
 using TMPro;
+using BPCore.Data;
 using BPProtocol;
 using BPCore.Logic;
 using PelbeLor.Library;
 
 /// <summary>
 /// The stage ranking beside the stage popup: the best scores of the player, the friends and the
-/// NPCs on the current stage, best first, one row each, made from the row prefab.
+/// NPCs on the current stage, best first, one row each, made from the row prefab. In the weekly
+/// rank scene it is the scene's screen: the season's ranking and its stages.
 /// </summary>
 public class UIRank : UIBase
 {
@@ -26,6 +28,43 @@ public class UIRank : UIBase
 	public override UIType GetUIType()
 	{
 		return UIType.kRank;
+	}
+
+	public override void Open()
+	{
+		base.Open();
+		if (TMonoSingleton<SceneManager>.Instance.CurrentScene == SceneType.kWeelkyRank)
+		{
+			TMonoSingleton<BPNetworkManager>.Instance.GetRankingMapData(() => { });
+		}
+	}
+
+	/// <summary>
+	/// Leaving the weekly rank scene goes back to the main scene.
+	/// </summary>
+	public override void Close()
+	{
+		if (TMonoSingleton<SceneManager>.Instance.CurrentScene == SceneType.kWeelkyRank)
+		{
+			TMonoSingleton<SceneManager>.Instance.ChangeScene(SceneType.kMain);
+			return;
+		}
+		base.Close();
+	}
+
+	/// <summary>
+	/// A stage button of the weekly rank scene (index from 0 in the running season's stages)
+	/// opens the stage popup for that stage.
+	/// </summary>
+	public void OnStageEnter(int index)
+	{
+		RankingMapData season = TMonoSingleton<LogicDataManager>.Instance.RankingMapDataStorage.GetSeasonData(TimeUtility.ServerBaseUtcNow);
+		if (season == null || index >= season.stageList.Count)
+		{
+			return;
+		}
+		TMonoSingleton<StageManager>.Instance.SetCurrentStageNum(PlayType.kWeeklyRank, season.stageList[index]);
+		TMonoSingleton<UIManager>.Instance.Open(UIType.kStagePopup);
 	}
 
 	/// <summary>

@@ -6,8 +6,8 @@ using BPCore.Logic;
 using PelbeLor.Library;
 
 /// <summary>
-/// The weekend stage: the running weekend (its season, stage, end time and star-tier rewards)
-/// and the weekend stages' specs from the downloaded stage data.
+/// The weekend stage: the running weekend season (its stage, end time and star-tier rewards, from
+/// the weekend table by server time) and the weekend stages' specs from the downloaded stage data.
 /// </summary>
 public class WeekendStageManager : TMonoSingleton<WeekendStageManager>
 {
@@ -15,19 +15,21 @@ public class WeekendStageManager : TMonoSingleton<WeekendStageManager>
 	private const string m_kStageDataAssetName = "WeekendStageData";
 
 	private List<StageSpec> m_weekendStageSpecs = new List<StageSpec>();
-	private WeekendMapData m_weekendMapData = null;
 
 	/// <summary>
-	/// The running weekend; null when none is set.
+	/// The weekend season running by server time; null when none runs.
 	/// </summary>
-	public WeekendMapData WeekendMapData { get { return m_weekendMapData; } }
+	public WeekendMapData WeekendMapData
+	{
+		get { return TMonoSingleton<LogicDataManager>.Instance.WeekendMapDataStorage.GetSeasonData(TimeUtility.ServerBaseUtcNow); }
+	}
 
 	/// <summary>
-	/// True while a weekend is set and has not ended by server time.
+	/// True while a weekend season runs by server time.
 	/// </summary>
 	public bool IsWeekendTime
 	{
-		get { return m_weekendMapData != null && TimeUtility.ServerBaseUtcNow < m_weekendMapData.endTime; }
+		get { return WeekendMapData != null; }
 	}
 
 	public override void Initialize()
@@ -63,7 +65,8 @@ public class WeekendStageManager : TMonoSingleton<WeekendStageManager>
 	/// </summary>
 	public int GetSeasonID()
 	{
-		return IsWeekendTime ? m_weekendMapData.SeasonID : 0;
+		WeekendMapData weekendMapData = WeekendMapData;
+		return weekendMapData != null ? weekendMapData.SeasonID : 0;
 	}
 
 	public StageSpec GetStageSpec(int stageNum)

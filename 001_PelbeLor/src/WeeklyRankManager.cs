@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using BPCore.Data;
+using BPCore.Logic;
 using BPProtocol;
 using PelbeLor.Library;
 
@@ -16,10 +18,12 @@ public class WeeklyRankManager : TMonoSingleton<WeeklyRankManager>
 	}
 
 	/// <summary>
-	/// The 0-based place of a stage among the season's stages.
+	/// The 0-based place of a stage among the stages of the season running by server time; -1
+	/// when no season runs or the stage is not one of them.
 	/// </summary>
 	public int GetStageIndex(int stageNum)
 	{
-		throw new NotImplementedException("#10");
+		RankingMapData season = TMonoSingleton<LogicDataManager>.Instance.RankingMapDataStorage.GetSeasonData(TimeUtility.ServerBaseUtcNow);
+		return season == null ? -1 : season.stageList.IndexOf(stageNum);
 	}
 }

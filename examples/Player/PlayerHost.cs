@@ -238,6 +238,11 @@ public static class PlayerHost
 		{
 			return onOff(obj) + " [" + ((UnityEngine.UI.InputField)value).text + "]";
 		}
+		if (value is UnityEngine.UI.RawImage)
+		{
+			Texture texture = ((UnityEngine.UI.RawImage)value).texture;
+			return onOff(obj) + (((UnityEngine.UI.RawImage)value).enabled && texture != null ? " texture " + texture.name : "");
+		}
 		if (value is GameObject || value is Component)
 		{
 			return obj == null ? null : onOff(obj);

@@ -383,9 +383,10 @@ namespace PelbeLor.GameServer
 					result.ReceivedRewardTier = info.ReceivedRewardTier;
 					break;
 				case PlayType.GrandOpen:
-					if (firstClear)
+					RewardInfo eventReward;
+					if (firstClear && ServerTables.EventStageRewards.TryGetValue(m.Stage, out eventReward))
 					{
-						rewards.Add(ServerTables.EventStageReward);
+						rewards.Add(eventReward);
 					}
 					break;
 			}

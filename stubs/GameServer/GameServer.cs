@@ -126,6 +126,11 @@ namespace PelbeLor.GameServer
 				BundleFiles.Serve(context);
 				return;
 			}
+			if (request.HttpMethod == "GET" && request.Url.AbsolutePath == BundleFiles.EventPopupPath)
+			{
+				BundleFiles.ServeEventPopups(context, m_url);
+				return;
+			}
 			if (request.HttpMethod != "POST")
 			{
 				reply(context, 405, "POST a form with one field \"" + FieldName + "\"");

@@ -1,15 +1,27 @@
+extern alias gameserver;
+
 using System;
 using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using UnityEngine;
 using Xunit;
+using GameServer = gameserver::PelbeLor.GameServer.GameServer;
 
 // The engine stand-in is one process-wide world, so tests run one at a time.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
-/// Starts the game as the Player does, on a save folder of the test's own.
+/// Starts the game as the Player does, on a save folder of the test's own; for network tests the
+/// stand-in server on a free loopback port, which the game finds through its own setting
+/// (NetworkConfig.txt in a copy of StreamingAssets).
 /// </summary>
 public static class TestHost
 {
+	public static readonly string ServerUrl = "http://127.0.0.1:" + freePort() + "/";
+	private static readonly string s_serverDataPath = dataPathFor(ServerUrl);
+
 	public static string DataPath
 	{
 		get { return PlayerHost.FindDataPath(AppContext.BaseDirectory); }
@@ -25,5 +37,73 @@ public static class TestHost
 	public static void Start(string scene, string saveFolder = null)
 	{
 		PlayerHost.Start(DataPath, saveFolder ?? NewSaveFolder(), scene);
+	}
+
+	public static GameServer StartServer(string stateFile)
+	{
+		GameServer server = new GameServer(ServerUrl, stateFile);
+		server.Start();
+		return server;
+	}
+
+	private static int freePort()
+	{
+		TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+		listener.Start();
+		int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+		listener.Stop();
+		return port;
+	}
+
+	/// <summary>
+	/// The game's folder with the real Resources and a StreamingAssets whose server URLs are url.
+	/// </summary>
+	private static string dataPathFor(string url)
+	{
+		string dataPath = NewSaveFolder();
+		string streamingAssets = Path.Combine(dataPath, "StreamingAssets");
+		Directory.CreateDirectory(streamingAssets);
+		foreach (string file in Directory.GetFiles(Path.Combine(DataPath, "StreamingAssets")))
+		{
+			File.Copy(file, Path.Combine(streamingAssets, Path.GetFileName(file)));
+		}
+		string config = Path.Combine(streamingAssets, "NetworkConfig.txt");
+		File.WriteAllText(config, File.ReadAllText(config).Replace("http://127.0.0.1:18080/", url));
+		Directory.CreateSymbolicLink(Path.Combine(dataPath, "Resources"), Path.Combine(DataPath, "Resources"));
+		return dataPath;
+	}
+
+	public static T Live<T>() where T : MonoBehaviour
+	{
+		return EngineHost.LiveBehaviours.OfType<T>().FirstOrDefault(x => x.gameObject.activeInHierarchy);
+	}
+
+	/// <summary>
+	/// Boots on the save folder up to the login scene's finished login against the test server.
+	/// </summary>
+	public static void BootAndLogin(string saveFolder)
+	{
+		PlayerHost.Start(s_serverDataPath, saveFolder, PlayerHost.BootScene);
+		Assert.True(EngineHost.RunUntil(() => BPNetworkManager.Instance != null && BPNetworkManager.Instance.IsLoggedIn && Live<UILogin>() != null, 20f));
+	}
+
+	/// <summary>
+	/// A new user in the main scene: the first login's tutorial stage, then a second run's login.
+	/// </summary>
+	public static void LoginToMain(string saveFolder)
+	{
+		BootAndLogin(saveFolder);
+		Live<UILogin>().OnClickLogin();
+		Assert.True(EngineHost.RunUntil(() => SceneManager.Instance.CurrentScene == SceneType.kGame, 10f));
+		BootAndLogin(saveFolder);
+		Live<UILogin>().OnClickLogin();
+		Assert.True(EngineHost.RunUntil(() => SceneManager.Instance.CurrentScene == SceneType.kMain && Live<UICurrency>() != null, 10f));
+	}
+
+	public static string ScreenText()
+	{
+		StringWriter writer = new StringWriter();
+		PlayerHost.Screen(writer);
+		return writer.ToString();
 	}
 }
