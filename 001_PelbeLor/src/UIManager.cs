@@ -186,11 +186,15 @@ public class UIManager : TMonoSingleton<UIManager>
 
 	/// <summary>
 	/// A screen shows when it opens, also one whose Open does not show itself (the login screen
-	/// sits in its scene shown).
+	/// sits in its scene shown); a popup shows itself in its Open, which may ignore an open while
+	/// it shows or decline to show.
 	/// </summary>
 	private void show(UIBase ui)
 	{
-		ui.gameObject.SetActive(true);
+		if (!(ui is UIPopupBase))
+		{
+			ui.gameObject.SetActive(true);
+		}
 		ui.Open();
 	}
 

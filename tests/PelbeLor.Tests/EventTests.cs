@@ -42,4 +42,16 @@ public class EventTests : IDisposable
 		EngineHost.RunSeconds(1f);
 		Console.WriteLine(TestHost.ScreenText());
 	}
+
+	[Fact]
+	public void Scratch()
+	{
+		TestHost.LoginToMain(TestHost.NewSaveFolder());
+		TestHost.Live<UIMainState>().OnClickEventStageScene();
+		EngineHost.RunSeconds(3f);
+		Console.WriteLine(TestHost.ScreenText());
+		TestHost.Live<UIEventStage>().OnStageEnter(0);
+		EngineHost.RunSeconds(1f);
+		Console.WriteLine(TestHost.ScreenText());
+	}
 }

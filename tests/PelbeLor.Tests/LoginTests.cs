@@ -3,16 +3,14 @@ extern alias gameserver;
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Linq;
 using BPProtocol;
 using UnityEngine;
 using Xunit;
 using GameServer = gameserver::PelbeLor.GameServer.GameServer;
+using static TestHost;
 
 /// <summary>
-/// The login and the network session against the stand-in server, started in the test on a free
-/// loopback port; the game finds it through its own setting (NetworkConfig.txt in a copy of
-/// StreamingAssets).
+/// The login and the network session against the stand-in server, started in the test.
 /// </summary>
 public class LoginTests : IDisposable
 {
@@ -21,17 +19,12 @@ public class LoginTests : IDisposable
 
 	public LoginTests()
 	{
-		m_server = TestHost.StartServer(m_stateFile);
+		m_server = StartServer(m_stateFile);
 	}
 
 	public void Dispose()
 	{
 		m_server.Stop();
-	}
-
-	private static string text(string key)
-	{
-		return LogicDataManager.Instance.StringBagStorage.GetString(key);
 	}
 
 	private int serverUserCount()
@@ -43,22 +36,22 @@ public class LoginTests : IDisposable
 	public void AFirstRunJoinsAndLogsInAndASecondRunLogsTheSameUserIntoTheMainScene()
 	{
 		string saveFolder = TestHost.NewSaveFolder();
-		TestHost.BootAndLogin(saveFolder);
-		Assert.Contains("m_termPanel: on", TestHost.ScreenText());
-		Assert.Contains("m_textVersion: on \"v1.0.0.2\"", TestHost.ScreenText());
+		BootAndLogin(saveFolder);
+		Assert.Contains("m_termPanel: on", ScreenText());
+		Assert.Contains("m_textVersion: on \"v1.0.0.2\"", ScreenText());
 		string uid = ClientDataManager.Instance.UserUID;
 		Assert.Equal(1001, ClientDataManager.Instance.CurrentCharacter.m_id);
 
 		// The first login goes into the tutorial stage.
-		TestHost.Live<UILogin>().OnClickLogin();
+		Live<UILogin>().OnClickLogin();
 		Assert.True(EngineHost.RunUntil(() => SceneManager.Instance.CurrentScene == SceneType.kGame, 10f));
 
-		TestHost.BootAndLogin(saveFolder);
+		BootAndLogin(saveFolder);
 		Assert.Equal(uid, ClientDataManager.Instance.UserUID);
 		Assert.Equal(1, serverUserCount());
-		TestHost.Live<UILogin>().OnClickLogin();
-		Assert.True(EngineHost.RunUntil(() => SceneManager.Instance.CurrentScene == SceneType.kMain && TestHost.Live<UICurrency>() != null, 10f));
-		string screen = TestHost.ScreenText();
+		Live<UILogin>().OnClickLogin();
+		Assert.True(EngineHost.RunUntil(() => SceneManager.Instance.CurrentScene == SceneType.kMain && Live<UICurrency>() != null, 10f));
+		string screen = ScreenText();
 		Assert.Contains("m_textGold: on \"1000\"", screen);
 		Assert.Contains("m_textCash: on \"20\"", screen);
 		Assert.Contains("m_textLife: on \"4\"", screen);
@@ -67,10 +60,10 @@ public class LoginTests : IDisposable
 	[Fact]
 	public void AfterAServerRestartARequestLogsInAgainAndWithTheServerDownThreeTriesGoBackToTheLoginScene()
 	{
-		TestHost.BootAndLogin(TestHost.NewSaveFolder());
+		BootAndLogin(TestHost.NewSaveFolder());
 		string oldSessionKey = ClientDataManager.Instance.LastSessionKey;
 		m_server.Stop();
-		m_server = TestHost.StartServer(m_stateFile);
+		m_server = StartServer(m_stateFile);
 
 		bool entered = false;
 		BPNetworkManager.Instance.SendStageEnter(1, PlayType.Normal, new List<ItemInfo>(), () => entered = true, (type, error) => { });
@@ -78,30 +71,30 @@ public class LoginTests : IDisposable
 		Assert.NotEqual(oldSessionKey, ClientDataManager.Instance.LastSessionKey);
 
 		m_server.Stop();
-		UILogin login = TestHost.Live<UILogin>();
+		UILogin login = Live<UILogin>();
 		BPNetworkManager.Instance.SendStageEnter(1, PlayType.Normal, new List<ItemInfo>(), () => entered = false, (type, error) => { });
 		foreach (string message in new[] { "error.message.network1", "error.message.network1", "error.message.network2" })
 		{
 			EngineHost.RunFrames(30);
-			Assert.Contains("m_textDescription: on \"" + text(message) + "\"", TestHost.ScreenText());
-			TestHost.Live<UIMessagePopUp>().OnClickOk();
+			Assert.Contains("m_textDescription: on \"" + Text(message) + "\"", ScreenText());
+			Live<UIMessagePopUp>().OnClickOk();
 		}
-		Assert.True(EngineHost.RunUntil(() => login == null && TestHost.Live<UILogin>() != null, 10f));
+		Assert.True(EngineHost.RunUntil(() => login == null && Live<UILogin>() != null, 10f));
 		Assert.True(entered);
 	}
 
 	[Fact]
 	public void RecoveringWithAnAccountsIdAndPasswordLogsThatAccountIn()
 	{
-		TestHost.BootAndLogin(TestHost.NewSaveFolder());
+		BootAndLogin(TestHost.NewSaveFolder());
 		string id = UserManager.Instance.UserProperty.userID;
 		string password = UserManager.Instance.UserProperty.userPW;
 		string uid = ClientDataManager.Instance.UserUID;
 
-		TestHost.BootAndLogin(TestHost.NewSaveFolder());
+		BootAndLogin(TestHost.NewSaveFolder());
 		Assert.NotEqual(uid, ClientDataManager.Instance.UserUID);
-		TestHost.Live<UILogin>().OnClickRecoverAccount();
-		RecoverAccountPanel panel = TestHost.Live<RecoverAccountPanel>();
+		Live<UILogin>().OnClickRecoverAccount();
+		RecoverAccountPanel panel = Live<RecoverAccountPanel>();
 		panel.OnEndEditID(id);
 		panel.OnEndEditPassword(password);
 		panel.OnClickRecover();
@@ -114,7 +107,7 @@ public class LoginTests : IDisposable
 	[Fact]
 	public void RequestsAreAnsweredOneAtATimeInTheOrderMade()
 	{
-		TestHost.BootAndLogin(TestHost.NewSaveFolder());
+		BootAndLogin(TestHost.NewSaveFolder());
 		List<string> answered = new List<string>();
 		NetworkManager.Instance.RequestMessage<PostDataRequestMessage, PostDataResultMessage>(new PostDataRequestMessage(), result => answered.Add("post"), error => { });
 		NetworkManager.Instance.RequestMessage<MissionInfoRequest, MissionInfoResult>(new MissionInfoRequest(), result => answered.Add("mission"), error => { });
@@ -128,7 +121,7 @@ public class LoginTests : IDisposable
 	[Fact]
 	public void AListedErrorGoesBackToTheCallerAndAnyOtherShowsAMessageThatLeadsToTheLoginScene()
 	{
-		TestHost.BootAndLogin(TestHost.NewSaveFolder());
+		BootAndLogin(TestHost.NewSaveFolder());
 		string failed = null;
 		BPNetworkManager.Instance.GetDailyReward(true, (reward, result) => { }, (type, error) => failed = "unused");
 		BPNetworkManager.Instance.GetDailyReward(true, (reward, result) => { }, (type, error) => failed = error);
@@ -137,13 +130,13 @@ public class LoginTests : IDisposable
 
 		// The stand-in store and server know no purchase: the server's iap_key error is not one the
 		// caller handles.
-		UILogin login = TestHost.Live<UILogin>();
+		UILogin login = Live<UILogin>();
 		bool called = false;
 		IAPManager.Instance.RequestIAPValidation(new IAPValidationRequest(), (error, result) => called = true);
-		Assert.True(EngineHost.RunUntil(() => TestHost.Live<UIMessagePopUp>() != null, 10f));
-		Assert.Contains("m_textDescription: on \"" + text("error.message.network2") + "\"", TestHost.ScreenText());
-		TestHost.Live<UIMessagePopUp>().OnClickOk();
-		Assert.True(EngineHost.RunUntil(() => login == null && TestHost.Live<UILogin>() != null, 10f));
+		Assert.True(EngineHost.RunUntil(() => Live<UIMessagePopUp>() != null, 10f));
+		Assert.Contains("m_textDescription: on \"" + Text("error.message.network2") + "\"", ScreenText());
+		Live<UIMessagePopUp>().OnClickOk();
+		Assert.True(EngineHost.RunUntil(() => login == null && Live<UILogin>() != null, 10f));
 		Assert.False(called);
 	}
 }

@@ -13,14 +13,14 @@ using GameServer = gameserver::PelbeLor.GameServer.GameServer;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
-/// Starts the game as the Player does, on a save folder of the test's own; for network tests the
-/// stand-in server on a free loopback port, which the game finds through its own setting
-/// (NetworkConfig.txt in a copy of StreamingAssets).
+/// Starts the game as the Player does, on a save folder of the test's own; with the stand-in
+/// server started in the test on a free loopback port, which the game finds through its own
+/// setting (NetworkConfig.txt in a copy of StreamingAssets).
 /// </summary>
 public static class TestHost
 {
 	public static readonly string ServerUrl = "http://127.0.0.1:" + freePort() + "/";
-	private static readonly string s_serverDataPath = dataPathFor(ServerUrl);
+	private static string s_serverDataPath;
 
 	public static string DataPath
 	{
@@ -39,13 +39,6 @@ public static class TestHost
 		PlayerHost.Start(DataPath, saveFolder ?? NewSaveFolder(), scene);
 	}
 
-	public static GameServer StartServer(string stateFile)
-	{
-		GameServer server = new GameServer(ServerUrl, stateFile);
-		server.Start();
-		return server;
-	}
-
 	private static int freePort()
 	{
 		TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
@@ -56,21 +49,32 @@ public static class TestHost
 	}
 
 	/// <summary>
-	/// The game's folder with the real Resources and a StreamingAssets whose server URLs are url.
+	/// The game's folder with the real Resources and a StreamingAssets whose server URLs are
+	/// ServerUrl.
 	/// </summary>
-	private static string dataPathFor(string url)
+	private static string serverDataPath()
 	{
-		string dataPath = NewSaveFolder();
-		string streamingAssets = Path.Combine(dataPath, "StreamingAssets");
-		Directory.CreateDirectory(streamingAssets);
-		foreach (string file in Directory.GetFiles(Path.Combine(DataPath, "StreamingAssets")))
+		if (s_serverDataPath == null)
 		{
-			File.Copy(file, Path.Combine(streamingAssets, Path.GetFileName(file)));
+			s_serverDataPath = NewSaveFolder();
+			string streamingAssets = Path.Combine(s_serverDataPath, "StreamingAssets");
+			Directory.CreateDirectory(streamingAssets);
+			foreach (string file in Directory.GetFiles(Path.Combine(DataPath, "StreamingAssets")))
+			{
+				File.Copy(file, Path.Combine(streamingAssets, Path.GetFileName(file)));
+			}
+			string config = Path.Combine(streamingAssets, "NetworkConfig.txt");
+			File.WriteAllText(config, File.ReadAllText(config).Replace("http://127.0.0.1:18080/", ServerUrl));
+			Directory.CreateSymbolicLink(Path.Combine(s_serverDataPath, "Resources"), Path.Combine(DataPath, "Resources"));
 		}
-		string config = Path.Combine(streamingAssets, "NetworkConfig.txt");
-		File.WriteAllText(config, File.ReadAllText(config).Replace("http://127.0.0.1:18080/", url));
-		Directory.CreateSymbolicLink(Path.Combine(dataPath, "Resources"), Path.Combine(DataPath, "Resources"));
-		return dataPath;
+		return s_serverDataPath;
+	}
+
+	public static GameServer StartServer(string stateFile)
+	{
+		GameServer server = new GameServer(ServerUrl, stateFile);
+		server.Start();
+		return server;
 	}
 
 	public static T Live<T>() where T : MonoBehaviour
@@ -79,11 +83,11 @@ public static class TestHost
 	}
 
 	/// <summary>
-	/// Boots on the save folder up to the login scene's finished login against the test server.
+	/// Boots on the save folder up to the login scene's finished login.
 	/// </summary>
 	public static void BootAndLogin(string saveFolder)
 	{
-		PlayerHost.Start(s_serverDataPath, saveFolder, PlayerHost.BootScene);
+		PlayerHost.Start(serverDataPath(), saveFolder, PlayerHost.BootScene);
 		Assert.True(EngineHost.RunUntil(() => BPNetworkManager.Instance != null && BPNetworkManager.Instance.IsLoggedIn && Live<UILogin>() != null, 20f));
 	}
 
@@ -105,5 +109,10 @@ public static class TestHost
 		StringWriter writer = new StringWriter();
 		PlayerHost.Screen(writer);
 		return writer.ToString();
+	}
+
+	public static string Text(string key)
+	{
+		return LogicDataManager.Instance.StringBagStorage.GetString(key);
 	}
 }
