@@ -2,8 +2,13 @@ extern alias gameserver;
 
 using System;
 using System.IO;
+using System.Linq;
+using BPCore.Data;
+using BPProtocol;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
+using static TestHost;
 using GameServer = gameserver::PelbeLor.GameServer.GameServer;
 
 /// <summary>
@@ -12,46 +17,111 @@ using GameServer = gameserver::PelbeLor.GameServer.GameServer;
 /// </summary>
 public class EventTests : IDisposable
 {
-	private readonly GameServer m_server = TestHost.StartServer(Path.Combine(TestHost.NewSaveFolder(), "server.json"));
+	private readonly GameServer m_server = StartServer(Path.Combine(NewSaveFolder(), "server.json"));
 
 	public void Dispose()
 	{
 		m_server.Stop();
 	}
 
+	private static void showBanners()
+	{
+		EventPopupManager.Instance.StartCoroutine(EventPopupManager.Instance.displayNoticePopups());
+	}
+
+	/// <summary>
+	/// The banner image showing after a second; null when none shows.
+	/// </summary>
 	private static string banner()
 	{
 		EngineHost.RunSeconds(1f);
-		UIEventPopup popup = TestHost.Live<UIEventPopup>();
-		return popup == null ? null : popup.GetComponentInChildren<UnityEngine.UI.RawImage>().texture.name;
+		UIEventPopup popup = Live<UIEventPopup>();
+		return popup == null ? null : popup.GetComponentInChildren<RawImage>().texture.name;
 	}
 
 	[Fact]
 	public void TheMainSceneShowsTheServersBannersByPriorityAndABannerLeadsWhereItSays()
 	{
-		TestHost.LoginToMain(TestHost.NewSaveFolder());
-		EventPopupManager popups = EventPopupManager.Instance;
-		popups.StartCoroutine(popups.displayNoticePopups());
+		LoginToMain(NewSaveFolder());
+		showBanners();
 
 		Assert.Equal("eventstage", banner());
-		TestHost.Live<UIEventPopup>().OnClickCancel();
+		Live<UIEventPopup>().OnClickCancel();
 		Assert.Equal("weekend", banner());
-		TestHost.Live<UIEventPopup>().OnClickCancel();
+		Live<UIEventPopup>().OnClickCancel();
 		Assert.Equal("dailyreward", banner());
-		TestHost.Live<UIEventPopup>().OnClickContentImage();
-		EngineHost.RunSeconds(1f);
-		Console.WriteLine(TestHost.ScreenText());
+		Live<UIEventPopup>().OnClickContentImage();
+		Assert.Null(banner());
+		Assert.NotNull(Live<UIDailyReward>());
 	}
 
 	[Fact]
-	public void Scratch()
+	public void ABannerNotWantedTodayWaitsForTheNextServerDayAndTheWeekendBannerShowsOncePerSeason()
 	{
-		TestHost.LoginToMain(TestHost.NewSaveFolder());
-		TestHost.Live<UIMainState>().OnClickEventStageScene();
-		EngineHost.RunSeconds(3f);
-		Console.WriteLine(TestHost.ScreenText());
-		TestHost.Live<UIEventStage>().OnStageEnter(0);
-		EngineHost.RunSeconds(1f);
-		Console.WriteLine(TestHost.ScreenText());
+		LoginToMain(NewSaveFolder());
+		showBanners();
+		Assert.Equal("eventstage", banner());
+		Live<UIEventPopup>().GetComponentInChildren<Toggle>().isOn = true;
+		Live<UIEventPopup>().OnClickCancel();
+		Assert.Equal("weekend", banner());
+		Live<UIEventPopup>().OnClickCancel();
+		Assert.Equal("dailyreward", banner());
+		Live<UIEventPopup>().OnClickCancel();
+		Assert.Null(banner());
+
+		showBanners();
+		Assert.Equal("dailyreward", banner());
+		Live<UIEventPopup>().OnClickCancel();
+		TimeUtility.SetServerBaseTime(TimeUtility.ServerBaseUtcNow.AddDays(1));
+		showBanners();
+		Assert.Equal("eventstage", banner());
+	}
+
+	[Fact]
+	public void TheRunningEventIsTheOneWhoseWindowHoldsTheServerTimeAndItsStagesCountByTheirPlaceInIt()
+	{
+		BootAndLogin(NewSaveFolder());
+		EventStageManager events = EventStageManager.Instance;
+		ClientDataManager.Instance.StageClearInfos.Add(new StageClearInfo { PlayType = PlayType.Event, EventID = 1, Stage = 2 });
+		TimeUtility.SetServerBaseTime(new DateTime(2019, 12, 31, 23, 59, 59));
+		events.UpdateCurrentEventStageNewData();
+		Assert.Null(events.CurrentEventMapData);
+
+		TimeUtility.SetServerBaseTime(new DateTime(2020, 1, 1));
+		events.UpdateCurrentEventStageNewData();
+		Assert.Equal(1, events.CurrentEventMapData.eventID);
+		Assert.Equal(2, ClientDataManager.Instance.LastClearedEventStage);
+		Assert.Equal(2, events.GetEventStageIndex(3));
+		Assert.Equal(-1, events.GetEventStageIndex(4));
+		Assert.Equal(1, WeeklyRankManager.Instance.GetStageIndex(3));
+
+		TimeUtility.SetServerBaseTime(new DateTime(2040, 1, 1));
+		events.UpdateCurrentEventStageNewData();
+		Assert.Null(events.CurrentEventMapData);
+	}
+
+	[Fact]
+	public void TheLoginDownloadsTheStageDataBundleOnceAndTheStageManagersReadIt()
+	{
+		string saveFolder = NewSaveFolder();
+		StringWriter log = new StringWriter();
+		TextWriter console = Console.Out;
+		Console.SetOut(log);
+		try
+		{
+			BootAndLogin(saveFolder);
+			Assert.Equal(new[] { 1, 2 }, BonusStageManager.Instance.BonusStageSpecs.Select(x => x.Number));
+			Assert.Equal(new[] { 1, 2, 3 }, EventStageManager.Instance.EventStageSpecs.Select(x => x.Number));
+			Assert.Equal(1, WeekendStageManager.Instance.GetStageSpec(1).Number);
+			BootAndLogin(saveFolder);
+		}
+		finally
+		{
+			Console.SetOut(console);
+		}
+		string[] lines = log.ToString().Split('\n').Where(x => x.StartsWith("Bundles")).Select(x => x.Trim()).ToArray();
+		Assert.Equal(new[] { "Bundles: new version", "Bundles: 0/1 0%", "Bundles: 0/1 100%", "Bundles: 1/1 100%",
+			"Bundles: up to date", "Bundles: 0/0 0%", "Bundles: 0/0 100%", "Bundles: 0/0 100%" }, lines);
+		Assert.Contains("m_textVersion: on \"v1.0.0.2\"", ScreenText());
 	}
 }
