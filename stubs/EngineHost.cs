@@ -1,5 +1,5 @@
 // The host side of the engine stand-in (no Unity counterpart): what the Unity player itself does,
-// for examples/Player and the tests: reset, scene table, running frames, input keys.
+// for examples/Player and the tests: reset, scene table, running frames, input keys, pause.
 using System;
 using System.Collections.Generic;
 
@@ -7,8 +7,9 @@ namespace UnityEngine
 {
 	public static class EngineHost
 	{
-		/// <summary>Scene name -> the root MonoBehaviour type that the scene file would hold.</summary>
-		public static readonly Dictionary<string, Type> SceneTable = new Dictionary<string, Type>();
+		/// <summary>Scene name -> the root MonoBehaviour types that the scene file would hold, each on
+		/// a root object of its name (null: the scene holds none).</summary>
+		public static readonly Dictionary<string, Type[]> SceneTable = new Dictionary<string, Type[]>();
 
 		/// <summary>Destroys every object (kept ones too), keeps SceneTable, sets the paths, restarts
 		/// the clock, drops the cached PlayerPrefs (reloaded from the new folder), clears input and the quit flag. Plug-in state that a device keeps across runs
@@ -59,5 +60,9 @@ namespace UnityEngine
 		public static IEnumerable<MonoBehaviour> LiveBehaviours { get { return Engine.LiveBehaviours(); } }
 
 		public static void SetKey(KeyCode key, bool down) { Input.SetKey(key, down); }
+
+		/// <summary>The device sends the application to the background (true) or back (false): every
+		/// live behaviour gets OnApplicationPause, as in Unity.</summary>
+		public static void SetPaused(bool paused) { Engine.SendToAll("OnApplicationPause", paused); }
 	}
 }

@@ -56,6 +56,7 @@ public class ADManager : TMonoSingleton<ADManager>
 
         // Initialize the Google Mobile Ads SDK.
         MobileAds.Initialize(AdMobAppID);
+        ManualInitialize();
 
         m_adShownTime = DateTime.UtcNow;
     }

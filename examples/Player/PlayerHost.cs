@@ -8,7 +8,7 @@ using UnityEngine;
 
 /// <summary>
 /// Plays the Unity player's part for the game's scripts: it fills the scene table, loads a scene,
-/// runs frames and delivers the player's input lines (tap, wait, screen, quit).
+/// runs frames and delivers the player's input lines (tap, wait, screen, pause, resume, quit).
 /// </summary>
 public static class PlayerHost
 {
@@ -20,11 +20,12 @@ public static class PlayerHost
 	private static readonly SceneType[] m_gameScenes = { SceneType.kLogin, SceneType.kMain, SceneType.kGame, SceneType.kEventStage, SceneType.kWeelkyRank };
 
 	/// <summary>
-	/// The scene files' root components, by scene name.
+	/// The scene files' root components, by scene name (the boot scene also holds the push,
+	/// analytics and install-referrer objects).
 	/// </summary>
 	private static readonly string[][] m_sceneRoots =
 	{
-		new[] { BootScene, "ApplicationMain" },
+		new[] { BootScene, "ApplicationMain", "Onesignal", "SPASFirebase", "SpasInstallTracker" },
 		new[] { "StageEditor", "StageEditorMain" },
 		new[] { "EditorGameScene", "EditorGameMain" },
 		new[] { "ScoreEditorScene", "ScoreEditorManager" },
@@ -61,10 +62,10 @@ public static class PlayerHost
 		Assembly game = typeof(ApplicationMain).Assembly;
 		foreach (string[] root in m_sceneRoots)
 		{
-			Type type = game.GetType(root[1]);
-			if (type != null)
+			Type[] types = root.Skip(1).Select(name => game.GetType(name)).Where(type => type != null).ToArray();
+			if (types.Length > 0)
 			{
-				EngineHost.SceneTable[root[0]] = type;
+				EngineHost.SceneTable[root[0]] = types;
 			}
 		}
 		EngineHost.LoadScene(scene);
@@ -103,6 +104,11 @@ public static class PlayerHost
 				break;
 			case "screen":
 				Screen(output);
+				break;
+			case "pause":
+			case "resume":
+				// The device sends the game to the background and back.
+				EngineHost.SetPaused(words[0] == "pause");
 				break;
 			case "quit":
 				return false;

@@ -1,6 +1,8 @@
 // Stands in for the game's native device bridge (Android/iOS plug-in): the Get* calls answer
 // through the events with values from StreamingAssets/Device.txt (key=value lines: referrer,
-// network_country, sim_country, device_country, or country for all three).
+// network_country, sim_country, device_country, or country for all three). The install referrer
+// also goes to the scene object SpasInstallTracker (OnReferrer), as the native receiver's
+// UnitySendMessage would deliver it.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -36,7 +38,18 @@ namespace PelbeLor.Native
 			return key.EndsWith("_country") && values.TryGetValue("country", out v) ? v : null;
 		}
 
-		public void GetReferrer() { OnRefferrerEvent?.Invoke(Setting("referrer")); }
+		public void GetReferrer()
+		{
+			string referrer = Setting("referrer");
+			OnRefferrerEvent?.Invoke(referrer);
+			if (referrer != null) UnitySendMessage("SpasInstallTracker", "OnReferrer", referrer);
+		}
+
+		static void UnitySendMessage(string objectName, string method, string value)
+		{
+			foreach (MonoBehaviour b in Engine.LiveBehaviours())
+				if (b.gameObject.name == objectName) Engine.Send(b, method, value);
+		}
 		public void GetNetworkContryIso() { OnNetworkContryIsoEvent?.Invoke(Setting("network_country")); }
 		public void GetSimCountryIso() { OnSimCountryIsoEvent?.Invoke(Setting("sim_country")); }
 		public void GetDeviceCountryIso() { OnDeviceCountryIsoEvent?.Invoke(Setting("device_country")); }

@@ -1,5 +1,5 @@
 // Stands in for Firebase (FirebaseApp, DependencyStatus) and Firebase Analytics: dependencies
-// are always available; logged events are recorded locally.
+// are always available; logged events are recorded locally and written to the log.
 using System.Collections.Generic;
 using System.Threading.Tasks;
 
@@ -21,6 +21,6 @@ namespace Firebase.Analytics
 	{
 		public const string EventLogin = "login";
 		public static readonly List<string> LoggedEvents = new List<string>();
-		public static void LogEvent(string name) { lock (LoggedEvents) LoggedEvents.Add(name); }
+		public static void LogEvent(string name) { lock (LoggedEvents) LoggedEvents.Add(name); UnityEngine.Debug.Log("[Firebase] event " + name); }
 	}
 }

@@ -1,6 +1,8 @@
 // Stands in for the Google Mobile Ads plug-in (MobileAds, AdRequest, RewardBasedVideoAd):
-// a rewarded video loads at once, and Show plays it through: opening, started, rewarded, closed.
+// a rewarded video takes LoadSeconds of simulated time to load, and Show plays it through:
+// opening, started, rewarded, closed. Loads and shows are logged.
 using System;
+using UnityEngine;
 
 namespace GoogleMobileAds.Api
 {
@@ -35,7 +37,10 @@ namespace GoogleMobileAds.Api
 		static readonly RewardBasedVideoAd s_instance = new RewardBasedVideoAd();
 		public static RewardBasedVideoAd Instance { get { return s_instance; } }
 
-		bool m_loaded;
+		public const float LoadSeconds = 2f;
+
+		bool m_loaded, m_loading, m_hooked;
+		float m_readyTime;
 		public string AdUnitId { get; private set; }
 
 		public event EventHandler<EventArgs> OnAdLoaded;
@@ -46,10 +51,23 @@ namespace GoogleMobileAds.Api
 		public event EventHandler<EventArgs> OnAdClosed;
 		public event EventHandler<EventArgs> OnAdLeavingApplication;
 
+		/// <summary>The ad arrives LoadSeconds later (a frame checks); a load already under way goes on
+		/// (within LoadSeconds also after the host restarted the clock).</summary>
 		public void LoadAd(AdRequest request, string adUnitId)
 		{
 			AdUnitId = adUnitId;
+			if (m_loaded) return;
+			m_readyTime = m_loading ? Mathf.Min(m_readyTime, Time.unscaledTime + LoadSeconds) : Time.unscaledTime + LoadSeconds;
+			m_loading = true;
+			if (!m_hooked) { m_hooked = true; Engine.s_frameHooks.Add(Update); }
+		}
+
+		void Update()
+		{
+			if (!m_loading || Time.unscaledTime < m_readyTime) return;
+			m_loading = false;
 			m_loaded = true;
+			Debug.Log("[AdMob] rewarded video loaded");
 			OnAdLoaded?.Invoke(this, EventArgs.Empty);
 		}
 
@@ -59,6 +77,7 @@ namespace GoogleMobileAds.Api
 		{
 			if (!m_loaded) return;
 			m_loaded = false;
+			Debug.Log("[AdMob] rewarded video shown to the end");
 			OnAdOpening?.Invoke(this, EventArgs.Empty);
 			OnAdStarted?.Invoke(this, EventArgs.Empty);
 			OnAdRewarded?.Invoke(this, new Reward { Type = "reward", Amount = 1 });

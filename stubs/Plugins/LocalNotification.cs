@@ -1,6 +1,7 @@
 // Stands in for the device's local-notification plug-in: scheduled notifications are recorded
-// (id, delay, title, message) and can be read back; nothing is shown.
+// (id, delay, title, message), logged and can be read back; nothing is shown.
 using System.Collections.Generic;
+using UnityEngine;
 
 public static class LocalNotification
 {
@@ -17,7 +18,12 @@ public static class LocalNotification
 	{
 		Pending.RemoveAll(n => n.Id == id);
 		Pending.Add(new Scheduled { Id = id, DelaySeconds = delay, Title = title, Message = message });
+		Debug.Log("[LocalNotification] scheduled " + id + " in " + delay + " s: " + title + ": " + message);
 	}
 
-	public static void CancelAllNotifications() { Pending.Clear(); }
+	public static void CancelAllNotifications()
+	{
+		if (Pending.Count > 0) Debug.Log("[LocalNotification] cancelled " + Pending.Count);
+		Pending.Clear();
+	}
 }

@@ -1,7 +1,8 @@
 // Stands in for the OneSignal push plug-in: init builder, tags and subscription are recorded
-// locally; no notification server is reached.
+// locally and logged; no notification server is reached.
 using System;
 using System.Collections.Generic;
+using UnityEngine;
 
 public class OSNotificationOpenedResult { }
 
@@ -16,7 +17,7 @@ public static class OneSignal
 	{
 		internal NotificationOpened m_opened;
 		public UnityBuilder HandleNotificationOpened(NotificationOpened inNotificationOpenedDelegate) { m_opened = inNotificationOpenedDelegate; return this; }
-		public void EndInit() { s_builder = this; }
+		public void EndInit() { s_builder = this; Debug.Log("[OneSignal] started"); }
 	}
 
 	static UnityBuilder s_builder;
@@ -27,7 +28,7 @@ public static class OneSignal
 
 	public static UnityBuilder StartInit(string appID) { return new UnityBuilder(); }
 
-	public static void SendTag(string tagName, string tagValue) { Tags[tagName] = tagValue; }
+	public static void SendTag(string tagName, string tagValue) { Tags[tagName] = tagValue; Debug.Log("[OneSignal] tag " + tagName + " = " + tagValue); }
 
 	public static void SetSubscription(bool enable) { Subscribed = enable; }
 

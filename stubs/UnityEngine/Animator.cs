@@ -1,6 +1,7 @@
 // Stands in for UnityEngine.Animator, AnimatorStateInfo and StateMachineBehaviour: Play records
-// the state, parameters are kept; no controller runs, so a played animation counts as finished
-// at once (normalizedTime 1).
+// the state and enters it (the behaviours attached to that state get OnStateEnter), parameters
+// are kept; no controller runs, so a played animation counts as finished at once (normalizedTime 1).
+using System;
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -11,6 +12,7 @@ namespace UnityEngine
 		readonly Dictionary<int, int> m_integers = new Dictionary<int, int>();
 		readonly Dictionary<int, bool> m_bools = new Dictionary<int, bool>();
 		readonly HashSet<int> m_triggers = new HashSet<int>();
+		readonly List<KeyValuePair<int, StateMachineBehaviour>> m_behaviours = new List<KeyValuePair<int, StateMachineBehaviour>>();
 
 		/// <summary>Stable 32-bit FNV-1a hash of the name.</summary>
 		public static int StringToHash(string name)
@@ -20,12 +22,28 @@ namespace UnityEngine
 			return (int)h;
 		}
 
-		public void Play(string stateName) { m_stateHash = StringToHash(stateName); }
-		public void Play(int stateNameHash) { m_stateHash = stateNameHash; }
+		public void Play(string stateName) { Play(StringToHash(stateName)); }
+		public void Play(int stateNameHash)
+		{
+			m_stateHash = stateNameHash;
+			foreach (var kv in m_behaviours.ToArray())
+				if (kv.Key == stateNameHash) kv.Value.OnStateEnter(this, new AnimatorStateInfo(stateNameHash), 0);
+		}
+
 		public void Play(string stateName, int layer, float normalizedTime) { Play(stateName); }
+
+		/// <summary>What the controller asset would hold (the editor's AnimatorState.AddStateMachineBehaviour):
+		/// a behaviour on the named state.</summary>
+		public T AddStateMachineBehaviour<T>(string stateName) where T : StateMachineBehaviour
+		{
+			T behaviour = (T)Activator.CreateInstance(typeof(T), true);
+			m_behaviours.Add(new KeyValuePair<int, StateMachineBehaviour>(StringToHash(stateName), behaviour));
+			return behaviour;
+		}
 
 		public void SetTrigger(string name) { m_triggers.Add(StringToHash(name)); }
 		public void SetInteger(int id, int value) { m_integers[id] = value; }
+		public int GetInteger(int id) { return m_integers.TryGetValue(id, out int value) ? value : 0; }
 		public void SetBool(int id, bool value) { m_bools[id] = value; }
 
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo(m_stateHash); }

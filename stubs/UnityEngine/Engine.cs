@@ -311,12 +311,11 @@ namespace UnityEngine
 				DestroyNow(go);
 			s_objects.RemoveAll(g => g.m_destroyed);
 			s_activeScene = name;
-			if (EngineHost.SceneTable.TryGetValue(name, out var type))
+			if (EngineHost.SceneTable.TryGetValue(name, out var types))
 			{
 				// A scene whose content is all placeholders and screens has no root component.
-				if (type == null) { if (op != null) op.m_isDone = true; return; }
-				var root = new GameObject(type.Name, true, false);
-				root.AddComponent(type);
+				foreach (var type in types ?? Type.EmptyTypes)
+					new GameObject(type.Name, true, false).AddComponent(type);
 			}
 			else Debug.LogError("Scene '" + name + "' couldn't be loaded because it has not been added to the build settings.");
 			if (op != null) op.m_isDone = true;
