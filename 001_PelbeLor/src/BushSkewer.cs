@@ -76,7 +76,7 @@ public class BushSkewer : MonoBehaviour {
 				if (increasing) {
 					targetSkew = Random.Range(orgSkew, maxHorizontalSkew);
 				} else {
-					targetSkew = -Random.Range(-maxHorizontalSkew, orgSkew);
+					targetSkew = Random.Range(-maxHorizontalSkew, orgSkew);
 				}
 			}
 			

@@ -60,6 +60,7 @@ public class ServicesTests
 		Assert.True(ClientDataManager.Instance.IsAdEnable());
 		ApplicationMain.CountryCode = "US";
 		Assert.False(ClientDataManager.Instance.IsAdEnable(true));
+		ClientDataManager.Instance.adEnable = null;
 	}
 
 	[Fact]
