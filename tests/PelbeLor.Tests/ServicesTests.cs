@@ -37,7 +37,7 @@ public class ServicesTests
 		bootToLogin();
 		Assert.False(ClientDataManager.Instance.IsAdEnable());
 		ClientDataManager.Instance.adEnable = "KR,JP";
-		Assert.True(ClientDataManager.Instance.IsAdEnable());
+		Assert.True(EngineHost.RunUntil(() => ClientDataManager.Instance.IsAdEnable(), RewardBasedVideoAd.LoadSeconds));
 
 		m_paid = 0;
 		int paidWhenRewarded = -1;
@@ -127,6 +127,8 @@ public class ServicesTests
 	[Fact]
 	public void TheBootStartsPushAndAnalyticsAndKeepsTheReferrer()
 	{
+		OneSignal.Tags.Clear();
+		lock (Firebase.Analytics.FirebaseAnalytics.LoggedEvents) Firebase.Analytics.FirebaseAnalytics.LoggedEvents.Clear();
 		bootToLogin();
 		Assert.Equal("1.0.0", OneSignal.Tags["client_version"]);
 		Assert.Equal(OneSignal.OSInFocusDisplayOption.Notification, OneSignal.inFocusDisplayType);
