@@ -32,6 +32,20 @@ public static class PlayerHost
 	};
 
 	/// <summary>
+	/// The serialized arrays of the missing prefabs that the code indexes at fixed places, with
+	/// their lengths: the main screen's attendance buttons (new user, normal, event), a stage
+	/// icon's stars, the reward panel's three tiers, the event map's stage buttons (one for each
+	/// stage of the event).
+	/// </summary>
+	private static readonly Dictionary<string, int> m_prefabArrays = new Dictionary<string, int>()
+	{
+		{ "UIMainState.AttendanceButtons", 3 },
+		{ "StageIcon.m_stars", 3 },
+		{ "UIReward.m_rewardItems", 3 },
+		{ "UIEventStage.m_stageButtonList", 3 },
+	};
+
+	/// <summary>
 	/// The game's folder (001_PelbeLor), found upwards from the given folder.
 	/// </summary>
 	public static string FindDataPath(string from)
@@ -58,6 +72,10 @@ public static class PlayerHost
 		foreach (SceneType gameScene in m_gameScenes)
 		{
 			EngineHost.SceneTable[SceneManager.GetSceneName(gameScene)] = null;
+		}
+		foreach (KeyValuePair<string, int> array in m_prefabArrays)
+		{
+			EngineHost.PrefabArrays[array.Key] = array.Value;
 		}
 		Assembly game = typeof(ApplicationMain).Assembly;
 		foreach (string[] root in m_sceneRoots)
