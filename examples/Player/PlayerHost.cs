@@ -31,6 +31,19 @@ public static class PlayerHost
 	};
 
 	/// <summary>
+	/// The entries of the prefabs' serialized arrays and lists that the code counts on, by
+	/// "Class.field".
+	/// </summary>
+	private static readonly Dictionary<string, int> m_prefabListSizes = new Dictionary<string, int>
+	{
+		{ "UIMainState.AttendanceButtons", 3 },
+		{ "UIDailyReward.m_dailyRewardItems", 8 },
+		{ "UIReward.m_rewardItems", 3 },
+		{ "UISpecialRewardPopup.m_rewardImage", 4 },
+		{ "UISpecialRewardPopup.m_textItemValues", 4 },
+	};
+
+	/// <summary>
 	/// The game's folder (001_PelbeLor), found upwards from the given folder.
 	/// </summary>
 	public static string FindDataPath(string from)
@@ -66,6 +79,10 @@ public static class PlayerHost
 			{
 				EngineHost.SceneTable[root[0]] = type;
 			}
+		}
+		foreach (KeyValuePair<string, int> size in m_prefabListSizes)
+		{
+			EngineHost.PlaceholderListSizes[size.Key] = size.Value;
 		}
 		EngineHost.LoadScene(scene);
 	}
@@ -187,20 +204,43 @@ public static class PlayerHost
 		foreach (MonoBehaviour ui in EngineHost.LiveBehaviours.Where(b => b is UIBase && b.gameObject.activeInHierarchy))
 		{
 			output.WriteLine("[" + ui.GetType().Name + "]");
-			foreach (FieldInfo field in serializedFields(ui.GetType()))
-			{
-				string value = describe(field.GetValue(ui));
-				if (value != null)
-				{
-					output.WriteLine("  " + field.Name + ": " + value);
-				}
-			}
+			printFields(ui, "  ", output);
 		}
 		foreach (UnityEngine.UI.Text toast in EngineHost.LiveBehaviours.OfType<UnityEngine.UI.Text>())
 		{
 			if (toast.gameObject.name == "Toast" && toast.gameObject.activeInHierarchy)
 			{
 				output.WriteLine("toast: " + toast.text);
+			}
+		}
+	}
+
+	/// <summary>
+	/// Prints the serialized fields; the entries of an array or list of objects one by one, an
+	/// entry with its own script with its fields beneath it.
+	/// </summary>
+	private static void printFields(object owner, string indent, TextWriter output)
+	{
+		foreach (FieldInfo field in serializedFields(owner.GetType()))
+		{
+			object value = field.GetValue(owner);
+			IList list = value as IList;
+			if (list == null || !(list is UnityEngine.Object[] || value.GetType().IsGenericType && typeof(UnityEngine.Object).IsAssignableFrom(value.GetType().GetGenericArguments()[0])))
+			{
+				string text = describe(value);
+				if (text != null)
+				{
+					output.WriteLine(indent + field.Name + ": " + text);
+				}
+				continue;
+			}
+			for (int i = 0; i < list.Count; i++)
+			{
+				output.WriteLine(indent + field.Name + "[" + i + "]: " + (describe(list[i]) ?? "none"));
+				if (list[i] is MonoBehaviour && !(list[i] is UIBase) && (MonoBehaviour)list[i] != null)
+				{
+					printFields(list[i], indent + "  ", output);
+				}
 			}
 		}
 	}

@@ -1,6 +1,7 @@
 // Stands in for the scene and prefab files that are not shipped: blank placeholder content.
 // A component added to a placeholder object gets blank objects in its serialized reference
-// fields, as the missing scene/prefab would have held them (arrays and lists empty).
+// fields, as the missing scene/prefab would have held them (arrays and lists empty, unless
+// EngineHost.PlaceholderListSizes gives the number of entries the prefab holds).
 using System;
 using System.Collections;
 using System.Reflection;
@@ -37,6 +38,23 @@ namespace UnityEngine
 			return f.IsPublic || f.IsDefined(typeof(SerializeField));
 		}
 
+		// A blank object for a serialized reference of type ft, or null where none is made.
+		static object Make(GameObject go, string name, Type ft)
+		{
+			if (!typeof(Object).IsAssignableFrom(ft) || go.m_placeholderDepth >= MaxDepth) return null;
+			if (ft == typeof(GameObject)) return MakeChild(go, name);
+			if (ft == typeof(Transform) || ft == typeof(RectTransform)) return MakeChild(go, name).transform;
+			if (CanMake(ft)) return MakeChild(go, name).AddComponent(ft);
+			if (!typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract && ft != typeof(Object)
+				&& ft.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null)
+			{
+				var asset = (Object)Activator.CreateInstance(ft, true);
+				asset.name = name;
+				return asset;
+			}
+			return null;
+		}
+
 		internal static void Fill(Component c)
 		{
 			var go = c.gameObject;
@@ -46,21 +64,23 @@ namespace UnityEngine
 				{
 					if (!IsSerialized(f) || f.GetValue(c) != null) continue;
 					var ft = f.FieldType;
-					object value = null;
+					object value;
+					int count;
+					EngineHost.PlaceholderListSizes.TryGetValue(t.Name + "." + f.Name, out count);
 					if (ft == typeof(string)) value = "";
-					else if (ft.IsArray) value = Array.CreateInstance(ft.GetElementType(), 0);
-					else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(System.Collections.Generic.List<>)) value = Activator.CreateInstance(ft);
-					else if (!typeof(Object).IsAssignableFrom(ft) || go.m_placeholderDepth >= MaxDepth) continue;
-					else if (ft == typeof(GameObject)) value = MakeChild(go, f.Name);
-					else if (ft == typeof(Transform) || ft == typeof(RectTransform)) value = MakeChild(go, f.Name).transform;
-					else if (CanMake(ft)) value = MakeChild(go, f.Name).AddComponent(ft);
-					else if (!typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract && ft != typeof(Object)
-						&& ft.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null)
+					else if (ft.IsArray)
 					{
-						var asset = (Object)Activator.CreateInstance(ft, true);
-						asset.name = f.Name;
-						value = asset;
+						var array = Array.CreateInstance(ft.GetElementType(), count);
+						for (int i = 0; i < count; i++) array.SetValue(Make(go, f.Name + i, ft.GetElementType()), i);
+						value = array;
 					}
+					else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(System.Collections.Generic.List<>))
+					{
+						var list = (IList)Activator.CreateInstance(ft);
+						for (int i = 0; i < count; i++) list.Add(Make(go, f.Name + i, ft.GetGenericArguments()[0]));
+						value = list;
+					}
+					else value = Make(go, f.Name, ft);
 					if (value != null) f.SetValue(c, value);
 				}
 			}
