@@ -117,6 +117,7 @@ public class IAPManager : TMonoSingleton<IAPManager>, IStoreListener
 
 	public void OnPurchaseFailed(Product product, PurchaseFailureReason reason)
 	{
+		Debug.Log("IAP: purchase failed: " + reason);
 		UIManager.Instance.OnLoadingActive(false);
 		Action<string, RewardResultInfo> callback = m_purchaseCallback;
 		m_purchaseCallback = null;

@@ -1,3 +1,4 @@
+using BPCore.Data;
 using BPCore.Logic;
 using UnityEngine;
 using UnityEngine.UI;
@@ -12,6 +13,13 @@ public class UICharacterGachaPopup : UIPopupBase
 	private Text m_textCharacterName;
 	[SerializeField]
 	private GameObject m_newMark;
+	[SerializeField]
+	private GachaProbPanel m_gachaProbPanel;
+
+	/// <summary>
+	/// The gacha type of the stock this popup sells (the cash-priced character gacha).
+	/// </summary>
+	private const int m_kGachaType = 2;
 
 	public override void Initialize()
 	{
@@ -31,5 +39,15 @@ public class UICharacterGachaPopup : UIPopupBase
 		CharacterData data = LogicDataManager.Instance.CharacterDataStorage.GetCharacterData(character.m_id);
 		m_textCharacterName.text = LogicDataManager.Instance.StringBagStorage.GetString(data.name);
 		m_newMark.SetActive(isNewCharacter);
+	}
+
+	/// <summary>
+	/// The "%" button: the odds of the stock on sale now, from the gacha stock table.
+	/// </summary>
+	public void OnClickProb()
+	{
+		GachaStockData data = LogicDataManager.Instance.GachaStockDataStorage.GetGachaDataFromPool(m_kGachaType, TimeUtility.ServerBaseUtcNow);
+		m_gachaProbPanel.SetGrade(data.probS, data.probA, data.probB, data.probC);
+		m_gachaProbPanel.Open();
 	}
 }

@@ -50,7 +50,7 @@ public class UIGetRewardPopup : UIPopupBase
     {
         for(int i = 0; i < rInfos.Count; ++i)
         {
-            GameObject itemGo = TMonoSingleton<ResourceManager>.Instance.Load<GameObject>("Prefabs/UI/UIGetRewardItem");
+            GameObject itemGo = Instantiate(TMonoSingleton<ResourceManager>.Instance.Load<GameObject>("Prefabs/UI/UIGetRewardItem"));
             itemGo.transform.SetParent(m_itemLayoutTran, false);
             itemGo.GetComponent<UIGetRewardItem>().Initialize(rInfos[i]);
             m_rewardItems.Add(itemGo);

@@ -216,8 +216,8 @@ public static class PlayerHost
 	}
 
 	/// <summary>
-	/// Prints the serialized fields; the entries of an array or list of objects one by one, an
-	/// entry with its own script with its fields beneath it.
+	/// Prints the serialized fields, the entries of an array or list of objects one by one; a part
+	/// of the screen with a script of the game's own (not a screen itself) shows its fields beneath it.
 	/// </summary>
 	private static void printFields(object owner, string indent, TextWriter output)
 	{
@@ -225,23 +225,32 @@ public static class PlayerHost
 		{
 			object value = field.GetValue(owner);
 			IList list = value as IList;
-			if (list == null || !(list is UnityEngine.Object[] || value.GetType().IsGenericType && typeof(UnityEngine.Object).IsAssignableFrom(value.GetType().GetGenericArguments()[0])))
+			if (list is UnityEngine.Object[] || list != null && value.GetType().IsGenericType && typeof(UnityEngine.Object).IsAssignableFrom(value.GetType().GetGenericArguments()[0]))
 			{
-				string text = describe(value);
-				if (text != null)
+				for (int i = 0; i < list.Count; i++)
 				{
-					output.WriteLine(indent + field.Name + ": " + text);
-				}
-				continue;
-			}
-			for (int i = 0; i < list.Count; i++)
-			{
-				output.WriteLine(indent + field.Name + "[" + i + "]: " + (describe(list[i]) ?? "none"));
-				if (list[i] is MonoBehaviour && !(list[i] is UIBase) && (MonoBehaviour)list[i] != null)
-				{
-					printFields(list[i], indent + "  ", output);
+					printEntry(field.Name + "[" + i + "]", list[i], indent, output);
 				}
 			}
+			else
+			{
+				printEntry(field.Name, value, indent, output);
+			}
+		}
+	}
+
+	private static void printEntry(string name, object value, string indent, TextWriter output)
+	{
+		string text = describe(value);
+		if (text == null)
+		{
+			return;
+		}
+		output.WriteLine(indent + name + ": " + text);
+		MonoBehaviour part = value as MonoBehaviour;
+		if (part != null && !(part is UIBase) && part.GetType().Assembly == typeof(UIBase).Assembly && indent.Length <= 2)
+		{
+			printFields(part, indent + "  ", output);
 		}
 	}
 

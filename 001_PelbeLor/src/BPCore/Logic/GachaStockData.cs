@@ -17,6 +17,11 @@ namespace BPCore.Logic
 		public int priceDiscountValue { get; set; }
 		public DateTime startTime { get; set; }
 		public DateTime endTime { get; set; }
+		// Odds in percent of drawing a character of grade S, A, B and C.
+		public int probS { get; set; }
+		public int probA { get; set; }
+		public int probB { get; set; }
+		public int probC { get; set; }
 
 		public static GachaStockData LoadFromPlist(PList plist)
 		{
@@ -29,6 +34,10 @@ namespace BPCore.Logic
 			data.priceDiscountValue = (int)plist["priceDiscountValue"];
 			data.startTime = DateTime.Parse((string)plist["startTime"], CultureInfo.InvariantCulture, DateTimeStyles.AdjustToUniversal | DateTimeStyles.AssumeUniversal);
 			data.endTime = DateTime.Parse((string)plist["endTime"], CultureInfo.InvariantCulture, DateTimeStyles.AdjustToUniversal | DateTimeStyles.AssumeUniversal);
+			data.probS = (int)plist["probS"];
+			data.probA = (int)plist["probA"];
+			data.probB = (int)plist["probB"];
+			data.probC = (int)plist["probC"];
 			return data;
 		}
 	}
