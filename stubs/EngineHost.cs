@@ -14,6 +14,14 @@ namespace UnityEngine
 		/// placeholder gets that many blank entries (others stay empty).</summary>
 		public static readonly Dictionary<string, int> PlaceholderListSizes = new Dictionary<string, int>();
 
+		/// <summary>"Class.field" -> where under the script's object the prefab holds that field's
+		/// object (a path, e.g. "Button/Text"), where the code reaches its parent.</summary>
+		public static readonly Dictionary<string, string> PlaceholderPaths = new Dictionary<string, string>();
+
+		/// <summary>"Class.field.State" -> the function that the animation event of that state's clip
+		/// calls on the script (Class) when an animator field's placeholder plays it.</summary>
+		public static readonly Dictionary<string, string> PlaceholderAnimationEvents = new Dictionary<string, string>();
+
 		/// <summary>Destroys every object (kept ones too), keeps SceneTable, sets the paths, restarts
 		/// the clock, drops the cached PlayerPrefs (reloaded from the new folder), clears input and the quit flag. Plug-in state that a device keeps across runs
 		/// (Facebook sign-in, scheduled local notifications) is kept.</summary>

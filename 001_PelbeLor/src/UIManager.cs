@@ -237,9 +237,12 @@ public class UIManager : TMonoSingleton<UIManager>
 		return m_popupList.Count > 0;
 	}
 
+	/// <summary>
+	/// A popup tells that it has closed (its close animation has played).
+	/// </summary>
 	public void ClosePopUp(UIPopupBase popup)
 	{
-		popup.Close();
+		RemovePopupList(popup);
 	}
 
 	public void CloseLastPopUp()

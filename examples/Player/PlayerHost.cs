@@ -44,6 +44,25 @@ public static class PlayerHost
 	};
 
 	/// <summary>
+	/// Where the prefabs hold the objects whose parent the code uses: "Class.field" -> path under
+	/// the script's object.
+	/// </summary>
+	private static readonly Dictionary<string, string> m_prefabPaths = new Dictionary<string, string>
+	{
+		{ "UISpecialRewardPopup.m_textYellowButton", "YellowButton/m_textYellowButton" },
+		{ "UISpecialRewardPopup.m_textGrayButton", "GrayButton/m_textGrayButton" },
+	};
+
+	/// <summary>
+	/// The prefabs' animation events the code counts on: "Class.animator field.State" -> the
+	/// function the clip calls on the script.
+	/// </summary>
+	private static readonly Dictionary<string, string> m_prefabAnimationEvents = new Dictionary<string, string>
+	{
+		{ "UIDailyReward.m_animator.Close", "aniEventDisableObject" },
+	};
+
+	/// <summary>
 	/// The game's folder (001_PelbeLor), found upwards from the given folder.
 	/// </summary>
 	public static string FindDataPath(string from)
@@ -83,6 +102,14 @@ public static class PlayerHost
 		foreach (KeyValuePair<string, int> size in m_prefabListSizes)
 		{
 			EngineHost.PlaceholderListSizes[size.Key] = size.Value;
+		}
+		foreach (KeyValuePair<string, string> path in m_prefabPaths)
+		{
+			EngineHost.PlaceholderPaths[path.Key] = path.Value;
+		}
+		foreach (KeyValuePair<string, string> animationEvent in m_prefabAnimationEvents)
+		{
+			EngineHost.PlaceholderAnimationEvents[animationEvent.Key] = animationEvent.Value;
 		}
 		EngineHost.LoadScene(scene);
 	}

@@ -1,6 +1,8 @@
 // Stands in for UnityEngine.Animator, AnimatorStateInfo and StateMachineBehaviour: Play records
 // the state, parameters are kept; no controller runs, so a played animation counts as finished
-// at once (normalizedTime 1).
+// at once (normalizedTime 1). A clip's animation event (given by the placeholder content) is
+// called on the next frame, while the animator is still active in that state.
+using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -20,8 +22,23 @@ namespace UnityEngine
 			return (int)h;
 		}
 
-		public void Play(string stateName) { m_stateHash = StringToHash(stateName); }
-		public void Play(int stateNameHash) { m_stateHash = stateNameHash; }
+		// Animation events: state -> function called on m_eventTarget, the script the clip belongs to.
+		internal readonly List<KeyValuePair<int, string>> m_events = new List<KeyValuePair<int, string>>();
+		internal MonoBehaviour m_eventTarget;
+
+		public void Play(string stateName) { Play(StringToHash(stateName)); }
+		public void Play(int stateNameHash)
+		{
+			m_stateHash = stateNameHash;
+			foreach (var kv in m_events)
+				if (kv.Key == stateNameHash && m_eventTarget != null && m_eventTarget.isActiveAndEnabled) m_eventTarget.StartCoroutine(AnimationEvent(kv.Key, kv.Value));
+		}
+
+		IEnumerator AnimationEvent(int stateHash, string function)
+		{
+			yield return null;
+			if (gameObject.activeInHierarchy && m_stateHash == stateHash) Engine.Send(m_eventTarget, function);
+		}
 		public void Play(string stateName, int layer, float normalizedTime) { Play(stateName); }
 
 		public void SetTrigger(string name) { m_triggers.Add(StringToHash(name)); }

@@ -1,7 +1,9 @@
 // Stands in for the scene and prefab files that are not shipped: blank placeholder content.
 // A component added to a placeholder object gets blank objects in its serialized reference
 // fields, as the missing scene/prefab would have held them (arrays and lists empty, unless
-// EngineHost.PlaceholderListSizes gives the number of entries the prefab holds).
+// EngineHost.PlaceholderListSizes gives the number of entries the prefab holds); an animator in
+// them gets the animation events that EngineHost.PlaceholderAnimationEvents gives; a field is
+// made as a child of the object, or at the path under it that EngineHost.PlaceholderPaths gives.
 using System;
 using System.Collections;
 using System.Reflection;
@@ -42,6 +44,9 @@ namespace UnityEngine
 		static object Make(GameObject go, string name, Type ft)
 		{
 			if (!typeof(Object).IsAssignableFrom(ft) || go.m_placeholderDepth >= MaxDepth) return null;
+			string[] path = name.Split('/');
+			for (int i = 0; i < path.Length - 1; i++) go = MakeChild(go, path[i]);
+			name = path[path.Length - 1];
 			if (ft == typeof(GameObject)) return MakeChild(go, name);
 			if (ft == typeof(Transform) || ft == typeof(RectTransform)) return MakeChild(go, name).transform;
 			if (CanMake(ft)) return MakeChild(go, name).AddComponent(ft);
@@ -80,7 +85,14 @@ namespace UnityEngine
 						for (int i = 0; i < count; i++) list.Add(Make(go, f.Name + i, ft.GetGenericArguments()[0]));
 						value = list;
 					}
-					else value = Make(go, f.Name, ft);
+					else value = Make(go, EngineHost.PlaceholderPaths.TryGetValue(t.Name + "." + f.Name, out var path) ? path : f.Name, ft);
+					if (value is Animator animator && c is MonoBehaviour owner)
+					{
+						animator.m_eventTarget = owner;
+						foreach (var kv in EngineHost.PlaceholderAnimationEvents)
+							if (kv.Key.StartsWith(t.Name + "." + f.Name + "."))
+								animator.m_events.Add(new System.Collections.Generic.KeyValuePair<int, string>(Animator.StringToHash(kv.Key.Substring(t.Name.Length + f.Name.Length + 2)), kv.Value));
+					}
 					if (value != null) f.SetValue(c, value);
 				}
 			}

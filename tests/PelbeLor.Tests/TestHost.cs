@@ -5,6 +5,7 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 using GameServer = gameserver::PelbeLor.GameServer.GameServer;
@@ -67,7 +68,7 @@ public static class TestHost
 				File.Copy(file, Path.Combine(streamingAssets, Path.GetFileName(file)));
 			}
 			string config = Path.Combine(streamingAssets, "NetworkConfig.txt");
-			File.WriteAllText(config, File.ReadAllText(config).Replace("http://127.0.0.1:18080/", ServerUrl));
+			File.WriteAllText(config, Regex.Replace(File.ReadAllText(config), "http://127.0.0.1:[0-9]+/", ServerUrl));
 			Directory.CreateSymbolicLink(Path.Combine(dataPath, "Resources"), Path.Combine(DataPath, "Resources"));
 			return s_serverDataPath = dataPath;
 		}
