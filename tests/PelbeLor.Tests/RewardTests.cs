@@ -177,6 +177,18 @@ public class RewardTests : IDisposable
 		Assert.Null(data.GiftBoxReward);
 	}
 
+	[Fact]
+	public void TheSpecialOfferIsDueOnceADayWhileALimitedPackageCanBeBought()
+	{
+		TestHost.BootAndLogin(TestHost.NewSaveFolder());
+		Assert.True(SpecialOfferManager.Instance.IsShowSpecialOffer);
+		Assert.False(SpecialOfferManager.Instance.IsShowSpecialOffer);
+
+		PlayerPrefs.DeleteKey("SpecialOfferDay");
+		data.BuyIAPCount(3);
+		Assert.False(SpecialOfferManager.Instance.IsShowSpecialOffer);
+	}
+
 	/// <summary>
 	/// A start of the app on a day the rating was not asked: what the start reads of the rating.
 	/// </summary>
