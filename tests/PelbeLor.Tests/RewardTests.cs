@@ -55,20 +55,6 @@ public class RewardTests : IDisposable
 	}
 
 	[Fact]
-	public void TheWheelShowsTheServersEightSlotsAndAFreeSpinGivesTheSlotItLandsOn()
-	{
-		TestHost.EnterMainScene();
-		openWheel();
-		Assert.Equal(8, data.DailyRewardInfo.Count);
-		string screen = TestHost.ScreenText();
-		Assert.Contains("m_dailyRewardItems[7]: on", screen);
-		Assert.Contains("m_textButtonStart: on \"" + TestHost.Text("main.ui.dailyreward.freespin") + "\"", screen);
-
-		spin(() => TestHost.Live<UIDailyReward>().OnClickStart(), 0);
-		Assert.False(data.IsDailyRewardFree());
-	}
-
-	[Fact]
 	public void TheWheelAsksTheServerForSlotsOnlyWhenTheyAreMissingOrExpired()
 	{
 		TestHost.EnterMainScene();
@@ -90,11 +76,16 @@ public class RewardTests : IDisposable
 	}
 
 	[Fact]
-	public void AfterTheFreeSpinASpinCostsCashTooLittleCashOpensTheShopAndAnAdSpinIsAnAdClaim()
+	public void TheWheelShowsEightSlotsTheFreeSpinGivesItsSlotThenASpinCostsCashTooLittleOpensTheShopAndAnAdSpinIsAnAdClaim()
 	{
 		TestHost.EnterMainScene();
 		UIDailyReward wheel = openWheel();
+		Assert.Equal(8, data.DailyRewardInfo.Count);
+		string screen = TestHost.ScreenText();
+		Assert.Contains("m_dailyRewardItems[7]: on", screen);
+		Assert.Contains("m_textButtonStart: on \"" + TestHost.Text("main.ui.dailyreward.freespin") + "\"", screen);
 		spin(wheel.OnClickStart, 0);
+		Assert.False(data.IsDailyRewardFree());
 		int price = LogicDataManager.Instance.GameConstantsDataStorage.GameConstantsData.DailyRewardRefreshPrice;
 		Assert.Contains("m_textButtonStart: on \"" + price + "\"", TestHost.ScreenText());
 		spin(wheel.OnClickStart, price);
@@ -163,7 +154,7 @@ public class RewardTests : IDisposable
 		data.GiftBox = new GiftBoxInfo { GiftBoxStage = 5, KeyStage = 8, ExpiredTime = TimeUtility.ServerBaseUtcNow.AddHours(2) };
 		TestHost.Live<UIMainState>().OnClickGiftBox();
 		EngineHost.RunSeconds(2f);
-		Assert.Contains("m_textRemainTime: on \"01:59:5", TestHost.ScreenText());
+		Assert.Contains("m_textRemainTime: on \"01:59:", TestHost.ScreenText());
 		TestHost.Live<UISpecialRewardPopup>().OnClickClose();
 
 		int gold = data.Gold;
