@@ -185,12 +185,16 @@ public class UIManager : TMonoSingleton<UIManager>
 	}
 
 	/// <summary>
-	/// A screen shows when it opens, also one whose Open does not show itself (the login screen
-	/// sits in its scene shown).
+	/// A scene screen sits in its scene shown, also one whose Open does not show itself (the login
+	/// screen); a popup stays hidden until its Open shows it (the stage popup ignores an Open
+	/// while it is shown).
 	/// </summary>
 	private void show(UIBase ui)
 	{
-		ui.gameObject.SetActive(true);
+		if (!(ui is UIPopupBase))
+		{
+			ui.gameObject.SetActive(true);
+		}
 		ui.Open();
 	}
 
