@@ -19,6 +19,7 @@ public class StageEditorMain : MonoBehaviour {
 		TMonoSingleton<UpdateManager>.Create();
         TMonoSingleton<SceneManager>.Create();
         TMonoSingleton<ResourceManager>.Create();
+        TMonoSingleton<TileSpriteManager>.Create();
         TMonoSingleton<EditorStageDataManager>.Create();
         TMonoSingleton<StageEditorManager>.Create();
         TMonoSingleton<EffectManager>.Create();
@@ -46,6 +47,7 @@ public class StageEditorMain : MonoBehaviour {
         TMonoSingleton<TutorialMananger>.Create();
         TMonoSingleton<EditorCaptureScreenMananger>.Create();
         TMonoSingleton<NPCManager>.Create();
+        TMonoSingleton<SpriteManager>.Create();
         TMonoSingleton<SpriteManager>.Instance.SetSprites();
     }
 

@@ -1,4 +1,5 @@
 using PelbeLor.Library;
+using ProtoBufClientData;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
@@ -41,13 +42,19 @@ public class StageEditorTypeBlock : MonoBehaviour
     }
 
     /// <summary>
-    /// Toggle binding; turning off does nothing.
+    /// Toggle binding; turning off does nothing. The brush is made by the first tile loaded into
+    /// the current-tile panel, so a kind chosen before that loads a new tile of the kind.
     /// </summary>
     public void OnClickChange(bool isOn)
     {
+        StageEditorManager editor = TMonoSingleton<StageEditorManager>.Instance;
         if (isOn == true)
         {
-            TMonoSingleton<StageEditorManager>.Instance.SetCurrentTileKind(m_tileKind);
+            if (editor.CurrrentTileInfo == null)
+            {
+                editor.SetCurrentTileEvent(new TileInfo((byte)m_tileKind));
+            }
+            editor.SetCurrentTileKind(m_tileKind);
         }
     }
 }

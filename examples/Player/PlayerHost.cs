@@ -101,6 +101,25 @@ public static class PlayerHost
 				}
 				EngineHost.RunSeconds(seconds);
 				break;
+			case "key":
+				KeyCode key;
+				if (words.Length < 3 || !Enum.TryParse(words[1], out key) || (words[2] != "down" && words[2] != "up"))
+				{
+					output.WriteLine("usage: key NAME down|up");
+					break;
+				}
+				EngineHost.SetKey(key, words[2] == "down");
+				EngineHost.Step();
+				break;
+			case "type":
+				if (words.Length < 2)
+				{
+					output.WriteLine("usage: type FIELD [TEXT]");
+					break;
+				}
+				TypeInto(words[1], words.Length > 2 ? words[2] : "", output);
+				EngineHost.Step();
+				break;
 			case "screen":
 				Screen(output);
 				break;
@@ -136,10 +155,7 @@ public static class PlayerHost
 			className = className.Substring(0, bracket);
 		}
 
-		MonoBehaviour component = EngineHost.LiveBehaviours
-			.Where(b => b.GetType().Name == className && (objectName == null || b.gameObject.name == objectName))
-			.OrderByDescending(b => b.gameObject.activeInHierarchy)
-			.FirstOrDefault();
+		MonoBehaviour component = find(className, objectName);
 		if (component == null)
 		{
 			output.WriteLine("no live " + className);
@@ -157,11 +173,74 @@ public static class PlayerHost
 		}
 
 		object[] args = arg == null ? new object[0] : new[] { convert(arg, method.GetParameters()[0].ParameterType) };
-		object result = method.Invoke(component, args);
+		object result;
+		try
+		{
+			result = method.Invoke(component, args);
+		}
+		catch (TargetInvocationException e)
+		{
+			// Unity logs an exception thrown by a handler, and the player goes on.
+			Debug.LogException(e.InnerException);
+			return;
+		}
 		IEnumerator routine = result as IEnumerator;
 		if (routine != null)
 		{
 			component.StartCoroutine(routine);
+		}
+	}
+
+	/// <summary>
+	/// The live component of that class; with a key, the one on the object of that name or label
+	/// (a text it shows), or at that path's end ("Parent/Child", a number standing for the child
+	/// at that place).
+	/// </summary>
+	private static MonoBehaviour find(string className, string key)
+	{
+		return EngineHost.LiveBehaviours
+			.Where(b => b.GetType().Name == className && (key == null || matches(b.gameObject, key)))
+			.OrderByDescending(b => b.gameObject.activeInHierarchy)
+			.FirstOrDefault();
+	}
+
+	private static bool matches(GameObject go, string key)
+	{
+		string[] parts = key.Split('/');
+		if (parts.Length == 1)
+		{
+			return go.name == key || go.GetComponentsInChildren<TMPro.TMP_Text>().Any(t => t.text == key)
+				|| go.GetComponentsInChildren<UnityEngine.UI.Text>().Any(t => t.text == key);
+		}
+		Transform at = go.transform;
+		for (int i = parts.Length - 1; i >= 0; --i, at = at.parent)
+		{
+			int place;
+			if (at == null || (at.name != parts[i] && !(int.TryParse(parts[i], out place) && at.parent != null && at.parent.childCount > place && at.parent.GetChild(place) == at)))
+			{
+				return false;
+			}
+		}
+		return true;
+	}
+
+	/// <summary>
+	/// Types the text into the input field (the field's text is replaced), as the player would.
+	/// </summary>
+	public static void TypeInto(string field, string text, TextWriter output)
+	{
+		MonoBehaviour input = find("TMP_InputField", field) ?? find("InputField", field);
+		if (input is TMPro.TMP_InputField)
+		{
+			((TMPro.TMP_InputField)input).text = text;
+		}
+		else if (input is UnityEngine.UI.InputField)
+		{
+			((UnityEngine.UI.InputField)input).text = text;
+		}
+		else
+		{
+			output.WriteLine("no input field " + field);
 		}
 	}
 
@@ -184,6 +263,10 @@ public static class PlayerHost
 	public static void Screen(TextWriter output)
 	{
 		output.WriteLine("scene: " + UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+		if (!EngineHost.LiveBehaviours.Any(b => b is UIBase && b.gameObject.activeInHierarchy))
+		{
+			sceneObjects(output);
+		}
 		foreach (MonoBehaviour ui in EngineHost.LiveBehaviours.Where(b => b is UIBase && b.gameObject.activeInHierarchy))
 		{
 			output.WriteLine("[" + ui.GetType().Name + "]");
@@ -257,5 +340,123 @@ public static class PlayerHost
 		}
 		GameObject go = obj as GameObject ?? ((Component)obj).gameObject;
 		return go.activeInHierarchy ? "on" : "off";
+	}
+
+	/// <summary>
+	/// A scene without screens (the editors) shows its canvases: each shown text, typed [text],
+	/// toggle turned on, disabled button, sprite and tint, by object path; a list of like objects
+	/// (a palette, the board's layers) on one line per row.
+	/// </summary>
+	private static void sceneObjects(TextWriter output)
+	{
+		GameObject selected = UnityEngine.EventSystems.EventSystem.current.currentSelectedGameObject;
+		if (selected != null)
+		{
+			output.WriteLine("selected: " + pathOf(selected.transform));
+		}
+		foreach (Transform root in EngineHost.LiveBehaviours.Select(b => b.transform.root).Distinct().ToList())
+		{
+			dump(root, root.name, output);
+		}
+	}
+
+	private static string pathOf(Transform t)
+	{
+		return t.parent == null ? t.name : pathOf(t.parent) + "/" + t.name;
+	}
+
+	private static void dump(Transform t, string path, TextWriter output)
+	{
+		if (!t.gameObject.activeSelf)
+		{
+			return;
+		}
+		string own = shown(t.gameObject);
+		if (own.Length > 0)
+		{
+			output.WriteLine("  " + path + ": " + own);
+		}
+		List<Transform> children = t.Cast<Transform>().Where(c => c.gameObject.activeSelf).ToList();
+		if (children.Count > 4 && children.Select(c => likeName(c.name)).Distinct().Count() == 1)
+		{
+			// Rows top to bottom by position (the board); a list without positions is one row.
+			foreach (var row in children.GroupBy(c => c.localPosition.y).OrderByDescending(g => g.Key))
+			{
+				output.WriteLine("  " + path + ": " + string.Join(" ", row.OrderBy(c => c.localPosition.x).Select(summary)));
+			}
+			return;
+		}
+		foreach (Transform child in children)
+		{
+			dump(child, path + "/" + child.name, output);
+		}
+	}
+
+	private static string likeName(string name)
+	{
+		return new string(name.Replace("(Clone)", "").Where(ch => !char.IsDigit(ch) && ch != '(' && ch != ')' && ch != ' ').ToArray());
+	}
+
+	private static string summary(Transform t)
+	{
+		IEnumerable<string> parts = new[] { shown(t.gameObject) }
+			.Concat(t.Cast<Transform>().Where(c => c.gameObject.activeSelf).Select(summary))
+			.Where(p => p.Length > 0 && p != ".");
+		string text = string.Join("+", parts);
+		return text.Length == 0 ? "." : text;
+	}
+
+	private static string shown(GameObject go)
+	{
+		List<string> values = new List<string>();
+		foreach (Component c in go.GetComponentsInChildren<Component>(true).Where(x => x.gameObject == go))
+		{
+			if (c is TMPro.TMP_Text && ((TMPro.TMP_Text)c).text.Length > 0)
+			{
+				values.Add("\"" + ((TMPro.TMP_Text)c).text + "\"");
+			}
+			else if (c is UnityEngine.UI.Text && ((UnityEngine.UI.Text)c).text.Length > 0)
+			{
+				values.Add("\"" + ((UnityEngine.UI.Text)c).text + "\"");
+			}
+			else if (c is TMPro.TMP_InputField)
+			{
+				values.Add("[" + ((TMPro.TMP_InputField)c).text + "]");
+			}
+			else if (c is UnityEngine.UI.InputField)
+			{
+				values.Add("[" + ((UnityEngine.UI.InputField)c).text + "]");
+			}
+			else if (c is UnityEngine.UI.Toggle && ((UnityEngine.UI.Toggle)c).isOn)
+			{
+				values.Add("(on)");
+			}
+			else if (c is UnityEngine.UI.Button && !((UnityEngine.UI.Button)c).interactable)
+			{
+				values.Add("(disabled)");
+			}
+			else if (c is UnityEngine.UI.Image && ((UnityEngine.UI.Image)c).color != Color.white)
+			{
+				values.Add(tint(((UnityEngine.UI.Image)c).color));
+			}
+			else if (c is SpriteRenderer)
+			{
+				SpriteRenderer renderer = (SpriteRenderer)c;
+				if (renderer.sprite != null)
+				{
+					values.Add(renderer.sprite.name);
+				}
+				if (renderer.color != Color.white)
+				{
+					values.Add(tint(renderer.color));
+				}
+			}
+		}
+		return string.Join(" ", values);
+	}
+
+	private static string tint(Color color)
+	{
+		return color == Color.gray ? "(grey)" : string.Format(System.Globalization.CultureInfo.InvariantCulture, "(tint {0:0.##},{1:0.##},{2:0.##})", color.r, color.g, color.b);
 	}
 }

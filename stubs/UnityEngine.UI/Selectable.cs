@@ -1,5 +1,7 @@
 // Stands in for UnityEngine.UI.Selectable, Button, Toggle and ToggleGroup: they keep their
-// state, and Button.onClick / Toggle.onValueChanged call their listeners.
+// state, and Button.onClick / Toggle.onValueChanged call their listeners; a toggle turned on
+// turns the other toggles of its group off.
+using System.Collections.Generic;
 using UnityEngine.Events;
 
 namespace UnityEngine.UI
@@ -27,13 +29,34 @@ namespace UnityEngine.UI
 		public class ToggleEvent : UnityEvent<bool> { }
 		bool m_isOn;
 		public ToggleEvent onValueChanged { get; } = new ToggleEvent();
-		public ToggleGroup group { get; set; }
+		ToggleGroup m_group;
+		public ToggleGroup group
+		{
+			get { return m_group; }
+			set
+			{
+				if (m_group != null) m_group.m_toggles.Remove(this);
+				m_group = value;
+				if (value != null) value.m_toggles.Add(this);
+			}
+		}
 		public bool isOn
 		{
 			get { return m_isOn; }
-			set { if (m_isOn == value) return; m_isOn = value; onValueChanged.Invoke(value); }
+			set
+			{
+				if (m_isOn == value) return;
+				m_isOn = value;
+				if (value && m_group != null)
+					foreach (var other in m_group.m_toggles.ToArray())
+						if (other != this && other) other.isOn = false;
+				onValueChanged.Invoke(value);
+			}
 		}
 	}
 
-	public class ToggleGroup : UnityEngine.EventSystems.UIBehaviour { }
+	public class ToggleGroup : UnityEngine.EventSystems.UIBehaviour
+	{
+		internal readonly List<Toggle> m_toggles = new List<Toggle>();
+	}
 }

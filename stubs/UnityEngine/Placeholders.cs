@@ -10,7 +10,8 @@ namespace UnityEngine
 	internal static class Placeholders
 	{
 		// Serialized fields are filled this many placeholder levels deep; deeper content is
-		// made only on demand (Find / GetComponent), so reference cycles cannot explode.
+		// made only on demand (Find / GetComponent), so reference cycles cannot explode. A child
+		// made on demand counts levels afresh.
 		const int MaxDepth = 4;
 
 		// Abstract types get nothing, nor singletons (X : Base<X>), which are only made by their Create.
@@ -23,10 +24,10 @@ namespace UnityEngine
 			return true;
 		}
 
-		internal static GameObject MakeChild(GameObject parent, string name)
+		internal static GameObject MakeChild(GameObject parent, string name, bool onDemand = false)
 		{
 			var go = new GameObject(name, true, parent.m_asset);
-			go.m_placeholderDepth = parent.m_placeholderDepth + 1;
+			go.m_placeholderDepth = onDemand ? 0 : parent.m_placeholderDepth + 1;
 			go.transform.SetParent(parent.transform, false);
 			return go;
 		}

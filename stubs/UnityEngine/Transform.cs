@@ -36,7 +36,13 @@ namespace UnityEngine
 		}
 
 		public int childCount { get { return m_children.Count; } }
-		public Transform GetChild(int index) { return m_children[index]; }
+		// On a placeholder, a child the missing prefab would have held is made blank.
+		public Transform GetChild(int index)
+		{
+			while (index >= m_children.Count && index >= 0 && gameObject.m_placeholder)
+				Placeholders.MakeChild(gameObject, "Child" + m_children.Count, true);
+			return m_children[index];
+		}
 
 		public Transform Find(string path)
 		{
@@ -51,7 +57,7 @@ namespace UnityEngine
 				{
 					var go = t.gameObject;
 					if (!go.m_placeholder) return null;
-					next = Placeholders.MakeChild(go, part).transform;
+					next = Placeholders.MakeChild(go, part, true).transform;
 				}
 				t = next;
 			}
