@@ -10,6 +10,14 @@ namespace UnityEngine
 		/// <summary>Scene name -> the root MonoBehaviour type that the scene file would hold.</summary>
 		public static readonly Dictionary<string, Type> SceneTable = new Dictionary<string, Type>();
 
+		/// <summary>Component type -> the tag that the scene files give the objects holding it (a
+		/// placeholder object takes it when it gets such a component).</summary>
+		public static readonly Dictionary<Type, string> SceneTags = new Dictionary<Type, string>();
+
+		/// <summary>Component types whose objects the scene files hold hidden (a placeholder object
+		/// made to hold one starts inactive).</summary>
+		public static readonly HashSet<Type> SceneHidden = new HashSet<Type>();
+
 		/// <summary>Destroys every object (kept ones too), keeps SceneTable, sets the paths, restarts
 		/// the clock, drops the cached PlayerPrefs (reloaded from the new folder), clears input and the quit flag. Plug-in state that a device keeps across runs
 		/// (Facebook sign-in, scheduled local notifications) is kept.</summary>

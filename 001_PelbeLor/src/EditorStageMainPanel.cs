@@ -139,11 +139,17 @@ public class EditorStageMainPanel : MonoBehaviour
 
     /// <summary>
     /// Draws the stage on an empty board (after ReSetStageMain) and lists its portals and conveyor
-    /// portals. A new stage gets its missing layers here.
+    /// portals. A new stage gets its missing layers here. The first board drawn also loads the
+    /// brush: a plain tile of random colour, as a new stage's cells are.
     /// </summary>
     public void InitTiles(StageSpec sSpec)
     {
         StageEditorManager editor = TMonoSingleton<StageEditorManager>.Instance;
+        if (editor.CurrrentTileInfo == null)
+        {
+            editor.SetCurrentTileEvent(new TileInfo((byte)TileKind.normal, (byte)TileColorInfo.random, (byte)0, 0));
+            editor.UpdateCurrentTile();
+        }
         sSpec.Initialize();
         m_row = sSpec.Row;
         m_col = sSpec.Column;

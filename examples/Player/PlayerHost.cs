@@ -67,6 +67,11 @@ public static class PlayerHost
 				EngineHost.SceneTable[root[0]] = type;
 			}
 		}
+		// The editor scenes' input fields are tagged "input" (InputFieldNavigation's Tab steps
+		// through them).
+		EngineHost.SceneTags[typeof(TMPro.TMP_InputField)] = "input";
+		// The block count popup shows while Tab is held.
+		EngineHost.SceneHidden.Add(typeof(EditorBlockCountPopup));
 		EngineHost.LoadScene(scene);
 	}
 
@@ -173,6 +178,13 @@ public static class PlayerHost
 		}
 
 		object[] args = arg == null ? new object[0] : new[] { convert(arg, method.GetParameters()[0].ParameterType) };
+		// A click on a toggle switches it (to the handler's on/off argument, else on) before its
+		// binding runs.
+		UnityEngine.UI.Toggle toggle = component.GetComponentsInChildren<UnityEngine.UI.Toggle>(true).FirstOrDefault(t => t.gameObject == component.gameObject);
+		if (toggle != null)
+		{
+			toggle.isOn = args.Length == 1 && args[0] is bool ? (bool)args[0] : true;
+		}
 		object result;
 		try
 		{
@@ -198,10 +210,21 @@ public static class PlayerHost
 	/// </summary>
 	private static MonoBehaviour find(string className, string key)
 	{
-		return EngineHost.LiveBehaviours
+		MonoBehaviour found = EngineHost.LiveBehaviours
 			.Where(b => b.GetType().Name == className && (key == null || matches(b.gameObject, key)))
 			.OrderByDescending(b => b.gameObject.activeInHierarchy)
 			.FirstOrDefault();
+		Type type = typeof(ApplicationMain).Assembly.GetType(className);
+		if (found != null || key == null || type == null)
+		{
+			return found;
+		}
+		// A scene object's component that no code has asked for yet: the scene object (a
+		// placeholder) hands it out as the scene file would hold it.
+		GameObject holder = EngineHost.LiveBehaviours.Select(b => b.transform.root).Distinct()
+			.SelectMany(r => r.GetComponentsInChildren<Transform>(true)).Select(t => t.gameObject)
+			.FirstOrDefault(g => g.activeInHierarchy && matches(g, key));
+		return holder == null ? null : holder.GetComponent(type) as MonoBehaviour;
 	}
 
 	private static bool matches(GameObject go, string key)
@@ -435,24 +458,28 @@ public static class PlayerHost
 			{
 				values.Add("(disabled)");
 			}
-			else if (c is UnityEngine.UI.Image && ((UnityEngine.UI.Image)c).color != Color.white)
+			else if (c is UnityEngine.UI.Image)
 			{
-				values.Add(tint(((UnityEngine.UI.Image)c).color));
+				picture(((UnityEngine.UI.Image)c).sprite, ((UnityEngine.UI.Image)c).color, values);
 			}
 			else if (c is SpriteRenderer)
 			{
-				SpriteRenderer renderer = (SpriteRenderer)c;
-				if (renderer.sprite != null)
-				{
-					values.Add(renderer.sprite.name);
-				}
-				if (renderer.color != Color.white)
-				{
-					values.Add(tint(renderer.color));
-				}
+				picture(((SpriteRenderer)c).sprite, ((SpriteRenderer)c).color, values);
 			}
 		}
 		return string.Join(" ", values);
+	}
+
+	private static void picture(Sprite sprite, Color color, List<string> values)
+	{
+		if (sprite != null)
+		{
+			values.Add(sprite.name);
+		}
+		if (color != Color.white)
+		{
+			values.Add(tint(color));
+		}
 	}
 
 	private static string tint(Color color)

@@ -69,8 +69,10 @@ namespace UnityEngine
 		{
 			var c = (Component)Activator.CreateInstance(type, true);
 			c.m_gameObject = go;
+			if (go.m_placeholder && go.m_components.Count == 1 && EngineHost.SceneHidden.Contains(type)) go.m_activeSelf = false;
 			go.m_components.Add(c);
 			if (go.m_placeholder) Placeholders.Fill(c);
+			if (go.m_placeholder && EngineHost.SceneTags.TryGetValue(type, out var tag)) go.tag = tag;
 			if (c is MonoBehaviour mb && go.IsLive)
 			{
 				s_behaviours.Add(mb);

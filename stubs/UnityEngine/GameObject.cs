@@ -15,6 +15,7 @@ namespace UnityEngine
 		internal bool m_placeholder;	// hands out blank children/components
 		internal int m_placeholderDepth;
 		internal bool m_asset;			// a loaded prefab: not in the scene, no life cycle
+		internal bool m_instance;		// made by Instantiate (or blank content of such an object)
 		internal bool m_keep;			// DontDestroyOnLoad
 		string m_tag = "Untagged";
 
@@ -84,7 +85,11 @@ namespace UnityEngine
 		internal Component GetOrMake(Type type)
 		{
 			var c = FindComponent(type);
-			if (c == null && m_placeholder && Placeholders.CanMake(type)) c = AddComponent(type);
+			if (c == null && m_placeholder && Placeholders.CanMake(type))
+			{
+				c = AddComponent(type);
+				if (!m_asset && !m_instance) Placeholders.Claim(c);
+			}
 			return c;
 		}
 
@@ -121,6 +126,11 @@ namespace UnityEngine
 			foreach (var g in Descendants(includeInactive))
 				foreach (var c in g.m_components)
 					if (!c.m_destroyed && c is T t) list.Add(t);
+			// A placeholder without the game script's items that the scene lays out under it
+			// (a grid of cells) hands out blank ones; their number is not known, so a fixed one.
+			if (list.Count == 0 && m_placeholder && typeof(T).Assembly != typeof(Object).Assembly && Placeholders.CanMake(typeof(T)))
+				for (int i = 0; i < Placeholders.ListLength; i++)
+					list.Add((T)(object)Placeholders.MakeChild(this, typeof(T).Name + " (" + i + ")", true).AddComponent(typeof(T)));
 			return list.ToArray();
 		}
 

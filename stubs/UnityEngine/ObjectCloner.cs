@@ -40,6 +40,7 @@ namespace UnityEngine
 		static GameObject CopyTree(GameObject src, Dictionary<Object, Object> map, bool asset)
 		{
 			var go = new GameObject(src.name, src.m_placeholder, asset, false);
+			go.m_instance = true;
 			go.m_activeSelf = src.m_activeSelf;
 			go.tag = src.tag;
 			go.m_placeholderDepth = src.m_placeholderDepth;
