@@ -269,6 +269,11 @@ public static class PlayerHost
 
 	private static object convert(string text, Type type)
 	{
+		// "" stands for an empty text (an end-edit binding on an emptied field).
+		if (text == "\"\"")
+		{
+			text = "";
+		}
 		if (type == typeof(string))
 		{
 			return text;
