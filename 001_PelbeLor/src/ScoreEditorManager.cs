@@ -141,7 +141,7 @@ public class ScoreEditorManager : MonoBehaviour
             // Page 2, i = 1 gives stage 31.
             stageNum = (m_kPageMaxStageNum * (m_currentPageNum-1)) + i;
             // Rows whose stage number is not below the list count are hidden.
-            if (stageNum < m_currentStageSpecList.Count)
+            if (stageNum <= m_currentStageSpecList.Count)
             { 
                 m_scoreList[i - 1].gameObject.SetActive(true);
                 StageSpec temp = m_currentStageSpecList.Find(x => x.Number == stageNum);

@@ -606,7 +606,7 @@ public class StageEditorManager : TMonoSingleton<StageEditorManager>
     /// </summary>
     private void addStageList()
     {
-        if (m_stageToggleList.Count <= EditorStageDataManager.Instance.CurrentStageSpecList.Count)
+        if (m_stageToggleList.Count < EditorStageDataManager.Instance.CurrentStageSpecList.Count)
         {
             var o = GameObject.Instantiate(GameObject.FindObjectOfType<EditorPrefabBox>().StageToggle);
             o.transform.SetParent(m_stageListGridTrans, false);
