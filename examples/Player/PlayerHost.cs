@@ -8,7 +8,7 @@ using UnityEngine;
 
 /// <summary>
 /// Plays the Unity player's part for the game's scripts: it fills the scene table, loads a scene,
-/// runs frames and delivers the player's input lines (tap, wait, screen, quit).
+/// runs frames and delivers the player's input lines (tap, type, key, wait, screen, quit).
 /// </summary>
 public static class PlayerHost
 {
