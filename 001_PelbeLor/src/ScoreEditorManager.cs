@@ -140,7 +140,7 @@ public class ScoreEditorManager : MonoBehaviour
         {
             // Page 2, i = 1 gives stage 31.
             stageNum = (m_kPageMaxStageNum * (m_currentPageNum-1)) + i;
-            // Rows whose stage number is not below the list count are hidden.
+            // Rows whose stage number is above the list count are hidden.
             if (stageNum <= m_currentStageSpecList.Count)
             { 
                 m_scoreList[i - 1].gameObject.SetActive(true);

@@ -600,8 +600,8 @@ public class StageEditorManager : TMonoSingleton<StageEditorManager>
         ChangeStage(m_currentStageNum);
     }
     /// <summary>
-    /// Adds or reveals one stage toggle. A new toggle is created only while the toggle list is no
-    /// longer than the stage list. Otherwise a hidden toggle is reused at index Count-1, which
+    /// Adds or reveals one stage toggle. A new toggle is created only while the toggle list is
+    /// shorter than the stage list. Otherwise a hidden toggle is reused at index Count-1, which
     /// RemoveStage hid earlier.
     /// </summary>
     private void addStageList()

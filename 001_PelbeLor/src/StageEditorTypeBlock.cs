@@ -1,5 +1,4 @@
 using PelbeLor.Library;
-using ProtoBufClientData;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
@@ -42,19 +41,13 @@ public class StageEditorTypeBlock : MonoBehaviour
     }
 
     /// <summary>
-    /// Toggle binding; turning off does nothing. The brush is made by the first tile loaded into
-    /// the current-tile panel, so a kind chosen before that loads a new tile of the kind.
+    /// Toggle binding; turning off does nothing.
     /// </summary>
     public void OnClickChange(bool isOn)
     {
-        StageEditorManager editor = TMonoSingleton<StageEditorManager>.Instance;
         if (isOn == true)
         {
-            if (editor.CurrrentTileInfo == null)
-            {
-                editor.SetCurrentTileEvent(new TileInfo((byte)m_tileKind));
-            }
-            editor.SetCurrentTileKind(m_tileKind);
+            TMonoSingleton<StageEditorManager>.Instance.SetCurrentTileKind(m_tileKind);
         }
     }
 }

@@ -108,13 +108,17 @@ public class EditorTests : IDisposable
 		Assert.Equal(new[] { 3, 10 }, stage.Portals.Select(p => p.row * 7 + p.column));
 		Assert.True(File.Exists("LevelImages/StageData/StageData0003.png"));
 
-		Play("tap CanvasEvents[Canvas].OnClicCopy",
+		shown = Play("tap CanvasEvents[Canvas].OnClicCopy",
 			"tap CanvasEvents[Canvas].OnClickInsert",
 			"tap CanvasEvents[Canvas].OnClickPaste",
 			"tap StageEditorStageToggle[1].OnBeginDrag", "tap StageEditorStageToggle[4].OnDrop",
 			"tap StageEditorStageToggle[8].OnClickToggle true", "tap CanvasEvents[Canvas].OnClickRemove",
-			"tap CanvasEvents[Canvas].OnClickSaveButton");
+			"tap CanvasEvents[Canvas].OnClickSaveButton",
+			"tap CanvasEvents[Canvas].OnClickInsert", "screen");
 
+		// The list shows the removed stage's entry again for the new ninth stage.
+		Assert.Contains("\"7\" (on)+\"8\" \"9\"", shown);
+		Assert.DoesNotContain("\"10\"", shown);
 		// Old 2, the edited 3, its copy, old 1 (moved down), old 4 to 6 and 8 (7 removed).
 		Assert.Equal(new[] { 1500, 2000, 2000, 1000, 2000, 2000, 2500, 3000 }, Enumerable.Range(1, 8).Select(n => Saved("StageData", n).Star1Score));
 		Assert.Equal((byte)TileKind.Ice, Saved("StageData", 3).TileKindPreset[0]);
