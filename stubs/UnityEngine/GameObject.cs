@@ -126,10 +126,10 @@ namespace UnityEngine
 			foreach (var g in Descendants(includeInactive))
 				foreach (var c in g.m_components)
 					if (!c.m_destroyed && c is T t) list.Add(t);
-			// A placeholder without the game script's items that the scene lays out under it
-			// (a grid of cells) hands out blank ones; their number is not known, so a fixed one.
-			if (list.Count == 0 && m_placeholder && typeof(T).Assembly != typeof(Object).Assembly && Placeholders.CanMake(typeof(T)))
-				for (int i = 0; i < Placeholders.ListLength; i++)
+			// A placeholder without the items that the scene lays out under it (a grid of cells)
+			// hands out as many blank ones as EngineHost.PlaceholderListSizes gives for "Object.Class".
+			if (list.Count == 0 && m_placeholder && Placeholders.CanMake(typeof(T)) && EngineHost.PlaceholderListSizes.TryGetValue(name + "." + typeof(T).Name, out var count))
+				for (int i = 0; i < count; i++)
 					list.Add((T)(object)Placeholders.MakeChild(this, typeof(T).Name + " (" + i + ")", true).AddComponent(typeof(T)));
 			return list.ToArray();
 		}

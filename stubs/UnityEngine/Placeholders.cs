@@ -1,6 +1,9 @@
 // Stands in for the scene and prefab files that are not shipped: blank placeholder content.
 // A component added to a placeholder object gets blank objects in its serialized reference
-// fields, as the missing scene/prefab would have held them (arrays and lists empty).
+// fields, as the missing scene/prefab would have held them (arrays and lists empty, unless
+// EngineHost.PlaceholderListSizes gives the number of entries the prefab holds); an animator in
+// them gets the animation events that EngineHost.PlaceholderAnimationEvents gives; a field is
+// made as a child of the object, or at the path under it that EngineHost.PlaceholderPaths gives.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -14,9 +17,6 @@ namespace UnityEngine
 		// made only on demand (Find / GetComponent), so reference cycles cannot explode. A child
 		// made on demand counts levels afresh.
 		const int MaxDepth = 4;
-
-		// Items handed out for a list that the scene lays out (GetComponentsInChildren).
-		internal const int ListLength = 20;
 
 		// Abstract types get nothing, nor singletons (X : Base<X>), which are only made by their Create.
 		internal static bool CanMake(Type t)
@@ -59,6 +59,26 @@ namespace UnityEngine
 			if (!Object.IsNull(blank)) Object.Destroy(blank.gameObject);
 		}
 
+		// A blank object for a serialized reference of type ft, or null where none is made.
+		static object Make(GameObject go, string name, Type ft)
+		{
+			if (!typeof(Object).IsAssignableFrom(ft) || go.m_placeholderDepth >= MaxDepth) return null;
+			string[] path = name.Split('/');
+			for (int i = 0; i < path.Length - 1; i++) go = MakeChild(go, path[i]);
+			name = path[path.Length - 1];
+			if (ft == typeof(GameObject)) return MakeChild(go, name);
+			if (ft == typeof(Transform) || ft == typeof(RectTransform)) return MakeChild(go, name).transform;
+			if (CanMake(ft)) return MakeChild(go, name).AddComponent(ft);
+			if (!typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract && ft != typeof(Object)
+				&& ft.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null)
+			{
+				var asset = (Object)Activator.CreateInstance(ft, true);
+				asset.name = name;
+				return asset;
+			}
+			return null;
+		}
+
 		internal static void Fill(Component c)
 		{
 			var go = c.gameObject;
@@ -68,25 +88,34 @@ namespace UnityEngine
 				{
 					if (!IsSerialized(f) || f.GetValue(c) != null) continue;
 					var ft = f.FieldType;
-					object value = null;
+					object value;
+					int count;
+					EngineHost.PlaceholderListSizes.TryGetValue(t.Name + "." + f.Name, out count);
 					if (ft == typeof(string)) value = "";
-					else if (ft.IsArray) value = Array.CreateInstance(ft.GetElementType(), 0);
-					else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(System.Collections.Generic.List<>)) value = Activator.CreateInstance(ft);
-					else if (!typeof(Object).IsAssignableFrom(ft) || go.m_placeholderDepth >= MaxDepth) continue;
-					else if (ft == typeof(GameObject)) value = MakeChild(go, f.Name);
-					else if (ft == typeof(Transform) || ft == typeof(RectTransform)) value = MakeChild(go, f.Name).transform;
-					else if (CanMake(ft))
+					else if (ft.IsArray)
 					{
-						value = MakeChild(go, f.Name).AddComponent(ft);
-						if (ft.Assembly != typeof(Object).Assembly && !go.m_asset && !go.m_instance)
+						var array = Array.CreateInstance(ft.GetElementType(), count);
+						for (int i = 0; i < count; i++) array.SetValue(Make(go, f.Name + i, ft.GetElementType()), i);
+						value = array;
+					}
+					else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(System.Collections.Generic.List<>))
+					{
+						var list = (IList)Activator.CreateInstance(ft);
+						for (int i = 0; i < count; i++) list.Add(Make(go, f.Name + i, ft.GetGenericArguments()[0]));
+						value = list;
+					}
+					else
+					{
+						value = Make(go, EngineHost.PlaceholderPaths.TryGetValue(t.Name + "." + f.Name, out var path) ? path : f.Name, ft);
+						if (value is Component && ft.Assembly != typeof(Object).Assembly && !go.m_asset && !go.m_instance)
 							s_blankRefs.Add(new KeyValuePair<Component, FieldInfo>(c, f));
 					}
-					else if (!typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract && ft != typeof(Object)
-						&& ft.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null)
+					if (value is Animator animator && c is MonoBehaviour owner)
 					{
-						var asset = (Object)Activator.CreateInstance(ft, true);
-						asset.name = f.Name;
-						value = asset;
+						animator.m_eventTarget = owner;
+						foreach (var kv in EngineHost.PlaceholderAnimationEvents)
+							if (kv.Key.StartsWith(t.Name + "." + f.Name + "."))
+								animator.m_events.Add(new System.Collections.Generic.KeyValuePair<int, string>(Animator.StringToHash(kv.Key.Substring(t.Name.Length + f.Name.Length + 2)), kv.Value));
 					}
 					if (value != null) f.SetValue(c, value);
 				}
