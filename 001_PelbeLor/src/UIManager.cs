@@ -185,9 +185,9 @@ public class UIManager : TMonoSingleton<UIManager>
 	}
 
 	/// <summary>
-	/// A screen shows when it opens, also one whose Open does not show itself (the login screen
-	/// sits in its scene shown); a popup shows itself in its Open, which may ignore an open while
-	/// it shows or decline to show.
+	/// A scene screen sits in its scene shown, also one whose Open does not show itself (the login
+	/// screen); a popup stays hidden until its Open shows it (the stage popup ignores an Open
+	/// while it is shown).
 	/// </summary>
 	private void show(UIBase ui)
 	{
@@ -241,9 +241,12 @@ public class UIManager : TMonoSingleton<UIManager>
 		return m_popupList.Count > 0;
 	}
 
+	/// <summary>
+	/// A popup tells that it has closed (its close animation has played).
+	/// </summary>
 	public void ClosePopUp(UIPopupBase popup)
 	{
-		popup.Close();
+		RemovePopupList(popup);
 	}
 
 	public void CloseLastPopUp()

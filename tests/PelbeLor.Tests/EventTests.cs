@@ -42,7 +42,7 @@ public class EventTests : IDisposable
 	[Fact]
 	public void TheMainSceneShowsTheServersBannersByPriorityAndABannerLeadsWhereItSays()
 	{
-		LoginToMain(NewSaveFolder());
+		EnterMainScene();
 		showBanners();
 
 		Assert.Equal("eventstage", banner());
@@ -58,7 +58,7 @@ public class EventTests : IDisposable
 	[Fact]
 	public void ABannerNotWantedTodayWaitsForTheNextServerDayAndTheWeekendBannerShowsOncePerSeason()
 	{
-		LoginToMain(NewSaveFolder());
+		EnterMainScene();
 		showBanners();
 		Assert.Equal("eventstage", banner());
 		Live<UIEventPopup>().GetComponentInChildren<Toggle>().isOn = true;
