@@ -10,6 +10,10 @@ namespace UnityEngine
 		/// <summary>Scene name -> the root MonoBehaviour type that the scene file would hold.</summary>
 		public static readonly Dictionary<string, Type> SceneTable = new Dictionary<string, Type>();
 
+		/// <summary>"Class.field" -> length of a serialized array that the missing prefab or scene holds
+		/// (blank elements); arrays not named here are empty.</summary>
+		public static readonly Dictionary<string, int> PrefabArrays = new Dictionary<string, int>();
+
 		/// <summary>Destroys every object (kept ones too), keeps SceneTable, sets the paths, restarts
 		/// the clock, drops the cached PlayerPrefs (reloaded from the new folder), clears input and the quit flag. Plug-in state that a device keeps across runs
 		/// (Facebook sign-in, scheduled local notifications) is kept.</summary>

@@ -24,6 +24,8 @@ public class LogicDataManager : TMonoSingleton<LogicDataManager>
 	private AchievementDataStorage m_achievementDataStorage;
 	private ADPolicyDataStorage m_adPolicyDataStorage;
 	private MissionDataStorage m_missionDataStorage;
+	private NPCDataStorage m_npcDataStorage;
+	private TutorialDataStorage m_tutorialDataStorage;
 
 	public StringBagStorage StringBagStorage { get { return m_stringBagStorage; } }
 	public GameConstantsDataStorage GameConstantsDataStorage { get { return m_gameConstantsDataStorage; } }
@@ -41,6 +43,8 @@ public class LogicDataManager : TMonoSingleton<LogicDataManager>
 	public AchievementDataStorage AchievementDataStorage { get { return m_achievementDataStorage; } }
 	public ADPolicyDataStorage ADPolicyDataStorage { get { return m_adPolicyDataStorage; } }
 	public MissionDataStorage MissionDataStorage { get { return m_missionDataStorage; } }
+	public NPCDataStorage NPCDataStorage { get { return m_npcDataStorage; } }
+	public TutorialDataStorage TutorialDataStorage { get { return m_tutorialDataStorage; } }
 
 	public override void Initialize()
 	{
@@ -78,6 +82,8 @@ public class LogicDataManager : TMonoSingleton<LogicDataManager>
 		m_achievementDataStorage = new AchievementDataStorage(string.Empty);
 		m_adPolicyDataStorage = new ADPolicyDataStorage(string.Empty);
 		m_missionDataStorage = new MissionDataStorage(string.Empty);
+		m_npcDataStorage = new NPCDataStorage(string.Empty);
+		m_tutorialDataStorage = new TutorialDataStorage(string.Empty);
 
 		m_isLoaded = true;
 	}

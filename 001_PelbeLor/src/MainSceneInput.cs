@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 using BPCore.Logic;
 
@@ -11,6 +10,7 @@ public class MainSceneInput : MonoBehaviour
 {
 	private float m_maxHeight;
 	private float m_minHeight;
+	private bool m_isTranslating = true;
 
 	public float MaxHeight { get { return m_maxHeight; } }
 	public float MinHeight { get { return m_minHeight; } }
@@ -36,11 +36,31 @@ public class MainSceneInput : MonoBehaviour
 	/// </summary>
 	public void SetTranslating(bool isTranslating)
 	{
-		throw new NotImplementedException("#6");
+		m_isTranslating = isTranslating;
 	}
 
+	/// <summary>
+	/// The player's drag on the map: the pivot moves by deltaY within its range, and the pooled
+	/// maps follow the view.
+	/// </summary>
+	public void OnDrag(float deltaY)
+	{
+		if (!enabled || !m_isTranslating)
+		{
+			return;
+		}
+		Vector3 position = transform.localPosition;
+		position.y = Mathf.Clamp(position.y + deltaY, -m_maxHeight, m_minHeight);
+		transform.localPosition = position;
+		StageMapManager.Instance.SetTranslateStageMap(-position.y);
+	}
+
+	/// <summary>
+	/// The tap that the tutorial lets through to the map: it lands on the stage the tutorial
+	/// points at, the furthest playable one.
+	/// </summary>
 	public void ExtraInput()
 	{
-		throw new NotImplementedException("#6");
+		StageMapManager.Instance.OpenStagePopup();
 	}
 }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using BPProtocol;
+using BPCore.Logic;
 using PelbeLor.Library;
 
 /// <summary>
@@ -24,7 +25,24 @@ public class NPCManager : TMonoSingleton<NPCManager>
 	/// </summary>
 	public void CheckStageMapIndex()
 	{
-		throw new NotImplementedException("#6");
+		// An NPC stands on the stage after its last cleared one, so it shows when that stage is
+		// on the player's map or one below.
+		int mapIndex = StageMapManager.Instance.GetStageMapIndex(ClientDataManager.Instance.MaxPlayAbleStage)[0];
+		int mapMaxStageNum = StageMapManager.Instance.GetMapMaxStageNum(mapIndex);
+
+		m_npcList.Clear();
+		foreach (NPCData data in LogicDataManager.Instance.NPCDataStorage.NPCDataDict.Values)
+		{
+			if (data.lastClearStage < mapMaxStageNum)
+			{
+				FriendInfo info = new FriendInfo();
+				info.UID = "NPC";
+				info.CurrentCharacter = data.name;
+				info.LastClearStage = data.lastClearStage;
+				info.CharacterInfos.Add(new CharacterInfo { UID = data.name, DataID = data.characterID });
+				m_npcList.Add(info);
+			}
+		}
 	}
 
 	/// <summary>

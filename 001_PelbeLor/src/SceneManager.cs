@@ -115,9 +115,31 @@ public class SceneManager : TMonoSingleton<SceneManager>
 			TMonoSingleton<LoginManager>.Instance.StartLogin();
 		}
 
+		// The main scene's world map. Its manager outlives the scene, so a later main scene hands
+		// it that scene's map objects again; the map's popups follow once the scene shows.
+		if (scene == SceneType.kMain)
+		{
+			// The map's first visit shows the server's notices.
+			TMonoSingleton<EventPopupManager>.Create();
+			if (StageMapManager.Instance == null)
+			{
+				TMonoSingleton<StageMapManager>.Create();
+			}
+			else
+			{
+				StageMapManager.Instance.Initialize();
+			}
+			yield return StartCoroutine(StageMapManager.Instance.LoadStageMap());
+		}
+
 		if (transition == SceneTransitionAnimationType.kFadeInOut)
 		{
 			yield return Yielders.WaitForSeconds(m_kFadeTime);
+		}
+
+		if (scene == SceneType.kMain)
+		{
+			StageMapManager.Instance.StartStageMapAni();
 		}
 
 		if (onLoaded != null)

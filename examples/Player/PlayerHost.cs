@@ -31,6 +31,17 @@ public static class PlayerHost
 	};
 
 	/// <summary>
+	/// The serialized arrays of the missing prefabs that the code indexes at fixed places, with
+	/// their lengths: the main screen's attendance buttons (new user, normal, event), a stage
+	/// icon's stars.
+	/// </summary>
+	private static readonly Dictionary<string, int> m_prefabArrays = new Dictionary<string, int>()
+	{
+		{ "UIMainState.AttendanceButtons", 3 },
+		{ "StageIcon.m_stars", 3 },
+	};
+
+	/// <summary>
 	/// The game's folder (001_PelbeLor), found upwards from the given folder.
 	/// </summary>
 	public static string FindDataPath(string from)
@@ -57,6 +68,10 @@ public static class PlayerHost
 		foreach (SceneType gameScene in m_gameScenes)
 		{
 			EngineHost.SceneTable[SceneManager.GetSceneName(gameScene)] = null;
+		}
+		foreach (KeyValuePair<string, int> array in m_prefabArrays)
+		{
+			EngineHost.PrefabArrays[array.Key] = array.Value;
 		}
 		Assembly game = typeof(ApplicationMain).Assembly;
 		foreach (string[] root in m_sceneRoots)
@@ -196,6 +211,17 @@ public static class PlayerHost
 				}
 			}
 		}
+		// The world map (scene content, not a screen): the player's icon and the stage icons.
+		foreach (MainSceneInput map in EngineHost.LiveBehaviours.OfType<MainSceneInput>().Where(b => b.gameObject.activeInHierarchy))
+		{
+			Transform me = map.transform.Find("MYIconPivot");
+			output.WriteLine("map: at y " + (-map.transform.localPosition.y) + ", me at " + me.localPosition);
+		}
+		foreach (StageIcon icon in EngineHost.LiveBehaviours.OfType<StageIcon>().Where(b => b.gameObject.activeInHierarchy))
+		{
+			output.WriteLine("  " + icon.gameObject.name + " at " + (icon.transform.parent.localPosition + icon.transform.localPosition) + ": "
+				+ string.Join(", ", serializedFields(typeof(StageIcon)).Select(f => f.Name + " " + describe(f.GetValue(icon)))));
+		}
 		foreach (UnityEngine.UI.Text toast in EngineHost.LiveBehaviours.OfType<UnityEngine.UI.Text>())
 		{
 			if (toast.gameObject.name == "Toast" && toast.gameObject.activeInHierarchy)
@@ -237,6 +263,10 @@ public static class PlayerHost
 		if (value is UnityEngine.UI.InputField)
 		{
 			return onOff(obj) + " [" + ((UnityEngine.UI.InputField)value).text + "]";
+		}
+		if (value is GameObject[] || value is Component[])
+		{
+			return "[" + string.Join(", ", ((UnityEngine.Object[])value).Select(x => onOff(x))) + "]";
 		}
 		if (value is GameObject || value is Component)
 		{

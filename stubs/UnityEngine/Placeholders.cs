@@ -1,6 +1,7 @@
 // Stands in for the scene and prefab files that are not shipped: blank placeholder content.
 // A component added to a placeholder object gets blank objects in its serialized reference
-// fields, as the missing scene/prefab would have held them (arrays and lists empty).
+// fields, as the missing scene/prefab would have held them (lists empty, arrays empty unless the
+// host names their length).
 using System;
 using System.Collections;
 using System.Reflection;
@@ -31,6 +32,23 @@ namespace UnityEngine
 			return go;
 		}
 
+		// An array the missing prefab holds with a length the host names (EngineHost.PrefabArrays),
+		// of blank elements; every other array is empty.
+		static Array MakeArray(GameObject go, string key, Type elementType)
+		{
+			int length;
+			EngineHost.PrefabArrays.TryGetValue(key, out length);
+			var array = Array.CreateInstance(elementType, length);
+			for (int i = 0; i < length; i++)
+			{
+				var child = MakeChild(go, key.Substring(key.IndexOf('.') + 1) + i);
+				if (elementType == typeof(GameObject)) array.SetValue(child, i);
+				else if (elementType == typeof(Transform) || elementType == typeof(RectTransform)) array.SetValue(child.transform, i);
+				else if (CanMake(elementType)) array.SetValue(child.AddComponent(elementType), i);
+			}
+			return array;
+		}
+
 		static bool IsSerialized(FieldInfo f)
 		{
 			if (f.IsStatic || f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute))) return false;
@@ -48,7 +66,7 @@ namespace UnityEngine
 					var ft = f.FieldType;
 					object value = null;
 					if (ft == typeof(string)) value = "";
-					else if (ft.IsArray) value = Array.CreateInstance(ft.GetElementType(), 0);
+					else if (ft.IsArray) value = MakeArray(go, t.Name + "." + f.Name, ft.GetElementType());
 					else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(System.Collections.Generic.List<>)) value = Activator.CreateInstance(ft);
 					else if (!typeof(Object).IsAssignableFrom(ft) || go.m_placeholderDepth >= MaxDepth) continue;
 					else if (ft == typeof(GameObject)) value = MakeChild(go, f.Name);
