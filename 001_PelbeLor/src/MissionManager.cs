@@ -15,7 +15,8 @@ public class MissionManager : TMonoSingleton<MissionManager>
 	public List<UIMissionItemData> MissionItemDataList { get { return m_missionItemDataList; } }
 
 	/// <summary>
-	/// Progress: the daily missions whose reward has been taken, of all of them.
+	/// Progress: the daily missions whose reward has been taken, of all of them. It has no reward
+	/// of its own, so it counts as taken once they all are.
 	/// </summary>
 	public UIMissionItemData AllClearMission
 	{
@@ -23,6 +24,7 @@ public class MissionManager : TMonoSingleton<MissionManager>
 		{
 			m_allClearMission.MaxMissionProgress = m_missionItemDataList.Count;
 			m_allClearMission.CurrentMissionProgress = m_missionItemDataList.FindAll(x => x.IsAlreadyCleared).Count;
+			m_allClearMission.IsAlreadyCleared = m_allClearMission.CurrentMissionProgress >= m_allClearMission.MaxMissionProgress;
 			return m_allClearMission;
 		}
 	}

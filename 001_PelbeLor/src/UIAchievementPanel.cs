@@ -32,6 +32,18 @@ public class UIAchievementPanel : MonoBehaviour
 	}
 
 	/// <summary>
+	/// A row's reward button: a finished achievement whose reward is not taken yet claims it.
+	/// </summary>
+	public void OnClickReward(int index)
+	{
+		UIAchievementItemData data = TMonoSingleton<AchievementManager>.Instance.AchievementItemDataList[index];
+		if (!data.IsAlreadyCleared && data.CurrentProgress >= data.MaxProgress)
+		{
+			TMonoSingleton<BPNetworkManager>.Instance.TryGetAchievementReward(data.AchievementData.ID);
+		}
+	}
+
+	/// <summary>
 	/// Shows the manager's list again; a list that has grown or shrunk (a claimed achievement
 	/// gives the next one) is built anew.
 	/// </summary>

@@ -42,6 +42,18 @@ public class UIDailyMissionPanel : MonoBehaviour
 		}
 	}
 
+	/// <summary>
+	/// A row's reward button: a finished mission whose reward is not taken yet claims it.
+	/// </summary>
+	public void OnClickReward(int index)
+	{
+		UIMissionItemData data = m_dataList[index];
+		if (data.MissionData != null && !data.IsAlreadyCleared && data.CurrentMissionProgress >= data.MaxMissionProgress)
+		{
+			TMonoSingleton<BPNetworkManager>.Instance.TryGetMissionReward(data.MissionData.ID);
+		}
+	}
+
 	public void RemoveAll()
 	{
 		for (int i = 0; i < m_itemList.Count; i++)

@@ -31,8 +31,12 @@ public class UIMissionItemData
 		return !wasComplete && !isCleared && CurrentMissionProgress >= MaxMissionProgress;
 	}
 
+	/// <summary>
+	/// The all-clear mission has no table record: its own text counts the daily missions.
+	/// </summary>
 	public string GetDescriptionString()
 	{
-		return string.Format(LogicDataManager.Instance.StringBagStorage.GetString(m_missionData.description), MaxMissionProgress);
+		string key = m_missionData == null ? "mission.description.allclear" : m_missionData.description;
+		return string.Format(LogicDataManager.Instance.StringBagStorage.GetString(key), MaxMissionProgress);
 	}
 }

@@ -210,6 +210,12 @@ public static class PlayerHost
 					output.WriteLine("  " + field.Name + ": " + value);
 				}
 			}
+			// The rows of its lists (a "Text" on a row under a scroll content), a taken reward marked.
+			foreach (TMPro.TMP_Text row in ui.GetComponentsInChildren<TMPro.TMP_Text>().Where(t => t.gameObject.name == "Text" && t.transform.parent.parent != null && t.transform.parent.parent.name == "Content"))
+			{
+				Transform clear = row.transform.parent.Cast<Transform>().FirstOrDefault(t => t.name == "Clear");
+				output.WriteLine("  row: " + row.text + (clear != null && clear.gameObject.activeSelf ? " (taken)" : ""));
+			}
 		}
 		// The world map (scene content, not a screen): the player's icon and the stage icons.
 		foreach (MainSceneInput map in EngineHost.LiveBehaviours.OfType<MainSceneInput>().Where(b => b.gameObject.activeInHierarchy))
