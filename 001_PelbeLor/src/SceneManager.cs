@@ -104,6 +104,12 @@ public class SceneManager : TMonoSingleton<SceneManager>
 			TMonoSingleton<LoginManager>.Create();
 		}
 
+		// The main screen shows the event that runs now.
+		if (scene == SceneType.kMain)
+		{
+			TMonoSingleton<EventStageManager>.Instance.UpdateCurrentEventStageNewData();
+		}
+
 		UIType uiType;
 		if (m_sceneUITypes.TryGetValue(scene, out uiType))
 		{

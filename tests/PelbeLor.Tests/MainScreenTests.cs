@@ -1,0 +1,159 @@
+extern alias gameserver;
+
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text.Json.Nodes;
+using BPProtocol;
+using UnityEngine;
+using Xunit;
+using GameServer = gameserver::PelbeLor.GameServer.GameServer;
+using static TestHost;
+
+/// <summary>
+/// The main scene as the login enters it: UIMainState's screen and StageMapManager's world map,
+/// against the stand-in server; a user's progress is set in the server's state.
+/// </summary>
+public class MainScreenTests : IDisposable
+{
+	private readonly string m_stateFile = Path.Combine(NewSaveFolder(), "server.json");
+	private readonly string m_saveFolder = NewSaveFolder();
+	private GameServer m_server;
+
+	public MainScreenTests()
+	{
+		m_server = StartServer(m_stateFile);
+	}
+
+	public void Dispose()
+	{
+		m_server.Stop();
+	}
+
+	/// <summary>
+	/// Joins a user, gives it the progress on the server, logs it into the main scene and takes
+	/// the first visit's attendance popups.
+	/// </summary>
+	private void enterMain(int lastClearStage, Action<JsonNode> change = null)
+	{
+		BootAndLogin(m_saveFolder);
+		m_server.Stop();
+		JsonNode state = JsonNode.Parse(File.ReadAllText(m_stateFile));
+		JsonNode user = state["Users"][0];
+		user["LastClearStage"] = lastClearStage;
+		change?.Invoke(user);
+		File.WriteAllText(m_stateFile, state.ToJsonString());
+		m_server = StartServer(m_stateFile);
+
+		BootAndLogin(m_saveFolder);
+		Live<UILogin>().OnClickLogin();
+		for (int i = 0; i < 2; i++)
+		{
+			Assert.True(EngineHost.RunUntil(() => Live<UIMessagePopUp>() != null, 10f));
+			Live<UIMessagePopUp>().OnClickOk();
+			EngineHost.RunSeconds(1f);
+		}
+		EngineHost.RunSeconds(1f);
+	}
+
+	private static JsonNode clear(int stage, int stars)
+	{
+		StageSpec spec = StageManager.Instance.GetStageSpec(stage);
+		return new JsonObject { ["PlayType"] = 0, ["Stage"] = stage, ["Score"] = new[] { 0, spec.Star1Score, spec.Star2Score, spec.Star3Score }[stars] };
+	}
+
+	private static string stageIcon(int stage)
+	{
+		return ScreenText().Split('\n').Single(x => x.StartsWith("  Stage" + stage + " at"));
+	}
+
+	private static GameObject child(MonoBehaviour ui, string path)
+	{
+		return ui.transform.Find(path).gameObject;
+	}
+
+	[Fact]
+	public void TheScreenShowsTheIconsThatTheProgressAllowsTheCashChestAndTheGiftBoxTimer()
+	{
+		enterMain(8, user =>
+		{
+			user["CashChest"] = 100;
+			user["GiftBox"] = new JsonObject { ["GiftBoxStage"] = 8, ["KeyStage"] = 11, ["ExpiredTime"] = DateTime.UtcNow.AddHours(2).ToString("o") };
+		});
+
+		// The next stage is 9: the event icon shows from 9, the weekly rank from 10.
+		string screen = ScreenText();
+		Assert.Contains("AttendanceButtons: [on, on, off]", screen);
+		Assert.Contains("m_eventMapIcon: on", screen);
+		Assert.False(child(Live<UIMainState>(), "m_LeftButtonsTransform/WeeklyRankButton").activeSelf);
+		Assert.Contains("m_weekendStageIcon: off", screen);
+		// Past the cash chest's first stage, the first visit introduces it.
+		Assert.True(UserManager.Instance.IsShowCashChest());
+		Assert.Contains("m_textCachChestValue: on \"100/100\"", screen);
+		Assert.Contains("m_openCashChestGo: on", screen);
+		Assert.Contains("m_giftBoxGo: on", screen);
+		Assert.Matches("m_textGiftBoxRmainTime: on \"01:5\\d:\\d\\d\"", screen);
+		// The two attendance rewards taken.
+		Assert.Contains("m_textGold: on \"1200\"", screen);
+	}
+
+	[Fact]
+	public void TheMapShowsTheStagesWithTheirStarsAndTheUserAndATappedStageOpensItsPopup()
+	{
+		enterMain(3, user => user["StageClears"] = new JsonArray(clear(1, 1), clear(2, 3), clear(3, 2)));
+
+		Assert.Contains("m_stars [on, on, on], m_lockGo off", stageIcon(2));
+		Assert.Contains("m_stars [on, on, off], m_lockGo off", stageIcon(3));
+		Assert.Contains("m_stars [off, off, off], m_lockGo off", stageIcon(4));
+		Assert.Contains("m_lockGo on", stageIcon(5));
+		Assert.Contains("map: at y 1200, me at (220.0, 1200.0, -1.0)", ScreenText());
+
+		// Dragged away, the map comes back to the user's stage.
+		Live<MainSceneInput>().OnDrag(-1500f);
+		Assert.Contains("map: at y 2700,", ScreenText());
+		Live<UIMainState>().OnClickMe();
+		EngineHost.RunSeconds(1f);
+		Assert.Contains("map: at y 1200,", ScreenText());
+
+		// A locked stage does nothing; an open one opens its popup.
+		EngineHost.LiveBehaviours.OfType<StageIcon>().Single(x => x.name == "Stage5").OnClick();
+		Assert.Null(Live<UIStagePopUp>());
+		EngineHost.LiveBehaviours.OfType<StageIcon>().Single(x => x.name == "Stage2").OnClick();
+		Assert.NotNull(Live<UIStagePopUp>());
+		Assert.Equal(2, StageManager.Instance.CurrentStageNum);
+		Assert.Equal(2, ClientDataManager.Instance.CurrentPlayingStage);
+	}
+
+	[Fact]
+	public void AfterAClearTheUserWalksOnAndTheNewBonusStagePresentKeyAndCashChestFollow()
+	{
+		enterMain(4, user => user["StageClears"] = new JsonArray(clear(1, 3), clear(2, 3), clear(3, 3), clear(4, 0)));
+
+		// Stage 5 played as the result popup reports it: three more stars open bonus stage 1.
+		EngineHost.LiveBehaviours.OfType<StageIcon>().Single(x => x.name == "Stage5").OnClick();
+		int score = StageManager.Instance.GetStageSpec(5).Star3Score;
+		bool cleared = false;
+		BPNetworkManager.Instance.SendStageEnter(5, PlayType.Normal, new List<ItemInfo>(), () =>
+		{
+			ClientDataManager.Instance.SetStageClearInfo(PlayType.kNormal, 5, score, 3);
+			BPNetworkManager.Instance.SendStageClear(5, score, 20, 5, 0, true, new List<ItemInfo>(), PlayType.Normal, () => cleared = true);
+		});
+		Assert.True(EngineHost.RunUntil(() => cleared, 10f));
+		ClientDataManager.Instance.MaxPlayAbleStage = 6;
+		ClientDataManager.Instance.LastClearedStage = 5;
+		SceneManager.Instance.ChangeScene(SceneType.kMain);
+
+		Assert.True(EngineHost.RunUntil(() => UserManager.Instance.IsShowCashChest(), 10f));
+		// The user walked from stage 5 to stage 6, the first of the next map, whose cloud opened.
+		Assert.Contains("me at (180.0, 2348.0, 0.0)", ScreenText());
+		StageMap nextMap = EngineHost.LiveBehaviours.OfType<StageMap>().Single(x => x.StageMapIndex == 1);
+		Assert.True(nextMap.transform.Find("m_cloudAnimator").GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("Open"));
+		StageMap bonusMap = EngineHost.LiveBehaviours.OfType<StageMap>().Single(x => x.StageMapIndex == 0);
+		Assert.True(bonusMap.BonusStageIcon.transform.Find("m_animator").GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("Open"));
+		// The gift box appeared on stage 5: its key waits further on.
+		Assert.Equal(8, ClientDataManager.Instance.GiftBox.KeyStage);
+		Assert.Contains(Live<MainSceneInput>().transform.Cast<Transform>(), x => x.name == "PresentKey(Clone)");
+		Assert.Contains("m_cashChestGo: on", ScreenText());
+	}
+}
