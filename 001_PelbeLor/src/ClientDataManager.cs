@@ -737,6 +737,7 @@ public class ClientDataManager
                 m_clientCashingData.FriendsInfoDict.Add (fInfoList[i].UID, cachingInfo.Encode ());
             }
         }
+        m_friendsInfoList = null;
         saveChasingData ();
     }
 

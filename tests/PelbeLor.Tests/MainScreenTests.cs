@@ -29,13 +29,15 @@ public class MainScreenTests : IDisposable
 	public void Dispose()
 	{
 		m_server.Stop();
+		// The client data outlives a run: the ad setting is the ad chest test's own.
+		ClientDataManager.Instance.adEnable = null;
 	}
 
 	/// <summary>
-	/// Joins a user, gives it the progress on the server, logs it into the main scene and takes
-	/// the first visit's attendance popups.
+	/// Joins a user, gives it the progress on the server (and friends, as the friend list request
+	/// leaves them), logs it into the main scene and takes the first visit's attendance popups.
 	/// </summary>
-	private void enterMain(int lastClearStage, Action<JsonNode> change = null)
+	private void enterMain(int lastClearStage, Action<JsonNode> change = null, List<FriendInfo> friends = null)
 	{
 		BootAndLogin(m_saveFolder);
 		m_server.Stop();
@@ -47,6 +49,10 @@ public class MainScreenTests : IDisposable
 		m_server = StartServer(m_stateFile);
 
 		BootAndLogin(m_saveFolder);
+		if (friends != null)
+		{
+			ClientDataManager.Instance.SetFreindsInfo(friends);
+		}
 		Live<UILogin>().OnClickLogin();
 		for (int i = 0; i < 2; i++)
 		{
@@ -155,5 +161,97 @@ public class MainScreenTests : IDisposable
 		Assert.Equal(8, ClientDataManager.Instance.GiftBox.KeyStage);
 		Assert.Contains(Live<MainSceneInput>().transform.Cast<Transform>(), x => x.name == "PresentKey(Clone)");
 		Assert.Contains("m_cashChestGo: on", ScreenText());
+	}
+
+	[Fact]
+	public void TheSidePanelTakesTheMailAndTheRewardsRanksFriendsByStarsAndClosesOnASecondTap()
+	{
+		enterMain(1, user =>
+		{
+			user["Missions"] = new JsonArray(new JsonObject { ["MissionID"] = 1, ["Count"] = 3, ["IsClear"] = false });
+			user["MissionExpireTime"] = DateTime.UtcNow.AddDays(1).ToString("o");
+			user["Achievements"][0]["Count"] = 10;
+		}, new List<FriendInfo> { new FriendInfo { UID = "f1", CurrentCharacter = "Joon", StarScore = 4 }, new FriendInfo { UID = "f2", CurrentCharacter = "Sora", StarScore = 9 } });
+		UIMainState main = Live<UIMainState>();
+
+		// Mail: the server's welcome post, taken with receive-all.
+		main.OnChangeMail();
+		Assert.True(EngineHost.RunUntil(() => ScreenText().Contains("row: kCash x10"), 10f));
+		main.OnClickReceiveAllMailItem();
+		Assert.True(EngineHost.RunUntil(() => Live<UIMessagePopUp>() != null, 10f));
+		Assert.DoesNotContain("row: kCash", ScreenText());
+		Assert.Contains("m_mailAlarm: off", ScreenText());
+		Live<UIMessagePopUp>().OnClickOk();
+
+		// Daily missions: asked for again once expired; a finished one's reward taken.
+		ClientDataManager.Instance.MissionExpireTime = DateTime.UtcNow.AddMinutes(-1);
+		main.OnChangeDailyMission();
+		Assert.True(EngineHost.RunUntil(() => ClientDataManager.Instance.MissionExpireTime > DateTime.UtcNow, 10f));
+		main.GetComponentInChildren<UIDailyMissionPanel>().OnClickReward(0);
+		Assert.True(EngineHost.RunUntil(() => ScreenText().Contains("row: Play 3 stages 3/3 (taken)"), 10f));
+
+		// Achievements: a finished one's reward taken, the next one listed.
+		main.OnChangeAchievement();
+		main.GetComponentInChildren<UIAchievementPanel>().OnClickReward(0);
+		Assert.True(EngineHost.RunUntil(() => ScreenText().Contains("row: Clear 30 stages 10/30"), 10f));
+
+		main.OnChangeMedalRank();
+		Assert.Contains("row: 1. Sora 9\n  row: 2. Joon 4\n  row: 3. Me 0", ScreenText());
+		main.OnChangeMedalRank();
+		EngineHost.RunSeconds(1f);
+		Assert.DoesNotContain("row:", ScreenText());
+		// Gold: two attendance rewards and the mission's; cash: the mail's and the achievement's.
+		Assert.Contains("m_textGold: on \"1300\"", ScreenText());
+		Assert.Contains("m_textCash: on \"35\"", ScreenText());
+	}
+
+	[Fact]
+	public void TheShortcutsReachTheirScreensTheAdChestPaysAndResetWipesTheUser()
+	{
+		enterMain(10);
+		UIMainState main = Live<UIMainState>();
+		main.OnClickDailyReward();
+		Assert.True(EngineHost.RunUntil(() => Live<UIDailyReward>() != null, 10f));
+		main.OnClickAttendance((int)AttendanceType.kNormal);
+		Assert.Contains(Text("attendance.already"), ScreenText());
+		main.OnChangeBgm(true);
+		Assert.False(SoundManager.Instance.IsBGMOn());
+
+		// The ad chest: the stand-in ad plays, the server pays.
+		ClientDataManager.Instance.adEnable = ApplicationMain.CountryCode;
+		ADManager.Instance.ManualInitialize();
+		Assert.True(EngineHost.RunUntil(() => ADManager.Instance.CanShowRewardBasedVideoAd(), 10f));
+		main.OnClickADTreasureBox();
+		Assert.True(EngineHost.RunUntil(() => ClientDataManager.Instance.Gold == 1300, 10f));
+		EngineHost.RunSeconds(1f);
+		Assert.Contains("m_textGold: on \"1300\"", ScreenText());
+		Assert.Contains("m_treasureChestGo: off", ScreenText());
+
+		main.OnClickEventStageScene();
+		Assert.True(EngineHost.RunUntil(() => SceneManager.Instance.CurrentScene == SceneType.kEventStage, 10f));
+		SceneManager.Instance.ChangeScene(SceneType.kMain);
+		Assert.True(EngineHost.RunUntil(() => Live<UIMainState>() != null, 10f));
+		Live<UIMainState>().OnClickWeeklyRank();
+		Assert.True(EngineHost.RunUntil(() => SceneManager.Instance.CurrentScene == SceneType.kWeelkyRank, 10f));
+		SceneManager.Instance.ChangeScene(SceneType.kMain);
+		Assert.True(EngineHost.RunUntil(() => Live<UIMainState>() != null, 10f));
+		Live<UIMainState>().OnClickReset();
+		Assert.True(EngineHost.RunUntil(() => Live<ApplicationMain>() != null, 10f));
+		Assert.Equal(string.Empty, UserManager.Instance.UserProperty.userID);
+	}
+
+	[Fact]
+	public void AStageLiesOnTheMapWhereTheMapsStageCountsReachItAndPastTheLastMapOnItsLastPlace()
+	{
+		EngineHost.Reset(DataPath, NewSaveFolder());
+		PelbeLor.Library.TMonoSingleton<LogicDataManager>.Create();
+		StageMapManager map = new GameObject().AddComponent<StageMapManager>();
+
+		// Two maps of five stages: {map index, place on the map from 1}.
+		Assert.Equal(new[] { 0, 1 }, map.GetStageMapIndex(1));
+		Assert.Equal(new[] { 0, 5 }, map.GetStageMapIndex(5));
+		Assert.Equal(new[] { 1, 1 }, map.GetStageMapIndex(6));
+		Assert.Equal(new[] { 1, 5 }, map.GetStageMapIndex(11));
+		Assert.Equal(10, map.GetMapMaxStageNum(1));
 	}
 }
