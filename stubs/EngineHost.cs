@@ -1,5 +1,5 @@
 // The host side of the engine stand-in (no Unity counterpart): what the Unity player itself does,
-// for examples/Player and the tests: reset, scene table, running frames, input keys.
+// for examples/Player and the tests: reset, scene table, running frames, input keys, pause.
 using System;
 using System.Collections.Generic;
 
@@ -7,12 +7,21 @@ namespace UnityEngine
 {
 	public static class EngineHost
 	{
-		/// <summary>Scene name -> the root MonoBehaviour type that the scene file would hold.</summary>
-		public static readonly Dictionary<string, Type> SceneTable = new Dictionary<string, Type>();
+		/// <summary>Scene name -> the root MonoBehaviour types that the scene file would hold, each on
+		/// a root object of its name (null: the scene holds none).</summary>
+		public static readonly Dictionary<string, Type[]> SceneTable = new Dictionary<string, Type[]>();
 
-		/// <summary>"Class.field" -> length of a serialized array that the missing prefab or scene holds
-		/// (blank elements); arrays not named here are empty.</summary>
-		public static readonly Dictionary<string, int> PrefabArrays = new Dictionary<string, int>();
+		/// <summary>"Class.field" -> how many entries a prefab's serialized array or list holds; the
+		/// placeholder gets that many blank entries (others stay empty).</summary>
+		public static readonly Dictionary<string, int> PlaceholderListSizes = new Dictionary<string, int>();
+
+		/// <summary>"Class.field" -> where under the script's object the prefab holds that field's
+		/// object (a path, e.g. "Button/Text"), where the code reaches its parent.</summary>
+		public static readonly Dictionary<string, string> PlaceholderPaths = new Dictionary<string, string>();
+
+		/// <summary>"Class.field.State" -> the function that the animation event of that state's clip
+		/// calls on the script (Class) when an animator field's placeholder plays it.</summary>
+		public static readonly Dictionary<string, string> PlaceholderAnimationEvents = new Dictionary<string, string>();
 
 		/// <summary>Destroys every object (kept ones too), keeps SceneTable, sets the paths, restarts
 		/// the clock, drops the cached PlayerPrefs (reloaded from the new folder), clears input and the quit flag. Plug-in state that a device keeps across runs
@@ -63,5 +72,9 @@ namespace UnityEngine
 		public static IEnumerable<MonoBehaviour> LiveBehaviours { get { return Engine.LiveBehaviours(); } }
 
 		public static void SetKey(KeyCode key, bool down) { Input.SetKey(key, down); }
+
+		/// <summary>The device sends the application to the background (true) or back (false): every
+		/// live behaviour gets OnApplicationPause, as in Unity.</summary>
+		public static void SetPaused(bool paused) { Engine.SendToAll("OnApplicationPause", paused); }
 	}
 }

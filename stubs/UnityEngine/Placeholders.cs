@@ -1,7 +1,9 @@
 // Stands in for the scene and prefab files that are not shipped: blank placeholder content.
 // A component added to a placeholder object gets blank objects in its serialized reference
-// fields, as the missing scene/prefab would have held them (lists empty, arrays empty unless the
-// host names their length).
+// fields, as the missing scene/prefab would have held them (arrays and lists empty, unless
+// EngineHost.PlaceholderListSizes gives the number of entries the prefab holds); an animator in
+// them gets the animation events that EngineHost.PlaceholderAnimationEvents gives; a field is
+// made as a child of the object, or at the path under it that EngineHost.PlaceholderPaths gives.
 using System;
 using System.Collections;
 using System.Reflection;
@@ -32,27 +34,30 @@ namespace UnityEngine
 			return go;
 		}
 
-		// An array the missing prefab holds with a length the host names (EngineHost.PrefabArrays),
-		// of blank elements; every other array is empty.
-		static Array MakeArray(GameObject go, string key, Type elementType)
-		{
-			int length;
-			EngineHost.PrefabArrays.TryGetValue(key, out length);
-			var array = Array.CreateInstance(elementType, length);
-			for (int i = 0; i < length; i++)
-			{
-				var child = MakeChild(go, key.Substring(key.IndexOf('.') + 1) + i);
-				if (elementType == typeof(GameObject)) array.SetValue(child, i);
-				else if (elementType == typeof(Transform) || elementType == typeof(RectTransform)) array.SetValue(child.transform, i);
-				else if (CanMake(elementType)) array.SetValue(child.AddComponent(elementType), i);
-			}
-			return array;
-		}
-
 		static bool IsSerialized(FieldInfo f)
 		{
 			if (f.IsStatic || f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute))) return false;
 			return f.IsPublic || f.IsDefined(typeof(SerializeField));
+		}
+
+		// A blank object for a serialized reference of type ft, or null where none is made.
+		static object Make(GameObject go, string name, Type ft)
+		{
+			if (!typeof(Object).IsAssignableFrom(ft) || go.m_placeholderDepth >= MaxDepth) return null;
+			string[] path = name.Split('/');
+			for (int i = 0; i < path.Length - 1; i++) go = MakeChild(go, path[i]);
+			name = path[path.Length - 1];
+			if (ft == typeof(GameObject)) return MakeChild(go, name);
+			if (ft == typeof(Transform) || ft == typeof(RectTransform)) return MakeChild(go, name).transform;
+			if (CanMake(ft)) return MakeChild(go, name).AddComponent(ft);
+			if (!typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract && ft != typeof(Object)
+				&& ft.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null)
+			{
+				var asset = (Object)Activator.CreateInstance(ft, true);
+				asset.name = name;
+				return asset;
+			}
+			return null;
 		}
 
 		internal static void Fill(Component c)
@@ -64,20 +69,29 @@ namespace UnityEngine
 				{
 					if (!IsSerialized(f) || f.GetValue(c) != null) continue;
 					var ft = f.FieldType;
-					object value = null;
+					object value;
+					int count;
+					EngineHost.PlaceholderListSizes.TryGetValue(t.Name + "." + f.Name, out count);
 					if (ft == typeof(string)) value = "";
-					else if (ft.IsArray) value = MakeArray(go, t.Name + "." + f.Name, ft.GetElementType());
-					else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(System.Collections.Generic.List<>)) value = Activator.CreateInstance(ft);
-					else if (!typeof(Object).IsAssignableFrom(ft) || go.m_placeholderDepth >= MaxDepth) continue;
-					else if (ft == typeof(GameObject)) value = MakeChild(go, f.Name);
-					else if (ft == typeof(Transform) || ft == typeof(RectTransform)) value = MakeChild(go, f.Name).transform;
-					else if (CanMake(ft)) value = MakeChild(go, f.Name).AddComponent(ft);
-					else if (!typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract && ft != typeof(Object)
-						&& ft.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null)
+					else if (ft.IsArray)
 					{
-						var asset = (Object)Activator.CreateInstance(ft, true);
-						asset.name = f.Name;
-						value = asset;
+						var array = Array.CreateInstance(ft.GetElementType(), count);
+						for (int i = 0; i < count; i++) array.SetValue(Make(go, f.Name + i, ft.GetElementType()), i);
+						value = array;
+					}
+					else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(System.Collections.Generic.List<>))
+					{
+						var list = (IList)Activator.CreateInstance(ft);
+						for (int i = 0; i < count; i++) list.Add(Make(go, f.Name + i, ft.GetGenericArguments()[0]));
+						value = list;
+					}
+					else value = Make(go, EngineHost.PlaceholderPaths.TryGetValue(t.Name + "." + f.Name, out var path) ? path : f.Name, ft);
+					if (value is Animator animator && c is MonoBehaviour owner)
+					{
+						animator.m_eventTarget = owner;
+						foreach (var kv in EngineHost.PlaceholderAnimationEvents)
+							if (kv.Key.StartsWith(t.Name + "." + f.Name + "."))
+								animator.m_events.Add(new System.Collections.Generic.KeyValuePair<int, string>(Animator.StringToHash(kv.Key.Substring(t.Name.Length + f.Name.Length + 2)), kv.Value));
 					}
 					if (value != null) f.SetValue(c, value);
 				}

@@ -3,14 +3,16 @@ extern alias gameserver;
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using BPProtocol;
 using UnityEngine;
 using Xunit;
 using GameServer = gameserver::PelbeLor.GameServer.GameServer;
-using static TestHost;
 
 /// <summary>
-/// The login and the network session against the stand-in server, started in the test.
+/// The login and the network session against the stand-in server, started in the test on a free
+/// loopback port; the game finds it through its own setting (NetworkConfig.txt in a copy of
+/// StreamingAssets).
 /// </summary>
 public class LoginTests : IDisposable
 {
@@ -19,7 +21,7 @@ public class LoginTests : IDisposable
 
 	public LoginTests()
 	{
-		m_server = StartServer(m_stateFile);
+		m_server = TestHost.StartServer(m_stateFile);
 	}
 
 	public void Dispose()
@@ -36,22 +38,22 @@ public class LoginTests : IDisposable
 	public void AFirstRunJoinsAndLogsInAndASecondRunLogsTheSameUserIntoTheMainScene()
 	{
 		string saveFolder = TestHost.NewSaveFolder();
-		BootAndLogin(saveFolder);
-		Assert.Contains("m_termPanel: on", ScreenText());
-		Assert.Contains("m_textVersion: on \"v1.0.0.1\"", ScreenText());
+		TestHost.BootAndLogin(saveFolder);
+		Assert.Contains("m_termPanel: on", TestHost.ScreenText());
+		Assert.Contains("m_textVersion: on \"v1.0.0.1\"", TestHost.ScreenText());
 		string uid = ClientDataManager.Instance.UserUID;
 		Assert.Equal(1001, ClientDataManager.Instance.CurrentCharacter.m_id);
 
 		// The first login goes into the tutorial stage.
-		Live<UILogin>().OnClickLogin();
+		TestHost.Live<UILogin>().OnClickLogin();
 		Assert.True(EngineHost.RunUntil(() => SceneManager.Instance.CurrentScene == SceneType.kGame, 10f));
 
-		BootAndLogin(saveFolder);
+		TestHost.BootAndLogin(saveFolder);
 		Assert.Equal(uid, ClientDataManager.Instance.UserUID);
 		Assert.Equal(1, serverUserCount());
-		Live<UILogin>().OnClickLogin();
-		Assert.True(EngineHost.RunUntil(() => SceneManager.Instance.CurrentScene == SceneType.kMain && Live<UICurrency>() != null, 10f));
-		string screen = ScreenText();
+		TestHost.Live<UILogin>().OnClickLogin();
+		Assert.True(EngineHost.RunUntil(() => SceneManager.Instance.CurrentScene == SceneType.kMain && TestHost.Live<UICurrency>() != null, 10f));
+		string screen = TestHost.ScreenText();
 		Assert.Contains("m_textGold: on \"1000\"", screen);
 		Assert.Contains("m_textCash: on \"20\"", screen);
 		Assert.Contains("m_textLife: on \"4\"", screen);
@@ -60,10 +62,10 @@ public class LoginTests : IDisposable
 	[Fact]
 	public void AfterAServerRestartARequestLogsInAgainAndWithTheServerDownThreeTriesGoBackToTheLoginScene()
 	{
-		BootAndLogin(TestHost.NewSaveFolder());
+		TestHost.BootAndLogin(TestHost.NewSaveFolder());
 		string oldSessionKey = ClientDataManager.Instance.LastSessionKey;
 		m_server.Stop();
-		m_server = StartServer(m_stateFile);
+		m_server = TestHost.StartServer(m_stateFile);
 
 		bool entered = false;
 		BPNetworkManager.Instance.SendStageEnter(1, PlayType.Normal, new List<ItemInfo>(), () => entered = true, (type, error) => { });
@@ -71,30 +73,30 @@ public class LoginTests : IDisposable
 		Assert.NotEqual(oldSessionKey, ClientDataManager.Instance.LastSessionKey);
 
 		m_server.Stop();
-		UILogin login = Live<UILogin>();
+		UILogin login = TestHost.Live<UILogin>();
 		BPNetworkManager.Instance.SendStageEnter(1, PlayType.Normal, new List<ItemInfo>(), () => entered = false, (type, error) => { });
 		foreach (string message in new[] { "error.message.network1", "error.message.network1", "error.message.network2" })
 		{
 			EngineHost.RunFrames(30);
-			Assert.Contains("m_textDescription: on \"" + Text(message) + "\"", ScreenText());
-			Live<UIMessagePopUp>().OnClickOk();
+			Assert.Contains("m_textDescription: on \"" + TestHost.Text(message) + "\"", TestHost.ScreenText());
+			TestHost.Live<UIMessagePopUp>().OnClickOk();
 		}
-		Assert.True(EngineHost.RunUntil(() => login == null && Live<UILogin>() != null, 10f));
+		Assert.True(EngineHost.RunUntil(() => login == null && TestHost.Live<UILogin>() != null, 10f));
 		Assert.True(entered);
 	}
 
 	[Fact]
 	public void RecoveringWithAnAccountsIdAndPasswordLogsThatAccountIn()
 	{
-		BootAndLogin(TestHost.NewSaveFolder());
+		TestHost.BootAndLogin(TestHost.NewSaveFolder());
 		string id = UserManager.Instance.UserProperty.userID;
 		string password = UserManager.Instance.UserProperty.userPW;
 		string uid = ClientDataManager.Instance.UserUID;
 
-		BootAndLogin(TestHost.NewSaveFolder());
+		TestHost.BootAndLogin(TestHost.NewSaveFolder());
 		Assert.NotEqual(uid, ClientDataManager.Instance.UserUID);
-		Live<UILogin>().OnClickRecoverAccount();
-		RecoverAccountPanel panel = Live<RecoverAccountPanel>();
+		TestHost.Live<UILogin>().OnClickRecoverAccount();
+		RecoverAccountPanel panel = TestHost.Live<RecoverAccountPanel>();
 		panel.OnEndEditID(id);
 		panel.OnEndEditPassword(password);
 		panel.OnClickRecover();
@@ -107,7 +109,7 @@ public class LoginTests : IDisposable
 	[Fact]
 	public void RequestsAreAnsweredOneAtATimeInTheOrderMade()
 	{
-		BootAndLogin(TestHost.NewSaveFolder());
+		TestHost.BootAndLogin(TestHost.NewSaveFolder());
 		List<string> answered = new List<string>();
 		NetworkManager.Instance.RequestMessage<PostDataRequestMessage, PostDataResultMessage>(new PostDataRequestMessage(), result => answered.Add("post"), error => { });
 		NetworkManager.Instance.RequestMessage<MissionInfoRequest, MissionInfoResult>(new MissionInfoRequest(), result => answered.Add("mission"), error => { });
@@ -121,7 +123,7 @@ public class LoginTests : IDisposable
 	[Fact]
 	public void AListedErrorGoesBackToTheCallerAndAnyOtherShowsAMessageThatLeadsToTheLoginScene()
 	{
-		BootAndLogin(TestHost.NewSaveFolder());
+		TestHost.BootAndLogin(TestHost.NewSaveFolder());
 		string failed = null;
 		BPNetworkManager.Instance.GetDailyReward(true, (reward, result) => { }, (type, error) => failed = "unused");
 		BPNetworkManager.Instance.GetDailyReward(true, (reward, result) => { }, (type, error) => failed = error);
@@ -130,13 +132,13 @@ public class LoginTests : IDisposable
 
 		// The stand-in store and server know no purchase: the server's iap_key error is not one the
 		// caller handles.
-		UILogin login = Live<UILogin>();
+		UILogin login = TestHost.Live<UILogin>();
 		bool called = false;
 		IAPManager.Instance.RequestIAPValidation(new IAPValidationRequest(), (error, result) => called = true);
-		Assert.True(EngineHost.RunUntil(() => Live<UIMessagePopUp>() != null, 10f));
-		Assert.Contains("m_textDescription: on \"" + Text("error.message.network2") + "\"", ScreenText());
-		Live<UIMessagePopUp>().OnClickOk();
-		Assert.True(EngineHost.RunUntil(() => login == null && Live<UILogin>() != null, 10f));
+		Assert.True(EngineHost.RunUntil(() => TestHost.Live<UIMessagePopUp>() != null, 10f));
+		Assert.Contains("m_textDescription: on \"" + TestHost.Text("error.message.network2") + "\"", TestHost.ScreenText());
+		TestHost.Live<UIMessagePopUp>().OnClickOk();
+		Assert.True(EngineHost.RunUntil(() => login == null && TestHost.Live<UILogin>() != null, 10f));
 		Assert.False(called);
 	}
 }

@@ -54,12 +54,7 @@ public class MainScreenTests : IDisposable
 			ClientDataManager.Instance.SetFreindsInfo(friends);
 		}
 		Live<UILogin>().OnClickLogin();
-		for (int i = 0; i < 2; i++)
-		{
-			Assert.True(EngineHost.RunUntil(() => Live<UIMessagePopUp>() != null, 10f));
-			Live<UIMessagePopUp>().OnClickOk();
-			EngineHost.RunSeconds(1f);
-		}
+		TakeAttendanceRewards();
 		EngineHost.RunSeconds(1f);
 	}
 
@@ -90,7 +85,7 @@ public class MainScreenTests : IDisposable
 
 		// The next stage is 9: the event icon shows from 9, the weekly rank from 10.
 		string screen = ScreenText();
-		Assert.Contains("AttendanceButtons: [on, on, off]", screen);
+		Assert.Contains("AttendanceButtons[0]: on\n  AttendanceButtons[1]: on\n  AttendanceButtons[2]: off", screen);
 		Assert.Contains("m_eventMapIcon: on", screen);
 		Assert.False(child(Live<UIMainState>(), "m_LeftButtonsTransform/WeeklyRankButton").activeSelf);
 		Assert.Contains("m_weekendStageIcon: off", screen);

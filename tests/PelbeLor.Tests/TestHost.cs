@@ -5,6 +5,7 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 using GameServer = gameserver::PelbeLor.GameServer.GameServer;
@@ -14,8 +15,8 @@ using GameServer = gameserver::PelbeLor.GameServer.GameServer;
 
 /// <summary>
 /// Starts the game as the Player does, on a save folder of the test's own; with the stand-in
-/// server started in the test on a free loopback port, which the game finds through its own
-/// setting (NetworkConfig.txt in a copy of StreamingAssets).
+/// server on a free loopback port, found through the game's own setting (NetworkConfig.txt in a
+/// copy of StreamingAssets).
 /// </summary>
 public static class TestHost
 {
@@ -49,25 +50,28 @@ public static class TestHost
 	}
 
 	/// <summary>
-	/// The game's folder with the real Resources and a StreamingAssets whose server URLs are
-	/// ServerUrl.
+	/// The game's folder with the real Resources and a StreamingAssets whose server URLs are ServerUrl.
 	/// </summary>
-	private static string serverDataPath()
+	public static string ServerDataPath
 	{
-		if (s_serverDataPath == null)
+		get
 		{
-			s_serverDataPath = NewSaveFolder();
-			string streamingAssets = Path.Combine(s_serverDataPath, "StreamingAssets");
+			if (s_serverDataPath != null)
+			{
+				return s_serverDataPath;
+			}
+			string dataPath = NewSaveFolder();
+			string streamingAssets = Path.Combine(dataPath, "StreamingAssets");
 			Directory.CreateDirectory(streamingAssets);
 			foreach (string file in Directory.GetFiles(Path.Combine(DataPath, "StreamingAssets")))
 			{
 				File.Copy(file, Path.Combine(streamingAssets, Path.GetFileName(file)));
 			}
 			string config = Path.Combine(streamingAssets, "NetworkConfig.txt");
-			File.WriteAllText(config, File.ReadAllText(config).Replace("http://127.0.0.1:18080/", ServerUrl));
-			Directory.CreateSymbolicLink(Path.Combine(s_serverDataPath, "Resources"), Path.Combine(DataPath, "Resources"));
+			File.WriteAllText(config, Regex.Replace(File.ReadAllText(config), "http://127.0.0.1:[0-9]+/", ServerUrl));
+			Directory.CreateSymbolicLink(Path.Combine(dataPath, "Resources"), Path.Combine(DataPath, "Resources"));
+			return s_serverDataPath = dataPath;
 		}
-		return s_serverDataPath;
 	}
 
 	public static GameServer StartServer(string stateFile)
@@ -87,8 +91,38 @@ public static class TestHost
 	/// </summary>
 	public static void BootAndLogin(string saveFolder)
 	{
-		PlayerHost.Start(serverDataPath(), saveFolder, PlayerHost.BootScene);
+		PlayerHost.Start(ServerDataPath, saveFolder, PlayerHost.BootScene);
 		Assert.True(EngineHost.RunUntil(() => BPNetworkManager.Instance != null && BPNetworkManager.Instance.IsLoggedIn && Live<UILogin>() != null, 20f));
+	}
+
+	/// <summary>
+	/// A new user past the first login's tutorial stage, in the main scene, with the attendance
+	/// rewards of the first visit taken.
+	/// </summary>
+	public static void EnterMainScene()
+	{
+		string saveFolder = NewSaveFolder();
+		BootAndLogin(saveFolder);
+		Live<UILogin>().OnClickLogin();
+		Assert.True(EngineHost.RunUntil(() => SceneManager.Instance.CurrentScene == SceneType.kGame, 10f));
+		BootAndLogin(saveFolder);
+		Live<UILogin>().OnClickLogin();
+		Assert.True(EngineHost.RunUntil(() => SceneManager.Instance.CurrentScene == SceneType.kMain && Live<UICurrency>() != null, 10f));
+		TakeAttendanceRewards();
+	}
+
+	/// <summary>
+	/// Takes the two attendance rewards (new user, normal) that a first visit of the main scene
+	/// offers one after the other.
+	/// </summary>
+	public static void TakeAttendanceRewards()
+	{
+		for (int i = 0; i < 2; i++)
+		{
+			Assert.True(EngineHost.RunUntil(() => Live<UIMessagePopUp>() != null, 10f));
+			Live<UIMessagePopUp>().OnClickOk();
+			EngineHost.RunSeconds(1f);
+		}
 	}
 
 	public static string ScreenText()
