@@ -66,6 +66,12 @@ public class SceneManager : TMonoSingleton<SceneManager>
 	/// </summary>
 	public void ChangeScene(SceneType scene, Action onLoaded = null, bool isAsync = false, SceneTransitionAnimationType transition = SceneTransitionAnimationType.kNone, bool showLoading = true)
 	{
+		// The character and user home scenes are not in this build: the current scene stays.
+		if (!m_sceneUITypes.ContainsKey(scene))
+		{
+			Debug.LogWarning("SceneManager: no " + GetSceneName(scene) + " in this build");
+			return;
+		}
 		StartCoroutine(changeScene(scene, onLoaded, isAsync, transition, showLoading));
 	}
 

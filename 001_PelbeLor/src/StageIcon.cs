@@ -4,7 +4,8 @@ using BPProtocol;
 
 /// <summary>
 /// A stage's icon on the world map: its number, the stars earned on it and a lock while it lies
-/// beyond the furthest playable stage. Tapping an open one opens its stage popup.
+/// beyond the furthest playable stage or the stages the game has. Tapping an open one opens its
+/// stage popup.
 /// </summary>
 public class StageIcon : MonoBehaviour
 {
@@ -28,12 +29,17 @@ public class StageIcon : MonoBehaviour
 		{
 			m_stars[i].SetActive(i < starTier);
 		}
-		m_lockGo.SetActive(stageNum > ClientDataManager.Instance.MaxPlayAbleStage);
+		m_lockGo.SetActive(!isOpen());
+	}
+
+	private bool isOpen()
+	{
+		return m_stageNum <= ClientDataManager.Instance.MaxPlayAbleStage && m_stageNum <= StageManager.Instance.TotalStages;
 	}
 
 	public void OnClick()
 	{
-		if (m_stageNum > ClientDataManager.Instance.MaxPlayAbleStage)
+		if (!isOpen())
 		{
 			return;
 		}

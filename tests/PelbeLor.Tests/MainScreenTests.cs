@@ -127,6 +127,19 @@ public class MainScreenTests : IDisposable
 	}
 
 	[Fact]
+	public void AtStageTwoATutorialPointsAtTheStageOnceAndItsTapOpensTheStagePopup()
+	{
+		enterMain(1);
+		Assert.True(TutorialMananger.Instance.IsShowingTutorial);
+		TutorialMananger.Instance.OnClickTutorial();
+		EngineHost.RunSeconds(1f);
+		Assert.NotNull(Live<UIStagePopUp>());
+		Assert.Equal(2, StageManager.Instance.CurrentStageNum);
+		// Each shows once.
+		Assert.False(TutorialMananger.Instance.CheckTutorial(2, Tutorial.CheckType.kBeforeStagePopup));
+	}
+
+	[Fact]
 	public void AfterAClearTheUserWalksOnAndTheNewBonusStagePresentKeyAndCashChestFollow()
 	{
 		enterMain(4, user => user["StageClears"] = new JsonArray(clear(1, 3), clear(2, 3), clear(3, 3), clear(4, 0)));
@@ -214,8 +227,7 @@ public class MainScreenTests : IDisposable
 
 		// The ad chest: the stand-in ad plays, the server pays.
 		ClientDataManager.Instance.adEnable = ApplicationMain.CountryCode;
-		ADManager.Instance.ManualInitialize();
-		Assert.True(EngineHost.RunUntil(() => ADManager.Instance.CanShowRewardBasedVideoAd(), 10f));
+		Assert.True(EngineHost.RunUntil(() => ClientDataManager.Instance.IsAdEnable(), 10f));
 		main.OnClickADTreasureBox();
 		Assert.True(EngineHost.RunUntil(() => ClientDataManager.Instance.Gold == 1300, 10f));
 		EngineHost.RunSeconds(1f);
