@@ -12,7 +12,9 @@ namespace UnityEngine
 		public static readonly Dictionary<string, Type[]> SceneTable = new Dictionary<string, Type[]>();
 
 		/// <summary>"Class.field" -> how many entries a prefab's serialized array or list holds; the
-		/// placeholder gets that many blank entries (others stay empty).</summary>
+		/// placeholder gets that many blank entries (others stay empty). "Object.Class" -> how many
+		/// objects holding Class the scene lays out under the object of that name (what its
+		/// GetComponentsInChildren finds).</summary>
 		public static readonly Dictionary<string, int> PlaceholderListSizes = new Dictionary<string, int>();
 
 		/// <summary>"Class.field" -> where under the script's object the prefab holds that field's
@@ -22,6 +24,14 @@ namespace UnityEngine
 		/// <summary>"Class.field.State" -> the function that the animation event of that state's clip
 		/// calls on the script (Class) when an animator field's placeholder plays it.</summary>
 		public static readonly Dictionary<string, string> PlaceholderAnimationEvents = new Dictionary<string, string>();
+
+		/// <summary>Component type -> the tag that the scene files give the objects holding it (a
+		/// placeholder object takes it when it gets such a component).</summary>
+		public static readonly Dictionary<Type, string> SceneTags = new Dictionary<Type, string>();
+
+		/// <summary>Component types whose objects the scene files hold hidden (a placeholder object
+		/// made to hold one starts inactive).</summary>
+		public static readonly HashSet<Type> SceneHidden = new HashSet<Type>();
 
 		/// <summary>Destroys every object (kept ones too), keeps SceneTable, sets the paths, restarts
 		/// the clock, drops the cached PlayerPrefs (reloaded from the new folder), clears input and the quit flag. Plug-in state that a device keeps across runs
