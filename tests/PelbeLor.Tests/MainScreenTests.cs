@@ -127,7 +127,7 @@ public class MainScreenTests : IDisposable
 	}
 
 	[Fact]
-	public void AtStageTwoATutorialPointsAtTheStageOnceAndItsTapOpensTheStagePopup()
+	public void AtStageTwoATutorialPointsAtTheStageOnceAndItsTapOpensTheStagePopupWithTheNextTutorial()
 	{
 		enterMain(1);
 		Assert.True(TutorialMananger.Instance.IsShowingTutorial);
@@ -135,7 +135,8 @@ public class MainScreenTests : IDisposable
 		EngineHost.RunSeconds(1f);
 		Assert.NotNull(Live<UIStagePopUp>());
 		Assert.Equal(2, StageManager.Instance.CurrentStageNum);
-		// Each shows once.
+		// The popup's own tutorial points at Play; each shows once.
+		Assert.True(TutorialMananger.Instance.IsShowingTutorial);
 		Assert.False(TutorialMananger.Instance.CheckTutorial(2, Tutorial.CheckType.kBeforeStagePopup));
 	}
 
