@@ -69,11 +69,6 @@ public class MainScreenTests : IDisposable
 		return ScreenText().Split('\n').Single(x => x.StartsWith("  Stage" + stage + " at"));
 	}
 
-	private static GameObject child(MonoBehaviour ui, string path)
-	{
-		return ui.transform.Find(path).gameObject;
-	}
-
 	[Fact]
 	public void TheScreenShowsTheIconsThatTheProgressAllowsTheCashChestAndTheGiftBoxTimer()
 	{
@@ -87,7 +82,7 @@ public class MainScreenTests : IDisposable
 		string screen = ScreenText();
 		Assert.Contains("AttendanceButtons[0]: on\n  AttendanceButtons[1]: on\n  AttendanceButtons[2]: off", screen);
 		Assert.Contains("m_eventMapIcon: on", screen);
-		Assert.False(child(Live<UIMainState>(), "m_LeftButtonsTransform/WeeklyRankButton").activeSelf);
+		Assert.False(Live<UIMainState>().transform.Find("m_LeftButtonsTransform/WeeklyRankButton").gameObject.activeSelf);
 		Assert.Contains("m_weekendStageIcon: off", screen);
 		// Past the cash chest's first stage, the first visit introduces it.
 		Assert.True(UserManager.Instance.IsShowCashChest());
