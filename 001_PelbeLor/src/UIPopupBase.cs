@@ -61,6 +61,11 @@ public abstract class UIPopupBase : UIBase
 
 		if (gameObject.activeInHierarchy)
 		{
+			// A second close plays the close animation again, which ends once.
+			if (m_closeAnimationEnd != null)
+			{
+				StopCoroutine(m_closeAnimationEnd);
+			}
 			m_closeAnimationEnd = StartCoroutine(animationEnd(aniEventDisableObject));
 		}
 		else

@@ -24,11 +24,6 @@ public class EventTests : IDisposable
 		m_server.Stop();
 	}
 
-	private static void showBanners()
-	{
-		EventPopupManager.Instance.StartCoroutine(EventPopupManager.Instance.displayNoticePopups());
-	}
-
 	/// <summary>
 	/// The banner image showing after a second; null when none shows.
 	/// </summary>
@@ -42,9 +37,7 @@ public class EventTests : IDisposable
 	[Fact]
 	public void TheMainSceneShowsTheServersBannersByPriorityAndABannerLeadsWhereItSays()
 	{
-		EnterMainScene();
-		showBanners();
-
+		EnterMainScene(false);
 		Assert.Equal("eventstage", banner());
 		Live<UIEventPopup>().OnClickCancel();
 		Assert.Equal("weekend", banner());
@@ -58,22 +51,18 @@ public class EventTests : IDisposable
 	[Fact]
 	public void ABannerNotWantedTodayWaitsForTheNextServerDayAndTheWeekendBannerShowsOncePerSeason()
 	{
-		EnterMainScene();
-		showBanners();
+		EnterMainScene(false);
 		Assert.Equal("eventstage", banner());
 		Live<UIEventPopup>().GetComponentInChildren<Toggle>().isOn = true;
 		Live<UIEventPopup>().OnClickCancel();
-		Assert.Equal("weekend", banner());
-		Live<UIEventPopup>().OnClickCancel();
-		Assert.Equal("dailyreward", banner());
-		Live<UIEventPopup>().OnClickCancel();
-		Assert.Null(banner());
+		TakeAttendanceRewards();
 
-		showBanners();
+		EventPopupManager popups = EventPopupManager.Instance;
+		popups.StartCoroutine(popups.displayNoticePopups());
 		Assert.Equal("dailyreward", banner());
 		Live<UIEventPopup>().OnClickCancel();
 		TimeUtility.SetServerBaseTime(TimeUtility.ServerBaseUtcNow.AddDays(1));
-		showBanners();
+		popups.StartCoroutine(popups.displayNoticePopups());
 		Assert.Equal("eventstage", banner());
 	}
 

@@ -96,9 +96,10 @@ public static class TestHost
 	}
 
 	/// <summary>
-	/// A new user past the first login's tutorial stage, in the main scene.
+	/// A new user past the first login's tutorial stage, in the main scene, with the notice
+	/// banners and attendance rewards of the first visit taken (unless takeFirstVisitPopups is false).
 	/// </summary>
-	public static void EnterMainScene()
+	public static void EnterMainScene(bool takeFirstVisitPopups = true)
 	{
 		string saveFolder = NewSaveFolder();
 		BootAndLogin(saveFolder);
@@ -107,6 +108,29 @@ public static class TestHost
 		BootAndLogin(saveFolder);
 		Live<UILogin>().OnClickLogin();
 		Assert.True(EngineHost.RunUntil(() => SceneManager.Instance.CurrentScene == SceneType.kMain && Live<UICurrency>() != null, 10f));
+		if (takeFirstVisitPopups)
+		{
+			TakeAttendanceRewards();
+		}
+	}
+
+	/// <summary>
+	/// Closes the notice banners that a first visit of the main scene shows, then takes the two
+	/// attendance rewards (new user, normal) that it offers one after the other.
+	/// </summary>
+	public static void TakeAttendanceRewards()
+	{
+		while (EngineHost.RunUntil(() => Live<UIEventPopup>() != null, 1f))
+		{
+			Live<UIEventPopup>().OnClickCancel();
+			EngineHost.Step();
+		}
+		for (int i = 0; i < 2; i++)
+		{
+			Assert.True(EngineHost.RunUntil(() => Live<UIMessagePopUp>() != null, 10f));
+			Live<UIMessagePopUp>().OnClickOk();
+			EngineHost.RunSeconds(1f);
+		}
 	}
 
 	public static string ScreenText()
