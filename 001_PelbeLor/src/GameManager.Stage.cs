@@ -1,6 +1,8 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using BPProtocol;
+using PelbeLor.Library;
 using UnityEngine;
 
 /// <summary>
@@ -9,6 +11,15 @@ using UnityEngine;
 /// </summary>
 public partial class GameManager
 {
+	private const string m_kUnderlayPrefabPath = "InGame/TileUnderlay";
+	private const string m_kBeltPortalPrefabPath = "InGame/ConveyorBeltPortal";
+	// The fewest tiles of one colour that a tap clears together.
+	private const int m_kMinMatchCount = 2;
+	// A bomb clears the cells up to this far from it (5 x 5).
+	private const int m_kBombRange = 2;
+
+	private Character m_character;
+
 	public StageSpec CurrentStage
 	{
 		get { return m_currentStageSpec; }
@@ -53,6 +64,7 @@ public partial class GameManager
 	{
 		m_gameConstData = LogicDataManager.Instance.GameConstantsDataStorage.GameConstantsData;
 		m_gameState = GameState.kInvalid;
+		TMonoSingleton<ScoreCalculator>.Create();
 	}
 
 	/// <summary>
@@ -88,11 +100,60 @@ public partial class GameManager
 	}
 
 	/// <summary>
-	/// Loads StageManager's current stage: board, floor pieces, belts, start boosters.
+	/// Loads StageManager's current stage from its StageSpec: board, floor pieces, belts, goals
+	/// and moves, the character's skill and bonus, and the start boosters chosen in the stage
+	/// popup (made on the board after a short delay, then the stage takes moves).
 	/// </summary>
 	public void LoadStartStage()
 	{
-		throw new NotImplementedException("#7");
+		StopAllCoroutines();
+		PlayType stageType = StageManager.Instance.CurrentStageType;
+		int stageNum = StageManager.Instance.CurrentStageNum;
+		if (stageType == PlayType.kBonus)
+			m_currentStageSpec = BonusStageManager.Instance.GetStageSpec(stageNum);
+		else if (stageType == PlayType.kEvent || stageType == PlayType.kWeeklyRank)
+			m_currentStageSpec = EventStageManager.Instance.GetStageSpec(stageNum);
+		else if (stageType == PlayType.kWeekend)
+			m_currentStageSpec = WeekendStageManager.Instance.GetStageSpec(stageNum);
+		else
+			m_currentStageSpec = StageManager.Instance.GetStageSpec(stageNum);
+
+		// The board's objects belong to the game scene and go with it.
+		if (m_tileBoardView != null)
+			Destroy(m_tileBoardView.gameObject);
+		m_tileBoardView = new GameObject("TileBoard").AddComponent<TileBoardView>();
+
+		m_tileSpawnChecker = new TileSpawnChecker(m_currentStageSpec);
+		m_tileBoard = new TileBoard(m_currentStageSpec, m_tileSpawnChecker);
+		m_clearConditionChecker = new ClearConditionChecker();
+		m_clearConditionChecker.Initialize(m_currentStageSpec.MoveLimit, m_currentStageSpec.ClearCondition);
+		m_currentScore = 0;
+		m_currentStarRate = 0;
+		m_currentStageBonusScore = 0;
+		m_currentUsedMoveCountForServer = 0;
+		m_currentSkillUseCountForServer = 0;
+		m_gameStartTime = Time.time;
+
+		m_character = ClientDataManager.Instance.GetCurrentCharacter();
+		m_character.SetSkill();
+		BPCore.Logic.CharacterData characterData = LogicDataManager.Instance.CharacterDataStorage.GetCharacterData(m_character.m_id);
+		m_currentStageBonusRate = characterData != null ? characterData.bonus : 0;
+
+		// The preset's tiles, and the first fill of the cells it leaves empty, fall in together.
+		List<Tile> tiles = findTiles(tile => true);
+		SpawnNewTileBelowSpawner(tiles, true);
+		m_tileBoardView.SpawnTiles(tiles);
+		foreach (TileUnderlay underlay in m_tileBoard.m_tileUnderlays)
+		{
+			if (underlay != null)
+				underlay.m_linkedGameObject = makeBoardObject(m_kUnderlayPrefabPath, underlay.m_row, underlay.m_column);
+		}
+		InitializeConveyorBelt();
+
+		m_gameState = GameState.kPlaying;
+		m_inputable = false;
+		StartCoroutine(makeStartItems());
+		updateUI();
 	}
 
 	/// <summary>
@@ -100,24 +161,227 @@ public partial class GameManager
 	/// </summary>
 	public void RestartStage()
 	{
-		throw new NotImplementedException("#7");
+		LoadStartStage();
 	}
 
 	/// <summary>
-	/// Matches what the last move left on the board until nothing matches, then decides clear or
-	/// fail.
+	/// The tile handler: a tap on the board cell "row,column". While the stage takes moves, a tap
+	/// on a tile with a match is a move.
+	/// </summary>
+	public void TouchTile(string cell)
+	{
+		if (m_gameState != GameState.kPlaying || m_inputable == false)
+			return;
+
+		string[] rowColumn = cell.Split(',');
+		List<Tile> matchedTiles = GetMatchedTiles(int.Parse(rowColumn[0]), int.Parse(rowColumn[1]));
+		if (matchedTiles.Count == 0)
+			return;
+
+		m_inputable = false;
+		StartCoroutine(matchProcess(matchedTiles));
+	}
+
+	/// <summary>
+	/// What a tap on the cell clears: a plain tile's group of its colour (the tiles joined to it
+	/// side by side, at least two); a missile its row or column, a bomb the cells up to two away,
+	/// a colour cube every tile of its colour. Empty when the tap clears nothing.
+	/// </summary>
+	public List<Tile> GetMatchedTiles(int row, int column)
+	{
+		Tile tapped = m_tileBoard.GetTileAt(row, column);
+		List<Tile> matchedTiles = new List<Tile>();
+		if (tapped == null)
+			return matchedTiles;
+
+		switch (tapped.m_kind)
+		{
+			case TileKind.normal:
+				collectGroup(tapped, matchedTiles);
+				if (matchedTiles.Count < m_kMinMatchCount)
+					matchedTiles.Clear();
+				return matchedTiles;
+			case TileKind.special_horizontal:
+				return findTiles(tile => tile.m_row == row);
+			case TileKind.special_vertical:
+				return findTiles(tile => tile.m_column == column);
+			case TileKind.special_bomb:
+				return findTiles(tile => Mathf.Abs(tile.m_row - row) <= m_kBombRange && Mathf.Abs(tile.m_column - column) <= m_kBombRange);
+			case TileKind.special_colorcube:
+				return findTiles(tile => tile.m_colorInfo == tapped.m_colorInfo);
+		}
+		return matchedTiles;
+	}
+
+	private void collectGroup(Tile tile, List<Tile> group)
+	{
+		if (tile == null || tile.m_kind != TileKind.normal || group.Contains(tile) || (group.Count > 0 && tile.m_colorInfo != group[0].m_colorInfo))
+			return;
+
+		group.Add(tile);
+		collectGroup(m_tileBoard.GetTileAt(tile.m_row - 1, tile.m_column), group);
+		collectGroup(m_tileBoard.GetTileAt(tile.m_row + 1, tile.m_column), group);
+		collectGroup(m_tileBoard.GetTileAt(tile.m_row, tile.m_column - 1), group);
+		collectGroup(m_tileBoard.GetTileAt(tile.m_row, tile.m_column + 1), group);
+	}
+
+	private List<Tile> findTiles(Predicate<Tile> match)
+	{
+		List<Tile> tiles = new List<Tile>();
+		foreach (Tile tile in m_tileBoard.m_tiles)
+		{
+			if (tile != null && match(tile))
+				tiles.Add(tile);
+		}
+		return tiles;
+	}
+
+	/// <summary>
+	/// A move: the matched tiles go, counted into the score, the character's skill and the goals;
+	/// a move is used; tiles fall and spawn; the belts shift; ToyMatchProcess ends the move.
+	/// </summary>
+	private IEnumerator matchProcess(List<Tile> matchedTiles)
+	{
+		foreach (Tile tile in matchedTiles)
+		{
+			m_tileSpawnChecker.RemoveOnBoard(tile.m_kind, tile.m_colorInfo);
+			m_tileBoard.RemoveTile(tile.m_row, tile.m_column);
+			tile.DestroyImmediately();
+		}
+		m_currentScore += ScoreCalculator.Instance.GetMatchScore(matchedTiles);
+		m_character.MatchProgress(matchedTiles);
+		m_clearConditionChecker.AddMatchedTileResult(matchedTiles);
+		m_clearConditionChecker.MoveForward();
+		m_currentUsedMoveCountForServer++;
+		SetCharacterAnimationBool(AnimatorHash.Worry, m_clearConditionChecker.RemainMoves <= MoveAlertNum);
+		updateUI();
+
+		yield return Yielders.WaitForSeconds(TileDestroyDelay);
+
+		List<Tile> movedTiles = m_tileBoard.FillEmptyPlace();
+		m_tileBoardView.FillTiles(movedTiles);
+		List<Tile> spawnedTiles = m_tileBoard.SpawnNewTiles();
+		m_tileBoardView.SpawnTiles(spawnedTiles);
+		SpawnNewTileBelowSpawner(spawnedTiles, false);
+		yield return Yielders.WaitForSeconds(TileBoardView.FallTime);
+
+		// The belt movement ends with ToyMatchProcess itself.
+		if (m_conveyorBeltStartPosition.Count > 0)
+			yield return StartCoroutine(m_switchOn ? ConveyorBeltMovementProcessReverse() : ConveyorBeltMovementProcess());
+		else
+			yield return StartCoroutine(ToyMatchProcess());
+	}
+
+	/// <summary>
+	/// Ends a move once the board has settled: the stage is cleared when every goal is met,
+	/// failed when no move is left (decided once, here); otherwise it takes the next move.
 	/// </summary>
 	public IEnumerator ToyMatchProcess()
 	{
-		throw new NotImplementedException("#7");
+		yield return Yielders.WaitForSeconds(ToyMatchDelay);
+		updateUI();
+
+		if (m_gameState != GameState.kPlaying)
+			yield break;
+
+		if (m_clearConditionChecker.IsCleared())
+			endStage(true);
+		else if (m_clearConditionChecker.IsGameOver())
+			endStage(false);
+		else
+			m_inputable = true;
 	}
 
 	/// <summary>
-	/// Spawns tiles below the board's spawners for the newly spawned tiles.
+	/// The stage's end: the character's bonus is added to the score and the stars counted; a
+	/// clear is recorded; the result goes to the server (not from the editor), then the result
+	/// popup opens.
+	/// </summary>
+	private void endStage(bool isClear)
+	{
+		m_gameState = isClear ? GameState.kClear : GameState.kFail;
+		PlayType stageType = StageManager.Instance.CurrentStageType;
+		int stageNum = StageManager.Instance.CurrentStageNum;
+
+		m_currentStageBonusScore = m_currentScore * m_currentStageBonusRate / 100;
+		m_currentScore += m_currentStageBonusScore;
+		m_currentStarRate = isClear ? ScoreCalculator.Instance.GetStarRate(m_currentStageSpec, m_currentScore) : 0;
+		if (isClear)
+			ClientDataManager.Instance.SetStageClearInfo(stageType, stageNum, m_currentScore, m_currentStarRate);
+		PlayCharacterAnimation(isClear ? AnimatorHash.Happy : AnimatorHash.Cry);
+
+		Action openResult = () => UIManager.Instance.Open(UIType.kPopUpResult);
+		if (EditorStageDataManager.Instance != null || BPNetworkManager.Instance.IsNoneServer)
+		{
+			openResult();
+			return;
+		}
+		BPNetworkManager.Instance.SendStageClear(stageNum, m_currentScore, m_currentUsedMoveCountForServer, m_clearConditionChecker.RemainMoves, m_currentSkillUseCountForServer,
+			isClear, new List<ItemInfo>(), stageType, openResult, (requestType, message) => UIManager.Instance.OpenErrorMessage(requestType, message, string.Empty, openResult));
+	}
+
+	private IEnumerator makeStartItems()
+	{
+		yield return Yielders.WaitForSeconds(StartItemMakingDelay);
+
+		if (m_useStartItemMissile)
+			makeStartItem(UnityEngine.Random.Range(0, 2) == 0 ? TileKind.special_horizontal : TileKind.special_vertical);
+		if (m_useStartItemBomb)
+			makeStartItem(TileKind.special_bomb);
+		if (m_useStartItemColorCube)
+			makeStartItem(TileKind.special_colorcube);
+		m_inputable = true;
+	}
+
+	/// <summary>
+	/// A random plain tile becomes the booster's item; it keeps its colour.
+	/// </summary>
+	private void makeStartItem(TileKind kind)
+	{
+		List<Tile> plainTiles = findTiles(tile => tile.m_kind == TileKind.normal);
+		if (plainTiles.Count == 0)
+			return;
+
+		Tile item = plainTiles[UnityEngine.Random.Range(0, plainTiles.Count)];
+		m_tileSpawnChecker.RemoveOnBoard(item.m_kind, item.m_colorInfo);
+		item.m_kind = kind;
+		m_tileSpawnChecker.AddOnBoard(item.m_kind, item.m_colorInfo);
+		item.m_linkedGameObject.GetComponent<DefaultTileView>().SetSprite(TileSpriteManager.Instance.GetBaseSprite(item.m_kind, item.m_colorInfo));
+	}
+
+	private void updateUI()
+	{
+		((UIGame)UIManager.Instance.GetUI(UIType.kGame)).UpdateGameInfo();
+	}
+
+	private GameObject makeBoardObject(string prefabPath, int row, int column)
+	{
+		GameObject go = Instantiate(TMonoSingleton<ResourceManager>.Instance.Load<GameObject>(prefabPath), m_tileBoardView.transform);
+		go.transform.localPosition = TileUtility.RowColumnToPosition(CurrentStageRow, CurrentStageColumn, CurrentStageWidth, CurrentStageHeight, row, column);
+		return go;
+	}
+
+	/// <summary>
+	/// Lets the tiles fall and spawns again until the board holds no empty cell that a spawner
+	/// can reach; the new tiles join spawnedTiles. The first fill (isFirst) is the stage's start,
+	/// whose views the caller makes with the preset's.
 	/// </summary>
 	public void SpawnNewTileBelowSpawner(List<Tile> spawnedTiles, bool isFirst)
 	{
-		throw new NotImplementedException("#7");
+		while (true)
+		{
+			List<Tile> movedTiles = m_tileBoard.FillEmptyPlace();
+			List<Tile> newTiles = m_tileBoard.SpawnNewTiles();
+			if (movedTiles.Count + newTiles.Count == 0)
+				return;
+
+			if (isFirst == false)
+			{
+				m_tileBoardView.FillTiles(movedTiles);
+				m_tileBoardView.SpawnTiles(newTiles);
+			}
+			spawnedTiles.AddRange(newTiles);
+		}
 	}
 
 	/// <summary>
@@ -125,14 +389,29 @@ public partial class GameManager
 	/// </summary>
 	public void ActivateBeltPortalAnimator()
 	{
-		throw new NotImplementedException("#7");
+		foreach (GameObject portal in m_portalList)
+		{
+			portal.GetComponent<Animator>().Play(AnimatorHash.PortalTiyong);
+		}
 	}
 
 	/// <summary>
-	/// Makes the objects of the belt portals (m_conveyorBeltPortals, m_portalList).
+	/// Makes the objects of the belt portals (m_portalList) under one parent
+	/// (m_conveyorBeltPortals).
 	/// </summary>
 	public void MakeConveyorBeltPortalGameObject()
 	{
-		throw new NotImplementedException("#7");
+		m_conveyorBeltPortals = new GameObject("ConveyorBeltPortals");
+		m_conveyorBeltPortals.transform.SetParent(m_tileBoardView.transform, false);
+		m_portalList = new List<GameObject>();
+		foreach (TileUnderlay underlay in m_tileBoard.m_tileUnderlays)
+		{
+			if (underlay != null && underlay.m_kind == TileKind.ConveyorBeltPortal)
+			{
+				GameObject portal = makeBoardObject(m_kBeltPortalPrefabPath, underlay.m_row, underlay.m_column);
+				portal.transform.SetParent(m_conveyorBeltPortals.transform, true);
+				m_portalList.Add(portal);
+			}
+		}
 	}
 }

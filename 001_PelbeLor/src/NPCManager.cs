@@ -28,10 +28,19 @@ public class NPCManager : TMonoSingleton<NPCManager>
 	}
 
 	/// <summary>
-	/// The NPCs' scores on a stage, for the stage ranking; each score's UID is the NPC's name.
+	/// The NPCs' scores on a stage, for the stage ranking; each score's UID is the NPC's name. An
+	/// NPC holds a score on the stages it has cleared: the stage's one-star score.
 	/// </summary>
 	public List<ScoreInfo> GetCharacterScoreList(int stageNum)
 	{
-		throw new NotImplementedException("#7");
+		List<ScoreInfo> scoreList = new List<ScoreInfo>();
+		foreach (FriendInfo npc in m_npcList)
+		{
+			if (npc.LastClearStage >= stageNum)
+			{
+				scoreList.Add(new ScoreInfo { UID = npc.CurrentCharacter, Score = StageManager.Instance.GetStageSpec(stageNum).Star1Score });
+			}
+		}
+		return scoreList;
 	}
 }

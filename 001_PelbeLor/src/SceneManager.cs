@@ -97,6 +97,15 @@ public class SceneManager : TMonoSingleton<SceneManager>
 		SetCurrentScene(scene);
 		uiManager.InitUI();
 
+		// The game scene plays StageManager's current stage with the user's character; its goals
+		// show a second after the screen.
+		if (scene == SceneType.kGame)
+		{
+			TMonoSingleton<GameManager>.Instance.LoadStartStage();
+			TMonoSingleton<GameManager>.Instance.SetCharacter(TMonoSingleton<SpriteManager>.Instance.GetCharacterPrefab(ClientDataManager.Instance.CurrentCharacter.m_id));
+			uiManager.Open(UIType.kStartGoalPopUp, 1.0f);
+		}
+
 		// The login scene makes the managers its screen and the login use before the screen
 		// opens, and logs in once it is open.
 		if (scene == SceneType.kLogin)

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Text;
 using UnityEngine;
 
 /// <summary>
@@ -191,5 +192,30 @@ public class TileBoard
 			}
 		}
 		return spawnedTiles;
+	}
+
+	/// <summary>
+	/// The board as text, a row a line, two characters a cell: the tile (a plain tile by its
+	/// colour: M MyMelody, K Keroppi, T TuxedoSam, X XO, P Purin, H Kitty; - and | missiles, B bomb,
+	/// C colour cube, # other kinds, . empty) and the floor piece (= belt, O belt portal).
+	/// </summary>
+	public override string ToString()
+	{
+		StringBuilder text = new StringBuilder();
+		for (int row = 0; row < m_tiles.GetLength(0); row++)
+		{
+			for (int column = 0; column < m_tiles.GetLength(1); column++)
+			{
+				Tile tile = m_tiles[row, column];
+				TileUnderlay underlay = m_tileUnderlays[row, column];
+				text.Append(m_validCells[row, column] == false ? ' ' : tile == null ? '.'
+					: tile.m_kind == TileKind.normal ? "..MKTXPH"[(int)tile.m_colorInfo]
+					: tile.m_kind == TileKind.special_horizontal ? '-' : tile.m_kind == TileKind.special_vertical ? '|'
+					: tile.m_kind == TileKind.special_bomb ? 'B' : tile.m_kind == TileKind.special_colorcube ? 'C' : '#');
+				text.Append(underlay == null ? ' ' : underlay.m_kind == TileKind.ConveyorBelt ? '=' : underlay.m_kind == TileKind.ConveyorBeltPortal ? 'O' : '_');
+			}
+			text.AppendLine();
+		}
+		return text.ToString();
 	}
 }

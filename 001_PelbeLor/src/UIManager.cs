@@ -186,12 +186,12 @@ public class UIManager : TMonoSingleton<UIManager>
 
 	/// <summary>
 	/// A screen shows when it opens, also one whose Open does not show itself (the login screen
-	/// sits in its scene shown).
+	/// sits in its scene shown); Open runs first, as a popup that is shown already ignores it.
 	/// </summary>
 	private void show(UIBase ui)
 	{
-		ui.gameObject.SetActive(true);
 		ui.Open();
+		ui.gameObject.SetActive(true);
 	}
 
 	public T Open<T>(UIType type) where T : UIBase

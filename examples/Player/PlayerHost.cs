@@ -202,6 +202,11 @@ public static class PlayerHost
 				}
 			}
 		}
+		// The board of the stage being played (scene content, not a screen).
+		if (GameManager.Instance != null && GameManager.Instance.m_tileBoardView != null)
+		{
+			output.Write("board:\n" + GameManager.Instance.m_tileBoard);
+		}
 		foreach (UnityEngine.UI.Text toast in EngineHost.LiveBehaviours.OfType<UnityEngine.UI.Text>())
 		{
 			if (toast.gameObject.name == "Toast" && toast.gameObject.activeInHierarchy)
