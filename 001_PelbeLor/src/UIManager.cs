@@ -185,13 +185,17 @@ public class UIManager : TMonoSingleton<UIManager>
 	}
 
 	/// <summary>
-	/// A screen shows when it opens, also one whose Open does not show itself (the login screen
-	/// sits in its scene shown); Open runs first, as a popup that is shown already ignores it.
+	/// A scene screen sits in its scene shown, also one whose Open does not show itself (the login
+	/// screen); a popup stays hidden until its Open shows it (the stage popup ignores an Open
+	/// while it is shown).
 	/// </summary>
 	private void show(UIBase ui)
 	{
+		if (!(ui is UIPopupBase))
+		{
+			ui.gameObject.SetActive(true);
+		}
 		ui.Open();
-		ui.gameObject.SetActive(true);
 	}
 
 	public T Open<T>(UIType type) where T : UIBase
@@ -237,9 +241,12 @@ public class UIManager : TMonoSingleton<UIManager>
 		return m_popupList.Count > 0;
 	}
 
+	/// <summary>
+	/// A popup tells that it has closed (its close animation has played).
+	/// </summary>
 	public void ClosePopUp(UIPopupBase popup)
 	{
-		popup.Close();
+		RemovePopupList(popup);
 	}
 
 	public void CloseLastPopUp()
