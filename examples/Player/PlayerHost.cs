@@ -41,6 +41,7 @@ public static class PlayerHost
 		{ "UIMainState.AttendanceButtons", 3 },
 		{ "UIDailyReward.m_dailyRewardItems", 8 },
 		{ "UIReward.m_rewardItems", 3 },
+		{ "UIResultPopUp.m_cashChestStars", 3 },
 		{ "UISpecialRewardPopup.m_rewardImage", 4 },
 		{ "UISpecialRewardPopup.m_textItemValues", 4 },
 		// The editor's block count popup: the cells under its GridRect.
@@ -412,7 +413,9 @@ public static class PlayerHost
 		{
 			foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 			{
-				if (field.IsPublic || field.IsDefined(typeof(SerializeField), false))
+				// A popup also shows the parts of its prefab that it finds by path (goals, stars, counts).
+				if (field.IsPublic || field.IsDefined(typeof(SerializeField), false)
+					|| typeof(UIPopupBase).IsAssignableFrom(type) && typeof(UnityEngine.Object).IsAssignableFrom(field.FieldType.IsArray ? field.FieldType.GetElementType() : field.FieldType))
 				{
 					yield return field;
 				}
