@@ -190,10 +190,12 @@ public class GameTests : IDisposable
 		Assert.Equal(20, game.m_clearConditionChecker.RemainMoves);
 
 		// A move that meets the last goal with the last move clears the stage.
-		List<Tile> melodies = bestMatch(TileColorInfo.MyMelody);
-		game.m_clearConditionChecker.m_clearCondition.m_clearConditionDictionary[ClearCondition.GetKey((int)TileKind.normal, (int)TileColorInfo.MyMelody)] = melodies.Count;
+		List<Tile> match = bestMatch(TileColorInfo.MyMelody);
+		Dictionary<int, int> goals = game.m_clearConditionChecker.m_clearCondition.m_clearConditionDictionary;
+		goals.Clear();
+		goals[ClearCondition.GetKey((int)TileKind.normal, (int)match[0].m_colorInfo)] = match.Count;
 		game.m_clearConditionChecker.RemainMoves = 1;
-		tap(melodies[0]);
+		tap(match[0]);
 		Assert.True(game.m_clearConditionChecker.IsCleared());
 		Assert.Contains("m_clearSet: on", TestHost.ScreenText());
 	}
