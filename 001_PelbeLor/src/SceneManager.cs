@@ -66,6 +66,12 @@ public class SceneManager : TMonoSingleton<SceneManager>
 	/// </summary>
 	public void ChangeScene(SceneType scene, Action onLoaded = null, bool isAsync = false, SceneTransitionAnimationType transition = SceneTransitionAnimationType.kNone, bool showLoading = true)
 	{
+		// The character and user home scenes are not in this build: the current scene stays.
+		if (!m_sceneUITypes.ContainsKey(scene))
+		{
+			Debug.LogWarning("SceneManager: no " + GetSceneName(scene) + " in this build");
+			return;
+		}
 		StartCoroutine(changeScene(scene, onLoaded, isAsync, transition, showLoading));
 	}
 
@@ -113,6 +119,12 @@ public class SceneManager : TMonoSingleton<SceneManager>
 			TMonoSingleton<LoginManager>.Create();
 		}
 
+		// The main screen shows the event that runs now.
+		if (scene == SceneType.kMain)
+		{
+			TMonoSingleton<EventStageManager>.Instance.UpdateCurrentEventStageNewData();
+		}
+
 		UIType uiType;
 		if (m_sceneUITypes.TryGetValue(scene, out uiType))
 		{
@@ -124,9 +136,31 @@ public class SceneManager : TMonoSingleton<SceneManager>
 			TMonoSingleton<LoginManager>.Instance.StartLogin();
 		}
 
+		// The main scene's world map. Its manager outlives the scene, so a later main scene hands
+		// it that scene's map objects again; the map's popups follow once the scene shows.
+		if (scene == SceneType.kMain)
+		{
+			// The map's first visit shows the server's notices.
+			TMonoSingleton<EventPopupManager>.Create();
+			if (StageMapManager.Instance == null)
+			{
+				TMonoSingleton<StageMapManager>.Create();
+			}
+			else
+			{
+				StageMapManager.Instance.Initialize();
+			}
+			yield return StartCoroutine(StageMapManager.Instance.LoadStageMap());
+		}
+
 		if (transition == SceneTransitionAnimationType.kFadeInOut)
 		{
 			yield return Yielders.WaitForSeconds(m_kFadeTime);
+		}
+
+		if (scene == SceneType.kMain)
+		{
+			StageMapManager.Instance.StartStageMapAni();
 		}
 
 		if (onLoaded != null)

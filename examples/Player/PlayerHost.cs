@@ -39,6 +39,7 @@ public static class PlayerHost
 	private static readonly Dictionary<string, int> m_prefabListSizes = new Dictionary<string, int>
 	{
 		{ "UIMainState.AttendanceButtons", 3 },
+		{ "StageIcon.m_stars", 3 },
 		{ "UIDailyReward.m_dailyRewardItems", 8 },
 		{ "UIReward.m_rewardItems", 3 },
 		{ "UIResultPopUp.m_cashChestStars", 3 },
@@ -353,6 +354,23 @@ public static class PlayerHost
 		{
 			output.WriteLine("[" + ui.GetType().Name + "]");
 			printFields(ui, "  ", output);
+			// The rows of its lists (a "Text" on a row under a scroll content), a taken reward marked.
+			foreach (TMPro.TMP_Text row in ui.GetComponentsInChildren<TMPro.TMP_Text>().Where(t => t.gameObject.name == "Text" && t.transform.parent.parent != null && t.transform.parent.parent.name == "Content"))
+			{
+				Transform clear = row.transform.parent.Cast<Transform>().FirstOrDefault(t => t.name == "Clear");
+				output.WriteLine("  row: " + row.text + (clear != null && clear.gameObject.activeSelf ? " (taken)" : ""));
+			}
+		}
+		// The world map (scene content, not a screen): the player's icon and the stage icons.
+		foreach (MainSceneInput map in EngineHost.LiveBehaviours.OfType<MainSceneInput>().Where(b => b.gameObject.activeInHierarchy))
+		{
+			Transform me = map.transform.Find("MYIconPivot");
+			output.WriteLine("map: at y " + (-map.transform.localPosition.y) + ", me at " + me.localPosition);
+		}
+		foreach (StageIcon icon in EngineHost.LiveBehaviours.OfType<StageIcon>().Where(b => b.gameObject.activeInHierarchy))
+		{
+			output.WriteLine("  " + icon.gameObject.name + " at " + (icon.transform.parent.localPosition + icon.transform.localPosition) + ": "
+				+ string.Join(", ", serializedFields(typeof(StageIcon)).Select(f => f.Name + " " + describe(f.GetValue(icon)))));
 		}
 		// The board of the stage being played (scene content, not a screen).
 		if (GameManager.Instance != null && GameManager.Instance.m_tileBoardView != null)
@@ -441,6 +459,10 @@ public static class PlayerHost
 		if (value is UnityEngine.UI.InputField)
 		{
 			return onOff(obj) + " [" + ((UnityEngine.UI.InputField)value).text + "]";
+		}
+		if (value is GameObject[] || value is Component[])
+		{
+			return "[" + string.Join(", ", ((UnityEngine.Object[])value).Select(x => onOff(x))) + "]";
 		}
 		if (value is GameObject || value is Component)
 		{

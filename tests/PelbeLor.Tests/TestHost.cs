@@ -96,7 +96,8 @@ public static class TestHost
 	}
 
 	/// <summary>
-	/// A new user past the first login's tutorial stage, in the main scene.
+	/// A new user past the first login's tutorial stage, in the main scene, with the attendance
+	/// rewards of the first visit taken.
 	/// </summary>
 	public static void EnterMainScene()
 	{
@@ -107,6 +108,21 @@ public static class TestHost
 		BootAndLogin(saveFolder);
 		Live<UILogin>().OnClickLogin();
 		Assert.True(EngineHost.RunUntil(() => SceneManager.Instance.CurrentScene == SceneType.kMain && Live<UICurrency>() != null, 10f));
+		TakeAttendanceRewards();
+	}
+
+	/// <summary>
+	/// Takes the two attendance rewards (new user, normal) that a first visit of the main scene
+	/// offers one after the other.
+	/// </summary>
+	public static void TakeAttendanceRewards()
+	{
+		for (int i = 0; i < 2; i++)
+		{
+			Assert.True(EngineHost.RunUntil(() => Live<UIMessagePopUp>() != null, 10f));
+			Live<UIMessagePopUp>().OnClickOk();
+			EngineHost.RunSeconds(1f);
+		}
 	}
 
 	public static string ScreenText()
