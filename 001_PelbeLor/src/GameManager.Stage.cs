@@ -17,6 +17,8 @@ public partial class GameManager
 	private const int m_kMinMatchCount = 2;
 	// A bomb clears the cells up to this far from it (5 x 5).
 	private const int m_kBombRange = 2;
+	// Shuffles of a board without a move before the stage gives up.
+	private const int m_kShuffleTryMax = 10;
 
 	private Character m_character;
 
@@ -289,7 +291,54 @@ public partial class GameManager
 		else if (m_clearConditionChecker.IsGameOver())
 			endStage(false);
 		else
+			yield return StartCoroutine(takeNextMove());
+	}
+
+	/// <summary>
+	/// Lets the stage take the next move. A board where no tap clears anything is shuffled first;
+	/// when the shuffle finds no move either, the stage fails.
+	/// </summary>
+	private IEnumerator takeNextMove()
+	{
+		m_shuffleFailed = false;
+		if (hasMove() == false)
+			yield return StartCoroutine(shuffleProcess());
+
+		if (m_shuffleFailed)
+			endStage(false);
+		else
 			m_inputable = true;
+	}
+
+	private bool hasMove()
+	{
+		return findTiles(tile => GetMatchedTiles(tile.m_row, tile.m_column).Count > 0).Count > 0;
+	}
+
+	/// <summary>
+	/// Deals the plain tiles' colours out among them again until a tap clears something, a few
+	/// times at most (m_shuffleFailed when none did).
+	/// </summary>
+	private IEnumerator shuffleProcess()
+	{
+		yield return Yielders.WaitForSeconds(ShufflePreDelay);
+
+		List<Tile> plainTiles = findTiles(tile => tile.m_kind == TileKind.normal);
+		for (int tries = 0; tries < m_kShuffleTryMax && hasMove() == false; tries++)
+		{
+			for (int i = plainTiles.Count - 1; i > 0; i--)
+			{
+				int j = UnityEngine.Random.Range(0, i + 1);
+				TileColorInfo color = plainTiles[i].m_colorInfo;
+				plainTiles[i].m_colorInfo = plainTiles[j].m_colorInfo;
+				plainTiles[j].m_colorInfo = color;
+			}
+		}
+		foreach (Tile tile in plainTiles)
+		{
+			tile.m_linkedGameObject.GetComponent<DefaultTileView>().SetSprite(TileSpriteManager.Instance.GetBaseSprite(tile.m_kind, tile.m_colorInfo));
+		}
+		m_shuffleFailed = hasMove() == false;
 	}
 
 	/// <summary>
@@ -330,7 +379,7 @@ public partial class GameManager
 			makeStartItem(TileKind.special_bomb);
 		if (m_useStartItemColorCube)
 			makeStartItem(TileKind.special_colorcube);
-		m_inputable = true;
+		yield return StartCoroutine(takeNextMove());
 	}
 
 	/// <summary>

@@ -4,6 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using BPProtocol;
 using UnityEngine;
 using Xunit;
@@ -16,6 +17,13 @@ using GameServer = gameserver::PelbeLor.GameServer.GameServer;
 public class GameTests : IDisposable
 {
 	private readonly GameServer m_server = TestHost.StartServer(Path.Combine(TestHost.NewSaveFolder(), "server.json"));
+
+	public GameTests()
+	{
+		// Each test is a new device: the game's plain singleton starts over, not with the friends
+		// that an earlier test's device cached.
+		typeof(ClientDataManager).GetField("m_instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+	}
 
 	public void Dispose()
 	{
@@ -70,11 +78,13 @@ public class GameTests : IDisposable
 		Assert.Contains("m_textGoals: on \"normal MyMelody: 10\"", screen);
 		Assert.Contains("board:\n", screen);
 
+		// Moves enough for the test's plain picks to meet the goal whatever the tiles spawned.
+		game.m_clearConditionChecker.RemainMoves = 100;
 		int moves = 0;
 		while (TestHost.Live<UIResultPopUp>() == null)
 		{
 			tap(bestMatch(TileColorInfo.MyMelody)[0]);
-			Assert.Equal(20 - ++moves, game.m_clearConditionChecker.RemainMoves);
+			Assert.Equal(100 - ++moves, game.m_clearConditionChecker.RemainMoves);
 			// Falling and spawning leave every cell of the board filled, each tile where it says.
 			Assert.All(game.m_tileBoard.m_tiles.Cast<Tile>().Select((t, i) => (t, i)), x => Assert.Equal(x.i, x.t.m_row * 6 + x.t.m_column));
 		}
@@ -94,9 +104,9 @@ public class GameTests : IDisposable
 	}
 
 	[Fact]
-	public void TheStagePopupShowsTheStageTakesAnOwnedBoosterIntoItAndWantsAHeart()
+	public void TheStagePopupShowsTheStageAndPlaysItWithAnOwnedBoosterButNotWithoutHearts()
 	{
-		enterTutorialStage();
+		TestHost.EnterMainScene();
 		ClientDataManager.Instance.MaxPlayAbleStage = 3;
 		ClientDataManager.Instance.ItemInfos.Add(new ItemInfo { ItemID = (int)IngameItemType.kBoosterItem3StampMissile, Count = 1 });
 		StageManager.Instance.SetCurrentStageNum(PlayType.kNormal, 3);
@@ -106,13 +116,17 @@ public class GameTests : IDisposable
 		Assert.Contains("m_textGoalItems[2]: on \"8\"", screen);
 		Assert.Contains("m_textStartItemCount[0]: on \"1\"", screen);
 		Assert.Contains("m_textStartItemCount[1]: off", screen);
+		popup.OnClickClose();
+		EngineHost.RunSeconds(1f);
+		Assert.Null(TestHost.Live<UIStagePopUp>());
 
-		// With no hearts Play closes the popup and the stage stays as it is.
+		// With no hearts Play closes the popup and stays on the map.
 		ClientDataManager.Instance.LifeInfo.Value = 0;
+		UIManager.Instance.Open(UIType.kStagePopup);
 		popup.OnClickPlay();
 		EngineHost.RunSeconds(1f);
 		Assert.Null(TestHost.Live<UIStagePopUp>());
-		Assert.Equal(1, game.CurrentStage.Number);
+		Assert.Equal(SceneType.kMain, SceneManager.Instance.CurrentScene);
 
 		ClientDataManager.Instance.LifeInfo.Value = 1;
 		UIManager.Instance.Open(UIType.kStagePopup);
@@ -120,18 +134,15 @@ public class GameTests : IDisposable
 		popup.OnClickToggleButton(0);
 		Assert.Contains("m_boostItemBackObj[0]: on", TestHost.ScreenText());
 		popup.OnClickPlay();
-		EngineHost.RunSeconds(2f);
+		Assert.True(EngineHost.RunUntil(() => SceneManager.Instance.CurrentScene == SceneType.kGame, 10f));
+		EngineHost.RunSeconds(1f);
 		Assert.Equal(3, game.CurrentStage.Number);
 		Assert.Single(game.m_tileBoard.m_tiles.Cast<Tile>(), t => t.m_kind == TileKind.special_horizontal || t.m_kind == TileKind.special_vertical);
 		Assert.Equal(0, ClientDataManager.Instance.GetUserItemCount(IngameItemType.kBoosterItem3StampMissile));
-
-		UIManager.Instance.Open(UIType.kStagePopup);
-		popup.OnClickClose();
-		Assert.True(EngineHost.RunUntil(() => SceneManager.Instance.CurrentScene == SceneType.kMain, 10f));
 	}
 
 	[Fact]
-	public void AMatchIsTheGroupOfOneColourJoinedToTheTappedTile()
+	public void AMatchIsTheGroupOfOneColourJoinedToTheTappedTileAndABoardWithoutOneIsShuffled()
 	{
 		enterTutorialStage();
 		TileBoard board = game.m_tileBoard;
@@ -144,6 +155,15 @@ public class GameTests : IDisposable
 			Assert.All(sameColourNeighbours, t => Assert.Contains(t, matched));
 			Assert.All(matched, t => Assert.Equal(tapped.m_colorInfo, t.m_colorInfo));
 		}
+
+		// A board without a match has its colours dealt out again before the next move.
+		foreach (Tile tile in board.m_tiles)
+			tile.m_colorInfo = TileColorInfo.MyMelody + (tile.m_row * 2 + tile.m_column) % 6;
+		Assert.All(board.m_tiles.Cast<Tile>(), t => Assert.Empty(game.GetMatchedTiles(t.m_row, t.m_column)));
+		game.StartCoroutine(game.ToyMatchProcess());
+		EngineHost.RunSeconds(1f);
+		Assert.Contains(board.m_tiles.Cast<Tile>(), t => game.GetMatchedTiles(t.m_row, t.m_column).Count > 0);
+		Assert.All(Enumerable.Range(0, 6), c => Assert.Equal(6, board.m_tiles.Cast<Tile>().Count(t => t.m_colorInfo == TileColorInfo.MyMelody + c)));
 	}
 
 	[Fact]
