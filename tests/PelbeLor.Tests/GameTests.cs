@@ -99,8 +99,11 @@ public class GameTests : IDisposable
 		Assert.Contains(string.Format("m_textScore: on \"{0:N0}\"", game.CurrentScore), screen);
 		Assert.Contains("m_clearStars[0]: on", screen);
 
+		int stars = game.CurrentStarRate;
 		TestHost.Live<UIResultPopUp>().OnClickNext();
 		Assert.True(EngineHost.RunUntil(() => SceneManager.Instance.CurrentScene == SceneType.kMain, 10f));
+		EngineHost.RunSeconds(2f);
+		Assert.Contains("m_textStageNum on \"1\", m_stars [" + string.Join(", ", Enumerable.Range(0, 3).Select(i => i < stars ? "on" : "off")) + "]", TestHost.ScreenText());
 	}
 
 	[Fact]
