@@ -1,4 +1,5 @@
 using System.Collections;
+using System.Collections.Generic;
 using PelbeLor.Library;
 using UnityEngine;
 
@@ -60,6 +61,20 @@ public class LoginManager : TMonoSingleton<LoginManager>
 		TMonoSingleton<BPNetworkManager>.Instance.IsLoggedIn = false;
 		TMonoSingleton<BPNetworkManager>.Instance.initNetwork();
 		yield return StartCoroutine(LoginCheck());
+
+		// With the Facebook session live (a link from the main screen comes back here, its client
+		// data deleted), the platform is joined again with the friends' ids, which loads their info.
+		if (TMonoSingleton<SPASSNSManager>.Instance.IsLogin)
+		{
+			bool isJoined = false;
+			TMonoSingleton<SPASSNSManager>.Instance.GetUserFriendsInfo(() =>
+			{
+				List<string> friendIds = new List<string>(TMonoSingleton<SPASSNSManager>.Instance.FriendsInfoDict.Keys);
+				TMonoSingleton<BPNetworkManager>.Instance.JoinPlatform(false, () => isJoined = true, (type, message) => isJoined = true, friendIds, true);
+			});
+			yield return new WaitUntil(() => isJoined);
+			Debug.Log("Login: friends " + ClientDataManager.Instance.ClientCashingData.FriendsInfoDict.Count);
+		}
 	}
 
 	/// <summary>
@@ -96,6 +111,13 @@ public class LoginManager : TMonoSingleton<LoginManager>
 			yield return null;
 		}
 		ClientDataManager data = ClientDataManager.Instance;
-		Debug.Log(string.Format("Logged in: user {0}, gold {1}, cash {2}, lives {3}, last cleared stage {4}", data.UserUID, data.Gold, data.Cash, data.LifeInfo.Value, data.LastClearedStage));
+		Debug.Log(string.Format("Logged in: user {0}, gold {1}, cash {2}, lives {3}, last cleared stage {4}, friends {5}", data.UserUID, data.Gold, data.Cash, data.LifeInfo.Value, data.LastClearedStage, data.ClientCashingData.FriendsInfoDict.Count));
+		// The login screen shows the buttons for the account now logged in (a Facebook link hid
+		// them while it logged in again).
+		UILogin uiLogin = TMonoSingleton<UIManager>.Instance.GetUI<UILogin>(UIType.kLoginBase);
+		if (uiLogin != null && uiLogin.gameObject.activeSelf)
+		{
+			uiLogin.Open();
+		}
 	}
 }

@@ -61,6 +61,12 @@ namespace Facebook.Unity
 		/// <summary>What the game shared or requested (for the host and tests to read).</summary>
 		public static readonly List<string> Posted = new List<string>();
 
+		static void post(string what)
+		{
+			Posted.Add(what);
+			Debug.Log("Facebook: " + what);
+		}
+
 		static Dictionary<string, string> Settings()
 		{
 			var values = new Dictionary<string, string>();
@@ -122,19 +128,19 @@ namespace Facebook.Unity
 
 		public static void ShareLink(Uri contentURL, string contentTitle, string contentDescription, Uri photoURL, FacebookDelegate<IShareResult> callback)
 		{
-			Posted.Add("share " + contentURL + " " + contentTitle);
+			post("share " + contentURL + " " + contentTitle);
 			callback?.Invoke(Result.Of(new { postId = "post" + Posted.Count }));
 		}
 
 		public static void FeedShare(string toId, Uri link, string linkName, string linkCaption, string linkDescription, Uri picture, string mediaSource, FacebookDelegate<IShareResult> callback)
 		{
-			Posted.Add("feed " + toId + " " + linkName + " " + linkDescription);
+			post("feed " + toId + " " + linkName + " " + linkDescription);
 			callback?.Invoke(Result.Of(new { postId = "post" + Posted.Count }));
 		}
 
 		public static void AppRequest(string message, IEnumerable<string> to, IEnumerable<object> filters, IEnumerable<string> excludeIds, int? maxRecipients, string data, string title, FacebookDelegate<IAppRequestResult> callback)
 		{
-			Posted.Add("request " + string.Join(",", to ?? new string[0]) + " " + message);
+			post("request " + string.Join(",", to ?? new string[0]) + " " + message);
 			callback?.Invoke(Result.Of(new { request = "req" + Posted.Count, to = to }));
 		}
 
@@ -142,7 +148,7 @@ namespace Facebook.Unity
 		{
 			public static void AppInvite(Uri appLinkUrl, Uri previewImageUrl, FacebookDelegate<IAppInviteResult> callback)
 			{
-				Posted.Add("invite " + appLinkUrl);
+				post("invite " + appLinkUrl);
 				callback?.Invoke(Result.Of(new { didComplete = true }));
 			}
 		}

@@ -2,6 +2,8 @@
 // session and answers its message from the request and the user's state, with plain rules (the
 // numbers are in ServerTables). Sessions live in memory only, so after a restart an old session key
 // is answered with kInvalidAuthKey and the client logs in again (UserReloginRequestMessage).
+// Friends: a Facebook friend id the client asks about that no user has linked gets a seeded user
+// with a few main stages cleared (seedFriend), so that a run has friends with scores.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -729,13 +731,18 @@ namespace PelbeLor.GameServer
 			return new PlatformLoadAccountResultMessage { ID = linked.Id, Password = linked.Password };
 		}
 
-		/// <summary>The users linked to the given Facebook ids.</summary>
+		/// <summary>
+		/// The users linked to the given Facebook ids. A friend id that no user has linked yet gets
+		/// a seeded user (see seedFriend), so that a run has friends with progress to pass.
+		/// </summary>
 		IMessage platformFriendInfo(PlatformFriendInfoRequestMessage m)
 		{
 			List<FriendInfo> friends = new List<FriendInfo>();
-			foreach (string fbId in m.FriendList ?? new List<string>())
+			List<string> friendList = m.FriendList ?? new List<string>();
+			for (int i = 0; i < friendList.Count; i++)
 			{
-				UserState friend = m_state.FindByFacebookId(fbId);
+				string fbId = friendList[i];
+				UserState friend = m_state.FindByFacebookId(fbId) ?? seedFriend(fbId, i + 1);
 				if (friend != null && friend != m_user)
 				{
 					friends.Add(new FriendInfo
@@ -750,6 +757,24 @@ namespace PelbeLor.GameServer
 				}
 			}
 			return new PlatformFriendInfoResultMessage { FriendInfos = friends };
+		}
+
+		/// <summary>
+		/// Stand-in only (the real server knows friends from their own sign-ins): a user linked to
+		/// fbId, as a join makes it, who has cleared main stages 1 to n with n * 1000 points each;
+		/// n is the friend's place in the request's list, so the first friend is the easiest to pass.
+		/// </summary>
+		UserState seedFriend(string fbId, int n)
+		{
+			join(new UserJoinRequestMessage { Id = "friend-" + fbId, Password = Guid.NewGuid().ToString("N") });
+			UserState friend = m_state.FindById("friend-" + fbId);
+			friend.FacebookId = fbId;
+			friend.LastClearStage = n;
+			for (int stage = 1; stage <= n; stage++)
+			{
+				friend.StageClears.Add(new StageClearInfo { PlayType = PlayType.Normal, Stage = stage, Score = n * 1000 });
+			}
+			return friend;
 		}
 
 		void resetLifeSend()

@@ -31,7 +31,7 @@ namespace PelbeLor.GameServer
 		};
 
 		// Share (ShareDailyLimit, ShareRewardGold) and ads
-		public const int ShareDailyLimit = 3;
+		public const int ShareDailyLimit = 1;
 		public const int ShareRewardGold = 100;
 		public static readonly Dictionary<ADType, RewardInfo> AdRewards = new Dictionary<ADType, RewardInfo>
 		{
