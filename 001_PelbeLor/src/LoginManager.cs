@@ -59,12 +59,13 @@ public class LoginManager : TMonoSingleton<LoginManager>
 		TMonoSingleton<MissionManager>.Instance.ResetAll();
 		TMonoSingleton<AchievementManager>.Instance.ResetAll();
 		TMonoSingleton<BPNetworkManager>.Instance.IsLoggedIn = false;
+		// With the Facebook session live (a link from the main screen comes back here, its client
+		// data deleted), the platform is joined again with the friends' ids, which loads their info.
+		bool isSignedIn = TMonoSingleton<SPASSNSManager>.Instance.IsLogin;
 		TMonoSingleton<BPNetworkManager>.Instance.initNetwork();
 		yield return StartCoroutine(LoginCheck());
 
-		// With the Facebook session live (a link from the main screen comes back here, its client
-		// data deleted), the platform is joined again with the friends' ids, which loads their info.
-		if (TMonoSingleton<SPASSNSManager>.Instance.IsLogin)
+		if (isSignedIn && TMonoSingleton<SPASSNSManager>.Instance.IsLogin)
 		{
 			bool isJoined = false;
 			TMonoSingleton<SPASSNSManager>.Instance.GetUserFriendsInfo(() =>

@@ -22,12 +22,14 @@ public class UIMedalRankList : MonoBehaviour
 			if (i == m_itemList.Count)
 			{
 				GameObject item = Instantiate(TMonoSingleton<ResourceManager>.Instance.Load<GameObject>(m_kItemPrefabPath));
+				item.name = "Rank" + (i + 1);
 				item.transform.SetParent(content, false);
 				m_itemList.Add(item);
 			}
 			m_itemList[i].SetActive(true);
 			m_itemList[i].transform.Find("Text").GetComponent<TextMeshProUGUI>().text = string.Format("{0}. {1} {2}", i + 1, dataList[i].UserName, dataList[i].StarScore);
 			m_itemList[i].transform.Find("Picture").GetComponent<RawImage>().texture = dataList[i].Texture;
+			m_itemList[i].GetComponent<UIMedalRankItem>().SetFriendInfo(dataList[i].FriendInfo);
 		}
 
 		for (int i = dataList.Count; i < m_itemList.Count; i++)

@@ -1,6 +1,7 @@
 // Stands in for the Facebook SDK for Unity (Facebook.Unity): sign-in gives a local stand-in user,
 // and Graph queries are answered locally from StreamingAssets/Facebook.txt (key=value lines:
-// id=, name=, picture=<url>, friends=ID:Name,ID:Name). Shares and app requests are recorded.
+// id=, name=, picture=<url>, friends=ID:Name,ID:Name, invitable=ID:Name,... for the friends who do not
+// play yet). Shares, invites and app requests are recorded and logged.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -112,14 +113,12 @@ namespace Facebook.Unity
 			object data;
 			if (path == "/me")
 				data = new { id = AccessToken.CurrentAccessToken.UserId, name = Setting("name", "Stand-in User") };
-			else if (path == "/me/friends")
+			else if (path == "/me/friends" || path == "/me/invitable_friends")
 				data = new
 				{
-					data = Setting("friends", "").Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries)
+					data = Setting(path == "/me/friends" ? "friends" : "invitable", "").Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries)
 						.Select(f => f.Split(':')).Select(p => new { id = p[0].Trim(), name = p.Length > 1 ? p[1].Trim() : p[0].Trim(), picture = Picture(pictureUrl) }).ToArray()
 				};
-			else if (path == "/me/invitable_friends")
-				data = new { data = new object[0] };
 			else if (path.EndsWith("/picture"))
 				data = Picture(pictureUrl);
 			else { callback(new Result { Error = "Unsupported query " + query, RawResult = "" }); return; }

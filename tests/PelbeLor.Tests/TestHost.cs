@@ -1,15 +1,27 @@
+extern alias gameserver;
+
 using System;
 using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using UnityEngine;
 using Xunit;
+using GameServer = gameserver::PelbeLor.GameServer.GameServer;
 
 // The engine stand-in is one process-wide world, so tests run one at a time.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
-/// Starts the game as the Player does, on a save folder of the test's own.
+/// Starts the game as the Player does, on a save folder of the test's own; with the stand-in
+/// server on a free loopback port, found through the game's own setting (NetworkConfig.txt in a
+/// copy of StreamingAssets).
 /// </summary>
 public static class TestHost
 {
+	public static readonly string ServerUrl = "http://127.0.0.1:" + freePort() + "/";
+	private static string s_serverDataPath;
+
 	public static string DataPath
 	{
 		get { return PlayerHost.FindDataPath(AppContext.BaseDirectory); }
@@ -25,5 +37,86 @@ public static class TestHost
 	public static void Start(string scene, string saveFolder = null)
 	{
 		PlayerHost.Start(DataPath, saveFolder ?? NewSaveFolder(), scene);
+	}
+
+	private static int freePort()
+	{
+		TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+		listener.Start();
+		int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+		listener.Stop();
+		return port;
+	}
+
+	/// <summary>
+	/// The game's folder with the real Resources and a StreamingAssets whose server URLs are ServerUrl.
+	/// </summary>
+	public static string ServerDataPath
+	{
+		get
+		{
+			if (s_serverDataPath != null)
+			{
+				return s_serverDataPath;
+			}
+			string dataPath = NewSaveFolder();
+			string streamingAssets = Path.Combine(dataPath, "StreamingAssets");
+			Directory.CreateDirectory(streamingAssets);
+			foreach (string file in Directory.GetFiles(Path.Combine(DataPath, "StreamingAssets")))
+			{
+				File.Copy(file, Path.Combine(streamingAssets, Path.GetFileName(file)));
+			}
+			string config = Path.Combine(streamingAssets, "NetworkConfig.txt");
+			File.WriteAllText(config, File.ReadAllText(config).Replace("http://127.0.0.1:18080/", ServerUrl));
+			Directory.CreateSymbolicLink(Path.Combine(dataPath, "Resources"), Path.Combine(DataPath, "Resources"));
+			return s_serverDataPath = dataPath;
+		}
+	}
+
+	public static GameServer StartServer(string stateFile)
+	{
+		GameServer server = new GameServer(ServerUrl, stateFile);
+		server.Start();
+		return server;
+	}
+
+	public static T Live<T>() where T : MonoBehaviour
+	{
+		return EngineHost.LiveBehaviours.OfType<T>().FirstOrDefault(x => x.gameObject.activeInHierarchy);
+	}
+
+	/// <summary>
+	/// Boots on the save folder up to the login scene's finished login.
+	/// </summary>
+	public static void BootAndLogin(string saveFolder)
+	{
+		PlayerHost.Start(ServerDataPath, saveFolder, PlayerHost.BootScene);
+		Assert.True(EngineHost.RunUntil(() => BPNetworkManager.Instance != null && BPNetworkManager.Instance.IsLoggedIn && Live<UILogin>() != null, 20f));
+	}
+
+	/// <summary>
+	/// A new user past the first login's tutorial stage, in the main scene.
+	/// </summary>
+	public static void EnterMainScene()
+	{
+		string saveFolder = NewSaveFolder();
+		BootAndLogin(saveFolder);
+		Live<UILogin>().OnClickLogin();
+		Assert.True(EngineHost.RunUntil(() => SceneManager.Instance.CurrentScene == SceneType.kGame, 10f));
+		BootAndLogin(saveFolder);
+		Live<UILogin>().OnClickLogin();
+		Assert.True(EngineHost.RunUntil(() => SceneManager.Instance.CurrentScene == SceneType.kMain && Live<UICurrency>() != null, 10f));
+	}
+
+	public static string ScreenText()
+	{
+		StringWriter writer = new StringWriter();
+		PlayerHost.Screen(writer);
+		return writer.ToString();
+	}
+
+	public static string Text(string key)
+	{
+		return LogicDataManager.Instance.StringBagStorage.GetString(key);
 	}
 }
