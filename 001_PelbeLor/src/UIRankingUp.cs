@@ -173,7 +173,7 @@ public class UIRankingUp : UIBase
 		TMonoSingleton<UIManager>.Instance.CheckIphoneXTransform(m_beatBttomRect, false);
 		TMonoSingleton<UIManager>.Instance.CheckIphoneXTransform(m_beatShareTextRect, false);
 
-        m_textRankingShareRewardValue.text = string.Format("+{0}", TMonoSingleton<LogicDataManager>.Instance.GameConstantsDataStorage.GameConstantsData.StageContinuePrice.ToString());
+        m_textRankingShareRewardValue.text = string.Format("+{0}", TMonoSingleton<LogicDataManager>.Instance.GameConstantsDataStorage.GameConstantsData.ShareRewardGold.ToString());
     }
 
     public override void Display(int type = 0)

@@ -161,6 +161,91 @@ public class FriendTests : IDisposable
 		Assert.False(info.gameObject.activeSelf);
 	}
 
+	/// <summary>
+	/// Plays a main stage as the stage popup and the result flow do: the popup's ranking (which asks
+	/// for the friends' scores), enter, clear, the new best score, the friend checks.
+	/// </summary>
+	private static UIRankingUp clear(int stage, int score)
+	{
+		ClientDataManager data = ClientDataManager.Instance;
+		data.SetStageScoreList(stage);
+		StageManager.Instance.SetCurrentStageNum(PlayType.Normal, stage);
+		bool isCleared = false;
+		BPNetworkManager.Instance.SendStageEnter(stage, PlayType.Normal, new List<ItemInfo>(), () =>
+			BPNetworkManager.Instance.SendStageClear(stage, score, 10, 5, 0, true, new List<ItemInfo>(), PlayType.Normal, () => isCleared = true));
+		Assert.True(EngineHost.RunUntil(() => isCleared, 5f));
+		data.SetStageClearInfo(PlayType.Normal, stage, score, 1);
+		data.UpdateClearedMyScore(stage);
+		data.CheckBeatLevel(data.LastClearedStage);
+		data.MaxPlayAbleStage = stage + 1;
+		data.LastClearedStage = stage;
+		return (UIRankingUp)UIManager.Instance.Open(UIType.kRankingUp);
+	}
+
+	[Fact]
+	public void PassingAFriendsScoreShowsBothPlayersSharingGivesTheRewardAndContinueGoesToTheMainScene()
+	{
+		signIn(TestHost.NewSaveFolder());
+		UIRankingUp rankingUp = clear(1, 1500);
+		int gold = ClientDataManager.Instance.Gold;
+		string screen = TestHost.ScreenText();
+		foreach (string shown in new[] { "m_rankingUpPanelGo: on", "m_textMyRank: on \"3\"", "m_textMyScore: on \"1,500\"", "m_textFriendName: on \"Ara\"",
+			"m_textFriendRank: on \"4\"", "m_textFriendScore: on \"1,000\"", "m_shareRewardPanel: on", "m_textshareRewardValue: on \"+100\"" })
+		{
+			Assert.Contains(shown, screen);
+		}
+
+		rankingUp.OnClickShare();
+		EngineHost.RunSeconds(1f);
+		Assert.StartsWith("feed 100000000000002 ", FB.Posted.Single());
+		Assert.Equal(gold + 100, ClientDataManager.Instance.Gold);
+		Assert.Contains("m_disableShareButton: on", TestHost.ScreenText());
+
+		rankingUp.Close();
+		Assert.True(EngineHost.RunUntil(() => SceneManager.Instance.CurrentScene == SceneType.kMain, 5f));
+	}
+
+	[Fact]
+	public void TheNextFriendBelowIsPassedAFriendsLastStageIsBeatenAndTheShareRewardComesOnceADay()
+	{
+		signIn(TestHost.NewSaveFolder());
+		clear(1, 1500).OnClickShare();
+		EngineHost.RunSeconds(1f);
+		int gold = ClientDataManager.Instance.Gold;
+
+		// Stage 2: Sora 3000, me 2500, Joon 2000; Ara's last stage was 1, as mine.
+		UIRankingUp rankingUp = clear(2, 2500);
+		Assert.Contains("m_textFriendName: on \"Joon\"", TestHost.ScreenText());
+		Assert.Contains("m_shareRewardPanel: off", TestHost.ScreenText());
+		rankingUp.OnClickShare();
+		EngineHost.RunSeconds(1f);
+		Assert.Equal(2, FB.Posted.Count);
+		Assert.Equal(gold, ClientDataManager.Instance.Gold);
+
+		rankingUp.Close();
+		Assert.Contains("m_BeatLevelPanelGo: on", TestHost.ScreenText());
+		Assert.Contains("m_textBeatLevelFriendName: on \"Ara\"", TestHost.ScreenText());
+
+		// The next day the share counts again.
+		ClientDataManager.Instance.ShareLastCheck = BPCore.Data.TimeUtility.ServerBaseUtcNow.AddDays(-1);
+		ClientDataManager.Instance.UpdateShareCount();
+		Assert.Equal(0, ClientDataManager.Instance.ShareCount);
+	}
+
+	[Fact]
+	public void TheMainScreensFacebookButtonLinksAndLogsInAgainWithTheFriendsThenInvites()
+	{
+		TestHost.EnterMainScene();
+		TestHost.Live<UIMainState>().OnClickFacebookButton();
+		Assert.True(EngineHost.RunUntil(() => TestHost.Live<UILogin>() != null && ClientDataManager.Instance.ClientCashingData.FriendsInfoDict.Count == 3, 10f));
+		Assert.Equal(ClientDataManager.Instance.UserUID, linkedUid());
+
+		TestHost.Live<UILogin>().OnClickLogin();
+		Assert.True(EngineHost.RunUntil(() => SceneManager.Instance.CurrentScene == SceneType.kMain, 10f));
+		TestHost.Live<UIMainState>().OnClickFacebookButton();
+		Assert.Equal("invite https://links.example/ios", FB.Posted.Single());
+	}
+
 	[Fact]
 	public void AnIdLinkedElsewhereLoadsThatAccountOnANewDeviceOrIsTakenOverAndTheOldAccountIsSignedOut()
 	{
