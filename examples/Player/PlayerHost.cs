@@ -32,6 +32,38 @@ public static class PlayerHost
 	};
 
 	/// <summary>
+	/// The entries of the prefabs' serialized arrays and lists that the code counts on, by
+	/// "Class.field".
+	/// </summary>
+	private static readonly Dictionary<string, int> m_prefabListSizes = new Dictionary<string, int>
+	{
+		{ "UIMainState.AttendanceButtons", 3 },
+		{ "UIDailyReward.m_dailyRewardItems", 8 },
+		{ "UIReward.m_rewardItems", 3 },
+		{ "UISpecialRewardPopup.m_rewardImage", 4 },
+		{ "UISpecialRewardPopup.m_textItemValues", 4 },
+	};
+
+	/// <summary>
+	/// Where the prefabs hold the objects whose parent the code uses: "Class.field" -> path under
+	/// the script's object.
+	/// </summary>
+	private static readonly Dictionary<string, string> m_prefabPaths = new Dictionary<string, string>
+	{
+		{ "UISpecialRewardPopup.m_textYellowButton", "YellowButton/m_textYellowButton" },
+		{ "UISpecialRewardPopup.m_textGrayButton", "GrayButton/m_textGrayButton" },
+	};
+
+	/// <summary>
+	/// The prefabs' animation events the code counts on: "Class.animator field.State" -> the
+	/// function the clip calls on the script.
+	/// </summary>
+	private static readonly Dictionary<string, string> m_prefabAnimationEvents = new Dictionary<string, string>
+	{
+		{ "UIDailyReward.m_animator.Close", "aniEventDisableObject" },
+	};
+
+	/// <summary>
 	/// The game's folder (001_PelbeLor), found upwards from the given folder.
 	/// </summary>
 	public static string FindDataPath(string from)
@@ -67,6 +99,18 @@ public static class PlayerHost
 			{
 				EngineHost.SceneTable[root[0]] = types;
 			}
+		}
+		foreach (KeyValuePair<string, int> size in m_prefabListSizes)
+		{
+			EngineHost.PlaceholderListSizes[size.Key] = size.Value;
+		}
+		foreach (KeyValuePair<string, string> path in m_prefabPaths)
+		{
+			EngineHost.PlaceholderPaths[path.Key] = path.Value;
+		}
+		foreach (KeyValuePair<string, string> animationEvent in m_prefabAnimationEvents)
+		{
+			EngineHost.PlaceholderAnimationEvents[animationEvent.Key] = animationEvent.Value;
 		}
 		EngineHost.LoadScene(scene);
 	}
@@ -193,14 +237,7 @@ public static class PlayerHost
 		foreach (MonoBehaviour ui in EngineHost.LiveBehaviours.Where(b => b is UIBase && b.gameObject.activeInHierarchy))
 		{
 			output.WriteLine("[" + ui.GetType().Name + "]");
-			foreach (FieldInfo field in serializedFields(ui.GetType()))
-			{
-				string value = describe(field.GetValue(ui));
-				if (value != null)
-				{
-					output.WriteLine("  " + field.Name + ": " + value);
-				}
-			}
+			printFields(ui, "  ", output);
 		}
 		foreach (UnityEngine.UI.Text toast in EngineHost.LiveBehaviours.OfType<UnityEngine.UI.Text>())
 		{
@@ -208,6 +245,45 @@ public static class PlayerHost
 			{
 				output.WriteLine("toast: " + toast.text);
 			}
+		}
+	}
+
+	/// <summary>
+	/// Prints the serialized fields, the entries of an array or list of objects one by one; a part
+	/// of the screen with a script of the game's own (not a screen itself) shows its fields beneath it.
+	/// </summary>
+	private static void printFields(object owner, string indent, TextWriter output)
+	{
+		foreach (FieldInfo field in serializedFields(owner.GetType()))
+		{
+			object value = field.GetValue(owner);
+			IList list = value as IList;
+			if (list is UnityEngine.Object[] || list != null && value.GetType().IsGenericType && typeof(UnityEngine.Object).IsAssignableFrom(value.GetType().GetGenericArguments()[0]))
+			{
+				for (int i = 0; i < list.Count; i++)
+				{
+					printEntry(field.Name + "[" + i + "]", list[i], indent, output);
+				}
+			}
+			else
+			{
+				printEntry(field.Name, value, indent, output);
+			}
+		}
+	}
+
+	private static void printEntry(string name, object value, string indent, TextWriter output)
+	{
+		string text = describe(value);
+		if (text == null)
+		{
+			return;
+		}
+		output.WriteLine(indent + name + ": " + text);
+		MonoBehaviour part = value as MonoBehaviour;
+		if (part != null && !(part is UIBase) && part.GetType().Assembly == typeof(UIBase).Assembly && indent.Length <= 2)
+		{
+			printFields(part, indent + "  ", output);
 		}
 	}
 
