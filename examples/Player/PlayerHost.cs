@@ -293,7 +293,8 @@ public static class PlayerHost
 		{
 			foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 			{
-				if (field.IsPublic || field.IsDefined(typeof(SerializeField), false))
+				// Texts a script finds among its children (not serialized) show too.
+				if (field.IsPublic || field.IsDefined(typeof(SerializeField), false) || typeof(UnityEngine.UI.Text).IsAssignableFrom(field.FieldType) || typeof(TMPro.TMP_Text).IsAssignableFrom(field.FieldType))
 				{
 					yield return field;
 				}
