@@ -162,8 +162,9 @@ public class FriendTests : IDisposable
 	}
 
 	/// <summary>
-	/// Plays a main stage as the stage popup and the result flow do: the popup's ranking (which asks
-	/// for the friends' scores), enter, clear, the new best score, the friend checks.
+	/// Clears a main stage as the game flow does, after an earlier play showed the stage's ranking
+	/// (the result popup's UIRank, which asks for the friends' scores): enter, clear, the new best
+	/// score and the friend checks, then the result popup's Next opens the ranking up.
 	/// </summary>
 	private static UIRankingUp clear(int stage, int score)
 	{
