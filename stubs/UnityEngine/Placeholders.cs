@@ -6,6 +6,7 @@
 // made as a child of the object, or at the path under it that EngineHost.PlaceholderPaths gives.
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using System.Reflection;
 
 namespace UnityEngine
@@ -13,7 +14,8 @@ namespace UnityEngine
 	internal static class Placeholders
 	{
 		// Serialized fields are filled this many placeholder levels deep; deeper content is
-		// made only on demand (Find / GetComponent), so reference cycles cannot explode.
+		// made only on demand (Find / GetComponent), so reference cycles cannot explode. A child
+		// made on demand counts levels afresh.
 		const int MaxDepth = 4;
 
 		// Abstract types get nothing, nor singletons (X : Base<X>), which are only made by their Create.
@@ -26,10 +28,11 @@ namespace UnityEngine
 			return true;
 		}
 
-		internal static GameObject MakeChild(GameObject parent, string name)
+		internal static GameObject MakeChild(GameObject parent, string name, bool onDemand = false)
 		{
 			var go = new GameObject(name, true, parent.m_asset);
-			go.m_placeholderDepth = parent.m_placeholderDepth + 1;
+			go.m_placeholderDepth = onDemand ? 0 : parent.m_placeholderDepth + 1;
+			go.m_instance = parent.m_instance;
 			go.transform.SetParent(parent.transform, false);
 			return go;
 		}
@@ -38,6 +41,22 @@ namespace UnityEngine
 		{
 			if (f.IsStatic || f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute))) return false;
 			return f.IsPublic || f.IsDefined(typeof(SerializeField));
+		}
+
+		// A scene object's field that refers to a game script's component: blank at first. The
+		// scene file points it at a scene object's component, so when the code fetches a component
+		// of that type from a scene object and this is the only such blank field, it takes that one.
+		static readonly List<KeyValuePair<Component, FieldInfo>> s_blankRefs = new List<KeyValuePair<Component, FieldInfo>>();
+
+		internal static void Claim(Component fetched)
+		{
+			s_blankRefs.RemoveAll(r => r.Key.m_destroyed);
+			var refs = s_blankRefs.FindAll(r => r.Value.FieldType == fetched.GetType());
+			if (refs.Count != 1) return;
+			var blank = refs[0].Value.GetValue(refs[0].Key) as Component;
+			s_blankRefs.Remove(refs[0]);
+			refs[0].Value.SetValue(refs[0].Key, fetched);
+			if (!Object.IsNull(blank)) Object.Destroy(blank.gameObject);
 		}
 
 		// A blank object for a serialized reference of type ft, or null where none is made.
@@ -85,7 +104,12 @@ namespace UnityEngine
 						for (int i = 0; i < count; i++) list.Add(Make(go, f.Name + i, ft.GetGenericArguments()[0]));
 						value = list;
 					}
-					else value = Make(go, EngineHost.PlaceholderPaths.TryGetValue(t.Name + "." + f.Name, out var path) ? path : f.Name, ft);
+					else
+					{
+						value = Make(go, EngineHost.PlaceholderPaths.TryGetValue(t.Name + "." + f.Name, out var path) ? path : f.Name, ft);
+						if (value is Component && ft.Assembly != typeof(Object).Assembly && !go.m_asset && !go.m_instance)
+							s_blankRefs.Add(new KeyValuePair<Component, FieldInfo>(c, f));
+					}
 					if (value is Animator animator && c is MonoBehaviour owner)
 					{
 						animator.m_eventTarget = owner;
