@@ -59,11 +59,6 @@ public class FriendTests : IDisposable
 		return ServerState.Load(m_stateFile).FindByFacebookId(m_kMyFacebookId).UID;
 	}
 
-	private static string text(Component ui, string path)
-	{
-		return ui.transform.Find(path).GetComponent<TMPro.TextMeshProUGUI>().text;
-	}
-
 	[Fact]
 	public void TheFacebookButtonLinksTheAccountLoadsTheFriendsAndLogsInAgain()
 	{
@@ -147,11 +142,12 @@ public class FriendTests : IDisposable
 		UIFriendInfo info = UIManager.Instance.GetUI<UIFriendInfo>(UIType.kFriendInfo);
 		info.SetFriendInfo(joon);
 		UIManager.Instance.Open(UIType.kFriendInfo);
-		Assert.Equal("Joon", info.transform.Find("FriendInfoPanel/FriendName").GetComponent<Text>().text);
-		Assert.Equal("Lv.2", text(info, "FriendInfoPanel/LevelText"));
-		Assert.Equal("0", text(info, "FriendInfoPanel/StarText"));
-		BPCore.Logic.CharacterData character = LogicDataManager.Instance.CharacterDataStorage.GetCharacterData(joon.CharacterInfos[0].DataID);
-		Assert.Equal(TestHost.Text(character.name), text(info, "FriendCharacterPanel/CharacterName"));
+		string character = TestHost.Text(LogicDataManager.Instance.CharacterDataStorage.GetCharacterData(joon.CharacterInfos[0].DataID).name);
+		string screen = TestHost.ScreenText();
+		foreach (string shown in new[] { "m_userNameText: on \"Joon\"", "m_userLevelText: on \"Lv.2\"", "m_starText: on \"0\"", "m_userCharacterName: on \"" + character + "\"" })
+		{
+			Assert.Contains(shown, screen);
+		}
 		Assert.Equal(1, info.transform.Find("FriendCharacterPanel/CharacterPivot").childCount);
 
 		info.OnClickSendHeart();
