@@ -425,8 +425,9 @@ public static class PlayerHost
 		{
 			foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 			{
-				// Texts a script finds among its children (not serialized) show too.
-				if (field.IsPublic || field.IsDefined(typeof(SerializeField), false) || typeof(UnityEngine.UI.Text).IsAssignableFrom(field.FieldType) || typeof(TMPro.TMP_Text).IsAssignableFrom(field.FieldType))
+				// A popup also shows the parts of its prefab that it finds by path (goals, stars, counts).
+				if (field.IsPublic || field.IsDefined(typeof(SerializeField), false)
+					|| typeof(UIPopupBase).IsAssignableFrom(type) && typeof(UnityEngine.Object).IsAssignableFrom(field.FieldType.IsArray ? field.FieldType.GetElementType() : field.FieldType))
 				{
 					yield return field;
 				}
