@@ -1,6 +1,7 @@
 // Stands in for the Facebook SDK for Unity (Facebook.Unity): sign-in gives a local stand-in user,
 // and Graph queries are answered locally from StreamingAssets/Facebook.txt (key=value lines:
-// id=, name=, picture=<url>, friends=ID:Name,ID:Name). Shares and app requests are recorded.
+// id=, name=, picture=<url>, friends=ID:Name,ID:Name, invitable=ID:Name,... for the friends who do not
+// play yet). Shares, invites and app requests are recorded and logged.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -61,6 +62,12 @@ namespace Facebook.Unity
 		/// <summary>What the game shared or requested (for the host and tests to read).</summary>
 		public static readonly List<string> Posted = new List<string>();
 
+		static void post(string what)
+		{
+			Posted.Add(what);
+			Debug.Log("Facebook: " + what);
+		}
+
 		static Dictionary<string, string> Settings()
 		{
 			var values = new Dictionary<string, string>();
@@ -106,14 +113,12 @@ namespace Facebook.Unity
 			object data;
 			if (path == "/me")
 				data = new { id = AccessToken.CurrentAccessToken.UserId, name = Setting("name", "Stand-in User") };
-			else if (path == "/me/friends")
+			else if (path == "/me/friends" || path == "/me/invitable_friends")
 				data = new
 				{
-					data = Setting("friends", "").Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries)
+					data = Setting(path == "/me/friends" ? "friends" : "invitable", "").Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries)
 						.Select(f => f.Split(':')).Select(p => new { id = p[0].Trim(), name = p.Length > 1 ? p[1].Trim() : p[0].Trim(), picture = Picture(pictureUrl) }).ToArray()
 				};
-			else if (path == "/me/invitable_friends")
-				data = new { data = new object[0] };
 			else if (path.EndsWith("/picture"))
 				data = Picture(pictureUrl);
 			else { callback(new Result { Error = "Unsupported query " + query, RawResult = "" }); return; }
@@ -122,19 +127,19 @@ namespace Facebook.Unity
 
 		public static void ShareLink(Uri contentURL, string contentTitle, string contentDescription, Uri photoURL, FacebookDelegate<IShareResult> callback)
 		{
-			Posted.Add("share " + contentURL + " " + contentTitle);
+			post("share " + contentURL + " " + contentTitle);
 			callback?.Invoke(Result.Of(new { postId = "post" + Posted.Count }));
 		}
 
 		public static void FeedShare(string toId, Uri link, string linkName, string linkCaption, string linkDescription, Uri picture, string mediaSource, FacebookDelegate<IShareResult> callback)
 		{
-			Posted.Add("feed " + toId + " " + linkName + " " + linkDescription);
+			post("feed " + toId + " " + linkName + " " + linkDescription);
 			callback?.Invoke(Result.Of(new { postId = "post" + Posted.Count }));
 		}
 
 		public static void AppRequest(string message, IEnumerable<string> to, IEnumerable<object> filters, IEnumerable<string> excludeIds, int? maxRecipients, string data, string title, FacebookDelegate<IAppRequestResult> callback)
 		{
-			Posted.Add("request " + string.Join(",", to ?? new string[0]) + " " + message);
+			post("request " + string.Join(",", to ?? new string[0]) + " " + message);
 			callback?.Invoke(Result.Of(new { request = "req" + Posted.Count, to = to }));
 		}
 
@@ -142,7 +147,7 @@ namespace Facebook.Unity
 		{
 			public static void AppInvite(Uri appLinkUrl, Uri previewImageUrl, FacebookDelegate<IAppInviteResult> callback)
 			{
-				Posted.Add("invite " + appLinkUrl);
+				post("invite " + appLinkUrl);
 				callback?.Invoke(Result.Of(new { didComplete = true }));
 			}
 		}
