@@ -356,7 +356,13 @@ public partial class GameManager
 		m_currentScore += m_currentStageBonusScore;
 		m_currentStarRate = isClear ? ScoreCalculator.Instance.GetStarRate(m_currentStageSpec, m_currentScore) : 0;
 		if (isClear)
+		{
 			ClientDataManager.Instance.SetStageClearInfo(stageType, stageNum, m_currentScore, m_currentStarRate);
+			// A main stage whose friends' ranking is loaded re-ranks the player's new best score,
+			// which the result popup's Next shows as a ranking up.
+			if (stageType == PlayType.kMain && ClientDataManager.Instance.GetStageScoreList(stageNum) != null)
+				ClientDataManager.Instance.UpdateClearedMyScore(stageNum);
+		}
 		PlayCharacterAnimation(isClear ? AnimatorHash.Happy : AnimatorHash.Cry);
 
 		Action openResult = () => UIManager.Instance.Open(UIType.kPopUpResult);
