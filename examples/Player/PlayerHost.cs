@@ -44,6 +44,7 @@ public static class PlayerHost
 		{ "UIReward.m_rewardItems", 3 },
 		// The event map's stage buttons, one for each stage of the event.
 		{ "UIEventStage.m_stageButtonList", 3 },
+		{ "UIResultPopUp.m_cashChestStars", 3 },
 		{ "UISpecialRewardPopup.m_rewardImage", 4 },
 		{ "UISpecialRewardPopup.m_textItemValues", 4 },
 		// The editor's block count popup: the cells under its GridRect.
@@ -373,6 +374,11 @@ public static class PlayerHost
 			output.WriteLine("  " + icon.gameObject.name + " at " + (icon.transform.parent.localPosition + icon.transform.localPosition) + ": "
 				+ string.Join(", ", serializedFields(typeof(StageIcon)).Select(f => f.Name + " " + describe(f.GetValue(icon)))));
 		}
+		// The board of the stage being played (scene content, not a screen).
+		if (GameManager.Instance != null && GameManager.Instance.m_tileBoardView != null)
+		{
+			output.Write("board:\n" + GameManager.Instance.m_tileBoard);
+		}
 		foreach (UnityEngine.UI.Text toast in EngineHost.LiveBehaviours.OfType<UnityEngine.UI.Text>())
 		{
 			if (toast.gameObject.name == "Toast" && toast.gameObject.activeInHierarchy)
@@ -427,7 +433,9 @@ public static class PlayerHost
 		{
 			foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 			{
-				if (field.IsPublic || field.IsDefined(typeof(SerializeField), false))
+				// A popup also shows the parts of its prefab that it finds by path (goals, stars, counts).
+				if (field.IsPublic || field.IsDefined(typeof(SerializeField), false)
+					|| typeof(UIPopupBase).IsAssignableFrom(type) && typeof(UnityEngine.Object).IsAssignableFrom(field.FieldType.IsArray ? field.FieldType.GetElementType() : field.FieldType))
 				{
 					yield return field;
 				}
