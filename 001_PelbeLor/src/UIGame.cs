@@ -55,7 +55,19 @@ public class UIGame : UIBase
 	public void UpdateGameInfo()
 	{
 		GameManager gameManager = GameManager.Instance;
-		m_textStageLevel.text = string.Format(StageManager.Instance.GetPlayTypeString(StageManager.Instance.CurrentStageType), gameManager.CurrentStage.Number);
+		BPProtocol.PlayType playType = StageManager.Instance.CurrentStageType;
+		// Event and weekly rank stages are titled by their place in their list, as their stage
+		// popup and result popup title them.
+		int stageNum = gameManager.CurrentStage.Number;
+		if (playType == BPProtocol.PlayType.kEvent)
+		{
+			stageNum = EventStageManager.Instance.GetEventStageIndex(stageNum) + 1;
+		}
+		else if (playType == BPProtocol.PlayType.kWeeklyRank)
+		{
+			stageNum = WeeklyRankManager.Instance.GetStageIndex(stageNum) + 1;
+		}
+		m_textStageLevel.text = string.Format(StageManager.Instance.GetPlayTypeString(playType), stageNum);
 		m_textMoves.text = gameManager.m_clearConditionChecker.RemainMoves.ToString();
 		m_textScore.text = string.Format("{0:N0}", gameManager.CurrentScore);
 

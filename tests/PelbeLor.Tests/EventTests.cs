@@ -1,6 +1,7 @@
 extern alias gameserver;
 
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using BPCore.Data;
@@ -34,6 +35,30 @@ public class EventTests : IDisposable
 		return popup == null ? null : popup.GetComponentInChildren<RawImage>().texture.name;
 	}
 
+	/// <summary>
+	/// Plays the stage of the open stage popup to a clear in one move (its goal becomes the
+	/// largest match on the board) and leaves the result; returns the popup's title.
+	/// </summary>
+	private static string playToClear()
+	{
+		EngineHost.RunSeconds(1f);
+		string title = Live<UIStagePopUp>().transform.Find("m_textStageLevel").GetComponent<TMPro.TextMeshProUGUI>().text;
+		Live<UIStagePopUp>().OnClickPlay();
+		EngineHost.RunSeconds(3f);
+		GameManager game = GameManager.Instance;
+		List<Tile> match = game.m_tileBoard.m_tiles.Cast<Tile>().Select(t => game.GetMatchedTiles(t.m_row, t.m_column)).OrderByDescending(m => m.Count).First();
+		Dictionary<int, int> goals = game.m_clearConditionChecker.m_clearCondition.m_clearConditionDictionary;
+		goals.Clear();
+		goals[ClearCondition.GetKey((int)TileKind.normal, (int)match[0].m_colorInfo)] = match.Count;
+		game.m_clearConditionChecker.RemainMoves = 1;
+		game.TouchTile(match[0].m_row + "," + match[0].m_column);
+		EngineHost.RunSeconds(3f);
+		Assert.True(game.m_clearConditionChecker.IsCleared());
+		Live<UIResultPopUp>().OnClickNext();
+		EngineHost.RunSeconds(5f);
+		return title;
+	}
+
 	[Fact]
 	public void TheMainSceneShowsTheServersBannersByPriorityAndABannerLeadsWhereItSays()
 	{
@@ -64,6 +89,40 @@ public class EventTests : IDisposable
 		TimeUtility.SetServerBaseTime(TimeUtility.ServerBaseUtcNow.AddDays(1));
 		popups.StartCoroutine(popups.displayNoticePopups());
 		Assert.Equal("eventstage", banner());
+	}
+
+	[Fact]
+	public void TheEventBannerOpensTheEventMapWhoseStagesArePlayedInTurnAndTheLastGivesTheRewardCharacter()
+	{
+		EnterMainScene(false);
+		Assert.Equal("eventstage", banner());
+		Live<UIEventPopup>().OnClickContentImage();
+		EngineHost.RunSeconds(3f);
+		int secondsLeft = (int)(EventStageManager.Instance.CurrentEventMapData.endTime - TimeUtility.ServerBaseUtcNow).TotalSeconds;
+		Assert.Contains("m_textRemainTime: on \"" + (secondsLeft - 60) / 86400 + "D:", ScreenText());
+
+		Live<UIEventStage>().OnStageEnter(0);
+		Assert.Equal(new[] { "Event Level 1", "Event Level 2", "Event Level 3" }, new[] { playToClear(), playToClear(), playToClear() });
+		Assert.Equal(3, ClientDataManager.Instance.LastClearedEventStage);
+		Assert.Contains("m_textCharacterName: on \"" + Text("character.name.2041") + "\"", ScreenText());
+	}
+
+	[Fact]
+	public void TheBonusWeekendAndWeeklyRankStagesOpenFromTheirPlacesAndPlay()
+	{
+		EnterMainScene();
+		StageMapManager.Instance.OpenStagePopup(1, PlayType.kBonus);
+		Assert.Equal("Bonus Level 1", playToClear());
+		Live<UIMainState>().OnClickWeekendButton();
+		Assert.Equal(Text("main.ui.weekendstage"), playToClear());
+		Live<UIMainState>().OnClickWeeklyRank();
+		EngineHost.RunSeconds(3f);
+		Live<UIRank>().OnStageEnter(0);
+		Assert.Equal("Ranking Level 1", playToClear());
+		Assert.Equal(SceneType.kWeelkyRank, SceneManager.Instance.CurrentScene);
+
+		// Each clear is kept under its mode, the weekend's and the weekly rank's under their season.
+		Assert.Equal(new[] { "Hard 1 0", "Weekend 1 1", "Ranking 2 1" }, ClientDataManager.Instance.StageClearInfos.Select(x => x.PlayType + " " + x.Stage + " " + x.EventID));
 	}
 
 	[Fact]
