@@ -62,7 +62,7 @@ public class EventTests : IDisposable
 	[Fact]
 	public void TheMainSceneShowsTheServersBannersByPriorityAndABannerLeadsWhereItSays()
 	{
-		EnterMainScene(false);
+		EnterMainScene(false, 10);
 		Assert.Equal("eventstage", banner());
 		Live<UIEventPopup>().OnClickCancel();
 		Assert.Equal("weekend", banner());
@@ -74,9 +74,9 @@ public class EventTests : IDisposable
 	}
 
 	[Fact]
-	public void ABannerNotWantedTodayWaitsForTheNextServerDayAndTheWeekendBannerShowsOncePerSeason()
+	public void ABannerShowsFromItsStageOnANotWantedTodayOneWaitsForTheNextServerDayAndTheWeekendOneShowsOncePerSeason()
 	{
-		EnterMainScene(false);
+		EnterMainScene(false, 10);
 		Assert.Equal("eventstage", banner());
 		Live<UIEventPopup>().GetComponentInChildren<Toggle>().isOn = true;
 		Live<UIEventPopup>().OnClickCancel();
@@ -87,6 +87,11 @@ public class EventTests : IDisposable
 		Assert.Equal("dailyreward", banner());
 		Live<UIEventPopup>().OnClickCancel();
 		TimeUtility.SetServerBaseTime(TimeUtility.ServerBaseUtcNow.AddDays(1));
+		ClientDataManager.Instance.LastClearedStage = 7;
+		popups.StartCoroutine(popups.displayNoticePopups());
+		Assert.Equal("dailyreward", banner());
+		Live<UIEventPopup>().OnClickCancel();
+		ClientDataManager.Instance.LastClearedStage = 8;
 		popups.StartCoroutine(popups.displayNoticePopups());
 		Assert.Equal("eventstage", banner());
 	}
@@ -94,7 +99,7 @@ public class EventTests : IDisposable
 	[Fact]
 	public void TheEventBannerOpensTheEventMapWhoseStagesArePlayedInTurnAndTheLastGivesTheRewardCharacter()
 	{
-		EnterMainScene(false);
+		EnterMainScene(false, 10);
 		Assert.Equal("eventstage", banner());
 		Live<UIEventPopup>().OnClickContentImage();
 		EngineHost.RunSeconds(3f);

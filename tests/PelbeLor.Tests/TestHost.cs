@@ -97,15 +97,20 @@ public static class TestHost
 
 	/// <summary>
 	/// A new user past the first login's tutorial stage, in the main scene, with the notice
-	/// banners and attendance rewards of the first visit taken (unless takeFirstVisitPopups is false).
+	/// banners and attendance rewards of the first visit taken (unless takeFirstVisitPopups is
+	/// false); lastClearedStage gives it progress as far as the client's screens go.
 	/// </summary>
-	public static void EnterMainScene(bool takeFirstVisitPopups = true)
+	public static void EnterMainScene(bool takeFirstVisitPopups = true, int lastClearedStage = 0)
 	{
 		string saveFolder = NewSaveFolder();
 		BootAndLogin(saveFolder);
 		Live<UILogin>().OnClickLogin();
 		Assert.True(EngineHost.RunUntil(() => SceneManager.Instance.CurrentScene == SceneType.kGame, 10f));
 		BootAndLogin(saveFolder);
+		if (lastClearedStage > 0)
+		{
+			ClientDataManager.Instance.LastClearedStage = lastClearedStage;
+		}
 		Live<UILogin>().OnClickLogin();
 		Assert.True(EngineHost.RunUntil(() => SceneManager.Instance.CurrentScene == SceneType.kMain && Live<UICurrency>() != null, 10f));
 		if (takeFirstVisitPopups)
