@@ -62,7 +62,7 @@ public class EventTests : IDisposable
 	[Fact]
 	public void TheMainSceneShowsTheServersBannersByPriorityAndABannerLeadsWhereItSays()
 	{
-		EnterMainScene(false, 10);
+		EnterMainScene(false, 8);
 		Assert.Equal("eventstage", banner());
 		Live<UIEventPopup>().OnClickCancel();
 		Assert.Equal("weekend", banner());
@@ -76,7 +76,7 @@ public class EventTests : IDisposable
 	[Fact]
 	public void ABannerShowsFromItsStageOnANotWantedTodayOneWaitsForTheNextServerDayAndTheWeekendOneShowsOncePerSeason()
 	{
-		EnterMainScene(false, 10);
+		EnterMainScene(false, 8);
 		Assert.Equal("eventstage", banner());
 		Live<UIEventPopup>().GetComponentInChildren<Toggle>().isOn = true;
 		Live<UIEventPopup>().OnClickCancel();
@@ -99,7 +99,7 @@ public class EventTests : IDisposable
 	[Fact]
 	public void TheEventBannerOpensTheEventMapWhoseStagesArePlayedInTurnAndTheLastGivesTheRewardCharacter()
 	{
-		EnterMainScene(false, 10);
+		EnterMainScene(false, 8);
 		Assert.Equal("eventstage", banner());
 		Live<UIEventPopup>().OnClickContentImage();
 		EngineHost.RunSeconds(3f);
