@@ -29,14 +29,6 @@ public class MissionManager : TMonoSingleton<MissionManager>
 		}
 	}
 
-	public override void Initialize()
-	{
-	}
-
-	public override void Destroy()
-	{
-	}
-
 	public void ResetAll()
 	{
 		m_missionItemDataList.Clear();

@@ -31,10 +31,6 @@ public class UserManager : TMonoSingleton<UserManager>
 		loadUserProperty();
 	}
 
-	public override void Destroy()
-	{
-	}
-
 	private void loadUserProperty()
 	{
 		m_userProperty = new UserProperty();
