@@ -24,6 +24,14 @@ public class AttendanceManager : TMonoSingleton<AttendanceManager>
 
 	public List<AttendanceData> CurrentAttendanceList { get { return m_currentAttendanceList; } }
 
+	public override void Initialize()
+	{
+	}
+
+	public override void Destroy()
+	{
+	}
+
 	/// <summary>
 	/// The attendances open to the user now, from what the server keeps.
 	/// </summary>

@@ -7,6 +7,14 @@ using UnityEngine;
 /// </summary>
 public class GameCenterManager : TMonoSingleton<GameCenterManager>
 {
+	public override void Initialize()
+	{
+	}
+
+	public override void Destroy()
+	{
+	}
+
 	/// <summary>
 	/// Reports an achievement's progress in percent; callback tells whether it was taken.
 	/// </summary>

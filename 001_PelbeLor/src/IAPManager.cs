@@ -30,6 +30,10 @@ public class IAPManager : TMonoSingleton<IAPManager>, IStoreListener
 		UnityPurchasing.Initialize(this, builder);
 	}
 
+	public override void Destroy()
+	{
+	}
+
 	public void OnInitialized(IStoreController controller, IExtensionProvider extensions)
 	{
 		m_storeController = controller;

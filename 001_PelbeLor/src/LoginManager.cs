@@ -37,6 +37,10 @@ public class LoginManager : TMonoSingleton<LoginManager>
 		TMonoSingleton<SpecialOfferManager>.Create();
 	}
 
+	public override void Destroy()
+	{
+	}
+
 	/// <summary>
 	/// Logs in again from the start, dropping the previous account's missions and achievements
 	/// and any login still waited for.

@@ -29,6 +29,14 @@ public class MissionManager : TMonoSingleton<MissionManager>
 		}
 	}
 
+	public override void Initialize()
+	{
+	}
+
+	public override void Destroy()
+	{
+	}
+
 	public void ResetAll()
 	{
 		m_missionItemDataList.Clear();

@@ -28,6 +28,14 @@ public class NoticeManager : TMonoSingleton<NoticeManager>
 	/// </summary>
 	public string CurrentNotice { get; private set; }
 
+	public override void Initialize()
+	{
+	}
+
+	public override void Destroy()
+	{
+	}
+
 	public void CreateNotice(NoticeType type, int id, Sprite sprite, string title, string description)
 	{
 		m_noticeQueue.Enqueue(new Notice { type = type, id = id, sprite = sprite, title = title, description = description });

@@ -37,6 +37,14 @@ public class SceneManager : TMonoSingleton<SceneManager>
 		get { return m_preScene; }
 	}
 
+	public override void Initialize()
+	{
+	}
+
+	public override void Destroy()
+	{
+	}
+
 	public void SetCurrentScene(SceneType scene)
 	{
 		m_preScene = m_currentScene;

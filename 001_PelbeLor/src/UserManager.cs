@@ -31,6 +31,10 @@ public class UserManager : TMonoSingleton<UserManager>
 		loadUserProperty();
 	}
 
+	public override void Destroy()
+	{
+	}
+
 	private void loadUserProperty()
 	{
 		m_userProperty = new UserProperty();
