@@ -18,13 +18,6 @@ public class GameTests : IDisposable
 {
 	private readonly GameServer m_server = TestHost.StartServer(Path.Combine(TestHost.NewSaveFolder(), "server.json"));
 
-	public GameTests()
-	{
-		// Each test is a new device: the game's plain singleton starts over, not with the friends
-		// that an earlier test's device cached.
-		typeof(ClientDataManager).GetField("m_instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
-	}
-
 	public void Dispose()
 	{
 		m_server.Stop();

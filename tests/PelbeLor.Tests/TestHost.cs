@@ -35,8 +35,18 @@ public static class TestHost
 		return path;
 	}
 
+	/// <summary>
+	/// ClientDataManager is a plain static: a new run of the game starts without it, as a new
+	/// process would.
+	/// </summary>
+	private static void newRun()
+	{
+		typeof(ClientDataManager).GetField("m_instance", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, null);
+	}
+
 	public static void Start(string scene, string saveFolder = null)
 	{
+		newRun();
 		PlayerHost.Start(DataPath, saveFolder ?? NewSaveFolder(), scene);
 	}
 
@@ -91,6 +101,7 @@ public static class TestHost
 	/// </summary>
 	public static void BootAndLogin(string saveFolder)
 	{
+		newRun();
 		PlayerHost.Start(ServerDataPath, saveFolder, PlayerHost.BootScene);
 		Assert.True(EngineHost.RunUntil(() => BPNetworkManager.Instance != null && BPNetworkManager.Instance.IsLoggedIn && Live<UILogin>() != null, 20f));
 	}
