@@ -116,11 +116,11 @@ public class EditorTests : IDisposable
 			"tap CanvasEvents[Canvas].OnClickSaveButton",
 			"tap CanvasEvents[Canvas].OnClickInsert", "screen");
 
-		// The list shows the removed stage's entry again for the new ninth stage.
-		Assert.Contains("\"7\" (on)+\"8\" \"9\"", shown);
-		Assert.DoesNotContain("\"10\"", shown);
-		// Old 2, the edited 3, its copy, old 1 (moved down), old 4 to 6 and 8 (7 removed).
-		Assert.Equal(new[] { 1500, 2000, 2000, 1000, 2000, 2000, 2500, 3000 }, Enumerable.Range(1, 8).Select(n => Saved("StageData", n).Star1Score));
+		// The list shows the removed stage's entry again for the new eleventh stage.
+		Assert.Contains("\"7\" (on)+\"8\" \"9\" \"10\" \"11\"", shown);
+		Assert.DoesNotContain("\"12\"", shown);
+		// Old 2, the edited 3, its copy, old 1 (moved down), old 4 to 6 and 8 to 10 (7 removed).
+		Assert.Equal(new[] { 1500, 2000, 2000, 1000, 2000, 2000, 2500, 3000, 3000, 3500 }, Enumerable.Range(1, 10).Select(n => Saved("StageData", n).Star1Score));
 		Assert.Equal((byte)TileKind.Ice, Saved("StageData", 3).TileKindPreset[0]);
 	}
 
@@ -134,14 +134,14 @@ public class EditorTests : IDisposable
 		string[] rows = File.ReadAllLines("StageClearConditionData.csv");
 		Assert.Equal("StageType,StageNumber,Score1,Score2,Score3,Score4,Moves,Type1,Color1,Count1,Type2,Color2,Count2,Type3,Color3,Count3,Type4,Color4,Count4", rows[0]);
 		Assert.Contains("StageData,3,2000,4000,6000,8000,25,normal,MyMelody,10,normal,Kitty,10,normal,Purin,8", rows);
-		Assert.Equal(11, rows.Length);
+		Assert.Equal(13, rows.Length);
 		Assert.Contains("\"Export success!\"", shown);
-		for (int stage = 1; stage <= 8; stage++)
+		for (int stage = 1; stage <= 10; stage++)
 		{
 			byte[] png = File.ReadAllBytes(string.Format("LevelImages/StageData/StageData{0:0000}.png", stage));
 			Assert.Equal(new byte[] { 0, 0, 2, 32, 0, 0, 2, 0 }, png.Skip(16).Take(8));   // 544 x 512
 		}
-		Assert.Contains("\"STAGE8\"", shown);
+		Assert.Contains("\"STAGE10\"", shown);
 	}
 
 	[Fact]

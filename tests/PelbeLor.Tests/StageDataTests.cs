@@ -45,7 +45,7 @@ public class StageDataTests
 		Assert.Equal(new[] { "BonusStageData", "StageData" }, store.StageSpecDict.Keys.OrderBy(k => k));
 		StageSpec threeGoals = store.GetStageSpec(3, "StageData");
 		Assert.Equal(3, threeGoals.ClearCondition.m_clearConditionDictionary.Count);
-		Assert.Equal(8, store.TotalStages);
+		Assert.Equal(10, store.TotalStages);
 
 		store.InsertStage(2);                 // blank 9x9 stage 3; the old 3 becomes 4
 		Assert.Equal(9, store.GetStageSpec(3, "StageData").Row);
@@ -57,8 +57,8 @@ public class StageDataTests
 		Assert.NotSame(threeGoals.ProtoBufData, pasted.ProtoBufData);
 		Assert.Equal(threeGoals.ClearCondition.m_clearConditionDictionary, pasted.ClearCondition.m_clearConditionDictionary);
 		store.RemoveStage(4);                 // the blank one
-		Assert.Equal(8, store.TotalStages);
-		Assert.Equal(Enumerable.Range(1, 8), store.CurrentStageSpecList.Select(s => s.Number));
+		Assert.Equal(10, store.TotalStages);
+		Assert.Equal(Enumerable.Range(1, 10), store.CurrentStageSpecList.Select(s => s.Number));
 		int version = store.CurrentVersion;
 		var before = store.StageSpecDict.ToDictionary(p => p.Key, p => Bytes(p.Value));
 		store.SaveData();
