@@ -21,8 +21,8 @@ namespace PelbeLor.GameServer
 		/// </summary>
 		static string root()
 		{
-			string config = NetworkConfigFile.Find();
-			return config == null ? null : Path.Combine(Path.GetDirectoryName(Path.GetDirectoryName(config)), "BundleFiles");
+			string game = NetworkConfigFile.GameFolder();
+			return game == null ? null : Path.Combine(game, "BundleFiles");
 		}
 
 		/// <summary>

@@ -28,6 +28,7 @@ namespace PelbeLor.GameServer
 		static readonly PrecompiledSerializer s_model = new PrecompiledSerializer();
 
 		readonly GameState m_state;
+		readonly StageFiles m_stageFiles = new StageFiles(NetworkConfigFile.GameFolder());
 		/// <summary>UID -> the session key of its last login or relogin.</summary>
 		readonly Dictionary<string, string> m_sessions = new Dictionary<string, string>();
 		readonly Random m_random = new Random();
@@ -35,12 +36,6 @@ namespace PelbeLor.GameServer
 		DateTime m_now;
 		UserState m_user;
 		UserUpdateInfo m_update;
-
-		/// <summary>
-		/// Stars (0-3) of a score on a stage: (mode, stage, score) -> stars. The stand-in has no stage
-		/// tables, so while this is null no clear earns stars (StarScore and reward tiers stay 0).
-		/// </summary>
-		public Func<PlayType, int, int, int> StarRating { get; set; }
 
 		public GameRules(GameState state)
 		{
@@ -379,7 +374,7 @@ namespace PelbeLor.GameServer
 					int tier = starsOf(info);
 					for (int t = info.ReceivedRewardTier + 1; t <= tier; t++)
 					{
-						rewards.Add(ServerTables.StarTierReward);
+						rewards.Add(m_stageFiles.TierReward(m.PlayType, m.Stage, m.EventID, t));
 					}
 					info.ReceivedRewardTier = Math.Max(info.ReceivedRewardTier, tier);
 					result.ReceivedRewardTier = info.ReceivedRewardTier;
@@ -445,7 +440,7 @@ namespace PelbeLor.GameServer
 
 		int starsOf(StageClearInfo info)
 		{
-			return StarRating == null ? 0 : StarRating(info.PlayType, info.Stage, info.Score);
+			return m_stageFiles.Stars(info.PlayType, info.Stage, info.Score);
 		}
 
 		/// <summary>Stars of the main and bonus stages cleared.</summary>

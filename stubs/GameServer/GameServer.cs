@@ -50,9 +50,6 @@ namespace PelbeLor.GameServer
 			m_stateFile = stateFile ?? DefaultStateFile;
 		}
 
-		/// <summary>Stars of a score (see GameRules.StarRating); null rates no stars.</summary>
-		public Func<PlayType, int, int, int> StarRating { get; set; }
-
 		/// <summary>Loads the state file (users only; no session survives) and starts listening.</summary>
 		public void Start()
 		{
@@ -60,7 +57,6 @@ namespace PelbeLor.GameServer
 			{
 				m_state = GameState.Load(m_stateFile);
 				m_rules = new GameRules(m_state);
-				m_rules.StarRating = (playType, stage, score) => StarRating == null ? 0 : StarRating(playType, stage, score);
 			}
 			m_listener = new HttpListener();
 			m_listener.Prefixes.Add(m_url);

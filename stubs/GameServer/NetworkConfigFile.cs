@@ -30,6 +30,13 @@ namespace PelbeLor.GameServer
 			return null;
 		}
 
+		/// <summary>The game's folder, the one that holds StreamingAssets; null when there is none.</summary>
+		public static string GameFolder()
+		{
+			string config = Find();
+			return config == null ? null : Path.GetDirectoryName(Path.GetDirectoryName(config));
+		}
+
 		/// <summary>
 		/// key=value pairs of the file; blank lines and lines without '=' are skipped.
 		/// </summary>

@@ -39,14 +39,13 @@ namespace PelbeLor.GameServer
 		};
 
 		// Stage rewards: first clear of main stage 1, first clear of an event stage (by its stage
-		// number, as the client's EventMapData lists them; the last gives the event's character),
-		// each new star tier of a bonus or weekend stage.
+		// number, as the client's EventMapData lists them; the last gives the event's character).
+		// Each new star tier of a bonus or weekend stage gives the client's table reward (StageFiles).
 		public static readonly RewardInfo FirstStageReward = Reward(RewardType.kGold, 100);
 		public static readonly Dictionary<int, RewardInfo> EventStageRewards = new Dictionary<int, RewardInfo>
 		{
 			{ 1, Reward(RewardType.kGold, 100) }, { 2, Reward(RewardType.kCash, 5) }, { 3, Reward(RewardType.kCharacterFull, 1, 2041) }
 		};
-		public static readonly RewardInfo StarTierReward = Reward(RewardType.kGold, 100);
 		public const int StageContinuePrice = 9;
 
 		// Cash chest (CashChestMinStage, CashChestStartCash, CashChestMaxCash): each new main stage

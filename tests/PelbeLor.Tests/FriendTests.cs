@@ -144,7 +144,8 @@ public class FriendTests : IDisposable
 		UIManager.Instance.Open(UIType.kFriendInfo);
 		string character = TestHost.Text(LogicDataManager.Instance.CharacterDataStorage.GetCharacterData(joon.CharacterInfos[0].DataID).name);
 		string screen = TestHost.ScreenText();
-		foreach (string shown in new[] { "m_userNameText: on \"Joon\"", "m_userLevelText: on \"Lv.2\"", "m_starText: on \"0\"", "m_userCharacterName: on \"" + character + "\"" })
+		// Stages 1 and 2 at 2000 points: 2 and 1 stars, as the server rates them from the stage files.
+		foreach (string shown in new[] { "m_userNameText: on \"Joon\"", "m_userLevelText: on \"Lv.2\"", "m_starText: on \"3\"", "m_userCharacterName: on \"" + character + "\"" })
 		{
 			Assert.Contains(shown, screen);
 		}
