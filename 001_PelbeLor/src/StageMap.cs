@@ -53,6 +53,7 @@ public class StageMap : MonoBehaviour
 		gameObject.SetActive(true);
 		transform.localPosition = new Vector3(0.0f, mapIndex * StageMapManager.kMapHeight, 0.0f);
 		m_bonusStageIcon.transform.localPosition = new Vector3(stageMapData.BonusPrefabXPosList[0], stageMapData.BonusPrefabYPosList[0], 0.0f);
+		m_bonusStageIcon.SetBonusStageIcon(mapIndex + 1);
 
 		// The first stage of the map is the one after the last stage of the maps below it.
 		int firstStageNum = StageMapManager.Instance.GetMapMaxStageNum(mapIndex) - m_stageCount + 1;

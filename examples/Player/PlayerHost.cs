@@ -363,7 +363,7 @@ public static class PlayerHost
 				output.WriteLine("  row: " + row.text + (clear != null && clear.gameObject.activeSelf ? " (taken)" : ""));
 			}
 		}
-		// The world map (scene content, not a screen): the player's icon and the stage icons.
+		// The world map (scene content, not a screen): the player's icon, the stage and bonus stage icons.
 		foreach (MainSceneInput map in EngineHost.LiveBehaviours.OfType<MainSceneInput>().Where(b => b.gameObject.activeInHierarchy))
 		{
 			Transform me = map.transform.Find("MYIconPivot");
@@ -373,6 +373,10 @@ public static class PlayerHost
 		{
 			output.WriteLine("  " + icon.gameObject.name + " at " + (icon.transform.parent.localPosition + icon.transform.localPosition) + ": "
 				+ string.Join(", ", serializedFields(typeof(StageIcon)).Select(f => f.Name + " " + describe(f.GetValue(icon)))));
+		}
+		foreach (BonusStageIcon icon in EngineHost.LiveBehaviours.OfType<BonusStageIcon>().Where(b => b.gameObject.activeInHierarchy))
+		{
+			output.WriteLine("  " + icon.gameObject.name + " at " + (icon.transform.parent.localPosition + icon.transform.localPosition) + ": " + (icon.IsOpen ? "open" : "closed"));
 		}
 		// The board of the stage being played (scene content, not a screen).
 		if (GameManager.Instance != null && GameManager.Instance.m_tileBoardView != null)
@@ -470,6 +474,11 @@ public static class PlayerHost
 		if (value is GameObject[] || value is Component[])
 		{
 			return "[" + string.Join(", ", ((UnityEngine.Object[])value).Select(x => onOff(x))) + "]";
+		}
+		if (value is Transform && obj != null && ((Transform)value).childCount > 0)
+		{
+			// A group of buttons: each by name, shown or not.
+			return onOff(obj) + " (" + string.Join(", ", ((Transform)value).Cast<Transform>().Select(x => x.name + " " + onOff(x))) + ")";
 		}
 		if (value is GameObject || value is Component)
 		{

@@ -168,6 +168,60 @@ public class MainScreenTests : IDisposable
 	}
 
 	[Fact]
+	public void ABonusIconOpensItsStageOnlyOnceTheMapsStagesHoldTheStarsItNeeds()
+	{
+		enterMain(5, user => user["StageClears"] = new JsonArray(clear(1, 3), clear(2, 3), clear(3, 3), clear(4, 0), clear(5, 0)));
+		BonusStageIcon bonus = EngineHost.LiveBehaviours.OfType<BonusStageIcon>().Single(x => x.name == "Bonus1");
+		Assert.Contains("Bonus1 at (0.0, 1800.0, 0.0): closed", ScreenText());
+		bonus.OnClick();
+		Assert.Null(Live<UIStagePopUp>());
+
+		// A tenth star: the icon opens the bonus stage's popup.
+		ClientDataManager.Instance.SetStageClearInfo(PlayType.kNormal, 4, StageManager.Instance.GetStageSpec(4).Star1Score, 1);
+		bonus.OnClick();
+		Assert.NotNull(Live<UIStagePopUp>());
+		Assert.Equal(PlayType.kBonus, StageManager.Instance.CurrentStageType);
+		Assert.Equal(1, StageManager.Instance.CurrentStageNum);
+	}
+
+	/// <summary>
+	/// Enters and clears the stage at the score, as the game scene reports it.
+	/// </summary>
+	private static void clearStage(PlayType playType, int stage, int score, int stars)
+	{
+		bool cleared = false;
+		BPNetworkManager.Instance.SendStageEnter(stage, playType, new List<ItemInfo>(), () =>
+		{
+			ClientDataManager.Instance.SetStageClearInfo(playType, stage, score, stars);
+			BPNetworkManager.Instance.SendStageClear(stage, score, 15, 5, 0, true, new List<ItemInfo>(), playType, () => cleared = true);
+		});
+		Assert.True(EngineHost.RunUntil(() => cleared, 10f));
+	}
+
+	[Fact]
+	public void TheServerRatesClearsFromTheStageFilesAndABonusStageGivesEachNewTiersReward()
+	{
+		enterMain(5, user => user["StageClears"] = new JsonArray(clear(1, 3), clear(2, 2), clear(3, 3), clear(4, 1), clear(5, 3)));
+		ClientDataManager data = ClientDataManager.Instance;
+		Assert.Equal(12, data.StarScore.Value);
+		int gold = data.Gold, cash = data.Cash;
+
+		// Bonus stage 1's tiers (BonusStageData): 100 gold, 5 cash, a missile booster.
+		StageSpec bonus = BonusStageManager.Instance.GetStageSpec(1);
+		clearStage(PlayType.kBonus, 1, bonus.Star1Score, 1);
+		Assert.Equal(new[] { gold + 100, cash, 0 }, new[] { data.Gold, data.Cash, data.GetItemCount(IngameItemType.kBoosterItem3StampMissile) });
+		clearStage(PlayType.kBonus, 1, bonus.Star3Score, 3);
+		Assert.Equal(new[] { gold + 100, cash + 5, 1 }, new[] { data.Gold, data.Cash, data.GetItemCount(IngameItemType.kBoosterItem3StampMissile) });
+		Assert.Equal(3, data.StageClearInfos.Single(x => x.PlayType == PlayType.kBonus).ReceivedRewardTier);
+		// A lower score earns nothing again.
+		clearStage(PlayType.kBonus, 1, bonus.Star2Score, 2);
+		Assert.Equal(gold + 100, data.Gold);
+
+		BootAndLogin(m_saveFolder);
+		Assert.Equal(15, ClientDataManager.Instance.StarScore.Value);
+	}
+
+	[Fact]
 	public void TheSidePanelTakesTheMailAndTheRewardsRanksFriendsByStarsAndClosesOnASecondTap()
 	{
 		enterMain(1, user =>
