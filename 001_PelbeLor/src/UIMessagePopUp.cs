@@ -66,8 +66,9 @@ public class UIMessagePopUp : UIPopupBase
 
 	/// <summary>
 	/// Fills the popup. kOk shows the OK button, kOkAndCancel also Cancel; No shows when it has an
-	/// action. isXButton shows the X button, which does what OK or Cancel does (xButtonType) and
-	/// then onX. isBackKeyBlocked keeps the back key from closing the popup.
+	/// action. isXButton shows the X button, which runs onX in place of OK or Cancel; without onX it
+	/// does what OK or Cancel does (xButtonType). isBackKeyBlocked keeps the back key from closing
+	/// the popup.
 	/// </summary>
 	public void SetMassegePopUp(BPMessageType type, string title, string description, string okText, string cancelText = null, string noText = null,
 		bool isXButton = false, Action onOk = null, Action onCancel = null, Action onNo = null,
@@ -109,12 +110,7 @@ public class UIMessagePopUp : UIPopupBase
 
 	public void OnClickX()
 	{
-		Action onX = m_onX;
-		closeAndRun(m_xButtonType == MessageXButtonType.kOk ? m_onOk : m_onCancel);
-		if (onX != null)
-		{
-			onX();
-		}
+		closeAndRun(m_onX ?? (m_xButtonType == MessageXButtonType.kOk ? m_onOk : m_onCancel));
 	}
 
 	public override bool OnBackPressed()

@@ -269,4 +269,18 @@ public class FriendTests : IDisposable
 		Assert.False(SPASSNSManager.Instance.IsLogin);
 		Assert.True(BPNetworkManager.Instance.IsGuestFacebookLogin);
 	}
+
+	[Fact]
+	public void TheSavedDataPopupsXSignsOutAndLeavesTheLinkWhereItWas()
+	{
+		signIn(TestHost.NewSaveFolder());
+		string firstUid = linkedUid();
+		string other = TestHost.NewSaveFolder();
+		TestHost.BootAndLogin(other);
+		signIn(other);
+		TestHost.Live<UIMessagePopUp>().OnClickX();
+		EngineHost.RunSeconds(2f);
+		Assert.False(SPASSNSManager.Instance.IsLogin);
+		Assert.Equal(firstUid, linkedUid());
+	}
 }
