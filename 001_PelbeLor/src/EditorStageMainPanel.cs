@@ -37,6 +37,8 @@ public class EditorStageMainPanel : MonoBehaviour
 
     private TMP_InputField m_rowInputField;
     private TMP_InputField m_colInputField;
+    // The scene's first board shows the brush in the fields.
+    private bool m_isBrushShown;
 
     public int Row
     {
@@ -139,15 +141,16 @@ public class EditorStageMainPanel : MonoBehaviour
 
     /// <summary>
     /// Draws the stage on an empty board (after ReSetStageMain) and lists its portals and conveyor
-    /// portals. A new stage gets its missing layers here. The first board drawn also loads the
-    /// brush: a plain tile of random colour, as a new stage's cells are.
+    /// portals. A new stage gets its missing layers here. The first board of a scene also shows the
+    /// brush (the first of a run a plain tile of random colour, as a new stage's cells are).
     /// </summary>
     public void InitTiles(StageSpec sSpec)
     {
         StageEditorManager editor = TMonoSingleton<StageEditorManager>.Instance;
-        if (editor.CurrrentTileInfo == null)
+        if (!m_isBrushShown)
         {
-            editor.SetCurrentTileEvent(new TileInfo((byte)TileKind.normal, (byte)TileColorInfo.random, (byte)0, 0));
+            m_isBrushShown = true;
+            editor.SetCurrentTileEvent(editor.CurrrentTileInfo ?? new TileInfo((byte)TileKind.normal, (byte)TileColorInfo.random, (byte)0, 0));
             editor.UpdateCurrentTile();
         }
         sSpec.Initialize();

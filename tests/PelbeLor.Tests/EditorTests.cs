@@ -158,11 +158,16 @@ public class EditorTests : IDisposable
 
 		// The game ends in its result popup; closing it goes back to the editor on the same stage.
 		TMonoSingleton<UIManager>.Instance.GetUI(UIType.kPopUpResult).gameObject.SetActive(true);
-		string shown = Play("tap UIResultPopUp.CloseReusltPopUp", "wait 1", "screen");
+		string shown = Play("tap UIResultPopUp.CloseReusltPopUp", "wait 1", "screen",
+			"tap StageEditorManager.SetCurrentTileColor Keroppi", "tap StageEditorTypeBlock[Ice].OnClickChange true",
+			"tap TileButton[MainLayer/0].OnClickTile", "screen");
 
 		Assert.Equal("StageEditor", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
 		Assert.Contains("Canvas/StageLabelPanel/Label: \"STAGE2\"", shown);
 		Assert.Contains("Canvas/MovePanel/MainPanel/InputField: [33]", shown);
+		// The editor shows the brush again, so a pick works: the ice drops the colour picked before.
+		Assert.Contains("Canvas/CountPanel/MainPanel/InputField: [0]", shown);
+		Assert.Contains("MainLayer: Ice_none_0 ", shown);
 	}
 
 	[Fact]
