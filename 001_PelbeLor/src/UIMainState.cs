@@ -873,12 +873,14 @@ public class UIMainState : UIBase
     public void OnChangeBgm(bool isOn)
     {
         TMonoSingleton<SoundManager>.Instance.SetBGM(!isOn);
+        ClientDataManager.Instance.SaveSettingValue();
 
         TMonoSingleton<SoundManager>.Instance.PlayFX(SoundType.UIButtonTouched);
     }
     public void OnChangeFx(bool isOn)
     {
         TMonoSingleton<SoundManager>.Instance.SetFX(!isOn);
+        ClientDataManager.Instance.SaveSettingValue();
 
         TMonoSingleton<SoundManager>.Instance.PlayFX(SoundType.UIButtonTouched);
     }

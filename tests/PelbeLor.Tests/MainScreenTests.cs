@@ -210,6 +210,15 @@ public class MainScreenTests : IDisposable
 	}
 
 	[Fact]
+	public void TheMusicSwitchedOffStaysOffAtTheNextStart()
+	{
+		enterMain(1);
+		Live<UIMainState>().OnChangeBgm(true);
+		BootAndLogin(m_saveFolder);
+		Assert.False(SoundManager.Instance.IsBGMOn());
+	}
+
+	[Fact]
 	public void TheShortcutsReachTheirScreensTheAdChestPaysAndResetWipesTheUser()
 	{
 		enterMain(10);
