@@ -982,6 +982,10 @@ public class BPNetworkManager : PelbeLor.Library.TMonoSingleton<BPNetworkManager
 
                 ClientDataManager.Instance.ClearUsedItemInfo();
 
+                // The server takes a heart for the enter, unless lives are unlimited.
+                if (!ClientDataManager.Instance.IsUnlimitedLife())
+                    ClientDataManager.Instance.AddLife(-1);
+
                 if (playType == PlayType.Normal && StageMapManager.Instance != null)
                     StageMapManager.Instance.UpdateCurrentBonusStageStarRate(stageNum, true);
                 

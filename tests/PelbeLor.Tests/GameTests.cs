@@ -138,6 +138,23 @@ public class GameTests : IDisposable
 	}
 
 	[Fact]
+	public void EachEnterTakesAHeartSoThePopupFindsNoneAfterTheLast()
+	{
+		// The first login's enter took the first of five.
+		enterTutorialStage();
+		for (int hearts = 4; hearts >= 0; hearts--)
+		{
+			Assert.Equal(hearts, ClientDataManager.Instance.LifeInfo.Value);
+			UIManager.Instance.Open(UIType.kStagePopup);
+			TestHost.Live<UIStagePopUp>().OnClickPlay();
+			EngineHost.RunSeconds(1f);
+		}
+		// The last Play took the no-heart path: no enter, so no server error.
+		Assert.Null(TestHost.Live<UIStagePopUp>());
+		Assert.Null(TestHost.Live<UIMessagePopUp>());
+	}
+
+	[Fact]
 	public void AMatchIsTheGroupOfOneColourJoinedToTheTappedTileAndABoardWithoutOneIsShuffled()
 	{
 		enterTutorialStage();
