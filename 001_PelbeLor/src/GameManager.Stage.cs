@@ -145,6 +145,9 @@ public partial class GameManager
 		List<Tile> tiles = findTiles(tile => true);
 		SpawnNewTileBelowSpawner(tiles, true);
 		m_tileBoardView.SpawnTiles(tiles);
+		// A colour cube that the stage places has no colour: it takes one as a booster's cube does.
+		foreach (Tile cube in findTiles(tile => tile.m_kind == TileKind.special_colorcube && tile.m_colorInfo == TileColorInfo.none))
+			makeStartItem(cube.m_kind, cube);
 		foreach (TileUnderlay underlay in m_tileBoard.m_tileUnderlays)
 		{
 			if (underlay != null)
@@ -389,17 +392,20 @@ public partial class GameManager
 	}
 
 	/// <summary>
-	/// A random plain tile becomes the booster's item; it keeps its colour.
+	/// A random plain tile becomes the booster's item; it keeps its colour. A given item becomes
+	/// kind with that tile's colour.
 	/// </summary>
-	private void makeStartItem(TileKind kind)
+	private void makeStartItem(TileKind kind, Tile item = null)
 	{
 		List<Tile> plainTiles = findTiles(tile => tile.m_kind == TileKind.normal);
 		if (plainTiles.Count == 0)
 			return;
 
-		Tile item = plainTiles[UnityEngine.Random.Range(0, plainTiles.Count)];
+		Tile plainTile = plainTiles[UnityEngine.Random.Range(0, plainTiles.Count)];
+		item = item ?? plainTile;
 		m_tileSpawnChecker.RemoveOnBoard(item.m_kind, item.m_colorInfo);
 		item.m_kind = kind;
+		item.m_colorInfo = plainTile.m_colorInfo;
 		m_tileSpawnChecker.AddOnBoard(item.m_kind, item.m_colorInfo);
 		item.m_linkedGameObject.GetComponent<DefaultTileView>().SetSprite(TileSpriteManager.Instance.GetBaseSprite(item.m_kind, item.m_colorInfo));
 	}

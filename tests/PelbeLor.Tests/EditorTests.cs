@@ -166,6 +166,21 @@ public class EditorTests : IDisposable
 	}
 
 	[Fact]
+	public void APaintedColourCubeTakesAColourAndClearsEveryTileOfIt()
+	{
+		Play("tap StageEditorStageToggle[1].OnClickToggle true",
+			"tap StageEditorTypeBlock[special_colorcube].OnClickChange true",
+			"tap TileButton[MainLayer/14].OnClickTile",
+			"tap CanvasEvents[Canvas].OnClickPlayButton", "wait 1");
+
+		TileBoard board = TMonoSingleton<GameManager>.Instance.m_tileBoard;
+		Tile cube = board.GetTileAt(2, 2);
+		Assert.Equal(TileKind.special_colorcube, cube.m_kind);
+		Assert.InRange(cube.m_colorInfo, TileColorInfo.MyMelody, TileColorInfo.Kitty);
+		Assert.Equal(board.m_tiles.Cast<Tile>().Where(t => t.m_colorInfo == cube.m_colorInfo), TMonoSingleton<GameManager>.Instance.GetMatchedTiles(2, 2));
+	}
+
+	[Fact]
 	public void ScoreEditorImportsEditsExportsAndSaves()
 	{
 		File.WriteAllText("ScoreData/Import/StageData.csv", "100,200,300,400\r\n1,2\r\n500,600,700,800\r\n");
