@@ -36,12 +36,13 @@ public static class TestHost
 	}
 
 	/// <summary>
-	/// ClientDataManager is a plain static: a new run of the game starts without it, as a new
-	/// process would.
+	/// ClientDataManager and the server time are plain statics: a new run of the game starts
+	/// without the one and with the device's time in the other, as a new process would.
 	/// </summary>
 	private static void newRun()
 	{
 		typeof(ClientDataManager).GetField("m_instance", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, null);
+		BPCore.Data.TimeUtility.SetServerBaseTime(DateTime.UtcNow);
 	}
 
 	public static void Start(string scene, string saveFolder = null)
