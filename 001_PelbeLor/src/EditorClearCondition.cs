@@ -82,13 +82,14 @@ public class EditorClearCondition : MonoBehaviour
         sSpec.ClearCondition.Clear();
 
         bool isSucceced = false;
+        int count;
 
         for (int i = 0; i < m_kConditionMaxNum; i++)
         {
             if (m_buttons[i].m_tileInfo.kind != (int)TileKind.kEmpty)
             {
-                // A filled slot with count 0 fails the whole save; int.Parse throws on empty text.
-                if (int.Parse(m_inputfields[i].text) != 0)
+                // A filled slot with count 0 or a count that is not a number fails the whole save.
+                if (int.TryParse(m_inputfields[i].text, out count) && count != 0)
                 {
                     sSpec.AddClearCondition((TileKind)m_buttons[i].m_tileInfo.kind, (TileColorInfo)m_buttons[i].m_tileInfo.color, int.Parse(m_inputfields[i].text));
                     isSucceced = true;

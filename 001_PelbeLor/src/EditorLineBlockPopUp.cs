@@ -112,16 +112,15 @@ public class EditorLineBlockPopUp : MonoBehaviour
 
             if (spawnList != null)
             {
-                for (int i = 0; i < spawnList.Count; i++)
+                for (int i = 0; i < m_kItemMaxNum; i++)
                 {
-                    if (m_nextBlockList[spawnList[i] + isNoneCount].m_tileInfo.kind == 0)
+                    if (m_nextBlockList[i].m_tileInfo.kind == 0)
                     {
                         isNoneCount++;
-                        i--;
                     }
-                    else
+                    else if (spawnList.Contains(i - isNoneCount))
                     {
-                        m_toggleList[spawnList[i] + isNoneCount].isOn = true;
+                        m_toggleList[i].isOn = true;
                     }
                 }
             }
@@ -245,7 +244,7 @@ public class EditorLineBlockPopUp : MonoBehaviour
                 m_lineDict = null;
             }
 
-            sSpec.SpawnableTileInfoIndexByColumn = m_lineDict;
+            sSpec.SpawnableTileInfoIndexByColumn = BPUtillity.CopyData(m_lineDict);
         }
     }
 }

@@ -57,8 +57,20 @@ public class EditorMagicBoxPanel : MonoBehaviour {
         }
     }
 
-    public void SaveMagicHatTiles( StageSpec sSpec )
+    /// <summary>
+    /// False, with nothing written, when a slot holding a tile has a field that is not an int.
+    /// </summary>
+    public bool SaveMagicHatTiles( StageSpec sSpec )
     {
+        int probability;
+        for ( int i = 0; i < m_kItemMaxNum; i++ )
+        {
+            if ( m_tilebuttonList[i].m_tileInfo.kind != 0 && int.TryParse( m_inputFieldList[i].text, out probability ) == false )
+            {
+                return false;
+            }
+        }
+
         if ( sSpec.MagicHatTileInfos == null )
         {
             sSpec.MagicHatTileInfos = new List<global::ProtoBufClientData.TileInfo>();
@@ -74,8 +86,7 @@ public class EditorMagicBoxPanel : MonoBehaviour {
         {
             if ( m_tilebuttonList[i].m_tileInfo.kind != 0 )
             {
-                // Only slots holding a tile are read, so the field text must parse as an int or
-                // the save throws.
+                // Only slots holding a tile are read; their field texts were checked above.
                 m_tilebuttonList[i].m_tileInfo.probability = int.Parse( m_inputFieldList[i].text );
                 sSpec.MagicHatTileInfos.Add( m_tilebuttonList[i].m_tileInfo );
                 hasTile = true;
@@ -88,6 +99,7 @@ public class EditorMagicBoxPanel : MonoBehaviour {
             sSpec.MagicHatTileInfos = null;
         }
 
+        return true;
     }
 
     public void DisablePanel()

@@ -90,10 +90,19 @@ public class EditorNextBlockPanel : MonoBehaviour {
 
     /// <summary>
     /// Returns false when every slot is empty, yet SpawnableTileInfos is still replaced by an empty
-    /// list.
+    /// list; false, with nothing written, when a filled slot's field is not an int.
     /// </summary>
     public bool SaveNextTiles( StageSpec sSpec )
     {
+        int probability;
+        for ( int i = 0; i < m_kListMaxNum; i++ )
+        {
+            if ( m_nextBlockList[i].m_tileInfo.kind != 0 && int.TryParse( m_inputFieldList[i].text, out probability ) == false )
+            {
+                return false;
+            }
+        }
+
         sSpec.SpawnableTileInfos = new List<global::ProtoBufClientData.TileInfo>();
 
         bool hasTile = false;

@@ -106,9 +106,10 @@ public class EditorNextLimitPanel : MonoBehaviour {
     }
 
     /// <summary>
-    /// Rebuilds SpawnTileLimits from slots with a tile and at least one nonzero cap.
+    /// Rebuilds SpawnTileLimits from slots with a tile and at least one nonzero cap. False, with
+    /// nothing written, when a cap of a slot with a tile is not a number from 0 to 255.
     /// </summary>
-    public void SaveSpawnTileLimit( StageSpec sSpec )
+    public bool SaveSpawnTileLimit( StageSpec sSpec )
     {
         byte maxInBoard = 0;
         byte maxInStage = 0;
@@ -117,11 +118,19 @@ public class EditorNextLimitPanel : MonoBehaviour {
 
         for (int i = 0; i < m_kListMaxNum; i++)
         {
+            if ( m_nextBlockList[i].m_tileInfo.kind != 0 && ( byte.TryParse( m_inputMaxInBoardList[i].text, out maxInBoard ) == false || byte.TryParse( m_inputMaxInStageList[i].text, out maxInStage ) == false ) )
+            {
+                return false;
+            }
+        }
+
+        for (int i = 0; i < m_kListMaxNum; i++)
+        {
             if ( m_nextBlockList[i].m_tileInfo.kind != 0 )
             {
                 // set input data
                 maxInBoard = byte.Parse( m_inputMaxInBoardList[i].text );
-                // Both caps are parsed as byte, so text outside 0 to 255 or not numeric throws.
+                // Both caps are parsed as byte; the check above refused text outside 0 to 255.
                 maxInStage = byte.Parse( m_inputMaxInStageList[i].text );
                 if ( maxInBoard != 0 || maxInStage != 0 )
                 {
@@ -155,6 +164,7 @@ public class EditorNextLimitPanel : MonoBehaviour {
         {
             sSpec.SpawnTileLimits = null;
         }
+        return true;
     }
 
     public void SetInputfieldNavi()

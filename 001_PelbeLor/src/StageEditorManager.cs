@@ -777,8 +777,8 @@ public class StageEditorManager : TMonoSingleton<StageEditorManager>
 
     /// <summary>
     /// Copies the UI values into the current spec in order and stops at the first failed check.
-    /// Values written before the failing check stay in the spec. Every numeric field must parse as
-    /// an int, or int.Parse throws.
+    /// Values written before the failing check stay in the spec. The moves, score and character
+    /// fields must parse as an int, or int.Parse throws.
     /// </summary>
     public bool CheckStageDatas()
     {
@@ -838,8 +838,18 @@ public class StageEditorManager : TMonoSingleton<StageEditorManager>
             return false;
         }
 
-        m_nextLimitPanel.SaveSpawnTileLimit(m_currentStageSpec);
-        m_MagicHatPanel.SaveMagicHatTiles(m_currentStageSpec);
+        if (m_nextLimitPanel.SaveSpawnTileLimit(m_currentStageSpec) == false)
+        {
+            m_popUp.SetMassegePopUp("Check next limit!!");
+            return false;
+        }
+
+        if (m_MagicHatPanel.SaveMagicHatTiles(m_currentStageSpec) == false)
+        {
+            m_popUp.SetMassegePopUp("Check magic box!!");
+            return false;
+        }
+
         m_lineBlockPanel.SaveLineSpawn(m_currentStageSpec);
 
         m_currentCharacterId = int.Parse(m_characterInputFiled.text);

@@ -226,6 +226,43 @@ public class EditorTests : IDisposable
 		Assert.Equal(before, File.ReadAllBytes(StageFile("StageData")));
 	}
 
+	[Theory]
+	[InlineData("ClearConditionPanel/TextPanel/InputField1", "Check clearCondition!!")]
+	[InlineData("m_textFieldGrid/1 x", "Check next tiles!!")]
+	[InlineData("InputMaxInBoard/1 300", "Check next limit!!")]
+	[InlineData("MagicBoxPopUp/TextPanel/InputField1", "Check magic box!!")]
+	public void SaveRefusesAPanelNumberThatIsNoNumberAndKeepsTheStage(string entry, string message)
+	{
+		Play("tap StageEditorStageToggle[3].OnClickToggle true",
+			"tap StageEditorTypeBlock[normal].OnClickChange true", "tap StageEditorManager.SetCurrentTileColor Keroppi",
+			"tap TileButton[m_nextBlockGrid/1].OnClickTile", "type m_textFieldGrid/1 50", "type InputMaxInStage/0 30",
+			"tap EditorNextBlockPanel.OnChangeMagicHatToggle True",
+			"tap TileButton[MagicBoxPopUp/MainPanel/0].OnClickTile", "tap TileButton[MagicBoxPopUp/MainPanel/1].OnClickTile",
+			"tap CanvasEvents[Canvas].OnClickSaveButton", "wait 0.5");
+		StageSpec stage = TMonoSingleton<EditorStageDataManager>.Instance.GetStageSpec(3, "StageData");
+
+		string shown = Play("type " + entry, "tap CanvasEvents[Canvas].OnClickSaveButton", "wait 0.5", "screen");
+
+		Assert.Contains("EditorPopUp/MessageBack/Text: \"" + message + "\"", shown);
+		Assert.Equal(new[] { 100, 50 }, stage.SpawnableTileInfos.Select(t => t.probability));
+		Assert.Equal(30, stage.SpawnTileLimits.Single().maxInStage);
+		Assert.Equal(2, stage.MagicHatTileInfos.Count);
+	}
+
+	[Fact]
+	public void AColumnFilterComesBackOnTheBlocksItKeptPastAnEmptySlot()
+	{
+		string shown = Play("tap StageEditorStageToggle[3].OnClickToggle true",
+			"tap StageEditorTypeBlock[normal].OnClickChange true",
+			"tap StageEditorManager.SetCurrentTileColor Keroppi", "tap TileButton[m_nextBlockGrid/2].OnClickTile",
+			"tap StageEditorManager.SetCurrentTileColor Purin", "tap TileButton[m_nextBlockGrid/3].OnClickTile",
+			"tap Toggle[LinePanel/2].set_isOn True", "tap EditorStageMainPanel.OnClickLine 2",
+			"tap Toggle[LineBlockPopUp/MainPanel/2].set_isOn False", "tap EditorLineBlockPopUp.OnClose",
+			"tap Toggle[LinePanel/2].set_isOn True", "tap EditorStageMainPanel.OnClickLine 2", "screen");
+
+		Assert.Contains("LineBlockPopUp/MainPanel: (on)+normal_random_0 . normal_Keroppi_0 (on)+normal_Purin_0 .", shown);
+	}
+
 	[Fact]
 	public void ScorePagesHoldThirtyStagesUpToTheLast()
 	{
