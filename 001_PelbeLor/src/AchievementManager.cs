@@ -98,7 +98,8 @@ public class AchievementManager : TMonoSingleton<AchievementManager>
 
 	public void RemoveAchievement(int id)
 	{
-		// This removes the entry from the dictionary only, so the list still holds it.
+		// The entry leaves the list and the dictionary together.
+		m_uiAchievementItemDataList.RemoveAll(x => x.AchievementData.ID == id);
 		m_uiAchievementItemDataDict.Remove(id);
 	}
 }

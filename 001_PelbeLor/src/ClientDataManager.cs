@@ -117,7 +117,7 @@ public class ClientDataManager
             LastClearedStage = PlayerPrefs.GetInt (m_kLastClearedStageStr, 0);
 
 
-            CurrentPlayingStage = CurrentPlayingStage + 1;
+            CurrentPlayingStage = LastClearedStage + 1;
             MaxPlayAbleStage = CurrentPlayingStage;
 
             Gold = 20000;
@@ -421,11 +421,11 @@ public class ClientDataManager
         foreach (var characterData in characterList)
         {
             int characterID = characterData.ID;
-            // The indexer throws if the player owns none of a listed id. One non-equipped copy of
-            // each id is required.
-            List<Character> charaters = m_characters[characterID];
+            // A listed id the player owns none of gives false. One non-equipped copy of each id is
+            // required.
+            List<Character> charaters;
 
-            if (charaters.Count < requireCharacterCount)
+            if (!m_characters.TryGetValue (characterID, out charaters) || charaters.Count < requireCharacterCount)
             {
                 return false;
             }
@@ -524,7 +524,7 @@ public class ClientDataManager
             rankingList.AddRange(fList);
             m_friendRankingDict.Add(stageNum, rankingList);
         }
-        else createMyScoreInfo(stageNum, rankingList);
+        else if (rankingList.Find (x => (x.UID == UserUID)) == null) createMyScoreInfo(stageNum, rankingList);
 
         List<ScoreInfo> scoreList;
         if (!m_stageRankingDict.TryGetValue (stageNum, out scoreList))
@@ -532,8 +532,9 @@ public class ClientDataManager
             return;
         }
 
-        // Friend scores are appended each time this runs, so a second callback for a stage adds
-        // duplicate entries.
+        // Friend scores are appended each time this runs; a second callback for a stage first drops
+        // the friends' earlier entries.
+        scoreList.RemoveAll (x => fList.Exists (f => f.UID == x.UID));
         scoreList.AddRange (fList);
         scoreList.Sort (IsCompareScoreRank);
 
@@ -615,14 +616,13 @@ public class ClientDataManager
             return 1;
         }
 
-        // Equal scores place the local player first. This comparer never returns 0, so it never
-        // treats two entries as equal.
+        // Equal scores place the local player first. Two other entries with equal scores are equal.
         if (dataA.UID.Equals (UserUID) && !dataB.UID.Equals (UserUID))
         {
             return -1;
         }
 
-        return 1;
+        return dataB.UID.Equals (UserUID) && !dataA.UID.Equals (UserUID) ? 1 : 0;
     }
 
     public List<ScoreInfo> GetStageScoreList (int stageNum)
@@ -1698,9 +1698,8 @@ public class ClientDataManager
 
     public void SaveRateToday()
     {
-        // Stores only the day of the month, so the same day in a different month counts as already
-        // rated.
-        m_lastRatingDay = System.DateTime.UtcNow.Day;
+        // Stores the date as a count of days, so only the same date counts as already rated.
+        m_lastRatingDay = (System.DateTime.UtcNow - System.DateTime.MinValue).Days;
 
         PlayerPrefs.SetInt("LastRatingDay", m_lastRatingDay);
     }
@@ -1712,7 +1711,7 @@ public class ClientDataManager
             return true;
         }
 
-        return m_lastRatingDay == System.DateTime.UtcNow.Day;
+        return m_lastRatingDay == (System.DateTime.UtcNow - System.DateTime.MinValue).Days;
     }
 
     public void SaveAlreadyRate()

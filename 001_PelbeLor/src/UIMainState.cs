@@ -406,7 +406,7 @@ public class UIMainState : UIBase
 
 	public void createMedalRanks()
 	{
-        // Any exception while building the rank list is swallowed, and SetScrollListData is then
+        // Any exception while building the rank list is logged, and SetScrollListData is then
         // not reached.
         try
         {
@@ -433,15 +433,16 @@ public class UIMainState : UIBase
 			
 			m_uiMedalRankList.SetScrollListData(medalRankList);
 		}
-		catch (System.Exception)
+		catch (System.Exception e)
 		{
+			Debug.LogException(e);
 		}
 	}
 	
 	
 	/// <summary>
 	/// Higher star score comes first. On a tie, the entry named with the "ui.me" string goes ahead.
-	/// Otherwise it returns 1 and never 0.
+	/// Otherwise it returns 0.
 	/// </summary>
 	private int IsCompareMedalRank(UIMedalRankData dataA, UIMedalRankData dataB)
 	{
@@ -459,7 +460,7 @@ public class UIMainState : UIBase
 			if(dataA.UserName.Equals(meString) && !dataB.UserName.Equals(meString))
 				return -1;
 			
-			return 1;
+			return dataB.UserName.Equals(meString) && !dataA.UserName.Equals(meString) ? 1 : 0;
 		}
 		
 	}
@@ -489,9 +490,9 @@ public class UIMainState : UIBase
         
         // Only the tab currently shown is received.
         List<UIMailData> targetList = m_isActiveFriendMail ? m_uiMailFriendDataList : m_uiMailPresentDataList;
-        // Running heart total. Life mails that would raise it above MaxLife are skipped, but their
-        // amount stays in the total. Example: life 3, max 5, three 1-heart mails give totals 4, 5,
-        // 6, so only the third is left unsent. Non-life mails are always sent.
+        // Running heart total. Life mails that would raise it above MaxLife are skipped, and their
+        // amount is not added. Example: life 3, max 5, mails of 3 and 2 hearts: the 3 would give 6
+        // and is left unsent, the 2 gives 5 and is sent. Non-life mails are always sent.
         int limitLife = ClientDataManager.Instance.LifeInfo.Value;
 
         List<string> sendList = new List<string>();
@@ -501,9 +502,9 @@ public class UIMainState : UIBase
             // 최대하트 이상으로 올리지 않는다
             if ( targetList[i].PostInfo.Reward.RewardType == RewardType.kLife )
             {
-                limitLife += targetList[i].PostInfo.Reward.Amount;
-                if (limitLife > TMonoSingleton<LogicDataManager>.Instance.GameConstantsDataStorage.GameConstantsData.MaxLife)
+                if (limitLife + targetList[i].PostInfo.Reward.Amount > TMonoSingleton<LogicDataManager>.Instance.GameConstantsDataStorage.GameConstantsData.MaxLife)
                     continue;
+                limitLife += targetList[i].PostInfo.Reward.Amount;
             } 
 
             sendList.Add(targetList[i].PostInfo.UID);

@@ -264,6 +264,18 @@ public class MainScreenTests : IDisposable
 	}
 
 	[Fact]
+	public void EqualScoresStayInTheirListedOrderInTheMedalRankAndTheStageRanking()
+	{
+		enterMain(1, null, new List<FriendInfo> { new FriendInfo { UID = "f1", CurrentCharacter = "Joon", StarScore = 4 }, new FriendInfo { UID = "f2", CurrentCharacter = "Sora", StarScore = 4 } });
+		Live<UIMainState>().OnChangeMedalRank();
+		Assert.Contains("row: 1. Joon 4\n  row: 2. Sora 4\n  row: 3. Me 0", ScreenText());
+
+		// Stage 1's ranking without Facebook: the map's NPCs Mina and Bori, both at its one-star score.
+		ClientDataManager.Instance.SetStageScoreList(1, false);
+		Assert.Equal(new[] { "Mina", "Bori" }, ClientDataManager.Instance.GetStageScoreList(1).Select(x => x.UID));
+	}
+
+	[Fact]
 	public void TheMusicSwitchedOffStaysOffAtTheNextStart()
 	{
 		enterMain(1);

@@ -210,6 +210,14 @@ public class RewardTests : IDisposable
 	}
 
 	[Fact]
+	public void ACombineListingACharacterTheUserHasNoneOfFindsNoMaterial()
+	{
+		TestHost.BootAndLogin(TestHost.NewSaveFolder());
+		List<string> selected;
+		Assert.False(data.GetSelectedCharacterUID(new List<BPCore.Logic.CharacterData> { LogicDataManager.Instance.CharacterDataStorage.CharacterDataDict[1002] }, out selected));
+	}
+
+	[Fact]
 	public void TheGachaOddsPanelShowsTheOddsOfTheStockOnSale()
 	{
 		TestHost.EnterMainScene();
