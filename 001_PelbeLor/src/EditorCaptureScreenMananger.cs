@@ -62,8 +62,11 @@ public class EditorCaptureScreenMananger : TMonoSingleton<EditorCaptureScreenMan
         // Detach the texture so the camera renders to the screen again.
         m_captureCamera.targetTexture = null;
         RenderTexture.active = null;
+        // Each capture makes its own textures, so they are destroyed once read.
+        Destroy(rt);
 
         byte[] bytes = screenShot.EncodeToPNG();
+        Destroy(screenShot);
         // Level 7 in file "Main" gives LevelImages/Main/Main0007.png.
         string t_fileName = string.Format("LevelImages/{0}/{0}{1}.png", fileName.ToString(), level.ToString("0000"));
 

@@ -65,13 +65,13 @@ public class InputFieldNavigation : MonoBehaviour
                 if (this.system.currentSelectedGameObject.tag == "input")
                 {
                     // IndexOf gives -1 if the selected field was never registered, so forward Tab
-                    // then lands on index 0.
+                    // then lands on index 0 and Shift+Tab on the last.
                     int currentIndex = this.m_selectTabList.IndexOf(this.system.currentSelectedGameObject);
                     if ((Input.GetKey(KeyCode.LeftShift) == true || (Input.GetKey(KeyCode.RightShift) == true)))
                     {
                         // Shift+Tab on the first field wraps to the last; Tab on the last wraps to
                         // the first.
-                        if (currentIndex == 0)
+                        if (currentIndex <= 0)
                         {
                             currentIndex = this.m_selectTabList.Count - 1;
                         }

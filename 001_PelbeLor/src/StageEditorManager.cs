@@ -444,9 +444,12 @@ public class StageEditorManager : TMonoSingleton<StageEditorManager>
 
         m_currentTileInfo = tInfo;
         m_countInputField.text = tInfo.count.ToString();
-        // count and color index the toggle lists directly. count must be below 27 and color below
-        // 8.
-        m_countToggleList[tInfo.count].image.color = Color.gray;
+        // color indexes the colour toggle list directly and must be below 8. Counts from 27 to 255
+        // have no matching toggle, so nothing is highlighted for them.
+        if (tInfo.count < m_kCountToggleMax)
+        {
+            m_countToggleList[tInfo.count].image.color = Color.gray;
+        }
         m_colorToggleList[tInfo.color].isOn = true;
         toggle.isOn = true;
     }

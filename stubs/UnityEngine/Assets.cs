@@ -32,6 +32,12 @@ namespace UnityEngine
 
 	public class Texture : Object
 	{
+		// The textures made and not destroyed yet (Resources.FindObjectsOfTypeAll): as in Unity, one
+		// stays loaded until it is destroyed.
+		internal static readonly List<Texture> s_loaded = new List<Texture>();
+
+		public Texture() { s_loaded.RemoveAll(t => t.m_destroyed); s_loaded.Add(this); }
+
 		public virtual int width { get; set; } = 8;
 		public virtual int height { get; set; } = 8;
 	}

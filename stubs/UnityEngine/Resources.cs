@@ -55,6 +55,10 @@ namespace UnityEngine
 			return new ResourceRequest { m_asset = Load(path), m_isDone = true };
 		}
 
+		/// <summary>Of the loaded objects only the textures are kept track of: those made and not
+		/// destroyed yet.</summary>
+		public static T[] FindObjectsOfTypeAll<T>() where T : Texture { return Texture.s_loaded.Where(t => !t.m_destroyed).OfType<T>().ToArray(); }
+
 		public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation { m_isDone = true }; }
 	}
 

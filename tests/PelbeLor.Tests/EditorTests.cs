@@ -240,4 +240,36 @@ public class EditorTests : IDisposable
 		Assert.Contains("StageScoreItem(Clone)/StageNum: \"31\"", shown);
 		Assert.DoesNotContain("\"30\"", shown);
 	}
+
+	// Tab order, brush and capture.
+
+	[Fact]
+	public void ShiftTabOnAFieldOutsideTheTabOrderGoesToTheLastField()
+	{
+		string shown = Play("tap TMP_InputField[CharacterPanel/MainPanel/InputField].Select",
+			"key LeftShift down", "key Tab down", "key Tab up", "key LeftShift up", "screen");
+
+		Assert.Contains("selected: Canvas/StagePanel/SizePanel/ColInputField", shown);
+	}
+
+	[Fact]
+	public void ABrushCountBeyondTheCountListIsShownAgainAfterAReload()
+	{
+		string shown = Play("tap StageEditorTypeBlock[normal_timebomb].OnClickChange True",
+			"type CountPanel/MainPanel/InputField 30", "tap CanvasEvents[Canvas].OnEndEditCount 30",
+			"tap CanvasEvents[Canvas].OnClickLoadScene", "wait 1", "screen");
+
+		Assert.Contains("m_countdownText: \"30\"", shown);
+		Assert.Contains("MainLayer: normal_random_0 ", shown);
+	}
+
+	[Fact]
+	public void CapturingEveryStageLeavesNoTextureBehind()
+	{
+		int before = Resources.FindObjectsOfTypeAll<Texture>().Length;
+		Play("tap EditorCaptureScreenMananger.set_IsAllLevelCaptureScreen True", "tap StageEditorManager.ChangeStage 1", "wait 3");
+
+		Assert.True(File.Exists("LevelImages/StageData/StageData0010.png"));
+		Assert.Equal(before, Resources.FindObjectsOfTypeAll<Texture>().Length);
+	}
 }
