@@ -250,11 +250,11 @@ public class EditorStageDataManager : TMonoSingleton<EditorStageDataManager>
 
     /// <summary>
     /// Moving down inserts after the target and moving up inserts before it, so the moved stage
-    /// takes the target's number after renumbering.
+    /// takes the target's number after renumbering. A stage moved onto its own number stays.
     /// </summary>
     public void MoveStageMapData( int clickItemStageNum, int desStageNum )
     {
-        if ( desStageNum <= CurrentStageSpecList.Count )
+        if ( desStageNum <= CurrentStageSpecList.Count && clickItemStageNum != desStageNum )
         {
             StageSpec spec = CurrentStageSpecList.Find( x => x.Number == clickItemStageNum );
             if ( spec != null )

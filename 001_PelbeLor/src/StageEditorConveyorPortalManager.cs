@@ -58,6 +58,11 @@ public class StageEditorConveyorPortalManager : TMonoSingleton<StageEditorConvey
         if (remainBatchCount == 2)
         {
             portalID = AddPortal();
+            // With no free ID left the cell is refused.
+            if (portalID == -1)
+            {
+                return false;
+            }
             this.lastPortalID = portalID;
             TMonoSingleton<StageEditorManager>.Instance.SetPortalWarnning("2", true);
         }
@@ -92,13 +97,18 @@ public class StageEditorConveyorPortalManager : TMonoSingleton<StageEditorConvey
 
         int newPortalID;
         // Takes the lowest ID from 0 to 24 not yet in use; when all 25 are taken the loop ends at
-        // 25 and that value is added.
+        // 25, which is added while it is free. With 25 taken too no ID is left and -1 is returned.
         for (newPortalID = 0; newPortalID < 25; newPortalID++)
         {
             if (EditorConveyorPortalList.Contains(newPortalID) == false)
             {
                 break;
             }
+        }
+
+        if (EditorConveyorPortalList.Contains(newPortalID) == true)
+        {
+            return -1;
         }
 
         EditorConveyorPortalList.Add(newPortalID);
