@@ -101,7 +101,7 @@ public class NetworkManager : PelbeLor.Library.TMonoSingleton<NetworkManager>
 			// the second, and so on.
 			m_currentTryCount ++;
 			sendPacket<RequestPacket, ResultPacket> (NetworkConfig.RequestUrl, createdReqeustMessage, delegate (ResultPacket requestResult) {
-				onRequestMessageReceiveSuccessed(requestResult, OnSuccessed, OnFailed);
+				onRequestMessageReceiveSuccessed(requestResult, createdReqeustMessage.RequestMessage, OnSuccessed, OnFailed);
 			}, delegate (string error) {
 				// Transport failures never reach OnFailed here; the retry prompt set through
 				// SetRetryActions must exist or this call throws.
@@ -120,7 +120,7 @@ public class NetworkManager : PelbeLor.Library.TMonoSingleton<NetworkManager>
 		m_lastReqeustFunction = delegate () {
 			m_currentTryCount ++;
 			sendPacket<RequestPacket, ResultPacket> (NetworkConfig.RequestUrl, createdReqeustMessage, delegate (ResultPacket requestResult) {
-				onRequestMessageReceiveSuccessed(requestResult, OnSuccessed, OnFailed);
+				onRequestMessageReceiveSuccessed(requestResult, createdReqeustMessage.RequestMessage, OnSuccessed, OnFailed);
 			}, delegate (string error) {
 				m_showRetryReqeustMessage(m_currentTryCount);
 			}, timeOut);
@@ -141,7 +141,7 @@ public class NetworkManager : PelbeLor.Library.TMonoSingleton<NetworkManager>
 		m_lastReqeustFunction = delegate () {
 			m_currentTryCount ++;
 			sendPacket<RequestPacket, ResultPacket> (NetworkConfig.RequestUrl, createdReqeustMessage, delegate (ResultPacket requestResult) {
-				onRequestMessageReceiveSuccessed(requestResult, OnSuccessed, OnFailed);
+				onRequestMessageReceiveSuccessed(requestResult, createdReqeustMessage.RequestMessage, OnSuccessed, OnFailed);
 			}, delegate (string error) {
 				m_showRetryReqeustMessage(m_currentTryCount);
 			}, timeOut);
@@ -180,8 +180,8 @@ public class NetworkManager : PelbeLor.Library.TMonoSingleton<NetworkManager>
 		createdReqeustMessage.Version = ApplicationMain.ClientVersion;
 		createdReqeustMessage.Platform = ApplicationMain.Platform;
 
-		// Relogin packets are not remembered, so after a relogin ResendLastRequest still sends the
-		// request that failed authentication.
+		// Relogin packets are not remembered; after a relogin the auth-error handler puts back the
+		// packet of the request that failed authentication before ResendLastRequest.
 		if (messagePacket.MessageType != MessageType.kUserReloginRequestMessage)
 			m_lastRequestMessagePacket = messagePacket;
 
@@ -190,33 +190,34 @@ public class NetworkManager : PelbeLor.Library.TMonoSingleton<NetworkManager>
     }
 
     /// <summary>
-    /// On an auth-key error this relogs in and resends; mission and achievement progress is then
-    /// applied from the original result, not the resent one.
+    /// On an auth-key error this relogs in and resends requestMessagePacket, the request that
+    /// failed; mission and achievement progress is then applied from the resent result.
     /// </summary>
-    void onRequestMessageReceiveSuccessed<T> (ResultPacket result, Action<T> OnSuccessed, Action<RequestErrorType> OnFailed)
+    void onRequestMessageReceiveSuccessed<T> (ResultPacket result, MessagePacket requestMessagePacket, Action<T> OnSuccessed, Action<RequestErrorType> OnFailed)
 		where T : class, IMessage, new()
 	{
 		if (result.ErrorType == RequestErrorType.kInvalidAuthKey || 
 			result.ErrorType == RequestErrorType.kKeyAuthenticationFailed)
 		{
 			SendReloginRequestMessage(delegate() {
+				m_lastRequestMessagePacket = requestMessagePacket;
 				ResendLastRequest(delegate (ResultPacket requestResult) {
 					if (requestResult.ErrorType == RequestErrorType.kSucceed)
 					{
 						if (MissionManager.Instance != null
-							&& result.UpdateInfo != null)
+							&& requestResult.UpdateInfo != null)
 						{
-							if (result.UpdateInfo.MissionList != null)
+							if (requestResult.UpdateInfo.MissionList != null)
 							{
-								foreach(MissionInfo missionInfo in result.UpdateInfo.MissionList)
+								foreach(MissionInfo missionInfo in requestResult.UpdateInfo.MissionList)
 								{
 									MissionManager.Instance.UpdateProgress(missionInfo.MissionID, missionInfo.Count, missionInfo.IsClear);
 								}
 							}
 
-							if (result.UpdateInfo.AchivementList != null)
+							if (requestResult.UpdateInfo.AchivementList != null)
 							{
-								foreach(AchievementInfo missionInfo in result.UpdateInfo.AchivementList)
+								foreach(AchievementInfo missionInfo in requestResult.UpdateInfo.AchivementList)
 								{
 									AchievementManager.Instance.UpdateProgress(missionInfo.AchievementID, missionInfo.Count, missionInfo.IsClear);
 								}
@@ -240,7 +241,7 @@ public class NetworkManager : PelbeLor.Library.TMonoSingleton<NetworkManager>
 		{
 			// Non-auth results go through the untyped overload, which applies progress and
 			// deserializes the payload only when the result succeeded.
-			onRequestMessageReceiveSuccessed(result, delegate() {
+			onRequestMessageReceiveSuccessed(result, requestMessagePacket, delegate() {
 				if (MissionManager.Instance != null
 					&& result.UpdateInfo != null)
 				{
@@ -270,7 +271,7 @@ public class NetworkManager : PelbeLor.Library.TMonoSingleton<NetworkManager>
 	/// Success, auth errors, user-ID mismatch and other errors are split here; only the last path
 	/// reports through OnFailed via ShowOnFailedErrorType.
 	/// </summary>
-	void onRequestMessageReceiveSuccessed (ResultPacket result, Action OnSuccessed, Action<RequestErrorType> OnFailed)
+	void onRequestMessageReceiveSuccessed (ResultPacket result, MessagePacket requestMessagePacket, Action OnSuccessed, Action<RequestErrorType> OnFailed)
 	{
 		if (result.ErrorType == RequestErrorType.kSucceed)
 		{
@@ -285,6 +286,7 @@ public class NetworkManager : PelbeLor.Library.TMonoSingleton<NetworkManager>
             result.ErrorType == RequestErrorType.kKeyAuthenticationFailed)
 		{
 			SendReloginRequestMessage(delegate() {
+				m_lastRequestMessagePacket = requestMessagePacket;
 				ResendLastRequest(delegate (ResultPacket requestResult) {
 					if (requestResult.ErrorType == RequestErrorType.kSucceed)
 					{

@@ -86,6 +86,33 @@ public class LoginTests : IDisposable
 	}
 
 	[Fact]
+	public void AfterAServerRestartTheRelogInResendsTheRequestThatFailedAndAppliesItsProgress()
+	{
+		TestHost.BootAndLogin(TestHost.NewSaveFolder());
+		bool fetched = false;
+		BPNetworkManager.Instance.TryGetNewDailyMission(() => fetched = true);
+		Assert.True(EngineHost.RunUntil(() => fetched, 10f));
+		m_server.Stop();
+		m_server = TestHost.StartServer(m_stateFile);
+
+		// A login queued behind the refused request needs no session; the refused one is resent.
+		MissionInfoResult missions = null;
+		UserLoginResultMessage login = null;
+		NetworkManager.Instance.RequestMessage<MissionInfoRequest, MissionInfoResult>(new MissionInfoRequest(), result => missions = result, error => { });
+		NetworkManager.Instance.RequestMessage<UserLoginRequestMessage, UserLoginResultMessage>(new UserLoginRequestMessage { ID = UserManager.Instance.UserProperty.userID, Password = UserManager.Instance.UserProperty.userPW }, result => login = result, error => { });
+		Assert.True(EngineHost.RunUntil(() => missions != null && login != null, 10f));
+		Assert.Equal(4, missions.MissionInfoList.Count);
+
+		// The resent stage enter's progress counts: the first daily mission is to play stages.
+		m_server.Stop();
+		m_server = TestHost.StartServer(m_stateFile);
+		bool entered = false;
+		BPNetworkManager.Instance.SendStageEnter(1, PlayType.Normal, new List<ItemInfo>(), () => entered = true, (type, error) => { });
+		Assert.True(EngineHost.RunUntil(() => entered, 10f));
+		Assert.Equal(1, MissionManager.Instance.MissionItemDataList.Find(x => x.MissionData.ID == 1).CurrentMissionProgress);
+	}
+
+	[Fact]
 	public void RecoveringWithAnAccountsIdAndPasswordLogsThatAccountIn()
 	{
 		TestHost.BootAndLogin(TestHost.NewSaveFolder());
