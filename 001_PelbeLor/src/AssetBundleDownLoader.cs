@@ -80,8 +80,9 @@ public class AssetBundleDownLoader : TMonoSingleton<AssetBundleDownLoader>
             timeout -= Time.deltaTime;
             if (timeout < 0.0f)
             {
-                // On timeout or error the request switches to the other URL and tries again with
-                // no limit; m_maxNumberOfTryOn is not checked here.
+                // On timeout or error the request switches to the other URL and tries again, up
+                // to m_maxNumberOfTryOn tries in all.
+                www.Dispose();
                 retryOtherURLCheckVersion(result);
                 yield break;
             }
@@ -89,6 +90,7 @@ public class AssetBundleDownLoader : TMonoSingleton<AssetBundleDownLoader>
 
         if (!string.IsNullOrEmpty(www.error))
         {
+            www.Dispose();
             retryOtherURLCheckVersion(result);
             yield break;
         }
@@ -97,6 +99,7 @@ public class AssetBundleDownLoader : TMonoSingleton<AssetBundleDownLoader>
         // fetched.
         this.m_serverBundle = www.assetBundle;
         UseAssetBundle = true;
+        m_currentNumberOfTryOn = 0;
         www.Dispose();
 
         this.m_assetBundleManifest = m_serverBundle.LoadAsset<AssetBundleManifest>("AssetBundleManifest");
@@ -135,6 +138,14 @@ public class AssetBundleDownLoader : TMonoSingleton<AssetBundleDownLoader>
     /// <param name="result"></param>
     private void retryOtherURLCheckVersion(Action<bool> result)
     {
+        // After the last try the check gives up and reports no new version.
+        if (++m_currentNumberOfTryOn >= m_maxNumberOfTryOn)
+        {
+            m_currentNumberOfTryOn = 0;
+            result(false);
+            return;
+        }
+
         // Switches between the two URLs: first becomes second, and any other value becomes first.
         m_url = m_url == m_firsturl ? m_secondurl : m_firsturl;
         StartCoroutine(CheckNewVersion(result));
@@ -250,6 +261,7 @@ public class AssetBundleDownLoader : TMonoSingleton<AssetBundleDownLoader>
                 // from the beginning, with no limit on retries.
                 if (!string.IsNullOrEmpty(www.error))
                 {
+                    www.Dispose();
                     yield return null;
                     UnloadAllBundles();
                     yield return StartCoroutine(Download(progress));

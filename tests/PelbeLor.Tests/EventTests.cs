@@ -177,4 +177,16 @@ public class EventTests : IDisposable
 			"Bundles: up to date", "Bundles: 0/0 0%", "Bundles: 0/0 100%", "Bundles: 0/0 100%" }, lines);
 		Assert.Contains("m_textVersion: on \"v1.0.0.2\"", ScreenText());
 	}
+
+	[Fact]
+	public void WithBothBundleServersDownTheVersionCheckGivesUpAfterItsTriesAndReportsNoNewVersion()
+	{
+		BootAndLogin(NewSaveFolder());
+		m_server.Stop();
+		AssetBundleDownLoader loader = AssetBundleDownLoader.Instance;
+		bool? isNewVersion = null;
+		loader.StartCoroutine(loader.CheckNewVersion(x => isNewVersion = x));
+		Assert.True(EngineHost.RunUntil(() => isNewVersion != null, 10f));
+		Assert.False(isNewVersion.Value);
+	}
 }
