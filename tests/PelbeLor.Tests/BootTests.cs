@@ -44,6 +44,20 @@ public class BootTests
 		Assert.False(PlayerPrefs.HasKey("UserID"));
 	}
 
+	[Fact]
+	public void APathLoadedWhileItsAsyncLoadRunsStaysCachedAndLaterAsyncLoadsStillFinish()
+	{
+		Assert.True(bootToLogin(TestHost.NewSaveFolder()));
+		ResourceManager resources = ResourceManager.Instance;
+		resources.LoadAsync("Prefabs/UI/UIWorldMapItem");
+		GameObject item = resources.Load<GameObject>("Prefabs/UI/UIWorldMapItem");
+		resources.LoadAsync("Prefabs/UI/UIGetRewardItem");
+		EngineHost.RunFrames(2);
+
+		Assert.Same(item, resources.Load<GameObject>("Prefabs/UI/UIWorldMapItem"));
+		Assert.True(resources.IsLoaded("Prefabs/UI/UIGetRewardItem"));
+	}
+
 	private class CountingManager : TMonoSingleton<CountingManager>
 	{
 		public int m_initializeCount;

@@ -31,9 +31,10 @@ namespace PelbeLor.Library
             {
                 if(it.Current.Value.isDone)
                 {
-                    // A finished async request moves into the cache under its path hash, and only
-                    // then leaves the async pool.
-                    addPool(it.Current.Key, it.Current.Value.asset);
+                    // A finished async request moves into the cache under its path hash (unless
+                    // Load cached the path meanwhile), and only then leaves the async pool.
+                    if (!m_cachePool.ContainsKey(it.Current.Key))
+                        addPool(it.Current.Key, it.Current.Value.asset);
                     if (removeKeyList == null)
                         removeKeyList = new List<int>();
                     removeKeyList.Add(it.Current.Key);
