@@ -140,7 +140,10 @@ public class ApplicationMain : MonoBehaviour
 			{
 				// Every logo starts out fully transparent, so logos waiting their turn stay hidden
 				// during the earlier fades.
-				m_logos[i].color = new Color(1f, 1f, 1f, 0f);
+				if (m_logos[i] != null)
+				{
+					m_logos[i].color = new Color(1f, 1f, 1f, 0f);
+				}
 			}
 
 			for (int i = 0; i < m_logos.Length; ++i)

@@ -51,6 +51,7 @@ public class EventPopupManager : TMonoSingleton<EventPopupManager>
 		// failure, and then no popups are shown.
 		if (www.error != null)
 		{
+			www.Dispose();
 			yield break;
 		}
 
@@ -59,6 +60,7 @@ public class EventPopupManager : TMonoSingleton<EventPopupManager>
         settings.XmlResolver = null;
         
         EventPopupDataWebStorage = new EventPopupDataWebStorage(new PList(XmlReader.Create(new StringReader(www.text.Trim()), settings)));
+		www.Dispose();
 	}
 
 	public IEnumerator displayNoticePopups()

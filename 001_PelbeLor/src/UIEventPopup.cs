@@ -15,6 +15,7 @@ public class UIEventPopup : UIPopupBase
     private Animator m_animator;
     private Action<EventPopupData> m_setDelayFunc;
     private EventPopupData m_data;
+    private WWW m_www;
     [SerializeField]
     private RawImage m_contentImage;
     [SerializeField]
@@ -51,7 +52,7 @@ public class UIEventPopup : UIPopupBase
         var time = 0f;
 
         // Version 0 is always passed, so the cached bundle for this URL is reused.
-        var www = WWW.LoadFromCacheOrDownload(fullPath, 0);
+        var www = m_www = WWW.LoadFromCacheOrDownload(fullPath, 0);
 
         while (!www.isDone)
         {
@@ -87,7 +88,7 @@ public class UIEventPopup : UIPopupBase
 
         string fullPath = string.Format("{0}{1}/{2}", eData.path2, Application.platform == RuntimePlatform.IPhonePlayer ? "iOS" : "Android", resource);
 
-        var www = WWW.LoadFromCacheOrDownload(fullPath, 0);
+        var www = m_www = WWW.LoadFromCacheOrDownload(fullPath, 0);
 
         while (!www.isDone)
         {
@@ -120,6 +121,12 @@ public class UIEventPopup : UIPopupBase
     {
         StopCoroutine("downloadBanner");
         StopCoroutine("downloadBanner2");
+        // A download stopped here never reaches its own Dispose.
+        if (m_www != null)
+        {
+            m_www.Dispose();
+            m_www = null;
+        }
 
         // A ticked toggle hands the data back so the caller can hold this banner back later.
         if (m_toggle.isOn && m_setDelayFunc != null)

@@ -35,7 +35,7 @@ public class WWWPostJob<T, U> : NetworkJob<T, U> where T : IEncodable, IClientTo
 			yield return null;
 		}
 
-		// A timeout reports failure without aborting the request.
+		// A timeout reports failure; the Dispose below aborts the request.
 		if (isTimeout)
 			onPostFailed("timeout");
 		else
@@ -45,5 +45,7 @@ public class WWWPostJob<T, U> : NetworkJob<T, U> where T : IEncodable, IClientTo
 			else
 				onPostFailed(www.error);
 		}
+
+		www.Dispose();
 	}
 }
