@@ -30,6 +30,8 @@ public class SPASSNSManager : TMonoSingleton<SPASSNSManager>
     private string m_appRequestStr;
 
     private Action m_updateQueryCallback;
+    // Callbacks waiting for FB initialisation to complete.
+    private Action m_initCallBack;
     private string lastResponse;
 
     private Int32 m_responseCount;
@@ -127,14 +129,17 @@ public class SPASSNSManager : TMonoSingleton<SPASSNSManager>
     
     #region CallFBInit
     private void CallFBInit(Action callBack = null) {
-        // Init is asynchronous, but the callback below runs immediately, before it completes.
+        // Init is asynchronous, so the callback is kept until it completes; the completion of an
+        // init already under way runs it too.
+        m_initCallBack += callBack;
         FB.Init(delegate {
+            Action initCallBack = m_initCallBack;
+            m_initCallBack = null;
+            if (initCallBack != null) {
+                initCallBack();
+            }
         }, delegate(bool isGameShown) {
         });
-        
-        if (callBack != null) {
-            callBack();
-        }
     }
     #endregion
 
@@ -148,8 +153,8 @@ public class SPASSNSManager : TMonoSingleton<SPASSNSManager>
     public void Login(Action resultCallBack = null, Action FailCallBack = null) {
         m_startTime = UTC.UtcNow;
         if (!FB.IsInitialized) {
-            // Each retry re-enters Login, which fails the IsInitialized check again until init
-            // finishes or the limit is hit.
+            // The retry re-enters Login once init completes; it fails the IsInitialized check again
+            // only if init did not succeed, until the limit is hit.
             CallFBInit(() => {
                 m_responseCount++;
                 // Past the limit no callback runs, so callers waiting on login get neither success
@@ -239,15 +244,18 @@ public class SPASSNSManager : TMonoSingleton<SPASSNSManager>
             // A null result still counts as success, even though no profile was fetched.
             if (result == null) { if (resultCallBack != null) resultCallBack(); }
             else if (result.Error != null) {
-                // Only OAuth errors, such as a revoked token, log out and fail; any other error
-                // calls neither callback.
-                Dictionary<string, object> errorDict = (Dictionary<string, object>)result.ResultDictionary["error"];
-                string errorType = (string)errorDict["type"];
-                if (errorType.Equals("OAuthException")) {
-                    LogOut(false);
+                // Every error logs out and fails, so no session stays without its profile; only
+                // OAuth errors, such as a revoked token, also delete the client data. A network
+                // error may carry no error data.
+                object errorDict = null;
+                object errorType = null;
+                if (result.ResultDictionary != null && result.ResultDictionary.TryGetValue("error", out errorDict) && errorDict is Dictionary<string, object>)
+                    ((Dictionary<string, object>)errorDict).TryGetValue("type", out errorType);
+                LogOut(false);
+                if ("OAuthException".Equals(errorType)) {
 					ClientDataManager.Instance.DeleteClientData();
-                    if (failCallBack != null) failCallBack();
                 }
+                if (failCallBack != null) failCallBack();
             }
             else {
                 m_myUserId = (string)result.ResultDictionary["id"];
@@ -271,7 +279,7 @@ public class SPASSNSManager : TMonoSingleton<SPASSNSManager>
 
     public void InviteFriend(FacebookDelegate<IAppInviteResult> callback = null ) {
         UIManager.Instance.OnLoadingActive(true);
-        FB.Mobile.AppInvite(new Uri(Application.platform == RuntimePlatform.Android ? m_kAppAndroidLinkUri : m_kAppIosLinkUri), new Uri(m_kInviteAppImageUri), callback);
+        FB.Mobile.AppInvite(new Uri(Application.platform == RuntimePlatform.Android ? m_kAppAndroidLinkUri : m_kAppIosLinkUri), new Uri(m_kInviteAppImageUri), callback ?? delegate { UIManager.Instance.OnLoadingActive(false); });
     }
     #endregion
 
@@ -546,6 +554,7 @@ public class SPASSNSManager : TMonoSingleton<SPASSNSManager>
         WWW www = new WWW(url);
         yield return www;
         callback(www.texture);
+        www.Dispose();
     }
     
     IEnumerator LoadPictureEnumerator(string  url, Action<Texture2D> callback){
@@ -574,7 +583,10 @@ public class SPASSNSManager : TMonoSingleton<SPASSNSManager>
             callback (null);
         }
         else
+        {
             callback(www.texture);
+            www.Dispose();
+        }
     }
     
     void LoadPictureAPI(string url, Action<Texture2D> callback, Action<string> returnImageFunc = null) {

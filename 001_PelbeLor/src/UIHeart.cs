@@ -30,6 +30,8 @@ public class UIHeart : UIPopupBase
     private List<UIHeartData> m_sendHeartFriendDataList;
     private List<UIHeartData> m_requestFriendDataList;
     private List<UIHeartData> m_requestInviteAbleFriendList;
+    // The list the request panel shows: the friends or the invitable friends.
+    private List<UIHeartData> m_currentRequestDataList;
 
     [SerializeField]
     private GameObject m_sendPanel;
@@ -142,6 +144,7 @@ public class UIHeart : UIPopupBase
             {
                 m_requestFriendDataList[i].IsToogleOn = false;
             }
+            m_currentRequestDataList = m_requestFriendDataList;
             m_requestScrollHeartList.SetScrollListData(m_requestFriendDataList);
             m_requestScrollHeartList.UpdateCurrentMoved();
             m_requestScrollHeartList.SetScrollMove(0);
@@ -168,6 +171,7 @@ public class UIHeart : UIPopupBase
                 {
                     m_requestInviteAbleFriendList[i].IsToogleOn = false;
                 }
+                m_currentRequestDataList = m_requestInviteAbleFriendList;
                 m_requestScrollHeartList.SetScrollListData(m_requestInviteAbleFriendList);
                 m_requestScrollHeartList.UpdateCurrentMoved();
                 m_requestScrollHeartList.SetScrollMove(0);
@@ -188,6 +192,7 @@ public class UIHeart : UIPopupBase
             m_requestInviteAbleFriendList.Add(hData);
         }
 
+        m_currentRequestDataList = m_requestInviteAbleFriendList;
         m_requestScrollHeartList.SetScrollListData(m_requestInviteAbleFriendList);
         m_requestScrollHeartList.UpdateCurrentMoved();
         m_requestScrollHeartList.SetScrollMove(0);
@@ -204,7 +209,7 @@ public class UIHeart : UIPopupBase
         UIHeartList currentHeartScrollList;
         if (m_isRequest)
         {
-            currentFriendDataList = m_requestFriendDataList;
+            currentFriendDataList = m_currentRequestDataList;
             currentHeartScrollList = m_requestScrollHeartList;
         }
         else
@@ -250,7 +255,7 @@ public class UIHeart : UIPopupBase
         List<UIHeartData> currentFriendDataList;
         if (m_isRequest)
         {
-            currentFriendDataList = m_requestFriendDataList;
+            currentFriendDataList = m_currentRequestDataList;
         }
         else
         {

@@ -106,6 +106,8 @@ public class UIHeartItem : PooledScrollRectElement<UIHeartData>
         var _fUIDList = new List<string>();
         uList.Add(m_currentData.FriendInfo.PlatformUID);
         _fUIDList.Add(m_currentData.FriendInfo.UID);
+        // The row may be reused for another friend before the reply comes.
+        UIHeartData sentData = m_currentData;
 
         string title = TMonoSingleton<LogicDataManager>.Instance.StringBagStorage.GetString("common.game.title");
         string description = string.Format(TMonoSingleton<LogicDataManager>.Instance.StringBagStorage.GetString("common.facebook.sendheart"), TMonoSingleton<SPASSNSManager>.Instance.MyName);
@@ -113,11 +115,14 @@ public class UIHeartItem : PooledScrollRectElement<UIHeartData>
         {
             TMonoSingleton<BPNetworkManager>.Instance.SendPlatformLife(_fUIDList, () =>
             {
-                m_currentData.IsSendAble = false;
-                m_currentData.IsToogleOn = false;
-                m_heartToggle.isOn = false;
-                m_heartToggle.interactable = false;
-                m_sendDisableButton.SetActive(true);
+                sentData.IsSendAble = false;
+                sentData.IsToogleOn = false;
+                if (m_currentData == sentData)
+                {
+                    m_heartToggle.isOn = false;
+                    m_heartToggle.interactable = false;
+                    m_sendDisableButton.SetActive(true);
+                }
             });
         });
     }

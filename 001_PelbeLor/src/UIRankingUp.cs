@@ -295,8 +295,7 @@ public class UIRankingUp : UIBase
 
 
     /// <summary>
-    /// The friend's UID is read before the null check below, so passing a null fInfo throws before
-    /// that check runs.
+    /// A null fInfo skips the friend's side; the player's side is still set up.
     /// </summary>
     public void SetBeatLevelInfo(int stageNum, FriendInfo fInfo)
     {
@@ -307,7 +306,7 @@ public class UIRankingUp : UIBase
         m_beatDisableShareButton.SetActive(false);
         m_beatShareRewardPanel.SetActive(false);
         m_textLevel.text = string.Format(TMonoSingleton<LogicDataManager>.Instance.StringBagStorage.GetString("common.stage.level.normal"), stageNum);
-        string userName = fInfo.UID;
+        string userName = fInfo == null ? null : fInfo.UID;
 
         if (fInfo != null)
         {
@@ -337,7 +336,7 @@ public class UIRankingUp : UIBase
 
         createCharacter(m_beatLevelMyCharacterPivot, null, false);
         m_textBeatLevelMyName.text = TMonoSingleton<LogicDataManager>.Instance.StringBagStorage.GetString("ui.me");
-        string myName = ClientDataManager.Instance.GetFriendName(fInfo);
+        string myName = fInfo == null ? null : ClientDataManager.Instance.GetFriendName(fInfo);
         try
         {
             m_myProfileRenderer.sprite = Sprite.Create(ClientDataManager.Instance.getMyTexture(),
@@ -504,7 +503,7 @@ public class UIRankingUp : UIBase
 
             
             string message =  m_isCurrentRankinupPanel ? string.Format(TMonoSingleton<LogicDataManager>.Instance.StringBagStorage.GetString("common.facebook.rankinup"), bestScore, currentLevel, m_textFriendName.text) :
-                string.Format(TMonoSingleton<LogicDataManager>.Instance.StringBagStorage.GetString("common.facebook.beatlevel"), currentLevel, m_textBeatLevelMyName.text);
+                string.Format(TMonoSingleton<LogicDataManager>.Instance.StringBagStorage.GetString("common.facebook.beatlevel"), currentLevel, m_textBeatLevelFriendName.text);
 
             // Without a friend to tag, the feed share is dropped quietly.
             FriendInfo fInfo = m_isCurrentRankinupPanel ? m_currentFriendInfo : m_currentBeatLevelFriendInfo;

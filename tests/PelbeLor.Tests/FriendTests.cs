@@ -118,6 +118,31 @@ public class FriendTests : IDisposable
 	}
 
 	[Fact]
+	public void TheInviteTabsTicksSelectAllAndOkAskTheInvitableFriends()
+	{
+		signIn(TestHost.NewSaveFolder());
+		UIHeart heart = (UIHeart)UIManager.Instance.Open(UIType.kHeart);
+		heart.SetInfo(true);
+		heart.OnChangeRequstAllToggle(true);
+		EngineHost.RunSeconds(1f);
+		row(heart, "Hana").OnChangeToggle(true);
+		heart.OnClickOk();
+		heart.OnClickSelectAll();
+		Assert.True(row(heart, "Yuri").HeartToggle.isOn);
+		heart.OnClickOk();
+		Assert.Equal(new[] { request("100000000000005", "reqeustheart"), request("100000000000005,100000000000006", "reqeustheart") }, FB.Posted);
+	}
+
+	[Fact]
+	public void AnInviteWithoutACallbackHidesTheLoadingWhenDone()
+	{
+		TestHost.BootAndLogin(TestHost.NewSaveFolder());
+		SPASSNSManager.Instance.InviteFriend();
+		Assert.Equal("invite https://links.example/ios", FB.Posted.Single());
+		Assert.Null(GameObject.Find("UIRoot/Loading"));
+	}
+
+	[Fact]
 	public void AFriendSentAHeartGetsNoOtherUntilTheDailyRefresh()
 	{
 		signIn(TestHost.NewSaveFolder());
@@ -228,6 +253,21 @@ public class FriendTests : IDisposable
 		ClientDataManager.Instance.ShareLastCheck = BPCore.Data.TimeUtility.ServerBaseUtcNow.AddDays(-1);
 		ClientDataManager.Instance.UpdateShareCount();
 		Assert.Equal(0, ClientDataManager.Instance.ShareCount);
+	}
+
+	[Fact]
+	public void TheBeatLevelPanelSetsUpWithoutAFriendAndItsShareNamesTheBeatenFriend()
+	{
+		signIn(TestHost.NewSaveFolder());
+		UIRankingUp rankingUp = UIManager.Instance.GetUI<UIRankingUp>(UIType.kRankingUp);
+		rankingUp.SetBeatLevelInfo(2, null);
+		Assert.Contains(rankingUp.GetComponentsInChildren<Text>(true), t => t.text == TestHost.Text("ui.me"));
+
+		// Stage 2 below Joon and Sora, but past Ara, whose last stage was 1 as mine; Continue leaves the first rank-up.
+		clear(1, 1500);
+		clear(2, 1500).Close();
+		rankingUp.OnClickShare();
+		Assert.Equal("feed 100000000000002 " + TestHost.Text("common.game.title") + " " + string.Format(TestHost.Text("common.facebook.beatlevel"), 2, "Ara"), FB.Posted.Last());
 	}
 
 	[Fact]
