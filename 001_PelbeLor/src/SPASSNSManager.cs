@@ -244,15 +244,14 @@ public class SPASSNSManager : TMonoSingleton<SPASSNSManager>
             // A null result still counts as success, even though no profile was fetched.
             if (result == null) { if (resultCallBack != null) resultCallBack(); }
             else if (result.Error != null) {
-                // Every error logs out and fails, so no session stays without its profile; only
-                // OAuth errors, such as a revoked token, also delete the client data. A network
-                // error may carry no error data.
+                // Every error fails; only OAuth errors, such as a revoked token, also log out. A
+                // network error may carry no error data.
                 object errorDict = null;
                 object errorType = null;
                 if (result.ResultDictionary != null && result.ResultDictionary.TryGetValue("error", out errorDict) && errorDict is Dictionary<string, object>)
                     ((Dictionary<string, object>)errorDict).TryGetValue("type", out errorType);
-                LogOut(false);
                 if ("OAuthException".Equals(errorType)) {
+                    LogOut(false);
 					ClientDataManager.Instance.DeleteClientData();
                 }
                 if (failCallBack != null) failCallBack();
