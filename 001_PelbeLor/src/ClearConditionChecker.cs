@@ -525,8 +525,7 @@ public class ClearConditionChecker
     }
 
     /// <summary>
-    /// Only the &gt;0 guard applies, so the full count comes off, e.g. 2 left minus 5 gives -3,
-    /// which IsCleared treats as not cleared.
+    /// The count comes off an open goal and stops at zero, e.g. 2 left minus 5 gives 0.
     /// </summary>
     public void AddGeneratedCount(Tile generatorTile, int count)
     {
@@ -539,7 +538,7 @@ public class ClearConditionChecker
         {
             return;
         }
-        m_clearCondition.m_clearConditionDictionary[key] -= count;
+        m_clearCondition.m_clearConditionDictionary[key] = System.Math.Max(0, m_clearCondition.m_clearConditionDictionary[key] - count);
     }
     /// <summary>
     /// Extra goals are updated before the own-key check, so a pin with no direct goal can still
@@ -558,7 +557,7 @@ public class ClearConditionChecker
             return;
         }
 
-        m_clearCondition.m_clearConditionDictionary[key] -= count;
+        m_clearCondition.m_clearConditionDictionary[key] = System.Math.Max(0, m_clearCondition.m_clearConditionDictionary[key] - count);
     }
     public void AddMatchedTile(TileKind kind,TileColorInfo color, int count)
     {
@@ -572,7 +571,7 @@ public class ClearConditionChecker
             return;
         }
 
-        m_clearCondition.m_clearConditionDictionary[key] -= count;
+        m_clearCondition.m_clearConditionDictionary[key] = System.Math.Max(0, m_clearCondition.m_clearConditionDictionary[key] - count);
     }
 
     /// <summary>

@@ -1130,7 +1130,10 @@ public class StageMapManager : TMonoSingleton<StageMapManager>
 			//友達の使用キャラクター情報獲得
 			friendCharInfo = info.CharacterInfos.Find(x=>x.UID == info.CurrentCharacter);
 			if(friendCharInfo == null)
+			{
+				GameObject.Destroy(go);
 				return;
+			}
 
 			m_mapUserCharIconDict.Add(info.LastClearStage, genObj);
 			m_friendMapUserIconList.Add(genObj);
@@ -1180,6 +1183,10 @@ public class StageMapManager : TMonoSingleton<StageMapManager>
 		GameObject uiPrefab = SpriteManager.Instance.GetCharacterPrefab(currentCharacter.m_id);
 		uiPrefab.transform.SetParent(m_myIconTrans.Find("MyIcon/Prefab"), false);
 		uiPrefab.transform.localPosition = Vector3.zero;
+		if(characterData.type == 7 || characterData.type == 8)
+		{
+			uiPrefab.transform.localScale = new Vector3(0.5f, 0.5f, 1.0f);
+		}
 	}
 	
 	/// <summary>

@@ -274,6 +274,10 @@ public class UIEventStage : UIBase
                     var popup = ((UIEventRewardPopup)TMonoSingleton<UIManager>.Instance.Open(UIType.kEventRewardPopup));
                     popup.SetInfoRewardCharacter(clearRewardId);
                 }
+                else
+                {
+                    TMonoSingleton<UIManager>.Instance.TouchEnable();
+                }
 
             }
             else // 스테이지 팝업 대기

@@ -177,6 +177,7 @@ public class UISpecialRewardPopup : UIPopupBase
         // changes its text.
         m_greenButtonRect.sizeDelta = new Vector2(m_buttonNormalSize, m_greenButtonRect.sizeDelta.y);
         m_textRedDescription.gameObject.SetActive(false);
+        m_textYellowDescription.gameObject.SetActive(true);
         m_textYellowButton.gameObject.SetActive(true);
         m_textGreenButton.text = LogicDataManager.Instance.StringBagStorage.GetString("common.ui.ok");
 
@@ -222,8 +223,7 @@ public class UISpecialRewardPopup : UIPopupBase
                 {
                     m_textTitle.text = LogicDataManager.Instance.StringBagStorage.GetString("giftbox_ui_title");
                     m_textDescription.text = LogicDataManager.Instance.StringBagStorage.GetString("giftbox_ui_description_getreward");
-                    // This text is hidden here but never re-shown in SetInfo, so later states
-                    // depend on it being re-enabled elsewhere.
+                    // This text is hidden here; SetInfo shows it again for the other states.
                     m_textYellowDescription.gameObject.SetActive(false);
 
                     m_itemRayoutGo.SetActive(true);

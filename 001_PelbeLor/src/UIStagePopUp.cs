@@ -246,12 +246,11 @@ public class UIStagePopUp : UIPopupBase {
 
 		if( skillData == null )
 		{
-			// m_skillBack is only ever hidden here and never shown again, so its active state
-			// depends on the prefab.
 			m_skillBack.SetActive( false );
 		}
 		else
 		{
+			m_skillBack.SetActive( true );
 			m_skillIcon.sprite = SpriteManager.Instance.GetSkillSprite( skillData.skillIcon );	
 		}
 

@@ -113,6 +113,32 @@ public class EventTests : IDisposable
 	}
 
 	[Fact]
+	public void TheLastEventStagesClearWithoutARewardCharacterGivesTheMapItsTouchBack()
+	{
+		EnterMainScene(false, 8);
+		Assert.Equal("eventstage", banner());
+		Live<UIEventPopup>().OnClickContentImage();
+		EngineHost.RunSeconds(3f);
+		// An event whose last stage gives gold instead of a character.
+		var rewards = gameserver::PelbeLor.GameServer.ServerTables.EventStageRewards;
+		var character = rewards[3];
+		rewards[3] = rewards[1];
+		try
+		{
+			ClientDataManager.Instance.LastClearedEventStage = 2;
+			Live<UIEventStage>().OnStageEnter(2);
+			playToClear();
+		}
+		finally
+		{
+			rewards[3] = character;
+		}
+		Assert.Equal(3, ClientDataManager.Instance.LastClearedEventStage);
+		Assert.Null(Live<UIEventRewardPopup>());
+		Assert.False(UIManager.Instance.IsTouchDisabled());
+	}
+
+	[Fact]
 	public void TheBonusWeekendAndWeeklyRankStagesOpenFromTheirPlacesAndPlay()
 	{
 		EnterMainScene();

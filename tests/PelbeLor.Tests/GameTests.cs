@@ -232,4 +232,35 @@ public class GameTests : IDisposable
 		Assert.True(game.m_clearConditionChecker.IsCleared());
 		Assert.Contains("m_clearSet: on", TestHost.ScreenText());
 	}
+
+	[Fact]
+	public void TheStagePopupShowsTheSkillOfTheCharacterInUseEachTimeItOpens()
+	{
+		TestHost.EnterMainScene();
+		Character withSkill = ClientDataManager.Instance.CurrentCharacter;
+		ClientDataManager.Instance.SetCurrentCharacter(ClientDataManager.Instance.AddNewCharacter(2041, "no-skill"));
+		StageManager.Instance.SetCurrentStageNum(PlayType.kNormal, 1);
+		UIStagePopUp popup = (UIStagePopUp)UIManager.Instance.Open(UIType.kStagePopup);
+		Assert.False(popup.transform.Find("SkillBack").gameObject.activeSelf);
+		popup.OnClickClose();
+		EngineHost.RunSeconds(1f);
+		ClientDataManager.Instance.SetCurrentCharacter(withSkill);
+		UIManager.Instance.Open(UIType.kStagePopup);
+		Assert.True(popup.transform.Find("SkillBack").gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void MorePiecesThanAGoalHasLeftMeetItAtZero()
+	{
+		ClearCondition goals = new ClearCondition();
+		goals.m_clearConditionDictionary.Add(ClearCondition.GetKey((int)TileKind.Ice, (int)TileColorInfo.none), 2);
+		goals.m_clearConditionDictionary.Add(ClearCondition.GetKey((int)TileKind.Honey, (int)TileColorInfo.none), 2);
+		goals.m_clearConditionDictionary.Add(ClearCondition.GetKey((int)TileKind.normal, (int)TileColorInfo.XO), 2);
+		ClearConditionChecker checker = new ClearConditionChecker();
+		checker.Initialize(5, goals);
+		checker.AddGeneratedCount(new Tile(TileKind.Ice, TileColorInfo.none, 0, 0, 0), 5);
+		checker.AddBowlingPinCount(new Tile(TileKind.Honey, TileColorInfo.none, 0, 0, 0), 5);
+		checker.AddMatchedTile(TileKind.normal, TileColorInfo.XO, 5);
+		Assert.True(checker.IsCleared());
+	}
 }

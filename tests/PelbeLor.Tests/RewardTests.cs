@@ -169,6 +169,18 @@ public class RewardTests : IDisposable
 	}
 
 	[Fact]
+	public void TheYellowLineThatTheOpenedPresentBoxHidesShowsAgainInTheNextState()
+	{
+		TestHost.EnterMainScene();
+		data.GiftBoxReward = new RewardResultInfo { Gold = 300 };
+		((UISpecialRewardPopup)UIManager.Instance.Open(UIType.kSpecialRewardPopup)).SetInfo(UISpecialRewardPopup.popupType.kOpenPresentBox);
+		Assert.Contains("m_textYellowDescription: off", TestHost.ScreenText());
+		TestHost.Live<UISpecialRewardPopup>().OnClickClose();
+		TestHost.Live<UIMainState>().OnClickCachChest(false);
+		Assert.Contains("m_textYellowDescription: on \"" + TestHost.Text("jewelbox_ui_description_collectjewel") + "\"", TestHost.ScreenText());
+	}
+
+	[Fact]
 	public void TheSpecialOfferIsDueOnceADayWhileALimitedPackageCanBeBought()
 	{
 		TestHost.BootAndLogin(TestHost.NewSaveFolder());
