@@ -71,19 +71,19 @@ public static class PlayerHost
 	};
 
 	/// <summary>
-	/// The game's folder (001_PelbeLor), found upwards from the given folder.
+	/// The game's folder (Assets, as Unity names it), found upwards from the given folder.
 	/// </summary>
 	public static string FindDataPath(string from)
 	{
 		for (DirectoryInfo dir = new DirectoryInfo(from); dir != null; dir = dir.Parent)
 		{
-			string path = Path.Combine(dir.FullName, "001_PelbeLor");
+			string path = Path.Combine(dir.FullName, "Assets");
 			if (Directory.Exists(path))
 			{
 				return path;
 			}
 		}
-		throw new DirectoryNotFoundException("001_PelbeLor not found above " + from);
+		throw new DirectoryNotFoundException("Assets not found above " + from);
 	}
 
 	/// <summary>

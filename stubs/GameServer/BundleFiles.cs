@@ -1,5 +1,5 @@
 // Stand-in for the game's asset bundle server (not the real one): answers GET /bundles/<path>
-// from the folder 001_PelbeLor/BundleFiles/. A folder there is one bundle, sent as a zip of its
+// from the folder Assets/BundleFiles/. A folder there is one bundle, sent as a zip of its
 // files (the asset bundle stand-in reads such an archive); a file is sent as it is. Also the web
 // host of the event popup list: GET /eventpopup sends eventpopupdata_aos.xml from that folder.
 using System;

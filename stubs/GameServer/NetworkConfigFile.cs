@@ -1,5 +1,5 @@
 // Stand-in for the game's server (not the real server): reads the client's network setting file,
-// 001_PelbeLor/StreamingAssets/NetworkConfig.txt (lines key=value), to learn the URL to listen on.
+// Assets/StreamingAssets/NetworkConfig.txt (lines key=value), to learn the URL to listen on.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -8,11 +8,11 @@ namespace PelbeLor.GameServer
 {
 	public static class NetworkConfigFile
 	{
-		public const string RelativePath = "001_PelbeLor/StreamingAssets/NetworkConfig.txt";
+		public const string RelativePath = "Assets/StreamingAssets/NetworkConfig.txt";
 
 		/// <summary>
 		/// The setting file found by walking up from the working folder, then from the program's
-		/// folder, to the folder that holds 001_PelbeLor; null when there is none.
+		/// folder, to the folder that holds Assets; null when there is none.
 		/// </summary>
 		public static string Find()
 		{

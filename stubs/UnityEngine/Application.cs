@@ -13,7 +13,7 @@ namespace UnityEngine
 
 	public static class Application
 	{
-		internal static string s_dataPath = Path.Combine(Environment.CurrentDirectory, "001_PelbeLor");
+		internal static string s_dataPath = Path.Combine(Environment.CurrentDirectory, "Assets");
 		internal static string s_persistentDataPath = Path.Combine(Path.GetTempPath(), "PelbeLorPersistent");
 
 		public static string dataPath { get { return s_dataPath; } }

@@ -13,7 +13,7 @@ public class StageDataTests
 	{
 		string dir = AppContext.BaseDirectory;
 		while (!File.Exists(Path.Combine(dir, "PelbeLor.csproj"))) dir = Path.GetDirectoryName(dir);
-		return Path.Combine(dir, "001_PelbeLor");
+		return Path.Combine(dir, "Assets");
 	}
 
 	// The editor reads and saves under Application.dataPath, so it works on a copy of the stage files.
