@@ -1,6 +1,7 @@
 /// <summary>
 /// Write and Read for the request and result messages, in the style of the six in
-/// PrecompiledSerializers.cs: exact type only, zero values left off the wire, fields merged on read.
+/// PrecompiledSerializerShareAndStageMessages.cs: exact type only, zero values left off the wire,
+/// fields merged on read.
 /// </summary>
 public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 {
