@@ -22,7 +22,7 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 			ProtoBuf.ProtoWriter.WriteInt32(4, writer);
 			break;
 		default:
-			ProtoBuf.ProtoWriter.ThrowEnumException(writer, (object)value);
+			ProtoBuf.ProtoWriter.ThrowEnumException(writer, value);
 			break;
 		}
 	}
@@ -72,7 +72,7 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 			ProtoBuf.ProtoWriter.WriteInt32(6, writer);
 			break;
 		default:
-			ProtoBuf.ProtoWriter.ThrowEnumException(writer, (object)value);
+			ProtoBuf.ProtoWriter.ThrowEnumException(writer, value);
 			break;
 		}
 	}
@@ -137,7 +137,7 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 			ProtoBuf.ProtoWriter.WriteInt32(200, writer);
 			break;
 		default:
-			ProtoBuf.ProtoWriter.ThrowEnumException(writer, (object)value);
+			ProtoBuf.ProtoWriter.ThrowEnumException(writer, value);
 			break;
 		}
 	}
@@ -187,7 +187,7 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 			ProtoBuf.ProtoWriter.WriteInt32(2, writer);
 			break;
 		default:
-			ProtoBuf.ProtoWriter.ThrowEnumException(writer, (object)value);
+			ProtoBuf.ProtoWriter.ThrowEnumException(writer, value);
 			break;
 		}
 	}
@@ -220,7 +220,7 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 			ProtoBuf.ProtoWriter.WriteInt32(1, writer);
 			break;
 		default:
-			ProtoBuf.ProtoWriter.ThrowEnumException(writer, (object)value);
+			ProtoBuf.ProtoWriter.ThrowEnumException(writer, value);
 			break;
 		}
 	}
@@ -248,7 +248,7 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 			ProtoBuf.ProtoWriter.WriteInt32(1, writer);
 			break;
 		default:
-			ProtoBuf.ProtoWriter.ThrowEnumException(writer, (object)value);
+			ProtoBuf.ProtoWriter.ThrowEnumException(writer, value);
 			break;
 		}
 	}
@@ -274,7 +274,7 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 			ProtoBuf.ProtoWriter.WriteInt32(1, writer);
 			break;
 		default:
-			ProtoBuf.ProtoWriter.ThrowEnumException(writer, (object)value);
+			ProtoBuf.ProtoWriter.ThrowEnumException(writer, value);
 			break;
 		}
 	}
@@ -531,7 +531,7 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 			ProtoBuf.ProtoWriter.WriteInt32(78, writer);
 			break;
 		default:
-			ProtoBuf.ProtoWriter.ThrowEnumException(writer, (object)value);
+			ProtoBuf.ProtoWriter.ThrowEnumException(writer, value);
 			break;
 		}
 	}
@@ -732,7 +732,7 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 			ProtoBuf.ProtoWriter.WriteInt32(8, writer);
 			break;
 		default:
-			ProtoBuf.ProtoWriter.ThrowEnumException(writer, (object)value);
+			ProtoBuf.ProtoWriter.ThrowEnumException(writer, value);
 			break;
 		}
 	}
@@ -889,7 +889,7 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 			ProtoBuf.ProtoWriter.WriteInt32(900002, writer);
 			break;
 		default:
-			ProtoBuf.ProtoWriter.ThrowEnumException(writer, (object)value);
+			ProtoBuf.ProtoWriter.ThrowEnumException(writer, value);
 			break;
 		}
 	}

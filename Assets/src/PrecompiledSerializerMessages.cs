@@ -7,24 +7,24 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 {
 	private static void Write(BPProtocol.AchievementRewardRequest message, ProtoBuf.ProtoWriter writer)
 	{
-		if (((object)message).GetType() != typeof(BPProtocol.AchievementRewardRequest))
+		if (message.GetType() != typeof(BPProtocol.AchievementRewardRequest))
 		{
-			ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(BPProtocol.AchievementRewardRequest), ((object)message).GetType());
+			ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(BPProtocol.AchievementRewardRequest), message.GetType());
 		}
 		int achievementID = message.AchievementID;
 		if (achievementID != 0)
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader(1, (ProtoBuf.WireType)0, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.Variant, writer);
 			ProtoBuf.ProtoWriter.WriteInt32(achievementID, writer);
 		}
 	}
 
 	private static BPProtocol.AchievementRewardRequest Read(BPProtocol.AchievementRewardRequest message, ProtoBuf.ProtoReader reader)
 	{
-		if ((object)message == null)
+		if (message == null)
 		{
 			message = new BPProtocol.AchievementRewardRequest();
-			ProtoBuf.ProtoReader.NoteObject((object)message, reader);
+			ProtoBuf.ProtoReader.NoteObject(message, reader);
 		}
 		int field;
 		while ((field = reader.ReadFieldHeader()) > 0)
@@ -44,23 +44,23 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 
 	private static void Write(BPProtocol.AchievementRewardResult message, ProtoBuf.ProtoWriter writer)
 	{
-		if (((object)message).GetType() != typeof(BPProtocol.AchievementRewardResult))
+		if (message.GetType() != typeof(BPProtocol.AchievementRewardResult))
 		{
-			ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(BPProtocol.AchievementRewardResult), ((object)message).GetType());
+			ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(BPProtocol.AchievementRewardResult), message.GetType());
 		}
 		BPProtocol.AchievementInfo nextAchievement = message.NextAchievement;
 		if (nextAchievement != null)
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader(1, (ProtoBuf.WireType)2, writer);
-			ProtoBuf.SubItemToken nextAchievementToken = ProtoBuf.ProtoWriter.StartSubItem((object)nextAchievement, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.String, writer);
+			ProtoBuf.SubItemToken nextAchievementToken = ProtoBuf.ProtoWriter.StartSubItem(nextAchievement, writer);
 			Write(nextAchievement, writer);
 			ProtoBuf.ProtoWriter.EndSubItem(nextAchievementToken, writer);
 		}
 		BPProtocol.RewardResultInfo rewardResult = message.RewardResult;
 		if (rewardResult != null)
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader(2, (ProtoBuf.WireType)2, writer);
-			ProtoBuf.SubItemToken rewardResultToken = ProtoBuf.ProtoWriter.StartSubItem((object)rewardResult, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(2, ProtoBuf.WireType.String, writer);
+			ProtoBuf.SubItemToken rewardResultToken = ProtoBuf.ProtoWriter.StartSubItem(rewardResult, writer);
 			Write(rewardResult, writer);
 			ProtoBuf.ProtoWriter.EndSubItem(rewardResultToken, writer);
 		}
@@ -68,10 +68,10 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 
 	private static BPProtocol.AchievementRewardResult Read(BPProtocol.AchievementRewardResult message, ProtoBuf.ProtoReader reader)
 	{
-		if ((object)message == null)
+		if (message == null)
 		{
 			message = new BPProtocol.AchievementRewardResult();
-			ProtoBuf.ProtoReader.NoteObject((object)message, reader);
+			ProtoBuf.ProtoReader.NoteObject(message, reader);
 		}
 		int field;
 		while ((field = reader.ReadFieldHeader()) > 0)
@@ -102,24 +102,24 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 
 	private static void Write(BPProtocol.ADRequest message, ProtoBuf.ProtoWriter writer)
 	{
-		if (((object)message).GetType() != typeof(BPProtocol.ADRequest))
+		if (message.GetType() != typeof(BPProtocol.ADRequest))
 		{
-			ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(BPProtocol.ADRequest), ((object)message).GetType());
+			ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(BPProtocol.ADRequest), message.GetType());
 		}
 		BPProtocol.ADType adType = message.adType;
 		if (adType != 0)
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader(1, (ProtoBuf.WireType)0, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.Variant, writer);
 			WriteADType(adType, writer);
 		}
 	}
 
 	private static BPProtocol.ADRequest Read(BPProtocol.ADRequest message, ProtoBuf.ProtoReader reader)
 	{
-		if ((object)message == null)
+		if (message == null)
 		{
 			message = new BPProtocol.ADRequest();
-			ProtoBuf.ProtoReader.NoteObject((object)message, reader);
+			ProtoBuf.ProtoReader.NoteObject(message, reader);
 		}
 		int field;
 		while ((field = reader.ReadFieldHeader()) > 0)
@@ -139,15 +139,15 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 
 	private static void Write(BPProtocol.ADResult message, ProtoBuf.ProtoWriter writer)
 	{
-		if (((object)message).GetType() != typeof(BPProtocol.ADResult))
+		if (message.GetType() != typeof(BPProtocol.ADResult))
 		{
-			ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(BPProtocol.ADResult), ((object)message).GetType());
+			ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(BPProtocol.ADResult), message.GetType());
 		}
 		BPProtocol.RewardResultInfo rewardResult = message.RewardResult;
 		if (rewardResult != null)
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader(1, (ProtoBuf.WireType)2, writer);
-			ProtoBuf.SubItemToken rewardResultToken = ProtoBuf.ProtoWriter.StartSubItem((object)rewardResult, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.String, writer);
+			ProtoBuf.SubItemToken rewardResultToken = ProtoBuf.ProtoWriter.StartSubItem(rewardResult, writer);
 			Write(rewardResult, writer);
 			ProtoBuf.ProtoWriter.EndSubItem(rewardResultToken, writer);
 		}
@@ -155,10 +155,10 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 
 	private static BPProtocol.ADResult Read(BPProtocol.ADResult message, ProtoBuf.ProtoReader reader)
 	{
-		if ((object)message == null)
+		if (message == null)
 		{
 			message = new BPProtocol.ADResult();
-			ProtoBuf.ProtoReader.NoteObject((object)message, reader);
+			ProtoBuf.ProtoReader.NoteObject(message, reader);
 		}
 		int field;
 		while ((field = reader.ReadFieldHeader()) > 0)
@@ -182,24 +182,24 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 
 	private static void Write(BPProtocol.AttendanceRewardRequest message, ProtoBuf.ProtoWriter writer)
 	{
-		if (((object)message).GetType() != typeof(BPProtocol.AttendanceRewardRequest))
+		if (message.GetType() != typeof(BPProtocol.AttendanceRewardRequest))
 		{
-			ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(BPProtocol.AttendanceRewardRequest), ((object)message).GetType());
+			ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(BPProtocol.AttendanceRewardRequest), message.GetType());
 		}
 		int attendanceID = message.AttendanceID;
 		if (attendanceID != 0)
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader(1, (ProtoBuf.WireType)0, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.Variant, writer);
 			ProtoBuf.ProtoWriter.WriteInt32(attendanceID, writer);
 		}
 	}
 
 	private static BPProtocol.AttendanceRewardRequest Read(BPProtocol.AttendanceRewardRequest message, ProtoBuf.ProtoReader reader)
 	{
-		if ((object)message == null)
+		if (message == null)
 		{
 			message = new BPProtocol.AttendanceRewardRequest();
-			ProtoBuf.ProtoReader.NoteObject((object)message, reader);
+			ProtoBuf.ProtoReader.NoteObject(message, reader);
 		}
 		int field;
 		while ((field = reader.ReadFieldHeader()) > 0)
@@ -219,15 +219,15 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 
 	private static void Write(BPProtocol.AttendanceRewardResult message, ProtoBuf.ProtoWriter writer)
 	{
-		if (((object)message).GetType() != typeof(BPProtocol.AttendanceRewardResult))
+		if (message.GetType() != typeof(BPProtocol.AttendanceRewardResult))
 		{
-			ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(BPProtocol.AttendanceRewardResult), ((object)message).GetType());
+			ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(BPProtocol.AttendanceRewardResult), message.GetType());
 		}
 		BPProtocol.RewardResultInfo rewardResult = message.RewardResult;
 		if (rewardResult != null)
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader(1, (ProtoBuf.WireType)2, writer);
-			ProtoBuf.SubItemToken rewardResultToken = ProtoBuf.ProtoWriter.StartSubItem((object)rewardResult, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.String, writer);
+			ProtoBuf.SubItemToken rewardResultToken = ProtoBuf.ProtoWriter.StartSubItem(rewardResult, writer);
 			Write(rewardResult, writer);
 			ProtoBuf.ProtoWriter.EndSubItem(rewardResultToken, writer);
 		}
@@ -235,10 +235,10 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 
 	private static BPProtocol.AttendanceRewardResult Read(BPProtocol.AttendanceRewardResult message, ProtoBuf.ProtoReader reader)
 	{
-		if ((object)message == null)
+		if (message == null)
 		{
 			message = new BPProtocol.AttendanceRewardResult();
-			ProtoBuf.ProtoReader.NoteObject((object)message, reader);
+			ProtoBuf.ProtoReader.NoteObject(message, reader);
 		}
 		int field;
 		while ((field = reader.ReadFieldHeader()) > 0)
@@ -262,48 +262,48 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 
 	private static void Write(BPProtocol.CharacterGachaBuyRequest message, ProtoBuf.ProtoWriter writer)
 	{
-		if (((object)message).GetType() != typeof(BPProtocol.CharacterGachaBuyRequest))
+		if (message.GetType() != typeof(BPProtocol.CharacterGachaBuyRequest))
 		{
-			ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(BPProtocol.CharacterGachaBuyRequest), ((object)message).GetType());
+			ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(BPProtocol.CharacterGachaBuyRequest), message.GetType());
 		}
 		BPProtocol.CharacterGachaType gachaType = message.GachaType;
 		if (gachaType != 0)
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader(1, (ProtoBuf.WireType)0, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.Variant, writer);
 			ProtoBuf.ProtoWriter.WriteInt32((int)gachaType, writer);
 		}
 		int stockId = message.StockId;
 		if (stockId != 0)
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader(2, (ProtoBuf.WireType)0, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(2, ProtoBuf.WireType.Variant, writer);
 			ProtoBuf.ProtoWriter.WriteInt32(stockId, writer);
 		}
 		bool isCoupon = message.IsCoupon;
 		if (isCoupon)
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader(3, (ProtoBuf.WireType)0, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(3, ProtoBuf.WireType.Variant, writer);
 			ProtoBuf.ProtoWriter.WriteBoolean(isCoupon, writer);
 		}
 		bool isDiscount = message.isDiscount;
 		if (isDiscount)
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader(4, (ProtoBuf.WireType)0, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(4, ProtoBuf.WireType.Variant, writer);
 			ProtoBuf.ProtoWriter.WriteBoolean(isDiscount, writer);
 		}
 		bool isAD = message.IsAD;
 		if (isAD)
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader(5, (ProtoBuf.WireType)0, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(5, ProtoBuf.WireType.Variant, writer);
 			ProtoBuf.ProtoWriter.WriteBoolean(isAD, writer);
 		}
 	}
 
 	private static BPProtocol.CharacterGachaBuyRequest Read(BPProtocol.CharacterGachaBuyRequest message, ProtoBuf.ProtoReader reader)
 	{
-		if ((object)message == null)
+		if (message == null)
 		{
 			message = new BPProtocol.CharacterGachaBuyRequest();
-			ProtoBuf.ProtoReader.NoteObject((object)message, reader);
+			ProtoBuf.ProtoReader.NoteObject(message, reader);
 		}
 		int field;
 		while ((field = reader.ReadFieldHeader()) > 0)
@@ -335,15 +335,15 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 
 	private static void Write(BPProtocol.CharacterGachaBuyResult message, ProtoBuf.ProtoWriter writer)
 	{
-		if (((object)message).GetType() != typeof(BPProtocol.CharacterGachaBuyResult))
+		if (message.GetType() != typeof(BPProtocol.CharacterGachaBuyResult))
 		{
-			ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(BPProtocol.CharacterGachaBuyResult), ((object)message).GetType());
+			ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(BPProtocol.CharacterGachaBuyResult), message.GetType());
 		}
 		BPProtocol.CharacterInfo resultValue = message.result;
 		if (resultValue != null)
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader(1, (ProtoBuf.WireType)2, writer);
-			ProtoBuf.SubItemToken resultValueToken = ProtoBuf.ProtoWriter.StartSubItem((object)resultValue, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.String, writer);
+			ProtoBuf.SubItemToken resultValueToken = ProtoBuf.ProtoWriter.StartSubItem(resultValue, writer);
 			Write(resultValue, writer);
 			ProtoBuf.ProtoWriter.EndSubItem(resultValueToken, writer);
 		}
@@ -351,10 +351,10 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 
 	private static BPProtocol.CharacterGachaBuyResult Read(BPProtocol.CharacterGachaBuyResult message, ProtoBuf.ProtoReader reader)
 	{
-		if ((object)message == null)
+		if (message == null)
 		{
 			message = new BPProtocol.CharacterGachaBuyResult();
-			ProtoBuf.ProtoReader.NoteObject((object)message, reader);
+			ProtoBuf.ProtoReader.NoteObject(message, reader);
 		}
 		int field;
 		while ((field = reader.ReadFieldHeader()) > 0)
@@ -378,24 +378,24 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 
 	private static void Write(BPProtocol.CharacterChangeRequest message, ProtoBuf.ProtoWriter writer)
 	{
-		if (((object)message).GetType() != typeof(BPProtocol.CharacterChangeRequest))
+		if (message.GetType() != typeof(BPProtocol.CharacterChangeRequest))
 		{
-			ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(BPProtocol.CharacterChangeRequest), ((object)message).GetType());
+			ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(BPProtocol.CharacterChangeRequest), message.GetType());
 		}
 		string uid = message.UID;
 		if (uid != null)
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader(1, (ProtoBuf.WireType)2, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.String, writer);
 			ProtoBuf.ProtoWriter.WriteString(uid, writer);
 		}
 	}
 
 	private static BPProtocol.CharacterChangeRequest Read(BPProtocol.CharacterChangeRequest message, ProtoBuf.ProtoReader reader)
 	{
-		if ((object)message == null)
+		if (message == null)
 		{
 			message = new BPProtocol.CharacterChangeRequest();
-			ProtoBuf.ProtoReader.NoteObject((object)message, reader);
+			ProtoBuf.ProtoReader.NoteObject(message, reader);
 		}
 		int field;
 		while ((field = reader.ReadFieldHeader()) > 0)
@@ -415,18 +415,18 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 
 	private static void Write(BPProtocol.CharacterChangeResult message, ProtoBuf.ProtoWriter writer)
 	{
-		if (((object)message).GetType() != typeof(BPProtocol.CharacterChangeResult))
+		if (message.GetType() != typeof(BPProtocol.CharacterChangeResult))
 		{
-			ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(BPProtocol.CharacterChangeResult), ((object)message).GetType());
+			ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(BPProtocol.CharacterChangeResult), message.GetType());
 		}
 	}
 
 	private static BPProtocol.CharacterChangeResult Read(BPProtocol.CharacterChangeResult message, ProtoBuf.ProtoReader reader)
 	{
-		if ((object)message == null)
+		if (message == null)
 		{
 			message = new BPProtocol.CharacterChangeResult();
-			ProtoBuf.ProtoReader.NoteObject((object)message, reader);
+			ProtoBuf.ProtoReader.NoteObject(message, reader);
 		}
 		int field;
 		while ((field = reader.ReadFieldHeader()) > 0)
@@ -438,20 +438,20 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 
 	private static void Write(BPProtocol.CharacterCombineRequest message, ProtoBuf.ProtoWriter writer)
 	{
-		if (((object)message).GetType() != typeof(BPProtocol.CharacterCombineRequest))
+		if (message.GetType() != typeof(BPProtocol.CharacterCombineRequest))
 		{
-			ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(BPProtocol.CharacterCombineRequest), ((object)message).GetType());
+			ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(BPProtocol.CharacterCombineRequest), message.GetType());
 		}
 		BPProtocol.CharacterCombineType combineType = message.CombineType;
 		if (combineType != 0)
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader(1, (ProtoBuf.WireType)0, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.Variant, writer);
 			ProtoBuf.ProtoWriter.WriteInt32((int)combineType, writer);
 		}
 		int stockId = message.StockId;
 		if (stockId != 0)
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader(2, (ProtoBuf.WireType)0, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(2, ProtoBuf.WireType.Variant, writer);
 			ProtoBuf.ProtoWriter.WriteInt32(stockId, writer);
 		}
 		System.Collections.Generic.List<string> materialCharacters = message.MaterialCharacters;
@@ -459,7 +459,7 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 		{
 			foreach (string item in materialCharacters)
 			{
-				ProtoBuf.ProtoWriter.WriteFieldHeader(3, (ProtoBuf.WireType)2, writer);
+				ProtoBuf.ProtoWriter.WriteFieldHeader(3, ProtoBuf.WireType.String, writer);
 				ProtoBuf.ProtoWriter.WriteString(item, writer);
 			}
 		}
@@ -467,10 +467,10 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 
 	private static BPProtocol.CharacterCombineRequest Read(BPProtocol.CharacterCombineRequest message, ProtoBuf.ProtoReader reader)
 	{
-		if ((object)message == null)
+		if (message == null)
 		{
 			message = new BPProtocol.CharacterCombineRequest();
-			ProtoBuf.ProtoReader.NoteObject((object)message, reader);
+			ProtoBuf.ProtoReader.NoteObject(message, reader);
 		}
 		int field;
 		while ((field = reader.ReadFieldHeader()) > 0)
@@ -508,15 +508,15 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 
 	private static void Write(BPProtocol.CharacterCombineResult message, ProtoBuf.ProtoWriter writer)
 	{
-		if (((object)message).GetType() != typeof(BPProtocol.CharacterCombineResult))
+		if (message.GetType() != typeof(BPProtocol.CharacterCombineResult))
 		{
-			ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(BPProtocol.CharacterCombineResult), ((object)message).GetType());
+			ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(BPProtocol.CharacterCombineResult), message.GetType());
 		}
 		BPProtocol.CharacterInfo resultValue = message.result;
 		if (resultValue != null)
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader(1, (ProtoBuf.WireType)2, writer);
-			ProtoBuf.SubItemToken resultValueToken = ProtoBuf.ProtoWriter.StartSubItem((object)resultValue, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.String, writer);
+			ProtoBuf.SubItemToken resultValueToken = ProtoBuf.ProtoWriter.StartSubItem(resultValue, writer);
 			Write(resultValue, writer);
 			ProtoBuf.ProtoWriter.EndSubItem(resultValueToken, writer);
 		}
@@ -524,10 +524,10 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 
 	private static BPProtocol.CharacterCombineResult Read(BPProtocol.CharacterCombineResult message, ProtoBuf.ProtoReader reader)
 	{
-		if ((object)message == null)
+		if (message == null)
 		{
 			message = new BPProtocol.CharacterCombineResult();
-			ProtoBuf.ProtoReader.NoteObject((object)message, reader);
+			ProtoBuf.ProtoReader.NoteObject(message, reader);
 		}
 		int field;
 		while ((field = reader.ReadFieldHeader()) > 0)
@@ -551,30 +551,30 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 
 	private static void Write(BPProtocol.DailyRewardClaimRequest message, ProtoBuf.ProtoWriter writer)
 	{
-		if (((object)message).GetType() != typeof(BPProtocol.DailyRewardClaimRequest))
+		if (message.GetType() != typeof(BPProtocol.DailyRewardClaimRequest))
 		{
-			ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(BPProtocol.DailyRewardClaimRequest), ((object)message).GetType());
+			ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(BPProtocol.DailyRewardClaimRequest), message.GetType());
 		}
 		bool isCash = message.isCash;
 		if (isCash)
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader(1, (ProtoBuf.WireType)0, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.Variant, writer);
 			ProtoBuf.ProtoWriter.WriteBoolean(isCash, writer);
 		}
 		bool isAD = message.isAD;
 		if (isAD)
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader(2, (ProtoBuf.WireType)0, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(2, ProtoBuf.WireType.Variant, writer);
 			ProtoBuf.ProtoWriter.WriteBoolean(isAD, writer);
 		}
 	}
 
 	private static BPProtocol.DailyRewardClaimRequest Read(BPProtocol.DailyRewardClaimRequest message, ProtoBuf.ProtoReader reader)
 	{
-		if ((object)message == null)
+		if (message == null)
 		{
 			message = new BPProtocol.DailyRewardClaimRequest();
-			ProtoBuf.ProtoReader.NoteObject((object)message, reader);
+			ProtoBuf.ProtoReader.NoteObject(message, reader);
 		}
 		int field;
 		while ((field = reader.ReadFieldHeader()) > 0)
@@ -597,23 +597,23 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 
 	private static void Write(BPProtocol.DailyRewardClaimResult message, ProtoBuf.ProtoWriter writer)
 	{
-		if (((object)message).GetType() != typeof(BPProtocol.DailyRewardClaimResult))
+		if (message.GetType() != typeof(BPProtocol.DailyRewardClaimResult))
 		{
-			ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(BPProtocol.DailyRewardClaimResult), ((object)message).GetType());
+			ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(BPProtocol.DailyRewardClaimResult), message.GetType());
 		}
 		BPProtocol.RewardInfo resultRewardInfo = message.ResultRewardInfo;
 		if (resultRewardInfo != null)
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader(1, (ProtoBuf.WireType)2, writer);
-			ProtoBuf.SubItemToken resultRewardInfoToken = ProtoBuf.ProtoWriter.StartSubItem((object)resultRewardInfo, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.String, writer);
+			ProtoBuf.SubItemToken resultRewardInfoToken = ProtoBuf.ProtoWriter.StartSubItem(resultRewardInfo, writer);
 			Write(resultRewardInfo, writer);
 			ProtoBuf.ProtoWriter.EndSubItem(resultRewardInfoToken, writer);
 		}
 		BPProtocol.RewardResultInfo rewardResult = message.RewardResult;
 		if (rewardResult != null)
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader(2, (ProtoBuf.WireType)2, writer);
-			ProtoBuf.SubItemToken rewardResultToken = ProtoBuf.ProtoWriter.StartSubItem((object)rewardResult, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(2, ProtoBuf.WireType.String, writer);
+			ProtoBuf.SubItemToken rewardResultToken = ProtoBuf.ProtoWriter.StartSubItem(rewardResult, writer);
 			Write(rewardResult, writer);
 			ProtoBuf.ProtoWriter.EndSubItem(rewardResultToken, writer);
 		}
@@ -621,10 +621,10 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 
 	private static BPProtocol.DailyRewardClaimResult Read(BPProtocol.DailyRewardClaimResult message, ProtoBuf.ProtoReader reader)
 	{
-		if ((object)message == null)
+		if (message == null)
 		{
 			message = new BPProtocol.DailyRewardClaimResult();
-			ProtoBuf.ProtoReader.NoteObject((object)message, reader);
+			ProtoBuf.ProtoReader.NoteObject(message, reader);
 		}
 		int field;
 		while ((field = reader.ReadFieldHeader()) > 0)
@@ -655,18 +655,18 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 
 	private static void Write(BPProtocol.DailyRewardRefreshRequest message, ProtoBuf.ProtoWriter writer)
 	{
-		if (((object)message).GetType() != typeof(BPProtocol.DailyRewardRefreshRequest))
+		if (message.GetType() != typeof(BPProtocol.DailyRewardRefreshRequest))
 		{
-			ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(BPProtocol.DailyRewardRefreshRequest), ((object)message).GetType());
+			ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(BPProtocol.DailyRewardRefreshRequest), message.GetType());
 		}
 	}
 
 	private static BPProtocol.DailyRewardRefreshRequest Read(BPProtocol.DailyRewardRefreshRequest message, ProtoBuf.ProtoReader reader)
 	{
-		if ((object)message == null)
+		if (message == null)
 		{
 			message = new BPProtocol.DailyRewardRefreshRequest();
-			ProtoBuf.ProtoReader.NoteObject((object)message, reader);
+			ProtoBuf.ProtoReader.NoteObject(message, reader);
 		}
 		int field;
 		while ((field = reader.ReadFieldHeader()) > 0)
@@ -678,17 +678,17 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 
 	private static void Write(BPProtocol.DailyRewardRefreshResult message, ProtoBuf.ProtoWriter writer)
 	{
-		if (((object)message).GetType() != typeof(BPProtocol.DailyRewardRefreshResult))
+		if (message.GetType() != typeof(BPProtocol.DailyRewardRefreshResult))
 		{
-			ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(BPProtocol.DailyRewardRefreshResult), ((object)message).GetType());
+			ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(BPProtocol.DailyRewardRefreshResult), message.GetType());
 		}
 		System.Collections.Generic.List<BPProtocol.RewardInfo> roulletteList = message.RoulletteList;
 		if (roulletteList != null)
 		{
 			foreach (BPProtocol.RewardInfo item in roulletteList)
 			{
-				ProtoBuf.ProtoWriter.WriteFieldHeader(1, (ProtoBuf.WireType)2, writer);
-				ProtoBuf.SubItemToken itemToken = ProtoBuf.ProtoWriter.StartSubItem((object)item, writer);
+				ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.String, writer);
+				ProtoBuf.SubItemToken itemToken = ProtoBuf.ProtoWriter.StartSubItem(item, writer);
 				Write(item, writer);
 				ProtoBuf.ProtoWriter.EndSubItem(itemToken, writer);
 			}
@@ -696,17 +696,17 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 		System.DateTime expireTime = message.ExpireTime;
 		if (expireTime != default(System.DateTime))
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader(2, (ProtoBuf.WireType)2, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(2, ProtoBuf.WireType.String, writer);
 			ProtoBuf.BclHelpers.WriteDateTimeWithKind(expireTime, writer);
 		}
 	}
 
 	private static BPProtocol.DailyRewardRefreshResult Read(BPProtocol.DailyRewardRefreshResult message, ProtoBuf.ProtoReader reader)
 	{
-		if ((object)message == null)
+		if (message == null)
 		{
 			message = new BPProtocol.DailyRewardRefreshResult();
-			ProtoBuf.ProtoReader.NoteObject((object)message, reader);
+			ProtoBuf.ProtoReader.NoteObject(message, reader);
 		}
 		int field;
 		while ((field = reader.ReadFieldHeader()) > 0)
@@ -743,24 +743,24 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 
 	private static void Write(BPProtocol.DecoBuyRequest message, ProtoBuf.ProtoWriter writer)
 	{
-		if (((object)message).GetType() != typeof(BPProtocol.DecoBuyRequest))
+		if (message.GetType() != typeof(BPProtocol.DecoBuyRequest))
 		{
-			ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(BPProtocol.DecoBuyRequest), ((object)message).GetType());
+			ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(BPProtocol.DecoBuyRequest), message.GetType());
 		}
 		int decoID = message.DecoID;
 		if (decoID != 0)
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader(1, (ProtoBuf.WireType)0, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.Variant, writer);
 			ProtoBuf.ProtoWriter.WriteInt32(decoID, writer);
 		}
 	}
 
 	private static BPProtocol.DecoBuyRequest Read(BPProtocol.DecoBuyRequest message, ProtoBuf.ProtoReader reader)
 	{
-		if ((object)message == null)
+		if (message == null)
 		{
 			message = new BPProtocol.DecoBuyRequest();
-			ProtoBuf.ProtoReader.NoteObject((object)message, reader);
+			ProtoBuf.ProtoReader.NoteObject(message, reader);
 		}
 		int field;
 		while ((field = reader.ReadFieldHeader()) > 0)
@@ -780,18 +780,18 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 
 	private static void Write(BPProtocol.DecoBuyResult message, ProtoBuf.ProtoWriter writer)
 	{
-		if (((object)message).GetType() != typeof(BPProtocol.DecoBuyResult))
+		if (message.GetType() != typeof(BPProtocol.DecoBuyResult))
 		{
-			ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(BPProtocol.DecoBuyResult), ((object)message).GetType());
+			ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(BPProtocol.DecoBuyResult), message.GetType());
 		}
 	}
 
 	private static BPProtocol.DecoBuyResult Read(BPProtocol.DecoBuyResult message, ProtoBuf.ProtoReader reader)
 	{
-		if ((object)message == null)
+		if (message == null)
 		{
 			message = new BPProtocol.DecoBuyResult();
-			ProtoBuf.ProtoReader.NoteObject((object)message, reader);
+			ProtoBuf.ProtoReader.NoteObject(message, reader);
 		}
 		int field;
 		while ((field = reader.ReadFieldHeader()) > 0)
@@ -803,17 +803,17 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 
 	private static void Write(BPProtocol.DecoEquipRequest message, ProtoBuf.ProtoWriter writer)
 	{
-		if (((object)message).GetType() != typeof(BPProtocol.DecoEquipRequest))
+		if (message.GetType() != typeof(BPProtocol.DecoEquipRequest))
 		{
-			ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(BPProtocol.DecoEquipRequest), ((object)message).GetType());
+			ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(BPProtocol.DecoEquipRequest), message.GetType());
 		}
 		System.Collections.Generic.List<BPProtocol.DecoInfo> decoList = message.decoList;
 		if (decoList != null)
 		{
 			foreach (BPProtocol.DecoInfo item in decoList)
 			{
-				ProtoBuf.ProtoWriter.WriteFieldHeader(1, (ProtoBuf.WireType)2, writer);
-				ProtoBuf.SubItemToken itemToken = ProtoBuf.ProtoWriter.StartSubItem((object)item, writer);
+				ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.String, writer);
+				ProtoBuf.SubItemToken itemToken = ProtoBuf.ProtoWriter.StartSubItem(item, writer);
 				Write(item, writer);
 				ProtoBuf.ProtoWriter.EndSubItem(itemToken, writer);
 			}
@@ -822,10 +822,10 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 
 	private static BPProtocol.DecoEquipRequest Read(BPProtocol.DecoEquipRequest message, ProtoBuf.ProtoReader reader)
 	{
-		if ((object)message == null)
+		if (message == null)
 		{
 			message = new BPProtocol.DecoEquipRequest();
-			ProtoBuf.ProtoReader.NoteObject((object)message, reader);
+			ProtoBuf.ProtoReader.NoteObject(message, reader);
 		}
 		int field;
 		while ((field = reader.ReadFieldHeader()) > 0)
@@ -859,18 +859,18 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 
 	private static void Write(BPProtocol.DecoEquipResult message, ProtoBuf.ProtoWriter writer)
 	{
-		if (((object)message).GetType() != typeof(BPProtocol.DecoEquipResult))
+		if (message.GetType() != typeof(BPProtocol.DecoEquipResult))
 		{
-			ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(BPProtocol.DecoEquipResult), ((object)message).GetType());
+			ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(BPProtocol.DecoEquipResult), message.GetType());
 		}
 	}
 
 	private static BPProtocol.DecoEquipResult Read(BPProtocol.DecoEquipResult message, ProtoBuf.ProtoReader reader)
 	{
-		if ((object)message == null)
+		if (message == null)
 		{
 			message = new BPProtocol.DecoEquipResult();
-			ProtoBuf.ProtoReader.NoteObject((object)message, reader);
+			ProtoBuf.ProtoReader.NoteObject(message, reader);
 		}
 		int field;
 		while ((field = reader.ReadFieldHeader()) > 0)
@@ -882,18 +882,18 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 
 	private static void Write(BPProtocol.IAPValidationRequest message, ProtoBuf.ProtoWriter writer)
 	{
-		if (((object)message).GetType() != typeof(BPProtocol.IAPValidationRequest))
+		if (message.GetType() != typeof(BPProtocol.IAPValidationRequest))
 		{
-			ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(BPProtocol.IAPValidationRequest), ((object)message).GetType());
+			ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(BPProtocol.IAPValidationRequest), message.GetType());
 		}
 	}
 
 	private static BPProtocol.IAPValidationRequest Read(BPProtocol.IAPValidationRequest message, ProtoBuf.ProtoReader reader)
 	{
-		if ((object)message == null)
+		if (message == null)
 		{
 			message = new BPProtocol.IAPValidationRequest();
-			ProtoBuf.ProtoReader.NoteObject((object)message, reader);
+			ProtoBuf.ProtoReader.NoteObject(message, reader);
 		}
 		int field;
 		while ((field = reader.ReadFieldHeader()) > 0)
@@ -905,18 +905,18 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 
 	private static void Write(BPProtocol.IAPValidationResult message, ProtoBuf.ProtoWriter writer)
 	{
-		if (((object)message).GetType() != typeof(BPProtocol.IAPValidationResult))
+		if (message.GetType() != typeof(BPProtocol.IAPValidationResult))
 		{
-			ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(BPProtocol.IAPValidationResult), ((object)message).GetType());
+			ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(BPProtocol.IAPValidationResult), message.GetType());
 		}
 	}
 
 	private static BPProtocol.IAPValidationResult Read(BPProtocol.IAPValidationResult message, ProtoBuf.ProtoReader reader)
 	{
-		if ((object)message == null)
+		if (message == null)
 		{
 			message = new BPProtocol.IAPValidationResult();
-			ProtoBuf.ProtoReader.NoteObject((object)message, reader);
+			ProtoBuf.ProtoReader.NoteObject(message, reader);
 		}
 		int field;
 		while ((field = reader.ReadFieldHeader()) > 0)
@@ -928,18 +928,18 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 
 	private static void Write(BPProtocol.MissionInfoRequest message, ProtoBuf.ProtoWriter writer)
 	{
-		if (((object)message).GetType() != typeof(BPProtocol.MissionInfoRequest))
+		if (message.GetType() != typeof(BPProtocol.MissionInfoRequest))
 		{
-			ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(BPProtocol.MissionInfoRequest), ((object)message).GetType());
+			ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(BPProtocol.MissionInfoRequest), message.GetType());
 		}
 	}
 
 	private static BPProtocol.MissionInfoRequest Read(BPProtocol.MissionInfoRequest message, ProtoBuf.ProtoReader reader)
 	{
-		if ((object)message == null)
+		if (message == null)
 		{
 			message = new BPProtocol.MissionInfoRequest();
-			ProtoBuf.ProtoReader.NoteObject((object)message, reader);
+			ProtoBuf.ProtoReader.NoteObject(message, reader);
 		}
 		int field;
 		while ((field = reader.ReadFieldHeader()) > 0)
@@ -951,17 +951,17 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 
 	private static void Write(BPProtocol.MissionInfoResult message, ProtoBuf.ProtoWriter writer)
 	{
-		if (((object)message).GetType() != typeof(BPProtocol.MissionInfoResult))
+		if (message.GetType() != typeof(BPProtocol.MissionInfoResult))
 		{
-			ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(BPProtocol.MissionInfoResult), ((object)message).GetType());
+			ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(BPProtocol.MissionInfoResult), message.GetType());
 		}
 		System.Collections.Generic.List<BPProtocol.MissionInfo> missionInfoList = message.MissionInfoList;
 		if (missionInfoList != null)
 		{
 			foreach (BPProtocol.MissionInfo item in missionInfoList)
 			{
-				ProtoBuf.ProtoWriter.WriteFieldHeader(1, (ProtoBuf.WireType)2, writer);
-				ProtoBuf.SubItemToken itemToken = ProtoBuf.ProtoWriter.StartSubItem((object)item, writer);
+				ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.String, writer);
+				ProtoBuf.SubItemToken itemToken = ProtoBuf.ProtoWriter.StartSubItem(item, writer);
 				Write(item, writer);
 				ProtoBuf.ProtoWriter.EndSubItem(itemToken, writer);
 			}
@@ -969,17 +969,17 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 		System.DateTime missionExpireTime = message.MissionExpireTime;
 		if (missionExpireTime != default(System.DateTime))
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader(2, (ProtoBuf.WireType)2, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(2, ProtoBuf.WireType.String, writer);
 			ProtoBuf.BclHelpers.WriteDateTimeWithKind(missionExpireTime, writer);
 		}
 	}
 
 	private static BPProtocol.MissionInfoResult Read(BPProtocol.MissionInfoResult message, ProtoBuf.ProtoReader reader)
 	{
-		if ((object)message == null)
+		if (message == null)
 		{
 			message = new BPProtocol.MissionInfoResult();
-			ProtoBuf.ProtoReader.NoteObject((object)message, reader);
+			ProtoBuf.ProtoReader.NoteObject(message, reader);
 		}
 		int field;
 		while ((field = reader.ReadFieldHeader()) > 0)
@@ -1016,24 +1016,24 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 
 	private static void Write(BPProtocol.MissionRewardRequest message, ProtoBuf.ProtoWriter writer)
 	{
-		if (((object)message).GetType() != typeof(BPProtocol.MissionRewardRequest))
+		if (message.GetType() != typeof(BPProtocol.MissionRewardRequest))
 		{
-			ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(BPProtocol.MissionRewardRequest), ((object)message).GetType());
+			ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(BPProtocol.MissionRewardRequest), message.GetType());
 		}
 		int missionID = message.MissionID;
 		if (missionID != 0)
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader(1, (ProtoBuf.WireType)0, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.Variant, writer);
 			ProtoBuf.ProtoWriter.WriteInt32(missionID, writer);
 		}
 	}
 
 	private static BPProtocol.MissionRewardRequest Read(BPProtocol.MissionRewardRequest message, ProtoBuf.ProtoReader reader)
 	{
-		if ((object)message == null)
+		if (message == null)
 		{
 			message = new BPProtocol.MissionRewardRequest();
-			ProtoBuf.ProtoReader.NoteObject((object)message, reader);
+			ProtoBuf.ProtoReader.NoteObject(message, reader);
 		}
 		int field;
 		while ((field = reader.ReadFieldHeader()) > 0)
@@ -1053,15 +1053,15 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 
 	private static void Write(BPProtocol.MissionRewardResult message, ProtoBuf.ProtoWriter writer)
 	{
-		if (((object)message).GetType() != typeof(BPProtocol.MissionRewardResult))
+		if (message.GetType() != typeof(BPProtocol.MissionRewardResult))
 		{
-			ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(BPProtocol.MissionRewardResult), ((object)message).GetType());
+			ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(BPProtocol.MissionRewardResult), message.GetType());
 		}
 		BPProtocol.RewardResultInfo rewardResult = message.RewardResult;
 		if (rewardResult != null)
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader(1, (ProtoBuf.WireType)2, writer);
-			ProtoBuf.SubItemToken rewardResultToken = ProtoBuf.ProtoWriter.StartSubItem((object)rewardResult, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.String, writer);
+			ProtoBuf.SubItemToken rewardResultToken = ProtoBuf.ProtoWriter.StartSubItem(rewardResult, writer);
 			Write(rewardResult, writer);
 			ProtoBuf.ProtoWriter.EndSubItem(rewardResultToken, writer);
 		}
@@ -1069,10 +1069,10 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 
 	private static BPProtocol.MissionRewardResult Read(BPProtocol.MissionRewardResult message, ProtoBuf.ProtoReader reader)
 	{
-		if ((object)message == null)
+		if (message == null)
 		{
 			message = new BPProtocol.MissionRewardResult();
-			ProtoBuf.ProtoReader.NoteObject((object)message, reader);
+			ProtoBuf.ProtoReader.NoteObject(message, reader);
 		}
 		int field;
 		while ((field = reader.ReadFieldHeader()) > 0)
@@ -1096,32 +1096,32 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 
 	private static void Write(BPProtocol.PlatformJoinRequestMessage message, ProtoBuf.ProtoWriter writer)
 	{
-		if (((object)message).GetType() != typeof(BPProtocol.PlatformJoinRequestMessage))
+		if (message.GetType() != typeof(BPProtocol.PlatformJoinRequestMessage))
 		{
-			ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(BPProtocol.PlatformJoinRequestMessage), ((object)message).GetType());
+			ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(BPProtocol.PlatformJoinRequestMessage), message.GetType());
 		}
 		BPProtocol.PlatformInfo platformInfo = message.PlatformInfo;
 		if (platformInfo != null)
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader(1, (ProtoBuf.WireType)2, writer);
-			ProtoBuf.SubItemToken platformInfoToken = ProtoBuf.ProtoWriter.StartSubItem((object)platformInfo, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.String, writer);
+			ProtoBuf.SubItemToken platformInfoToken = ProtoBuf.ProtoWriter.StartSubItem(platformInfo, writer);
 			Write(platformInfo, writer);
 			ProtoBuf.ProtoWriter.EndSubItem(platformInfoToken, writer);
 		}
 		bool isOverwrite = message.IsOverwrite;
 		if (isOverwrite)
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader(2, (ProtoBuf.WireType)0, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(2, ProtoBuf.WireType.Variant, writer);
 			ProtoBuf.ProtoWriter.WriteBoolean(isOverwrite, writer);
 		}
 	}
 
 	private static BPProtocol.PlatformJoinRequestMessage Read(BPProtocol.PlatformJoinRequestMessage message, ProtoBuf.ProtoReader reader)
 	{
-		if ((object)message == null)
+		if (message == null)
 		{
 			message = new BPProtocol.PlatformJoinRequestMessage();
-			ProtoBuf.ProtoReader.NoteObject((object)message, reader);
+			ProtoBuf.ProtoReader.NoteObject(message, reader);
 		}
 		int field;
 		while ((field = reader.ReadFieldHeader()) > 0)
@@ -1148,18 +1148,18 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 
 	private static void Write(BPProtocol.PlatformJoinResultMessage message, ProtoBuf.ProtoWriter writer)
 	{
-		if (((object)message).GetType() != typeof(BPProtocol.PlatformJoinResultMessage))
+		if (message.GetType() != typeof(BPProtocol.PlatformJoinResultMessage))
 		{
-			ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(BPProtocol.PlatformJoinResultMessage), ((object)message).GetType());
+			ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(BPProtocol.PlatformJoinResultMessage), message.GetType());
 		}
 	}
 
 	private static BPProtocol.PlatformJoinResultMessage Read(BPProtocol.PlatformJoinResultMessage message, ProtoBuf.ProtoReader reader)
 	{
-		if ((object)message == null)
+		if (message == null)
 		{
 			message = new BPProtocol.PlatformJoinResultMessage();
-			ProtoBuf.ProtoReader.NoteObject((object)message, reader);
+			ProtoBuf.ProtoReader.NoteObject(message, reader);
 		}
 		int field;
 		while ((field = reader.ReadFieldHeader()) > 0)
@@ -1171,15 +1171,15 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 
 	private static void Write(BPProtocol.PlatformFriendInfoRequestMessage message, ProtoBuf.ProtoWriter writer)
 	{
-		if (((object)message).GetType() != typeof(BPProtocol.PlatformFriendInfoRequestMessage))
+		if (message.GetType() != typeof(BPProtocol.PlatformFriendInfoRequestMessage))
 		{
-			ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(BPProtocol.PlatformFriendInfoRequestMessage), ((object)message).GetType());
+			ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(BPProtocol.PlatformFriendInfoRequestMessage), message.GetType());
 		}
 		BPProtocol.PlatformInfo platformInfo = message.PlatformInfo;
 		if (platformInfo != null)
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader(1, (ProtoBuf.WireType)2, writer);
-			ProtoBuf.SubItemToken platformInfoToken = ProtoBuf.ProtoWriter.StartSubItem((object)platformInfo, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.String, writer);
+			ProtoBuf.SubItemToken platformInfoToken = ProtoBuf.ProtoWriter.StartSubItem(platformInfo, writer);
 			Write(platformInfo, writer);
 			ProtoBuf.ProtoWriter.EndSubItem(platformInfoToken, writer);
 		}
@@ -1188,7 +1188,7 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 		{
 			foreach (string item in friendList)
 			{
-				ProtoBuf.ProtoWriter.WriteFieldHeader(2, (ProtoBuf.WireType)2, writer);
+				ProtoBuf.ProtoWriter.WriteFieldHeader(2, ProtoBuf.WireType.String, writer);
 				ProtoBuf.ProtoWriter.WriteString(item, writer);
 			}
 		}
@@ -1196,10 +1196,10 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 
 	private static BPProtocol.PlatformFriendInfoRequestMessage Read(BPProtocol.PlatformFriendInfoRequestMessage message, ProtoBuf.ProtoReader reader)
 	{
-		if ((object)message == null)
+		if (message == null)
 		{
 			message = new BPProtocol.PlatformFriendInfoRequestMessage();
-			ProtoBuf.ProtoReader.NoteObject((object)message, reader);
+			ProtoBuf.ProtoReader.NoteObject(message, reader);
 		}
 		int field;
 		while ((field = reader.ReadFieldHeader()) > 0)
@@ -1238,17 +1238,17 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 
 	private static void Write(BPProtocol.PlatformFriendInfoResultMessage message, ProtoBuf.ProtoWriter writer)
 	{
-		if (((object)message).GetType() != typeof(BPProtocol.PlatformFriendInfoResultMessage))
+		if (message.GetType() != typeof(BPProtocol.PlatformFriendInfoResultMessage))
 		{
-			ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(BPProtocol.PlatformFriendInfoResultMessage), ((object)message).GetType());
+			ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(BPProtocol.PlatformFriendInfoResultMessage), message.GetType());
 		}
 		System.Collections.Generic.List<BPProtocol.FriendInfo> friendInfos = message.FriendInfos;
 		if (friendInfos != null)
 		{
 			foreach (BPProtocol.FriendInfo item in friendInfos)
 			{
-				ProtoBuf.ProtoWriter.WriteFieldHeader(1, (ProtoBuf.WireType)2, writer);
-				ProtoBuf.SubItemToken itemToken = ProtoBuf.ProtoWriter.StartSubItem((object)item, writer);
+				ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.String, writer);
+				ProtoBuf.SubItemToken itemToken = ProtoBuf.ProtoWriter.StartSubItem(item, writer);
 				Write(item, writer);
 				ProtoBuf.ProtoWriter.EndSubItem(itemToken, writer);
 			}
@@ -1257,10 +1257,10 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 
 	private static BPProtocol.PlatformFriendInfoResultMessage Read(BPProtocol.PlatformFriendInfoResultMessage message, ProtoBuf.ProtoReader reader)
 	{
-		if ((object)message == null)
+		if (message == null)
 		{
 			message = new BPProtocol.PlatformFriendInfoResultMessage();
-			ProtoBuf.ProtoReader.NoteObject((object)message, reader);
+			ProtoBuf.ProtoReader.NoteObject(message, reader);
 		}
 		int field;
 		while ((field = reader.ReadFieldHeader()) > 0)
@@ -1294,15 +1294,15 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 
 	private static void Write(BPProtocol.PlatformLoadAccountRequestMessage message, ProtoBuf.ProtoWriter writer)
 	{
-		if (((object)message).GetType() != typeof(BPProtocol.PlatformLoadAccountRequestMessage))
+		if (message.GetType() != typeof(BPProtocol.PlatformLoadAccountRequestMessage))
 		{
-			ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(BPProtocol.PlatformLoadAccountRequestMessage), ((object)message).GetType());
+			ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(BPProtocol.PlatformLoadAccountRequestMessage), message.GetType());
 		}
 		BPProtocol.PlatformInfo platformInfo = message.PlatformInfo;
 		if (platformInfo != null)
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader(1, (ProtoBuf.WireType)2, writer);
-			ProtoBuf.SubItemToken platformInfoToken = ProtoBuf.ProtoWriter.StartSubItem((object)platformInfo, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.String, writer);
+			ProtoBuf.SubItemToken platformInfoToken = ProtoBuf.ProtoWriter.StartSubItem(platformInfo, writer);
 			Write(platformInfo, writer);
 			ProtoBuf.ProtoWriter.EndSubItem(platformInfoToken, writer);
 		}
@@ -1310,10 +1310,10 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 
 	private static BPProtocol.PlatformLoadAccountRequestMessage Read(BPProtocol.PlatformLoadAccountRequestMessage message, ProtoBuf.ProtoReader reader)
 	{
-		if ((object)message == null)
+		if (message == null)
 		{
 			message = new BPProtocol.PlatformLoadAccountRequestMessage();
-			ProtoBuf.ProtoReader.NoteObject((object)message, reader);
+			ProtoBuf.ProtoReader.NoteObject(message, reader);
 		}
 		int field;
 		while ((field = reader.ReadFieldHeader()) > 0)
@@ -1337,30 +1337,30 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 
 	private static void Write(BPProtocol.PlatformLoadAccountResultMessage message, ProtoBuf.ProtoWriter writer)
 	{
-		if (((object)message).GetType() != typeof(BPProtocol.PlatformLoadAccountResultMessage))
+		if (message.GetType() != typeof(BPProtocol.PlatformLoadAccountResultMessage))
 		{
-			ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(BPProtocol.PlatformLoadAccountResultMessage), ((object)message).GetType());
+			ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(BPProtocol.PlatformLoadAccountResultMessage), message.GetType());
 		}
 		string id = message.ID;
 		if (id != null)
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader(1, (ProtoBuf.WireType)2, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.String, writer);
 			ProtoBuf.ProtoWriter.WriteString(id, writer);
 		}
 		string password = message.Password;
 		if (password != null)
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader(2, (ProtoBuf.WireType)2, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(2, ProtoBuf.WireType.String, writer);
 			ProtoBuf.ProtoWriter.WriteString(password, writer);
 		}
 	}
 
 	private static BPProtocol.PlatformLoadAccountResultMessage Read(BPProtocol.PlatformLoadAccountResultMessage message, ProtoBuf.ProtoReader reader)
 	{
-		if ((object)message == null)
+		if (message == null)
 		{
 			message = new BPProtocol.PlatformLoadAccountResultMessage();
-			ProtoBuf.ProtoReader.NoteObject((object)message, reader);
+			ProtoBuf.ProtoReader.NoteObject(message, reader);
 		}
 		int field;
 		while ((field = reader.ReadFieldHeader()) > 0)
@@ -1383,24 +1383,24 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 
 	private static void Write(BPProtocol.PlatformSendLifeRequestMessage message, ProtoBuf.ProtoWriter writer)
 	{
-		if (((object)message).GetType() != typeof(BPProtocol.PlatformSendLifeRequestMessage))
+		if (message.GetType() != typeof(BPProtocol.PlatformSendLifeRequestMessage))
 		{
-			ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(BPProtocol.PlatformSendLifeRequestMessage), ((object)message).GetType());
+			ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(BPProtocol.PlatformSendLifeRequestMessage), message.GetType());
 		}
 		System.Collections.Generic.List<string> friendList = message.FriendList;
 		if (friendList != null)
 		{
 			foreach (string item in friendList)
 			{
-				ProtoBuf.ProtoWriter.WriteFieldHeader(1, (ProtoBuf.WireType)2, writer);
+				ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.String, writer);
 				ProtoBuf.ProtoWriter.WriteString(item, writer);
 			}
 		}
 		BPProtocol.PlatformInfo platformInfo = message.PlatformInfo;
 		if (platformInfo != null)
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader(2, (ProtoBuf.WireType)2, writer);
-			ProtoBuf.SubItemToken platformInfoToken = ProtoBuf.ProtoWriter.StartSubItem((object)platformInfo, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(2, ProtoBuf.WireType.String, writer);
+			ProtoBuf.SubItemToken platformInfoToken = ProtoBuf.ProtoWriter.StartSubItem(platformInfo, writer);
 			Write(platformInfo, writer);
 			ProtoBuf.ProtoWriter.EndSubItem(platformInfoToken, writer);
 		}
@@ -1408,10 +1408,10 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 
 	private static BPProtocol.PlatformSendLifeRequestMessage Read(BPProtocol.PlatformSendLifeRequestMessage message, ProtoBuf.ProtoReader reader)
 	{
-		if ((object)message == null)
+		if (message == null)
 		{
 			message = new BPProtocol.PlatformSendLifeRequestMessage();
-			ProtoBuf.ProtoReader.NoteObject((object)message, reader);
+			ProtoBuf.ProtoReader.NoteObject(message, reader);
 		}
 		int field;
 		while ((field = reader.ReadFieldHeader()) > 0)
@@ -1450,18 +1450,18 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 
 	private static void Write(BPProtocol.PlatformSendLifeResultMessage message, ProtoBuf.ProtoWriter writer)
 	{
-		if (((object)message).GetType() != typeof(BPProtocol.PlatformSendLifeResultMessage))
+		if (message.GetType() != typeof(BPProtocol.PlatformSendLifeResultMessage))
 		{
-			ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(BPProtocol.PlatformSendLifeResultMessage), ((object)message).GetType());
+			ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(BPProtocol.PlatformSendLifeResultMessage), message.GetType());
 		}
 	}
 
 	private static BPProtocol.PlatformSendLifeResultMessage Read(BPProtocol.PlatformSendLifeResultMessage message, ProtoBuf.ProtoReader reader)
 	{
-		if ((object)message == null)
+		if (message == null)
 		{
 			message = new BPProtocol.PlatformSendLifeResultMessage();
-			ProtoBuf.ProtoReader.NoteObject((object)message, reader);
+			ProtoBuf.ProtoReader.NoteObject(message, reader);
 		}
 		int field;
 		while ((field = reader.ReadFieldHeader()) > 0)
@@ -1473,18 +1473,18 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 
 	private static void Write(BPProtocol.PostDataRequestMessage message, ProtoBuf.ProtoWriter writer)
 	{
-		if (((object)message).GetType() != typeof(BPProtocol.PostDataRequestMessage))
+		if (message.GetType() != typeof(BPProtocol.PostDataRequestMessage))
 		{
-			ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(BPProtocol.PostDataRequestMessage), ((object)message).GetType());
+			ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(BPProtocol.PostDataRequestMessage), message.GetType());
 		}
 	}
 
 	private static BPProtocol.PostDataRequestMessage Read(BPProtocol.PostDataRequestMessage message, ProtoBuf.ProtoReader reader)
 	{
-		if ((object)message == null)
+		if (message == null)
 		{
 			message = new BPProtocol.PostDataRequestMessage();
-			ProtoBuf.ProtoReader.NoteObject((object)message, reader);
+			ProtoBuf.ProtoReader.NoteObject(message, reader);
 		}
 		int field;
 		while ((field = reader.ReadFieldHeader()) > 0)
@@ -1496,17 +1496,17 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 
 	private static void Write(BPProtocol.PostDataResultMessage message, ProtoBuf.ProtoWriter writer)
 	{
-		if (((object)message).GetType() != typeof(BPProtocol.PostDataResultMessage))
+		if (message.GetType() != typeof(BPProtocol.PostDataResultMessage))
 		{
-			ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(BPProtocol.PostDataResultMessage), ((object)message).GetType());
+			ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(BPProtocol.PostDataResultMessage), message.GetType());
 		}
 		System.Collections.Generic.List<BPProtocol.PostInfo> postList = message.PostList;
 		if (postList != null)
 		{
 			foreach (BPProtocol.PostInfo item in postList)
 			{
-				ProtoBuf.ProtoWriter.WriteFieldHeader(1, (ProtoBuf.WireType)2, writer);
-				ProtoBuf.SubItemToken itemToken = ProtoBuf.ProtoWriter.StartSubItem((object)item, writer);
+				ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.String, writer);
+				ProtoBuf.SubItemToken itemToken = ProtoBuf.ProtoWriter.StartSubItem(item, writer);
 				Write(item, writer);
 				ProtoBuf.ProtoWriter.EndSubItem(itemToken, writer);
 			}
@@ -1515,10 +1515,10 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 
 	private static BPProtocol.PostDataResultMessage Read(BPProtocol.PostDataResultMessage message, ProtoBuf.ProtoReader reader)
 	{
-		if ((object)message == null)
+		if (message == null)
 		{
 			message = new BPProtocol.PostDataResultMessage();
-			ProtoBuf.ProtoReader.NoteObject((object)message, reader);
+			ProtoBuf.ProtoReader.NoteObject(message, reader);
 		}
 		int field;
 		while ((field = reader.ReadFieldHeader()) > 0)
@@ -1552,16 +1552,16 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 
 	private static void Write(BPProtocol.PostReceiveRequestMessage message, ProtoBuf.ProtoWriter writer)
 	{
-		if (((object)message).GetType() != typeof(BPProtocol.PostReceiveRequestMessage))
+		if (message.GetType() != typeof(BPProtocol.PostReceiveRequestMessage))
 		{
-			ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(BPProtocol.PostReceiveRequestMessage), ((object)message).GetType());
+			ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(BPProtocol.PostReceiveRequestMessage), message.GetType());
 		}
 		System.Collections.Generic.List<string> postList = message.PostList;
 		if (postList != null)
 		{
 			foreach (string item in postList)
 			{
-				ProtoBuf.ProtoWriter.WriteFieldHeader(1, (ProtoBuf.WireType)2, writer);
+				ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.String, writer);
 				ProtoBuf.ProtoWriter.WriteString(item, writer);
 			}
 		}
@@ -1569,10 +1569,10 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 
 	private static BPProtocol.PostReceiveRequestMessage Read(BPProtocol.PostReceiveRequestMessage message, ProtoBuf.ProtoReader reader)
 	{
-		if ((object)message == null)
+		if (message == null)
 		{
 			message = new BPProtocol.PostReceiveRequestMessage();
-			ProtoBuf.ProtoReader.NoteObject((object)message, reader);
+			ProtoBuf.ProtoReader.NoteObject(message, reader);
 		}
 		int field;
 		while ((field = reader.ReadFieldHeader()) > 0)
@@ -1604,15 +1604,15 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 
 	private static void Write(BPProtocol.PostReceiveResultMessage message, ProtoBuf.ProtoWriter writer)
 	{
-		if (((object)message).GetType() != typeof(BPProtocol.PostReceiveResultMessage))
+		if (message.GetType() != typeof(BPProtocol.PostReceiveResultMessage))
 		{
-			ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(BPProtocol.PostReceiveResultMessage), ((object)message).GetType());
+			ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(BPProtocol.PostReceiveResultMessage), message.GetType());
 		}
 		BPProtocol.RewardResultInfo rewardResult = message.RewardResult;
 		if (rewardResult != null)
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader(1, (ProtoBuf.WireType)2, writer);
-			ProtoBuf.SubItemToken rewardResultToken = ProtoBuf.ProtoWriter.StartSubItem((object)rewardResult, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.String, writer);
+			ProtoBuf.SubItemToken rewardResultToken = ProtoBuf.ProtoWriter.StartSubItem(rewardResult, writer);
 			Write(rewardResult, writer);
 			ProtoBuf.ProtoWriter.EndSubItem(rewardResultToken, writer);
 		}
@@ -1620,10 +1620,10 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 
 	private static BPProtocol.PostReceiveResultMessage Read(BPProtocol.PostReceiveResultMessage message, ProtoBuf.ProtoReader reader)
 	{
-		if ((object)message == null)
+		if (message == null)
 		{
 			message = new BPProtocol.PostReceiveResultMessage();
-			ProtoBuf.ProtoReader.NoteObject((object)message, reader);
+			ProtoBuf.ProtoReader.NoteObject(message, reader);
 		}
 		int field;
 		while ((field = reader.ReadFieldHeader()) > 0)
@@ -1647,24 +1647,24 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 
 	private static void Write(BPProtocol.RankingGlobalRequestMessage message, ProtoBuf.ProtoWriter writer)
 	{
-		if (((object)message).GetType() != typeof(BPProtocol.RankingGlobalRequestMessage))
+		if (message.GetType() != typeof(BPProtocol.RankingGlobalRequestMessage))
 		{
-			ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(BPProtocol.RankingGlobalRequestMessage), ((object)message).GetType());
+			ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(BPProtocol.RankingGlobalRequestMessage), message.GetType());
 		}
 		int stage = message.Stage;
 		if (stage != 0)
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader(1, (ProtoBuf.WireType)0, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.Variant, writer);
 			ProtoBuf.ProtoWriter.WriteInt32(stage, writer);
 		}
 	}
 
 	private static BPProtocol.RankingGlobalRequestMessage Read(BPProtocol.RankingGlobalRequestMessage message, ProtoBuf.ProtoReader reader)
 	{
-		if ((object)message == null)
+		if (message == null)
 		{
 			message = new BPProtocol.RankingGlobalRequestMessage();
-			ProtoBuf.ProtoReader.NoteObject((object)message, reader);
+			ProtoBuf.ProtoReader.NoteObject(message, reader);
 		}
 		int field;
 		while ((field = reader.ReadFieldHeader()) > 0)
@@ -1684,17 +1684,17 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 
 	private static void Write(BPProtocol.RankingGlobalResultMessage message, ProtoBuf.ProtoWriter writer)
 	{
-		if (((object)message).GetType() != typeof(BPProtocol.RankingGlobalResultMessage))
+		if (message.GetType() != typeof(BPProtocol.RankingGlobalResultMessage))
 		{
-			ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(BPProtocol.RankingGlobalResultMessage), ((object)message).GetType());
+			ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(BPProtocol.RankingGlobalResultMessage), message.GetType());
 		}
 		System.Collections.Generic.List<BPProtocol.ScoreInfo> scoreInfos = message.ScoreInfos;
 		if (scoreInfos != null)
 		{
 			foreach (BPProtocol.ScoreInfo item in scoreInfos)
 			{
-				ProtoBuf.ProtoWriter.WriteFieldHeader(1, (ProtoBuf.WireType)2, writer);
-				ProtoBuf.SubItemToken itemToken = ProtoBuf.ProtoWriter.StartSubItem((object)item, writer);
+				ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.String, writer);
+				ProtoBuf.SubItemToken itemToken = ProtoBuf.ProtoWriter.StartSubItem(item, writer);
 				Write(item, writer);
 				ProtoBuf.ProtoWriter.EndSubItem(itemToken, writer);
 			}
@@ -1702,17 +1702,17 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 		long userRanking = message.userRanking;
 		if (userRanking != 0)
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader(2, (ProtoBuf.WireType)0, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(2, ProtoBuf.WireType.Variant, writer);
 			ProtoBuf.ProtoWriter.WriteInt64(userRanking, writer);
 		}
 	}
 
 	private static BPProtocol.RankingGlobalResultMessage Read(BPProtocol.RankingGlobalResultMessage message, ProtoBuf.ProtoReader reader)
 	{
-		if ((object)message == null)
+		if (message == null)
 		{
 			message = new BPProtocol.RankingGlobalResultMessage();
-			ProtoBuf.ProtoReader.NoteObject((object)message, reader);
+			ProtoBuf.ProtoReader.NoteObject(message, reader);
 		}
 		int field;
 		while ((field = reader.ReadFieldHeader()) > 0)
@@ -1749,14 +1749,14 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 
 	private static void Write(BPProtocol.RankingFriendsRequestMessage message, ProtoBuf.ProtoWriter writer)
 	{
-		if (((object)message).GetType() != typeof(BPProtocol.RankingFriendsRequestMessage))
+		if (message.GetType() != typeof(BPProtocol.RankingFriendsRequestMessage))
 		{
-			ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(BPProtocol.RankingFriendsRequestMessage), ((object)message).GetType());
+			ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(BPProtocol.RankingFriendsRequestMessage), message.GetType());
 		}
 		int stage = message.Stage;
 		if (stage != 0)
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader(1, (ProtoBuf.WireType)0, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.Variant, writer);
 			ProtoBuf.ProtoWriter.WriteInt32(stage, writer);
 		}
 		System.Collections.Generic.List<string> friendList = message.FriendList;
@@ -1764,7 +1764,7 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 		{
 			foreach (string item in friendList)
 			{
-				ProtoBuf.ProtoWriter.WriteFieldHeader(2, (ProtoBuf.WireType)2, writer);
+				ProtoBuf.ProtoWriter.WriteFieldHeader(2, ProtoBuf.WireType.String, writer);
 				ProtoBuf.ProtoWriter.WriteString(item, writer);
 			}
 		}
@@ -1772,10 +1772,10 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 
 	private static BPProtocol.RankingFriendsRequestMessage Read(BPProtocol.RankingFriendsRequestMessage message, ProtoBuf.ProtoReader reader)
 	{
-		if ((object)message == null)
+		if (message == null)
 		{
 			message = new BPProtocol.RankingFriendsRequestMessage();
-			ProtoBuf.ProtoReader.NoteObject((object)message, reader);
+			ProtoBuf.ProtoReader.NoteObject(message, reader);
 		}
 		int field;
 		while ((field = reader.ReadFieldHeader()) > 0)
@@ -1810,17 +1810,17 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 
 	private static void Write(BPProtocol.RankingFriendsResultMessage message, ProtoBuf.ProtoWriter writer)
 	{
-		if (((object)message).GetType() != typeof(BPProtocol.RankingFriendsResultMessage))
+		if (message.GetType() != typeof(BPProtocol.RankingFriendsResultMessage))
 		{
-			ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(BPProtocol.RankingFriendsResultMessage), ((object)message).GetType());
+			ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(BPProtocol.RankingFriendsResultMessage), message.GetType());
 		}
 		System.Collections.Generic.List<BPProtocol.ScoreInfo> scoreInfos = message.ScoreInfos;
 		if (scoreInfos != null)
 		{
 			foreach (BPProtocol.ScoreInfo item in scoreInfos)
 			{
-				ProtoBuf.ProtoWriter.WriteFieldHeader(1, (ProtoBuf.WireType)2, writer);
-				ProtoBuf.SubItemToken itemToken = ProtoBuf.ProtoWriter.StartSubItem((object)item, writer);
+				ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.String, writer);
+				ProtoBuf.SubItemToken itemToken = ProtoBuf.ProtoWriter.StartSubItem(item, writer);
 				Write(item, writer);
 				ProtoBuf.ProtoWriter.EndSubItem(itemToken, writer);
 			}
@@ -1829,10 +1829,10 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 
 	private static BPProtocol.RankingFriendsResultMessage Read(BPProtocol.RankingFriendsResultMessage message, ProtoBuf.ProtoReader reader)
 	{
-		if ((object)message == null)
+		if (message == null)
 		{
 			message = new BPProtocol.RankingFriendsResultMessage();
-			ProtoBuf.ProtoReader.NoteObject((object)message, reader);
+			ProtoBuf.ProtoReader.NoteObject(message, reader);
 		}
 		int field;
 		while ((field = reader.ReadFieldHeader()) > 0)
@@ -1866,18 +1866,18 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 
 	private static void Write(BPProtocol.RankingMapRequestMessage message, ProtoBuf.ProtoWriter writer)
 	{
-		if (((object)message).GetType() != typeof(BPProtocol.RankingMapRequestMessage))
+		if (message.GetType() != typeof(BPProtocol.RankingMapRequestMessage))
 		{
-			ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(BPProtocol.RankingMapRequestMessage), ((object)message).GetType());
+			ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(BPProtocol.RankingMapRequestMessage), message.GetType());
 		}
 	}
 
 	private static BPProtocol.RankingMapRequestMessage Read(BPProtocol.RankingMapRequestMessage message, ProtoBuf.ProtoReader reader)
 	{
-		if ((object)message == null)
+		if (message == null)
 		{
 			message = new BPProtocol.RankingMapRequestMessage();
-			ProtoBuf.ProtoReader.NoteObject((object)message, reader);
+			ProtoBuf.ProtoReader.NoteObject(message, reader);
 		}
 		int field;
 		while ((field = reader.ReadFieldHeader()) > 0)
@@ -1889,17 +1889,17 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 
 	private static void Write(BPProtocol.RankingMapResultMessage message, ProtoBuf.ProtoWriter writer)
 	{
-		if (((object)message).GetType() != typeof(BPProtocol.RankingMapResultMessage))
+		if (message.GetType() != typeof(BPProtocol.RankingMapResultMessage))
 		{
-			ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(BPProtocol.RankingMapResultMessage), ((object)message).GetType());
+			ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(BPProtocol.RankingMapResultMessage), message.GetType());
 		}
 		System.Collections.Generic.List<BPProtocol.RankingUserInfo> rankingUserInfoList = message.RankingUserInfoList;
 		if (rankingUserInfoList != null)
 		{
 			foreach (BPProtocol.RankingUserInfo item in rankingUserInfoList)
 			{
-				ProtoBuf.ProtoWriter.WriteFieldHeader(1, (ProtoBuf.WireType)2, writer);
-				ProtoBuf.SubItemToken itemToken = ProtoBuf.ProtoWriter.StartSubItem((object)item, writer);
+				ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.String, writer);
+				ProtoBuf.SubItemToken itemToken = ProtoBuf.ProtoWriter.StartSubItem(item, writer);
 				Write(item, writer);
 				ProtoBuf.ProtoWriter.EndSubItem(itemToken, writer);
 			}
@@ -1908,10 +1908,10 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 
 	private static BPProtocol.RankingMapResultMessage Read(BPProtocol.RankingMapResultMessage message, ProtoBuf.ProtoReader reader)
 	{
-		if ((object)message == null)
+		if (message == null)
 		{
 			message = new BPProtocol.RankingMapResultMessage();
-			ProtoBuf.ProtoReader.NoteObject((object)message, reader);
+			ProtoBuf.ProtoReader.NoteObject(message, reader);
 		}
 		int field;
 		while ((field = reader.ReadFieldHeader()) > 0)
@@ -1945,36 +1945,36 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 
 	private static void Write(BPProtocol.StageContinueRequestMessage message, ProtoBuf.ProtoWriter writer)
 	{
-		if (((object)message).GetType() != typeof(BPProtocol.StageContinueRequestMessage))
+		if (message.GetType() != typeof(BPProtocol.StageContinueRequestMessage))
 		{
-			ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(BPProtocol.StageContinueRequestMessage), ((object)message).GetType());
+			ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(BPProtocol.StageContinueRequestMessage), message.GetType());
 		}
 		BPProtocol.PlayType playType = message.PlayType;
 		if (playType != 0)
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader(1, (ProtoBuf.WireType)0, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.Variant, writer);
 			WritePlayType(playType, writer);
 		}
 		int stage = message.Stage;
 		if (stage != 0)
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader(2, (ProtoBuf.WireType)0, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(2, ProtoBuf.WireType.Variant, writer);
 			ProtoBuf.ProtoWriter.WriteInt32(stage, writer);
 		}
 		int eventID = message.EventID;
 		if (eventID != 0)
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader(3, (ProtoBuf.WireType)0, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(3, ProtoBuf.WireType.Variant, writer);
 			ProtoBuf.ProtoWriter.WriteInt32(eventID, writer);
 		}
 	}
 
 	private static BPProtocol.StageContinueRequestMessage Read(BPProtocol.StageContinueRequestMessage message, ProtoBuf.ProtoReader reader)
 	{
-		if ((object)message == null)
+		if (message == null)
 		{
 			message = new BPProtocol.StageContinueRequestMessage();
-			ProtoBuf.ProtoReader.NoteObject((object)message, reader);
+			ProtoBuf.ProtoReader.NoteObject(message, reader);
 		}
 		int field;
 		while ((field = reader.ReadFieldHeader()) > 0)
@@ -2000,18 +2000,18 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 
 	private static void Write(BPProtocol.StageContinueResultMessage message, ProtoBuf.ProtoWriter writer)
 	{
-		if (((object)message).GetType() != typeof(BPProtocol.StageContinueResultMessage))
+		if (message.GetType() != typeof(BPProtocol.StageContinueResultMessage))
 		{
-			ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(BPProtocol.StageContinueResultMessage), ((object)message).GetType());
+			ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(BPProtocol.StageContinueResultMessage), message.GetType());
 		}
 	}
 
 	private static BPProtocol.StageContinueResultMessage Read(BPProtocol.StageContinueResultMessage message, ProtoBuf.ProtoReader reader)
 	{
-		if ((object)message == null)
+		if (message == null)
 		{
 			message = new BPProtocol.StageContinueResultMessage();
-			ProtoBuf.ProtoReader.NoteObject((object)message, reader);
+			ProtoBuf.ProtoReader.NoteObject(message, reader);
 		}
 		int field;
 		while ((field = reader.ReadFieldHeader()) > 0)
@@ -2023,24 +2023,24 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 
 	private static void Write(BPProtocol.StoreStockBuyRequestMessage message, ProtoBuf.ProtoWriter writer)
 	{
-		if (((object)message).GetType() != typeof(BPProtocol.StoreStockBuyRequestMessage))
+		if (message.GetType() != typeof(BPProtocol.StoreStockBuyRequestMessage))
 		{
-			ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(BPProtocol.StoreStockBuyRequestMessage), ((object)message).GetType());
+			ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(BPProtocol.StoreStockBuyRequestMessage), message.GetType());
 		}
 		int stockId = message.StockId;
 		if (stockId != 0)
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader(1, (ProtoBuf.WireType)0, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.Variant, writer);
 			ProtoBuf.ProtoWriter.WriteInt32(stockId, writer);
 		}
 	}
 
 	private static BPProtocol.StoreStockBuyRequestMessage Read(BPProtocol.StoreStockBuyRequestMessage message, ProtoBuf.ProtoReader reader)
 	{
-		if ((object)message == null)
+		if (message == null)
 		{
 			message = new BPProtocol.StoreStockBuyRequestMessage();
-			ProtoBuf.ProtoReader.NoteObject((object)message, reader);
+			ProtoBuf.ProtoReader.NoteObject(message, reader);
 		}
 		int field;
 		while ((field = reader.ReadFieldHeader()) > 0)
@@ -2060,15 +2060,15 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 
 	private static void Write(BPProtocol.StoreStockBuyResultMessage message, ProtoBuf.ProtoWriter writer)
 	{
-		if (((object)message).GetType() != typeof(BPProtocol.StoreStockBuyResultMessage))
+		if (message.GetType() != typeof(BPProtocol.StoreStockBuyResultMessage))
 		{
-			ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(BPProtocol.StoreStockBuyResultMessage), ((object)message).GetType());
+			ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(BPProtocol.StoreStockBuyResultMessage), message.GetType());
 		}
 		BPProtocol.RewardResultInfo rewardResult = message.RewardResult;
 		if (rewardResult != null)
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader(1, (ProtoBuf.WireType)2, writer);
-			ProtoBuf.SubItemToken rewardResultToken = ProtoBuf.ProtoWriter.StartSubItem((object)rewardResult, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.String, writer);
+			ProtoBuf.SubItemToken rewardResultToken = ProtoBuf.ProtoWriter.StartSubItem(rewardResult, writer);
 			Write(rewardResult, writer);
 			ProtoBuf.ProtoWriter.EndSubItem(rewardResultToken, writer);
 		}
@@ -2076,10 +2076,10 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 
 	private static BPProtocol.StoreStockBuyResultMessage Read(BPProtocol.StoreStockBuyResultMessage message, ProtoBuf.ProtoReader reader)
 	{
-		if ((object)message == null)
+		if (message == null)
 		{
 			message = new BPProtocol.StoreStockBuyResultMessage();
-			ProtoBuf.ProtoReader.NoteObject((object)message, reader);
+			ProtoBuf.ProtoReader.NoteObject(message, reader);
 		}
 		int field;
 		while ((field = reader.ReadFieldHeader()) > 0)
@@ -2103,60 +2103,60 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 
 	private static void Write(BPProtocol.UserJoinRequestMessage message, ProtoBuf.ProtoWriter writer)
 	{
-		if (((object)message).GetType() != typeof(BPProtocol.UserJoinRequestMessage))
+		if (message.GetType() != typeof(BPProtocol.UserJoinRequestMessage))
 		{
-			ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(BPProtocol.UserJoinRequestMessage), ((object)message).GetType());
+			ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(BPProtocol.UserJoinRequestMessage), message.GetType());
 		}
 		string id = message.Id;
 		if (id != null)
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader(1, (ProtoBuf.WireType)2, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.String, writer);
 			ProtoBuf.ProtoWriter.WriteString(id, writer);
 		}
 		string password = message.Password;
 		if (password != null)
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader(2, (ProtoBuf.WireType)2, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(2, ProtoBuf.WireType.String, writer);
 			ProtoBuf.ProtoWriter.WriteString(password, writer);
 		}
 		string deviceID = message.DeviceID;
 		if (deviceID != null)
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader(3, (ProtoBuf.WireType)2, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(3, ProtoBuf.WireType.String, writer);
 			ProtoBuf.ProtoWriter.WriteString(deviceID, writer);
 		}
 		string region = message.Region;
 		if (region != null)
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader(4, (ProtoBuf.WireType)2, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(4, ProtoBuf.WireType.String, writer);
 			ProtoBuf.ProtoWriter.WriteString(region, writer);
 		}
 		string version = message.Version;
 		if (version != null)
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader(5, (ProtoBuf.WireType)2, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(5, ProtoBuf.WireType.String, writer);
 			ProtoBuf.ProtoWriter.WriteString(version, writer);
 		}
 		string trackingLink = message.TrackingLink;
 		if (trackingLink != null)
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader(6, (ProtoBuf.WireType)2, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(6, ProtoBuf.WireType.String, writer);
 			ProtoBuf.ProtoWriter.WriteString(trackingLink, writer);
 		}
 		BPProtocol.DevicePlatformType platform = message.Platform;
 		if (platform != 0)
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader(7, (ProtoBuf.WireType)0, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(7, ProtoBuf.WireType.Variant, writer);
 			WriteDevicePlatformType(platform, writer);
 		}
 	}
 
 	private static BPProtocol.UserJoinRequestMessage Read(BPProtocol.UserJoinRequestMessage message, ProtoBuf.ProtoReader reader)
 	{
-		if ((object)message == null)
+		if (message == null)
 		{
 			message = new BPProtocol.UserJoinRequestMessage();
-			ProtoBuf.ProtoReader.NoteObject((object)message, reader);
+			ProtoBuf.ProtoReader.NoteObject(message, reader);
 		}
 		int field;
 		while ((field = reader.ReadFieldHeader()) > 0)
@@ -2194,18 +2194,18 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 
 	private static void Write(BPProtocol.UserJoinResultMessage message, ProtoBuf.ProtoWriter writer)
 	{
-		if (((object)message).GetType() != typeof(BPProtocol.UserJoinResultMessage))
+		if (message.GetType() != typeof(BPProtocol.UserJoinResultMessage))
 		{
-			ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(BPProtocol.UserJoinResultMessage), ((object)message).GetType());
+			ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(BPProtocol.UserJoinResultMessage), message.GetType());
 		}
 	}
 
 	private static BPProtocol.UserJoinResultMessage Read(BPProtocol.UserJoinResultMessage message, ProtoBuf.ProtoReader reader)
 	{
-		if ((object)message == null)
+		if (message == null)
 		{
 			message = new BPProtocol.UserJoinResultMessage();
-			ProtoBuf.ProtoReader.NoteObject((object)message, reader);
+			ProtoBuf.ProtoReader.NoteObject(message, reader);
 		}
 		int field;
 		while ((field = reader.ReadFieldHeader()) > 0)
@@ -2217,38 +2217,38 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 
 	private static void Write(BPProtocol.UserLoginRequestMessage message, ProtoBuf.ProtoWriter writer)
 	{
-		if (((object)message).GetType() != typeof(BPProtocol.UserLoginRequestMessage))
+		if (message.GetType() != typeof(BPProtocol.UserLoginRequestMessage))
 		{
-			ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(BPProtocol.UserLoginRequestMessage), ((object)message).GetType());
+			ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(BPProtocol.UserLoginRequestMessage), message.GetType());
 		}
 		string id = message.ID;
 		if (id != null)
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader(1, (ProtoBuf.WireType)2, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.String, writer);
 			ProtoBuf.ProtoWriter.WriteString(id, writer);
 		}
 		string password = message.Password;
 		if (password != null)
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader(2, (ProtoBuf.WireType)2, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(2, ProtoBuf.WireType.String, writer);
 			ProtoBuf.ProtoWriter.WriteString(password, writer);
 		}
 		string deviceID = message.DeviceID;
 		if (deviceID != null)
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader(3, (ProtoBuf.WireType)2, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(3, ProtoBuf.WireType.String, writer);
 			ProtoBuf.ProtoWriter.WriteString(deviceID, writer);
 		}
 		string region = message.Region;
 		if (region != null)
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader(4, (ProtoBuf.WireType)2, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(4, ProtoBuf.WireType.String, writer);
 			ProtoBuf.ProtoWriter.WriteString(region, writer);
 		}
 		string version = message.Version;
 		if (version != null)
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader(5, (ProtoBuf.WireType)2, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(5, ProtoBuf.WireType.String, writer);
 			ProtoBuf.ProtoWriter.WriteString(version, writer);
 		}
 		System.Collections.Generic.List<BPProtocol.ItemInfo> itemUse = message.ItemUse;
@@ -2256,8 +2256,8 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 		{
 			foreach (BPProtocol.ItemInfo item in itemUse)
 			{
-				ProtoBuf.ProtoWriter.WriteFieldHeader(6, (ProtoBuf.WireType)2, writer);
-				ProtoBuf.SubItemToken itemToken = ProtoBuf.ProtoWriter.StartSubItem((object)item, writer);
+				ProtoBuf.ProtoWriter.WriteFieldHeader(6, ProtoBuf.WireType.String, writer);
+				ProtoBuf.SubItemToken itemToken = ProtoBuf.ProtoWriter.StartSubItem(item, writer);
 				Write(item, writer);
 				ProtoBuf.ProtoWriter.EndSubItem(itemToken, writer);
 			}
@@ -2265,14 +2265,14 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 		BPProtocol.DevicePlatformType platform = message.Platform;
 		if (platform != 0)
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader(7, (ProtoBuf.WireType)0, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(7, ProtoBuf.WireType.Variant, writer);
 			WriteDevicePlatformType(platform, writer);
 		}
 		BPProtocol.PlatformInfo platformInfo = message.PlatformInfo;
 		if (platformInfo != null)
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader(8, (ProtoBuf.WireType)2, writer);
-			ProtoBuf.SubItemToken platformInfoToken = ProtoBuf.ProtoWriter.StartSubItem((object)platformInfo, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(8, ProtoBuf.WireType.String, writer);
+			ProtoBuf.SubItemToken platformInfoToken = ProtoBuf.ProtoWriter.StartSubItem(platformInfo, writer);
 			Write(platformInfo, writer);
 			ProtoBuf.ProtoWriter.EndSubItem(platformInfoToken, writer);
 		}
@@ -2280,10 +2280,10 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 
 	private static BPProtocol.UserLoginRequestMessage Read(BPProtocol.UserLoginRequestMessage message, ProtoBuf.ProtoReader reader)
 	{
-		if ((object)message == null)
+		if (message == null)
 		{
 			message = new BPProtocol.UserLoginRequestMessage();
-			ProtoBuf.ProtoReader.NoteObject((object)message, reader);
+			ProtoBuf.ProtoReader.NoteObject(message, reader);
 		}
 		int field;
 		while ((field = reader.ReadFieldHeader()) > 0)
@@ -2342,26 +2342,26 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 
 	private static void Write(BPProtocol.UserLoginResultMessage message, ProtoBuf.ProtoWriter writer)
 	{
-		if (((object)message).GetType() != typeof(BPProtocol.UserLoginResultMessage))
+		if (message.GetType() != typeof(BPProtocol.UserLoginResultMessage))
 		{
-			ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(BPProtocol.UserLoginResultMessage), ((object)message).GetType());
+			ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(BPProtocol.UserLoginResultMessage), message.GetType());
 		}
 		BPProtocol.PlatformType platform = message.Platform;
 		if (platform != 0)
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader(1, (ProtoBuf.WireType)0, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.Variant, writer);
 			WritePlatformType(platform, writer);
 		}
 		string uid = message.UID;
 		if (uid != null)
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader(2, (ProtoBuf.WireType)2, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(2, ProtoBuf.WireType.String, writer);
 			ProtoBuf.ProtoWriter.WriteString(uid, writer);
 		}
 		string sessionKey = message.SessionKey;
 		if (sessionKey != null)
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader(3, (ProtoBuf.WireType)2, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(3, ProtoBuf.WireType.String, writer);
 			ProtoBuf.ProtoWriter.WriteString(sessionKey, writer);
 		}
 		System.Collections.Generic.List<BPProtocol.StageClearInfo> stageClearInfos = message.StageClearInfos;
@@ -2369,8 +2369,8 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 		{
 			foreach (BPProtocol.StageClearInfo item in stageClearInfos)
 			{
-				ProtoBuf.ProtoWriter.WriteFieldHeader(4, (ProtoBuf.WireType)2, writer);
-				ProtoBuf.SubItemToken itemToken = ProtoBuf.ProtoWriter.StartSubItem((object)item, writer);
+				ProtoBuf.ProtoWriter.WriteFieldHeader(4, ProtoBuf.WireType.String, writer);
+				ProtoBuf.SubItemToken itemToken = ProtoBuf.ProtoWriter.StartSubItem(item, writer);
 				Write(item, writer);
 				ProtoBuf.ProtoWriter.EndSubItem(itemToken, writer);
 			}
@@ -2378,14 +2378,14 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 		int lastClearStage = message.LastClearStage;
 		if (lastClearStage != 0)
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader(5, (ProtoBuf.WireType)0, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(5, ProtoBuf.WireType.Variant, writer);
 			ProtoBuf.ProtoWriter.WriteInt32(lastClearStage, writer);
 		}
 		BPProtocol.LifeSendInfo lifeSendInfo = message.LifeSendInfo;
 		if (lifeSendInfo != null)
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader(6, (ProtoBuf.WireType)2, writer);
-			ProtoBuf.SubItemToken lifeSendInfoToken = ProtoBuf.ProtoWriter.StartSubItem((object)lifeSendInfo, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(6, ProtoBuf.WireType.String, writer);
+			ProtoBuf.SubItemToken lifeSendInfoToken = ProtoBuf.ProtoWriter.StartSubItem(lifeSendInfo, writer);
 			Write(lifeSendInfo, writer);
 			ProtoBuf.ProtoWriter.EndSubItem(lifeSendInfoToken, writer);
 		}
@@ -2394,8 +2394,8 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 		{
 			foreach (BPProtocol.DecoInfo item in decoList)
 			{
-				ProtoBuf.ProtoWriter.WriteFieldHeader(7, (ProtoBuf.WireType)2, writer);
-				ProtoBuf.SubItemToken itemToken = ProtoBuf.ProtoWriter.StartSubItem((object)item, writer);
+				ProtoBuf.ProtoWriter.WriteFieldHeader(7, ProtoBuf.WireType.String, writer);
+				ProtoBuf.SubItemToken itemToken = ProtoBuf.ProtoWriter.StartSubItem(item, writer);
 				Write(item, writer);
 				ProtoBuf.ProtoWriter.EndSubItem(itemToken, writer);
 			}
@@ -2403,54 +2403,54 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 		System.DateTime unlimitedLife = message.UnlimitedLife;
 		if (unlimitedLife != default(System.DateTime))
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader(8, (ProtoBuf.WireType)2, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(8, ProtoBuf.WireType.String, writer);
 			ProtoBuf.BclHelpers.WriteDateTimeWithKind(unlimitedLife, writer);
 		}
 		System.DateTime shareLastCheck = message.ShareLastCheck;
 		if (shareLastCheck != default(System.DateTime))
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader(9, (ProtoBuf.WireType)2, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(9, ProtoBuf.WireType.String, writer);
 			ProtoBuf.BclHelpers.WriteDateTimeWithKind(shareLastCheck, writer);
 		}
 		int shareCount = message.ShareCount;
 		if (shareCount != 0)
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader(10, (ProtoBuf.WireType)0, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(10, ProtoBuf.WireType.Variant, writer);
 			ProtoBuf.ProtoWriter.WriteInt32(shareCount, writer);
 		}
 		System.DateTime joinDate = message.JoinDate;
 		if (joinDate != default(System.DateTime))
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader(11, (ProtoBuf.WireType)2, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(11, ProtoBuf.WireType.String, writer);
 			ProtoBuf.BclHelpers.WriteDateTimeWithKind(joinDate, writer);
 		}
 		System.DateTime serverTime = message.ServerTime;
 		if (serverTime != default(System.DateTime))
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader(12, (ProtoBuf.WireType)2, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(12, ProtoBuf.WireType.String, writer);
 			ProtoBuf.BclHelpers.WriteDateTimeWithKind(serverTime, writer);
 		}
 		BPProtocol.RefreshableInfo lifeInfo = message.LifeInfo;
 		if (lifeInfo != null)
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader(13, (ProtoBuf.WireType)2, writer);
-			ProtoBuf.SubItemToken lifeInfoToken = ProtoBuf.ProtoWriter.StartSubItem((object)lifeInfo, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(13, ProtoBuf.WireType.String, writer);
+			ProtoBuf.SubItemToken lifeInfoToken = ProtoBuf.ProtoWriter.StartSubItem(lifeInfo, writer);
 			Write(lifeInfo, writer);
 			ProtoBuf.ProtoWriter.EndSubItem(lifeInfoToken, writer);
 		}
 		BPProtocol.FriendsCacheInfo friendsCacheInfo = message.FriendsCacheInfo;
 		if (friendsCacheInfo != null)
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader(14, (ProtoBuf.WireType)2, writer);
-			ProtoBuf.SubItemToken friendsCacheInfoToken = ProtoBuf.ProtoWriter.StartSubItem((object)friendsCacheInfo, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(14, ProtoBuf.WireType.String, writer);
+			ProtoBuf.SubItemToken friendsCacheInfoToken = ProtoBuf.ProtoWriter.StartSubItem(friendsCacheInfo, writer);
 			Write(friendsCacheInfo, writer);
 			ProtoBuf.ProtoWriter.EndSubItem(friendsCacheInfoToken, writer);
 		}
 		BPProtocol.VersionCacheInfo starScore = message.StarScore;
 		if (starScore != null)
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader(15, (ProtoBuf.WireType)2, writer);
-			ProtoBuf.SubItemToken starScoreToken = ProtoBuf.ProtoWriter.StartSubItem((object)starScore, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(15, ProtoBuf.WireType.String, writer);
+			ProtoBuf.SubItemToken starScoreToken = ProtoBuf.ProtoWriter.StartSubItem(starScore, writer);
 			Write(starScore, writer);
 			ProtoBuf.ProtoWriter.EndSubItem(starScoreToken, writer);
 		}
@@ -2459,8 +2459,8 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 		{
 			foreach (BPProtocol.ItemInfo item in itemInfos)
 			{
-				ProtoBuf.ProtoWriter.WriteFieldHeader(16, (ProtoBuf.WireType)2, writer);
-				ProtoBuf.SubItemToken itemToken = ProtoBuf.ProtoWriter.StartSubItem((object)item, writer);
+				ProtoBuf.ProtoWriter.WriteFieldHeader(16, ProtoBuf.WireType.String, writer);
+				ProtoBuf.SubItemToken itemToken = ProtoBuf.ProtoWriter.StartSubItem(item, writer);
 				Write(item, writer);
 				ProtoBuf.ProtoWriter.EndSubItem(itemToken, writer);
 			}
@@ -2468,19 +2468,19 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 		System.DateTime lastDailyRewardClaimTime = message.LastDailyRewardClaimTime;
 		if (lastDailyRewardClaimTime != default(System.DateTime))
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader(17, (ProtoBuf.WireType)2, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(17, ProtoBuf.WireType.String, writer);
 			ProtoBuf.BclHelpers.WriteDateTimeWithKind(lastDailyRewardClaimTime, writer);
 		}
 		int cash = message.Cash;
 		if (cash != 0)
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader(18, (ProtoBuf.WireType)0, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(18, ProtoBuf.WireType.Variant, writer);
 			ProtoBuf.ProtoWriter.WriteInt32(cash, writer);
 		}
 		int gold = message.Gold;
 		if (gold != 0)
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader(19, (ProtoBuf.WireType)0, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(19, ProtoBuf.WireType.Variant, writer);
 			ProtoBuf.ProtoWriter.WriteInt32(gold, writer);
 		}
 		System.Collections.Generic.List<BPProtocol.IAPCountInfo> iapCountInfo = message.IAPCountInfo;
@@ -2488,8 +2488,8 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 		{
 			foreach (BPProtocol.IAPCountInfo item in iapCountInfo)
 			{
-				ProtoBuf.ProtoWriter.WriteFieldHeader(20, (ProtoBuf.WireType)2, writer);
-				ProtoBuf.SubItemToken itemToken = ProtoBuf.ProtoWriter.StartSubItem((object)item, writer);
+				ProtoBuf.ProtoWriter.WriteFieldHeader(20, ProtoBuf.WireType.String, writer);
+				ProtoBuf.SubItemToken itemToken = ProtoBuf.ProtoWriter.StartSubItem(item, writer);
 				Write(item, writer);
 				ProtoBuf.ProtoWriter.EndSubItem(itemToken, writer);
 			}
@@ -2499,8 +2499,8 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 		{
 			foreach (BPProtocol.CharacterInfo item in characterInfos)
 			{
-				ProtoBuf.ProtoWriter.WriteFieldHeader(21, (ProtoBuf.WireType)2, writer);
-				ProtoBuf.SubItemToken itemToken = ProtoBuf.ProtoWriter.StartSubItem((object)item, writer);
+				ProtoBuf.ProtoWriter.WriteFieldHeader(21, ProtoBuf.WireType.String, writer);
+				ProtoBuf.SubItemToken itemToken = ProtoBuf.ProtoWriter.StartSubItem(item, writer);
 				Write(item, writer);
 				ProtoBuf.ProtoWriter.EndSubItem(itemToken, writer);
 			}
@@ -2508,39 +2508,39 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 		string currentCharacter = message.CurrentCharacter;
 		if (currentCharacter != null)
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader(22, (ProtoBuf.WireType)2, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(22, ProtoBuf.WireType.String, writer);
 			ProtoBuf.ProtoWriter.WriteString(currentCharacter, writer);
 		}
 		BPProtocol.CharacterCollectionInfo characterCollectionInfo = message.CharacterCollectionInfo;
 		if (characterCollectionInfo != null)
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader(23, (ProtoBuf.WireType)2, writer);
-			ProtoBuf.SubItemToken characterCollectionInfoToken = ProtoBuf.ProtoWriter.StartSubItem((object)characterCollectionInfo, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(23, ProtoBuf.WireType.String, writer);
+			ProtoBuf.SubItemToken characterCollectionInfoToken = ProtoBuf.ProtoWriter.StartSubItem(characterCollectionInfo, writer);
 			Write(characterCollectionInfo, writer);
 			ProtoBuf.ProtoWriter.EndSubItem(characterCollectionInfoToken, writer);
 		}
 		string nickname = message.Nickname;
 		if (nickname != null)
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader(24, (ProtoBuf.WireType)2, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(24, ProtoBuf.WireType.String, writer);
 			ProtoBuf.ProtoWriter.WriteString(nickname, writer);
 		}
 		int nicknameChnageCount = message.NicknameChnageCount;
 		if (nicknameChnageCount != 0)
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader(25, (ProtoBuf.WireType)0, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(25, ProtoBuf.WireType.Variant, writer);
 			ProtoBuf.ProtoWriter.WriteInt32(nicknameChnageCount, writer);
 		}
 		bool profilePrivate = message.ProfilePrivate;
 		if (profilePrivate)
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader(26, (ProtoBuf.WireType)0, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(26, ProtoBuf.WireType.Variant, writer);
 			ProtoBuf.ProtoWriter.WriteBoolean(profilePrivate, writer);
 		}
 		System.DateTime dailyRewardExpireTime = message.DailyRewardExpireTime;
 		if (dailyRewardExpireTime != default(System.DateTime))
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader(27, (ProtoBuf.WireType)2, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(27, ProtoBuf.WireType.String, writer);
 			ProtoBuf.BclHelpers.WriteDateTimeWithKind(dailyRewardExpireTime, writer);
 		}
 		System.Collections.Generic.List<BPProtocol.RewardInfo> dailyRewardList = message.DailyRewardList;
@@ -2548,8 +2548,8 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 		{
 			foreach (BPProtocol.RewardInfo item in dailyRewardList)
 			{
-				ProtoBuf.ProtoWriter.WriteFieldHeader(28, (ProtoBuf.WireType)2, writer);
-				ProtoBuf.SubItemToken itemToken = ProtoBuf.ProtoWriter.StartSubItem((object)item, writer);
+				ProtoBuf.ProtoWriter.WriteFieldHeader(28, ProtoBuf.WireType.String, writer);
+				ProtoBuf.SubItemToken itemToken = ProtoBuf.ProtoWriter.StartSubItem(item, writer);
 				Write(item, writer);
 				ProtoBuf.ProtoWriter.EndSubItem(itemToken, writer);
 			}
@@ -2557,7 +2557,7 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 		System.DateTime missionExpireTime = message.MissionExpireTime;
 		if (missionExpireTime != default(System.DateTime))
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader(29, (ProtoBuf.WireType)2, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(29, ProtoBuf.WireType.String, writer);
 			ProtoBuf.BclHelpers.WriteDateTimeWithKind(missionExpireTime, writer);
 		}
 		System.Collections.Generic.List<BPProtocol.AttendanceInfo> attendanceList = message.AttendanceList;
@@ -2565,8 +2565,8 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 		{
 			foreach (BPProtocol.AttendanceInfo item in attendanceList)
 			{
-				ProtoBuf.ProtoWriter.WriteFieldHeader(30, (ProtoBuf.WireType)2, writer);
-				ProtoBuf.SubItemToken itemToken = ProtoBuf.ProtoWriter.StartSubItem((object)item, writer);
+				ProtoBuf.ProtoWriter.WriteFieldHeader(30, ProtoBuf.WireType.String, writer);
+				ProtoBuf.SubItemToken itemToken = ProtoBuf.ProtoWriter.StartSubItem(item, writer);
 				Write(item, writer);
 				ProtoBuf.ProtoWriter.EndSubItem(itemToken, writer);
 			}
@@ -2576,8 +2576,8 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 		{
 			foreach (BPProtocol.MissionInfo item in missionList)
 			{
-				ProtoBuf.ProtoWriter.WriteFieldHeader(31, (ProtoBuf.WireType)2, writer);
-				ProtoBuf.SubItemToken itemToken = ProtoBuf.ProtoWriter.StartSubItem((object)item, writer);
+				ProtoBuf.ProtoWriter.WriteFieldHeader(31, ProtoBuf.WireType.String, writer);
+				ProtoBuf.SubItemToken itemToken = ProtoBuf.ProtoWriter.StartSubItem(item, writer);
 				Write(item, writer);
 				ProtoBuf.ProtoWriter.EndSubItem(itemToken, writer);
 			}
@@ -2587,8 +2587,8 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 		{
 			foreach (BPProtocol.AchievementInfo item in achievementList)
 			{
-				ProtoBuf.ProtoWriter.WriteFieldHeader(32, (ProtoBuf.WireType)2, writer);
-				ProtoBuf.SubItemToken itemToken = ProtoBuf.ProtoWriter.StartSubItem((object)item, writer);
+				ProtoBuf.ProtoWriter.WriteFieldHeader(32, ProtoBuf.WireType.String, writer);
+				ProtoBuf.SubItemToken itemToken = ProtoBuf.ProtoWriter.StartSubItem(item, writer);
 				Write(item, writer);
 				ProtoBuf.ProtoWriter.EndSubItem(itemToken, writer);
 			}
@@ -2598,8 +2598,8 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 		{
 			foreach (BPProtocol.ADRequestInfo item in adRequestInfoList)
 			{
-				ProtoBuf.ProtoWriter.WriteFieldHeader(33, (ProtoBuf.WireType)2, writer);
-				ProtoBuf.SubItemToken itemToken = ProtoBuf.ProtoWriter.StartSubItem((object)item, writer);
+				ProtoBuf.ProtoWriter.WriteFieldHeader(33, ProtoBuf.WireType.String, writer);
+				ProtoBuf.SubItemToken itemToken = ProtoBuf.ProtoWriter.StartSubItem(item, writer);
 				Write(item, writer);
 				ProtoBuf.ProtoWriter.EndSubItem(itemToken, writer);
 			}
@@ -2607,14 +2607,14 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 		int cashChest = message.CashChest;
 		if (cashChest != 0)
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader(34, (ProtoBuf.WireType)0, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(34, ProtoBuf.WireType.Variant, writer);
 			ProtoBuf.ProtoWriter.WriteInt32(cashChest, writer);
 		}
 		BPProtocol.GiftBoxInfo giftBox = message.GiftBox;
 		if (giftBox != null)
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader(35, (ProtoBuf.WireType)2, writer);
-			ProtoBuf.SubItemToken giftBoxToken = ProtoBuf.ProtoWriter.StartSubItem((object)giftBox, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(35, ProtoBuf.WireType.String, writer);
+			ProtoBuf.SubItemToken giftBoxToken = ProtoBuf.ProtoWriter.StartSubItem(giftBox, writer);
 			Write(giftBox, writer);
 			ProtoBuf.ProtoWriter.EndSubItem(giftBoxToken, writer);
 		}
@@ -2622,10 +2622,10 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 
 	private static BPProtocol.UserLoginResultMessage Read(BPProtocol.UserLoginResultMessage message, ProtoBuf.ProtoReader reader)
 	{
-		if ((object)message == null)
+		if (message == null)
 		{
 			message = new BPProtocol.UserLoginResultMessage();
-			ProtoBuf.ProtoReader.NoteObject((object)message, reader);
+			ProtoBuf.ProtoReader.NoteObject(message, reader);
 		}
 		int field;
 		while ((field = reader.ReadFieldHeader()) > 0)
@@ -2911,36 +2911,36 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 
 	private static void Write(BPProtocol.UserReloginRequestMessage message, ProtoBuf.ProtoWriter writer)
 	{
-		if (((object)message).GetType() != typeof(BPProtocol.UserReloginRequestMessage))
+		if (message.GetType() != typeof(BPProtocol.UserReloginRequestMessage))
 		{
-			ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(BPProtocol.UserReloginRequestMessage), ((object)message).GetType());
+			ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(BPProtocol.UserReloginRequestMessage), message.GetType());
 		}
 		string id = message.ID;
 		if (id != null)
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader(1, (ProtoBuf.WireType)2, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.String, writer);
 			ProtoBuf.ProtoWriter.WriteString(id, writer);
 		}
 		string password = message.Password;
 		if (password != null)
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader(2, (ProtoBuf.WireType)2, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(2, ProtoBuf.WireType.String, writer);
 			ProtoBuf.ProtoWriter.WriteString(password, writer);
 		}
 		string lastSessionKey = message.LastSessionKey;
 		if (lastSessionKey != null)
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader(3, (ProtoBuf.WireType)2, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(3, ProtoBuf.WireType.String, writer);
 			ProtoBuf.ProtoWriter.WriteString(lastSessionKey, writer);
 		}
 	}
 
 	private static BPProtocol.UserReloginRequestMessage Read(BPProtocol.UserReloginRequestMessage message, ProtoBuf.ProtoReader reader)
 	{
-		if ((object)message == null)
+		if (message == null)
 		{
 			message = new BPProtocol.UserReloginRequestMessage();
-			ProtoBuf.ProtoReader.NoteObject((object)message, reader);
+			ProtoBuf.ProtoReader.NoteObject(message, reader);
 		}
 		int field;
 		while ((field = reader.ReadFieldHeader()) > 0)
@@ -2966,24 +2966,24 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 
 	private static void Write(BPProtocol.UserReloginResultMessage message, ProtoBuf.ProtoWriter writer)
 	{
-		if (((object)message).GetType() != typeof(BPProtocol.UserReloginResultMessage))
+		if (message.GetType() != typeof(BPProtocol.UserReloginResultMessage))
 		{
-			ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(BPProtocol.UserReloginResultMessage), ((object)message).GetType());
+			ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(BPProtocol.UserReloginResultMessage), message.GetType());
 		}
 		string sessionKey = message.SessionKey;
 		if (sessionKey != null)
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader(1, (ProtoBuf.WireType)2, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.String, writer);
 			ProtoBuf.ProtoWriter.WriteString(sessionKey, writer);
 		}
 	}
 
 	private static BPProtocol.UserReloginResultMessage Read(BPProtocol.UserReloginResultMessage message, ProtoBuf.ProtoReader reader)
 	{
-		if ((object)message == null)
+		if (message == null)
 		{
 			message = new BPProtocol.UserReloginResultMessage();
-			ProtoBuf.ProtoReader.NoteObject((object)message, reader);
+			ProtoBuf.ProtoReader.NoteObject(message, reader);
 		}
 		int field;
 		while ((field = reader.ReadFieldHeader()) > 0)
@@ -3003,36 +3003,36 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 
 	private static void Write(BPProtocol.UserSetProfileRequestMessage message, ProtoBuf.ProtoWriter writer)
 	{
-		if (((object)message).GetType() != typeof(BPProtocol.UserSetProfileRequestMessage))
+		if (message.GetType() != typeof(BPProtocol.UserSetProfileRequestMessage))
 		{
-			ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(BPProtocol.UserSetProfileRequestMessage), ((object)message).GetType());
+			ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(BPProtocol.UserSetProfileRequestMessage), message.GetType());
 		}
 		string nickname = message.Nickname;
 		if (nickname != null)
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader(1, (ProtoBuf.WireType)2, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.String, writer);
 			ProtoBuf.ProtoWriter.WriteString(nickname, writer);
 		}
 		string profileImage = message.ProfileImage;
 		if (profileImage != null)
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader(2, (ProtoBuf.WireType)2, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(2, ProtoBuf.WireType.String, writer);
 			ProtoBuf.ProtoWriter.WriteString(profileImage, writer);
 		}
 		bool isPrivate = message.IsPrivate;
 		if (isPrivate)
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader(3, (ProtoBuf.WireType)0, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(3, ProtoBuf.WireType.Variant, writer);
 			ProtoBuf.ProtoWriter.WriteBoolean(isPrivate, writer);
 		}
 	}
 
 	private static BPProtocol.UserSetProfileRequestMessage Read(BPProtocol.UserSetProfileRequestMessage message, ProtoBuf.ProtoReader reader)
 	{
-		if ((object)message == null)
+		if (message == null)
 		{
 			message = new BPProtocol.UserSetProfileRequestMessage();
-			ProtoBuf.ProtoReader.NoteObject((object)message, reader);
+			ProtoBuf.ProtoReader.NoteObject(message, reader);
 		}
 		int field;
 		while ((field = reader.ReadFieldHeader()) > 0)
@@ -3058,18 +3058,18 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 
 	private static void Write(BPProtocol.UserSetProfileResultMessage message, ProtoBuf.ProtoWriter writer)
 	{
-		if (((object)message).GetType() != typeof(BPProtocol.UserSetProfileResultMessage))
+		if (message.GetType() != typeof(BPProtocol.UserSetProfileResultMessage))
 		{
-			ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(BPProtocol.UserSetProfileResultMessage), ((object)message).GetType());
+			ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(BPProtocol.UserSetProfileResultMessage), message.GetType());
 		}
 	}
 
 	private static BPProtocol.UserSetProfileResultMessage Read(BPProtocol.UserSetProfileResultMessage message, ProtoBuf.ProtoReader reader)
 	{
-		if ((object)message == null)
+		if (message == null)
 		{
 			message = new BPProtocol.UserSetProfileResultMessage();
-			ProtoBuf.ProtoReader.NoteObject((object)message, reader);
+			ProtoBuf.ProtoReader.NoteObject(message, reader);
 		}
 		int field;
 		while ((field = reader.ReadFieldHeader()) > 0)

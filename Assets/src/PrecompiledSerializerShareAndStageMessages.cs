@@ -4,9 +4,9 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 	{
 		// Only the exact type is accepted. A derived instance could carry fields this method does
 		// not write, so it is rejected rather than partly serialized.
-		if (((object)message).GetType() != typeof(BPProtocol.ShareRewardRequest))
+		if (message.GetType() != typeof(BPProtocol.ShareRewardRequest))
 		{
-			ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(BPProtocol.ShareRewardRequest), ((object)message).GetType());
+			ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(BPProtocol.ShareRewardRequest), message.GetType());
 		}
 		int stage = message.Stage;
 		// Zero is the protobuf default and is left off the wire, so a reader keeps its current
@@ -14,13 +14,13 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 		// Stage -1 needs 10 varint bytes because WriteInt32 sign-extends negative values.
 		if (stage != 0)
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader(1, (ProtoBuf.WireType)0, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.Variant, writer);
 			ProtoBuf.ProtoWriter.WriteInt32(stage, writer);
 		}
 		BPProtocol.PlatformMessageType platformMessageType = message.PlatformMessageType;
 		if (platformMessageType != 0)
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader(2, (ProtoBuf.WireType)0, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(2, ProtoBuf.WireType.Variant, writer);
 			// This switch fixes each member to a wire number that does not depend on its C# value,
 			// so the numbers here must match the peer. A value with no case goes to
 			// ThrowEnumException instead of being written.
@@ -49,7 +49,7 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 				break;
 			default:
 				{
-					ProtoBuf.ProtoWriter.ThrowEnumException(writer, (object)platformMessageType);
+					ProtoBuf.ProtoWriter.ThrowEnumException(writer, platformMessageType);
 					break;
 				}
 			}
@@ -69,7 +69,7 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 					// Wire type 2 is length-delimited, so the tag byte is (3 << 3) | 2 = 26.
 					// Strings are repeated with one header each rather than packed. A null list
 					// and an empty list both write nothing, so the peer cannot tell them apart.
-					ProtoBuf.ProtoWriter.WriteFieldHeader(3, (ProtoBuf.WireType)2, writer);
+					ProtoBuf.ProtoWriter.WriteFieldHeader(3, ProtoBuf.WireType.String, writer);
 					ProtoBuf.ProtoWriter.WriteString(current, writer);
 				}
 			}
@@ -101,14 +101,14 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 					{
 						if (field == 3)
 						{
-							if ((object)message == null)
+							if (message == null)
 							{
 								BPProtocol.ShareRewardRequest created = new BPProtocol.ShareRewardRequest();
 								// NoteObject registers the instance with the reader as soon as it
 								// exists, before any field is assigned. Every branch creates it
 								// the same way, so whichever field arrives first triggers
 								// creation.
-								ProtoBuf.ProtoReader.NoteObject((object)created, reader);
+								ProtoBuf.ProtoReader.NoteObject(created, reader);
 								message = created;
 							}
 							System.Collections.Generic.List<string> list = message.PlatformUidList;
@@ -137,10 +137,10 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 							}
 							continue;
 						}
-						if ((object)message == null)
+						if (message == null)
 						{
 							BPProtocol.ShareRewardRequest created = new BPProtocol.ShareRewardRequest();
-							ProtoBuf.ProtoReader.NoteObject((object)created, reader);
+							ProtoBuf.ProtoReader.NoteObject(created, reader);
 							message = created;
 						}
 						// Unknown field numbers are skipped and not kept, so writing the message
@@ -148,10 +148,10 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 						reader.SkipField();
 						continue;
 					}
-					if ((object)message == null)
+					if (message == null)
 					{
 						BPProtocol.ShareRewardRequest created = new BPProtocol.ShareRewardRequest();
-						ProtoBuf.ProtoReader.NoteObject((object)created, reader);
+						ProtoBuf.ProtoReader.NoteObject(created, reader);
 						message = created;
 					}
 					number = reader.ReadInt32();
@@ -192,19 +192,19 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 					message.PlatformMessageType = readPlatformMessageType;
 					continue;
 				}
-				if ((object)message == null)
+				if (message == null)
 				{
 					BPProtocol.ShareRewardRequest created = new BPProtocol.ShareRewardRequest();
-					ProtoBuf.ProtoReader.NoteObject((object)created, reader);
+					ProtoBuf.ProtoReader.NoteObject(created, reader);
 					message = created;
 				}
 				number = reader.ReadInt32();
 				message.Stage = number;
 			}
-			if ((object)message == null)
+			if (message == null)
 			{
 				BPProtocol.ShareRewardRequest created = new BPProtocol.ShareRewardRequest();
-				ProtoBuf.ProtoReader.NoteObject((object)created, reader);
+				ProtoBuf.ProtoReader.NoteObject(created, reader);
 				message = created;
 			}
 			return message;
@@ -213,18 +213,18 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 
 	private static void Write(BPProtocol.ShareRewardResult message, ProtoBuf.ProtoWriter writer)
 	{
-		if (((object)message).GetType() != typeof(BPProtocol.ShareRewardResult))
+		if (message.GetType() != typeof(BPProtocol.ShareRewardResult))
 		{
-			ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(BPProtocol.ShareRewardResult), ((object)message).GetType());
+			ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(BPProtocol.ShareRewardResult), message.GetType());
 		}
 		BPProtocol.RewardResultInfo rewardResult = message.RewardResult;
 		if (rewardResult != null)
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader(1, (ProtoBuf.WireType)2, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.String, writer);
 			// StartSubItem and EndSubItem wrap the nested message in its length prefix and must
 			// always be called as a pair. A non-null but empty RewardResultInfo still writes field
 			// 1 with length 0, and the reader then sees a present but default object.
-			ProtoBuf.SubItemToken token = ProtoBuf.ProtoWriter.StartSubItem((object)rewardResult, writer);
+			ProtoBuf.SubItemToken token = ProtoBuf.ProtoWriter.StartSubItem(rewardResult, writer);
 			Write(rewardResult, writer);
 			ProtoBuf.ProtoWriter.EndSubItem(token, writer);
 		}
@@ -239,19 +239,19 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 			{
 				if (field != 1)
 				{
-					if ((object)message == null)
+					if (message == null)
 					{
 						BPProtocol.ShareRewardResult created = new BPProtocol.ShareRewardResult();
-						ProtoBuf.ProtoReader.NoteObject((object)created, reader);
+						ProtoBuf.ProtoReader.NoteObject(created, reader);
 						message = created;
 					}
 					reader.SkipField();
 					continue;
 				}
-				if ((object)message == null)
+				if (message == null)
 				{
 					BPProtocol.ShareRewardResult created = new BPProtocol.ShareRewardResult();
-					ProtoBuf.ProtoReader.NoteObject((object)created, reader);
+					ProtoBuf.ProtoReader.NoteObject(created, reader);
 					message = created;
 				}
 				BPProtocol.RewardResultInfo existing = message.RewardResult;
@@ -267,10 +267,10 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 					message.RewardResult = result;
 				}
 			}
-			if ((object)message == null)
+			if (message == null)
 			{
 				BPProtocol.ShareRewardResult created = new BPProtocol.ShareRewardResult();
-				ProtoBuf.ProtoReader.NoteObject((object)created, reader);
+				ProtoBuf.ProtoReader.NoteObject(created, reader);
 				message = created;
 			}
 			return message;
@@ -279,20 +279,20 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 
 	private static void Write(BPProtocol.StageEnterRequestMessage message, ProtoBuf.ProtoWriter writer)
 	{
-		if (((object)message).GetType() != typeof(BPProtocol.StageEnterRequestMessage))
+		if (message.GetType() != typeof(BPProtocol.StageEnterRequestMessage))
 		{
-			ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(BPProtocol.StageEnterRequestMessage), ((object)message).GetType());
+			ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(BPProtocol.StageEnterRequestMessage), message.GetType());
 		}
 		int stage = message.Stage;
 		if (stage != 0)
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader(1, (ProtoBuf.WireType)0, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.Variant, writer);
 			ProtoBuf.ProtoWriter.WriteInt32(stage, writer);
 		}
 		BPProtocol.PlayType playType = message.PlayType;
 		if (playType != 0)
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader(2, (ProtoBuf.WireType)0, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(2, ProtoBuf.WireType.Variant, writer);
 			// The wire numbers 0, 1, 2, 3, 4, 5, 10, 100, 101 and 200 are fixed here and must match the
 			// matching switch in the read path.
 			switch (playType)
@@ -329,7 +329,7 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 				break;
 			default:
 				{
-					ProtoBuf.ProtoWriter.ThrowEnumException(writer, (object)playType);
+					ProtoBuf.ProtoWriter.ThrowEnumException(writer, playType);
 					break;
 				}
 			}
@@ -344,8 +344,8 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 				while (enumerator.MoveNext())
 				{
 					BPProtocol.ItemInfo itemInfo = enumerator.Current;
-					ProtoBuf.ProtoWriter.WriteFieldHeader(3, (ProtoBuf.WireType)2, writer);
-					ProtoBuf.SubItemToken itemToken = ProtoBuf.ProtoWriter.StartSubItem((object)itemInfo, writer);
+					ProtoBuf.ProtoWriter.WriteFieldHeader(3, ProtoBuf.WireType.String, writer);
+					ProtoBuf.SubItemToken itemToken = ProtoBuf.ProtoWriter.StartSubItem(itemInfo, writer);
 					Write(itemInfo, writer);
 					ProtoBuf.ProtoWriter.EndSubItem(itemToken, writer);
 				}
@@ -358,14 +358,14 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 		int eventID = message.EventID;
 		if (eventID != 0)
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader(4, (ProtoBuf.WireType)0, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(4, ProtoBuf.WireType.Variant, writer);
 			ProtoBuf.ProtoWriter.WriteInt32(eventID, writer);
 		}
 		bool isAD = message.IsAD;
 		// IsAD is written only when true, so false and absent read back the same.
 		if (isAD)
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader(5, (ProtoBuf.WireType)0, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(5, ProtoBuf.WireType.Variant, writer);
 			ProtoBuf.ProtoWriter.WriteBoolean(isAD, writer);
 		}
 	}
@@ -391,39 +391,39 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 							{
 								if (field != 5)
 								{
-									if ((object)message == null)
+									if (message == null)
 									{
 										BPProtocol.StageEnterRequestMessage created = new BPProtocol.StageEnterRequestMessage();
-										ProtoBuf.ProtoReader.NoteObject((object)created, reader);
+										ProtoBuf.ProtoReader.NoteObject(created, reader);
 										message = created;
 									}
 									reader.SkipField();
 									continue;
 								}
-								if ((object)message == null)
+								if (message == null)
 								{
 									BPProtocol.StageEnterRequestMessage created = new BPProtocol.StageEnterRequestMessage();
-									ProtoBuf.ProtoReader.NoteObject((object)created, reader);
+									ProtoBuf.ProtoReader.NoteObject(created, reader);
 									message = created;
 								}
 								bool isAD = reader.ReadBoolean();
 								message.IsAD = isAD;
 								continue;
 							}
-							if ((object)message == null)
+							if (message == null)
 							{
 								BPProtocol.StageEnterRequestMessage created = new BPProtocol.StageEnterRequestMessage();
-								ProtoBuf.ProtoReader.NoteObject((object)created, reader);
+								ProtoBuf.ProtoReader.NoteObject(created, reader);
 								message = created;
 							}
 							number = reader.ReadInt32();
 							message.EventID = number;
 							continue;
 						}
-						if ((object)message == null)
+						if (message == null)
 						{
 							BPProtocol.StageEnterRequestMessage created = new BPProtocol.StageEnterRequestMessage();
-							ProtoBuf.ProtoReader.NoteObject((object)created, reader);
+							ProtoBuf.ProtoReader.NoteObject(created, reader);
 							message = created;
 						}
 						System.Collections.Generic.List<BPProtocol.ItemInfo> list = message.ItemUse;
@@ -451,10 +451,10 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 						}
 						continue;
 					}
-					if ((object)message == null)
+					if (message == null)
 					{
 						BPProtocol.StageEnterRequestMessage created = new BPProtocol.StageEnterRequestMessage();
-						ProtoBuf.ProtoReader.NoteObject((object)created, reader);
+						ProtoBuf.ProtoReader.NoteObject(created, reader);
 						message = created;
 					}
 					number = reader.ReadInt32();
@@ -502,19 +502,19 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 					message.PlayType = readPlayType;
 					continue;
 				}
-				if ((object)message == null)
+				if (message == null)
 				{
 					BPProtocol.StageEnterRequestMessage created = new BPProtocol.StageEnterRequestMessage();
-					ProtoBuf.ProtoReader.NoteObject((object)created, reader);
+					ProtoBuf.ProtoReader.NoteObject(created, reader);
 					message = created;
 				}
 				number = reader.ReadInt32();
 				message.Stage = number;
 			}
-			if ((object)message == null)
+			if (message == null)
 			{
 				BPProtocol.StageEnterRequestMessage created = new BPProtocol.StageEnterRequestMessage();
-				ProtoBuf.ProtoReader.NoteObject((object)created, reader);
+				ProtoBuf.ProtoReader.NoteObject(created, reader);
 				message = created;
 			}
 			return message;
@@ -527,9 +527,9 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 	/// </summary>
 	private static void Write(BPProtocol.StageEnterResultMessage message, ProtoBuf.ProtoWriter writer)
 	{
-		if (((object)message).GetType() != typeof(BPProtocol.StageEnterResultMessage))
+		if (message.GetType() != typeof(BPProtocol.StageEnterResultMessage))
 		{
-			ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(BPProtocol.StageEnterResultMessage), ((object)message).GetType());
+			ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(BPProtocol.StageEnterResultMessage), message.GetType());
 		}
 	}
 
@@ -544,18 +544,18 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 			int field;
 			while ((field = reader.ReadFieldHeader()) > 0)
 			{
-				if ((object)message == null)
+				if (message == null)
 				{
 					BPProtocol.StageEnterResultMessage created = new BPProtocol.StageEnterResultMessage();
-					ProtoBuf.ProtoReader.NoteObject((object)created, reader);
+					ProtoBuf.ProtoReader.NoteObject(created, reader);
 					message = created;
 				}
 				reader.SkipField();
 			}
-			if ((object)message == null)
+			if (message == null)
 			{
 				BPProtocol.StageEnterResultMessage created = new BPProtocol.StageEnterResultMessage();
-				ProtoBuf.ProtoReader.NoteObject((object)created, reader);
+				ProtoBuf.ProtoReader.NoteObject(created, reader);
 				message = created;
 			}
 			return message;
@@ -567,32 +567,32 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 	/// </summary>
 	private static void Write(BPProtocol.StageClearRequestMessage message, ProtoBuf.ProtoWriter writer)
 	{
-		if (((object)message).GetType() != typeof(BPProtocol.StageClearRequestMessage))
+		if (message.GetType() != typeof(BPProtocol.StageClearRequestMessage))
 		{
-			ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(BPProtocol.StageClearRequestMessage), ((object)message).GetType());
+			ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(BPProtocol.StageClearRequestMessage), message.GetType());
 		}
 		int stage = message.Stage;
 		if (stage != 0)
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader(1, (ProtoBuf.WireType)0, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.Variant, writer);
 			ProtoBuf.ProtoWriter.WriteInt32(stage, writer);
 		}
 		int score = message.Score;
 		if (score != 0)
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader(2, (ProtoBuf.WireType)0, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(2, ProtoBuf.WireType.Variant, writer);
 			ProtoBuf.ProtoWriter.WriteInt32(score, writer);
 		}
 		bool isSuccess = message.IsSuccess;
 		if (isSuccess)
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader(3, (ProtoBuf.WireType)0, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(3, ProtoBuf.WireType.Variant, writer);
 			ProtoBuf.ProtoWriter.WriteBoolean(isSuccess, writer);
 		}
 		BPProtocol.PlayType playType = message.PlayType;
 		if (playType != 0)
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader(4, (ProtoBuf.WireType)0, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(4, ProtoBuf.WireType.Variant, writer);
 			switch (playType)
 			{
 			case BPProtocol.PlayType.Normal:
@@ -627,7 +627,7 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 				break;
 			default:
 				{
-					ProtoBuf.ProtoWriter.ThrowEnumException(writer, (object)playType);
+					ProtoBuf.ProtoWriter.ThrowEnumException(writer, playType);
 					break;
 				}
 			}
@@ -644,8 +644,8 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 					BPProtocol.ItemInfo itemInfo = enumerator.Current;
 					// ItemUse is field 5 here but field 3 in StageEnterRequestMessage, so element
 					// tags differ between the two messages: 42 here, 26 there.
-					ProtoBuf.ProtoWriter.WriteFieldHeader(5, (ProtoBuf.WireType)2, writer);
-					ProtoBuf.SubItemToken itemToken = ProtoBuf.ProtoWriter.StartSubItem((object)itemInfo, writer);
+					ProtoBuf.ProtoWriter.WriteFieldHeader(5, ProtoBuf.WireType.String, writer);
+					ProtoBuf.SubItemToken itemToken = ProtoBuf.ProtoWriter.StartSubItem(itemInfo, writer);
 					Write(itemInfo, writer);
 					ProtoBuf.ProtoWriter.EndSubItem(itemToken, writer);
 				}
@@ -660,15 +660,15 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 		{
 			// PlayLog is omitted when null. A reader whose PlayLog is already set keeps it,
 			// because its Read never clears the value.
-			ProtoBuf.ProtoWriter.WriteFieldHeader(6, (ProtoBuf.WireType)2, writer);
-			ProtoBuf.SubItemToken logToken = ProtoBuf.ProtoWriter.StartSubItem((object)playLog, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(6, ProtoBuf.WireType.String, writer);
+			ProtoBuf.SubItemToken logToken = ProtoBuf.ProtoWriter.StartSubItem(playLog, writer);
 			Write(playLog, writer);
 			ProtoBuf.ProtoWriter.EndSubItem(logToken, writer);
 		}
 		int eventID = message.EventID;
 		if (eventID != 0)
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader(7, (ProtoBuf.WireType)0, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(7, ProtoBuf.WireType.Variant, writer);
 			ProtoBuf.ProtoWriter.WriteInt32(eventID, writer);
 		}
 	}
@@ -696,29 +696,29 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 									{
 										if (field != 7)
 										{
-											if ((object)message == null)
+											if (message == null)
 											{
 												BPProtocol.StageClearRequestMessage created = new BPProtocol.StageClearRequestMessage();
-												ProtoBuf.ProtoReader.NoteObject((object)created, reader);
+												ProtoBuf.ProtoReader.NoteObject(created, reader);
 												message = created;
 											}
 											reader.SkipField();
 											continue;
 										}
-										if ((object)message == null)
+										if (message == null)
 										{
 											BPProtocol.StageClearRequestMessage created = new BPProtocol.StageClearRequestMessage();
-											ProtoBuf.ProtoReader.NoteObject((object)created, reader);
+											ProtoBuf.ProtoReader.NoteObject(created, reader);
 											message = created;
 										}
 										number = reader.ReadInt32();
 										message.EventID = number;
 										continue;
 									}
-									if ((object)message == null)
+									if (message == null)
 									{
 										BPProtocol.StageClearRequestMessage created = new BPProtocol.StageClearRequestMessage();
-										ProtoBuf.ProtoReader.NoteObject((object)created, reader);
+										ProtoBuf.ProtoReader.NoteObject(created, reader);
 										message = created;
 									}
 									BPProtocol.PlayLogInfo playLog = message.PlayLog;
@@ -734,10 +734,10 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 									}
 									continue;
 								}
-								if ((object)message == null)
+								if (message == null)
 								{
 									BPProtocol.StageClearRequestMessage created = new BPProtocol.StageClearRequestMessage();
-									ProtoBuf.ProtoReader.NoteObject((object)created, reader);
+									ProtoBuf.ProtoReader.NoteObject(created, reader);
 									message = created;
 								}
 								System.Collections.Generic.List<BPProtocol.ItemInfo> list = message.ItemUse;
@@ -765,10 +765,10 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 								}
 								continue;
 							}
-							if ((object)message == null)
+							if (message == null)
 							{
 								BPProtocol.StageClearRequestMessage created = new BPProtocol.StageClearRequestMessage();
-								ProtoBuf.ProtoReader.NoteObject((object)created, reader);
+								ProtoBuf.ProtoReader.NoteObject(created, reader);
 								message = created;
 							}
 							number = reader.ReadInt32();
@@ -816,39 +816,39 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 							message.PlayType = readPlayType;
 							continue;
 						}
-						if ((object)message == null)
+						if (message == null)
 						{
 							BPProtocol.StageClearRequestMessage created = new BPProtocol.StageClearRequestMessage();
-							ProtoBuf.ProtoReader.NoteObject((object)created, reader);
+							ProtoBuf.ProtoReader.NoteObject(created, reader);
 							message = created;
 						}
 						bool isSuccess = reader.ReadBoolean();
 						message.IsSuccess = isSuccess;
 						continue;
 					}
-					if ((object)message == null)
+					if (message == null)
 					{
 						BPProtocol.StageClearRequestMessage created = new BPProtocol.StageClearRequestMessage();
-						ProtoBuf.ProtoReader.NoteObject((object)created, reader);
+						ProtoBuf.ProtoReader.NoteObject(created, reader);
 						message = created;
 					}
 					number = reader.ReadInt32();
 					message.Score = number;
 					continue;
 				}
-				if ((object)message == null)
+				if (message == null)
 				{
 					BPProtocol.StageClearRequestMessage created = new BPProtocol.StageClearRequestMessage();
-					ProtoBuf.ProtoReader.NoteObject((object)created, reader);
+					ProtoBuf.ProtoReader.NoteObject(created, reader);
 					message = created;
 				}
 				number = reader.ReadInt32();
 				message.Stage = number;
 			}
-			if ((object)message == null)
+			if (message == null)
 			{
 				BPProtocol.StageClearRequestMessage created = new BPProtocol.StageClearRequestMessage();
-				ProtoBuf.ProtoReader.NoteObject((object)created, reader);
+				ProtoBuf.ProtoReader.NoteObject(created, reader);
 				message = created;
 			}
 			return message;
@@ -862,14 +862,14 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 	/// </summary>
 	private static void Write(BPProtocol.StageClearResultMessage message, ProtoBuf.ProtoWriter writer)
 	{
-		if (((object)message).GetType() != typeof(BPProtocol.StageClearResultMessage))
+		if (message.GetType() != typeof(BPProtocol.StageClearResultMessage))
 		{
-			ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(BPProtocol.StageClearResultMessage), ((object)message).GetType());
+			ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(BPProtocol.StageClearResultMessage), message.GetType());
 		}
 		long ranking = message.Ranking;
 		if (ranking != 0)
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader(1, (ProtoBuf.WireType)0, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.Variant, writer);
 			// Field 1 with wire type 0 gives tag byte 8. For example, ranking 1 is written as 08
 			// 01.
 			ProtoBuf.ProtoWriter.WriteInt64(ranking, writer);
@@ -886,8 +886,8 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 					BPProtocol.StageClearRewardInfo stageClearRewardInfo = enumerator.Current;
 					// Each reward is its own field 2 entry with its own length prefix, and the
 					// elements keep their list order on the wire.
-					ProtoBuf.ProtoWriter.WriteFieldHeader(2, (ProtoBuf.WireType)2, writer);
-					ProtoBuf.SubItemToken itemToken = ProtoBuf.ProtoWriter.StartSubItem((object)stageClearRewardInfo, writer);
+					ProtoBuf.ProtoWriter.WriteFieldHeader(2, ProtoBuf.WireType.String, writer);
+					ProtoBuf.SubItemToken itemToken = ProtoBuf.ProtoWriter.StartSubItem(stageClearRewardInfo, writer);
 					Write(stageClearRewardInfo, writer);
 					ProtoBuf.ProtoWriter.EndSubItem(itemToken, writer);
 				}
@@ -900,28 +900,28 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 		int receivedRewardTier = message.ReceivedRewardTier;
 		if (receivedRewardTier != 0)
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader(3, (ProtoBuf.WireType)0, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(3, ProtoBuf.WireType.Variant, writer);
 			ProtoBuf.ProtoWriter.WriteInt32(receivedRewardTier, writer);
 		}
 		int cashChest = message.CashChest;
 		if (cashChest != 0)
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader(4, (ProtoBuf.WireType)0, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(4, ProtoBuf.WireType.Variant, writer);
 			ProtoBuf.ProtoWriter.WriteInt32(cashChest, writer);
 		}
 		BPProtocol.GiftBoxInfo giftBox = message.GiftBox;
 		if (giftBox != null)
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader(5, (ProtoBuf.WireType)2, writer);
-			ProtoBuf.SubItemToken giftBoxToken = ProtoBuf.ProtoWriter.StartSubItem((object)giftBox, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(5, ProtoBuf.WireType.String, writer);
+			ProtoBuf.SubItemToken giftBoxToken = ProtoBuf.ProtoWriter.StartSubItem(giftBox, writer);
 			Write(giftBox, writer);
 			ProtoBuf.ProtoWriter.EndSubItem(giftBoxToken, writer);
 		}
 		BPProtocol.RewardResultInfo giftBoxReward = message.GiftBoxReward;
 		if (giftBoxReward != null)
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader(6, (ProtoBuf.WireType)2, writer);
-			ProtoBuf.SubItemToken giftBoxRewardToken = ProtoBuf.ProtoWriter.StartSubItem((object)giftBoxReward, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(6, ProtoBuf.WireType.String, writer);
+			ProtoBuf.SubItemToken giftBoxRewardToken = ProtoBuf.ProtoWriter.StartSubItem(giftBoxReward, writer);
 			Write(giftBoxReward, writer);
 			ProtoBuf.ProtoWriter.EndSubItem(giftBoxRewardToken, writer);
 		}
@@ -933,10 +933,10 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 	/// </summary>
 	private static BPProtocol.StageClearResultMessage Read(BPProtocol.StageClearResultMessage message, ProtoBuf.ProtoReader reader)
 	{
-		if ((object)message == null)
+		if (message == null)
 		{
 			message = new BPProtocol.StageClearResultMessage();
-			ProtoBuf.ProtoReader.NoteObject((object)message, reader);
+			ProtoBuf.ProtoReader.NoteObject(message, reader);
 		}
 		int field;
 		while ((field = reader.ReadFieldHeader()) > 0)
