@@ -57,10 +57,9 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 		System.Collections.Generic.List<string> platformUidList = message.PlatformUidList;
 		if (platformUidList != null)
 		{
-			System.Collections.Generic.List<string> list = platformUidList;
 			// The List<T> enumerator throws if the list is changed while it is being written. The
 			// finally block disposes it on every exit path.
-			System.Collections.Generic.List<string>.Enumerator enumerator = list.GetEnumerator();
+			System.Collections.Generic.List<string>.Enumerator enumerator = platformUidList.GetEnumerator();
 			try
 			{
 				while (enumerator.MoveNext())
@@ -103,13 +102,12 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 						{
 							if (message == null)
 							{
-								BPProtocol.ShareRewardRequest created = new BPProtocol.ShareRewardRequest();
+								message = new BPProtocol.ShareRewardRequest();
 								// NoteObject registers the instance with the reader as soon as it
 								// exists, before any field is assigned. Every branch creates it
 								// the same way, so whichever field arrives first triggers
 								// creation.
-								ProtoBuf.ProtoReader.NoteObject(created, reader);
-								message = created;
+								ProtoBuf.ProtoReader.NoteObject(message, reader);
 							}
 							System.Collections.Generic.List<string> list = message.PlatformUidList;
 							System.Collections.Generic.List<string> originalList = list;
@@ -139,9 +137,8 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 						}
 						if (message == null)
 						{
-							BPProtocol.ShareRewardRequest created = new BPProtocol.ShareRewardRequest();
-							ProtoBuf.ProtoReader.NoteObject(created, reader);
-							message = created;
+							message = new BPProtocol.ShareRewardRequest();
+							ProtoBuf.ProtoReader.NoteObject(message, reader);
 						}
 						// Unknown field numbers are skipped and not kept, so writing the message
 						// again drops them.
@@ -150,9 +147,8 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 					}
 					if (message == null)
 					{
-						BPProtocol.ShareRewardRequest created = new BPProtocol.ShareRewardRequest();
-						ProtoBuf.ProtoReader.NoteObject(created, reader);
-						message = created;
+						message = new BPProtocol.ShareRewardRequest();
+						ProtoBuf.ProtoReader.NoteObject(message, reader);
 					}
 					number = reader.ReadInt32();
 					{
@@ -188,24 +184,21 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 							}
 						}
 					}
-					BPProtocol.PlatformMessageType readPlatformMessageType = platformMessageType;
-					message.PlatformMessageType = readPlatformMessageType;
+					message.PlatformMessageType = platformMessageType;
 					continue;
 				}
 				if (message == null)
 				{
-					BPProtocol.ShareRewardRequest created = new BPProtocol.ShareRewardRequest();
-					ProtoBuf.ProtoReader.NoteObject(created, reader);
-					message = created;
+					message = new BPProtocol.ShareRewardRequest();
+					ProtoBuf.ProtoReader.NoteObject(message, reader);
 				}
 				number = reader.ReadInt32();
 				message.Stage = number;
 			}
 			if (message == null)
 			{
-				BPProtocol.ShareRewardRequest created = new BPProtocol.ShareRewardRequest();
-				ProtoBuf.ProtoReader.NoteObject(created, reader);
-				message = created;
+				message = new BPProtocol.ShareRewardRequest();
+				ProtoBuf.ProtoReader.NoteObject(message, reader);
 			}
 			return message;
 		}
@@ -241,18 +234,16 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 				{
 					if (message == null)
 					{
-						BPProtocol.ShareRewardResult created = new BPProtocol.ShareRewardResult();
-						ProtoBuf.ProtoReader.NoteObject(created, reader);
-						message = created;
+						message = new BPProtocol.ShareRewardResult();
+						ProtoBuf.ProtoReader.NoteObject(message, reader);
 					}
 					reader.SkipField();
 					continue;
 				}
 				if (message == null)
 				{
-					BPProtocol.ShareRewardResult created = new BPProtocol.ShareRewardResult();
-					ProtoBuf.ProtoReader.NoteObject(created, reader);
-					message = created;
+					message = new BPProtocol.ShareRewardResult();
+					ProtoBuf.ProtoReader.NoteObject(message, reader);
 				}
 				BPProtocol.RewardResultInfo existing = message.RewardResult;
 				ProtoBuf.SubItemToken token = ProtoBuf.ProtoReader.StartSubItem(reader);
@@ -261,17 +252,15 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 				// non-null, so an existing value is never cleared here.
 				BPProtocol.RewardResultInfo readResult = Read(existing, reader);
 				ProtoBuf.ProtoReader.EndSubItem(token, reader);
-				BPProtocol.RewardResultInfo result = readResult;
-				if (result != null)
+				if (readResult != null)
 				{
-					message.RewardResult = result;
+					message.RewardResult = readResult;
 				}
 			}
 			if (message == null)
 			{
-				BPProtocol.ShareRewardResult created = new BPProtocol.ShareRewardResult();
-				ProtoBuf.ProtoReader.NoteObject(created, reader);
-				message = created;
+				message = new BPProtocol.ShareRewardResult();
+				ProtoBuf.ProtoReader.NoteObject(message, reader);
 			}
 			return message;
 		}
@@ -337,8 +326,7 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 		System.Collections.Generic.List<BPProtocol.ItemInfo> itemUse = message.ItemUse;
 		if (itemUse != null)
 		{
-			System.Collections.Generic.List<BPProtocol.ItemInfo> list = itemUse;
-			System.Collections.Generic.List<BPProtocol.ItemInfo>.Enumerator enumerator = list.GetEnumerator();
+			System.Collections.Generic.List<BPProtocol.ItemInfo>.Enumerator enumerator = itemUse.GetEnumerator();
 			try
 			{
 				while (enumerator.MoveNext())
@@ -393,28 +381,24 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 								{
 									if (message == null)
 									{
-										BPProtocol.StageEnterRequestMessage created = new BPProtocol.StageEnterRequestMessage();
-										ProtoBuf.ProtoReader.NoteObject(created, reader);
-										message = created;
+										message = new BPProtocol.StageEnterRequestMessage();
+										ProtoBuf.ProtoReader.NoteObject(message, reader);
 									}
 									reader.SkipField();
 									continue;
 								}
 								if (message == null)
 								{
-									BPProtocol.StageEnterRequestMessage created = new BPProtocol.StageEnterRequestMessage();
-									ProtoBuf.ProtoReader.NoteObject(created, reader);
-									message = created;
+									message = new BPProtocol.StageEnterRequestMessage();
+									ProtoBuf.ProtoReader.NoteObject(message, reader);
 								}
-								bool isAD = reader.ReadBoolean();
-								message.IsAD = isAD;
+								message.IsAD = reader.ReadBoolean();
 								continue;
 							}
 							if (message == null)
 							{
-								BPProtocol.StageEnterRequestMessage created = new BPProtocol.StageEnterRequestMessage();
-								ProtoBuf.ProtoReader.NoteObject(created, reader);
-								message = created;
+								message = new BPProtocol.StageEnterRequestMessage();
+								ProtoBuf.ProtoReader.NoteObject(message, reader);
 							}
 							number = reader.ReadInt32();
 							message.EventID = number;
@@ -422,9 +406,8 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 						}
 						if (message == null)
 						{
-							BPProtocol.StageEnterRequestMessage created = new BPProtocol.StageEnterRequestMessage();
-							ProtoBuf.ProtoReader.NoteObject(created, reader);
-							message = created;
+							message = new BPProtocol.StageEnterRequestMessage();
+							ProtoBuf.ProtoReader.NoteObject(message, reader);
 						}
 						System.Collections.Generic.List<BPProtocol.ItemInfo> list = message.ItemUse;
 						System.Collections.Generic.List<BPProtocol.ItemInfo> originalList = list;
@@ -435,13 +418,12 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 						field = reader.FieldNumber;
 						do
 						{
-							System.Collections.Generic.List<BPProtocol.ItemInfo> target = list;
 							ProtoBuf.SubItemToken token = ProtoBuf.ProtoReader.StartSubItem(reader);
 							// Passing null gives every element a fresh ItemInfo. List items never
 							// merge into existing entries, unlike the single sub-messages.
 							BPProtocol.ItemInfo item = Read((BPProtocol.ItemInfo)null, reader);
 							ProtoBuf.ProtoReader.EndSubItem(token, reader);
-							target.Add(item);
+							list.Add(item);
 						}
 						while (reader.TryReadFieldHeader(field));
 						originalList = ((originalList != list) ? list : null);
@@ -453,9 +435,8 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 					}
 					if (message == null)
 					{
-						BPProtocol.StageEnterRequestMessage created = new BPProtocol.StageEnterRequestMessage();
-						ProtoBuf.ProtoReader.NoteObject(created, reader);
-						message = created;
+						message = new BPProtocol.StageEnterRequestMessage();
+						ProtoBuf.ProtoReader.NoteObject(message, reader);
 					}
 					number = reader.ReadInt32();
 					{
@@ -498,24 +479,21 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 							}
 						}
 					}
-					BPProtocol.PlayType readPlayType = playType;
-					message.PlayType = readPlayType;
+					message.PlayType = playType;
 					continue;
 				}
 				if (message == null)
 				{
-					BPProtocol.StageEnterRequestMessage created = new BPProtocol.StageEnterRequestMessage();
-					ProtoBuf.ProtoReader.NoteObject(created, reader);
-					message = created;
+					message = new BPProtocol.StageEnterRequestMessage();
+					ProtoBuf.ProtoReader.NoteObject(message, reader);
 				}
 				number = reader.ReadInt32();
 				message.Stage = number;
 			}
 			if (message == null)
 			{
-				BPProtocol.StageEnterRequestMessage created = new BPProtocol.StageEnterRequestMessage();
-				ProtoBuf.ProtoReader.NoteObject(created, reader);
-				message = created;
+				message = new BPProtocol.StageEnterRequestMessage();
+				ProtoBuf.ProtoReader.NoteObject(message, reader);
 			}
 			return message;
 		}
@@ -546,17 +524,15 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 			{
 				if (message == null)
 				{
-					BPProtocol.StageEnterResultMessage created = new BPProtocol.StageEnterResultMessage();
-					ProtoBuf.ProtoReader.NoteObject(created, reader);
-					message = created;
+					message = new BPProtocol.StageEnterResultMessage();
+					ProtoBuf.ProtoReader.NoteObject(message, reader);
 				}
 				reader.SkipField();
 			}
 			if (message == null)
 			{
-				BPProtocol.StageEnterResultMessage created = new BPProtocol.StageEnterResultMessage();
-				ProtoBuf.ProtoReader.NoteObject(created, reader);
-				message = created;
+				message = new BPProtocol.StageEnterResultMessage();
+				ProtoBuf.ProtoReader.NoteObject(message, reader);
 			}
 			return message;
 		}
@@ -635,8 +611,7 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 		System.Collections.Generic.List<BPProtocol.ItemInfo> itemUse = message.ItemUse;
 		if (itemUse != null)
 		{
-			System.Collections.Generic.List<BPProtocol.ItemInfo> list = itemUse;
-			System.Collections.Generic.List<BPProtocol.ItemInfo>.Enumerator enumerator = list.GetEnumerator();
+			System.Collections.Generic.List<BPProtocol.ItemInfo>.Enumerator enumerator = itemUse.GetEnumerator();
 			try
 			{
 				while (enumerator.MoveNext())
@@ -698,18 +673,16 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 										{
 											if (message == null)
 											{
-												BPProtocol.StageClearRequestMessage created = new BPProtocol.StageClearRequestMessage();
-												ProtoBuf.ProtoReader.NoteObject(created, reader);
-												message = created;
+												message = new BPProtocol.StageClearRequestMessage();
+												ProtoBuf.ProtoReader.NoteObject(message, reader);
 											}
 											reader.SkipField();
 											continue;
 										}
 										if (message == null)
 										{
-											BPProtocol.StageClearRequestMessage created = new BPProtocol.StageClearRequestMessage();
-											ProtoBuf.ProtoReader.NoteObject(created, reader);
-											message = created;
+											message = new BPProtocol.StageClearRequestMessage();
+											ProtoBuf.ProtoReader.NoteObject(message, reader);
 										}
 										number = reader.ReadInt32();
 										message.EventID = number;
@@ -717,9 +690,8 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 									}
 									if (message == null)
 									{
-										BPProtocol.StageClearRequestMessage created = new BPProtocol.StageClearRequestMessage();
-										ProtoBuf.ProtoReader.NoteObject(created, reader);
-										message = created;
+										message = new BPProtocol.StageClearRequestMessage();
+										ProtoBuf.ProtoReader.NoteObject(message, reader);
 									}
 									BPProtocol.PlayLogInfo playLog = message.PlayLog;
 									ProtoBuf.SubItemToken logToken = ProtoBuf.ProtoReader.StartSubItem(reader);
@@ -727,18 +699,16 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 									// merges into the same object rather than replacing it.
 									BPProtocol.PlayLogInfo readLog = Read(playLog, reader);
 									ProtoBuf.ProtoReader.EndSubItem(logToken, reader);
-									BPProtocol.PlayLogInfo resultLog = readLog;
-									if (resultLog != null)
+									if (readLog != null)
 									{
-										message.PlayLog = resultLog;
+										message.PlayLog = readLog;
 									}
 									continue;
 								}
 								if (message == null)
 								{
-									BPProtocol.StageClearRequestMessage created = new BPProtocol.StageClearRequestMessage();
-									ProtoBuf.ProtoReader.NoteObject(created, reader);
-									message = created;
+									message = new BPProtocol.StageClearRequestMessage();
+									ProtoBuf.ProtoReader.NoteObject(message, reader);
 								}
 								System.Collections.Generic.List<BPProtocol.ItemInfo> list = message.ItemUse;
 								System.Collections.Generic.List<BPProtocol.ItemInfo> originalList = list;
@@ -751,11 +721,10 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 								field = reader.FieldNumber;
 								do
 								{
-									System.Collections.Generic.List<BPProtocol.ItemInfo> target = list;
 									ProtoBuf.SubItemToken itemToken = ProtoBuf.ProtoReader.StartSubItem(reader);
 									BPProtocol.ItemInfo item = Read((BPProtocol.ItemInfo)null, reader);
 									ProtoBuf.ProtoReader.EndSubItem(itemToken, reader);
-									target.Add(item);
+									list.Add(item);
 								}
 								while (reader.TryReadFieldHeader(field));
 								originalList = ((originalList != list) ? list : null);
@@ -767,9 +736,8 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 							}
 							if (message == null)
 							{
-								BPProtocol.StageClearRequestMessage created = new BPProtocol.StageClearRequestMessage();
-								ProtoBuf.ProtoReader.NoteObject(created, reader);
-								message = created;
+								message = new BPProtocol.StageClearRequestMessage();
+								ProtoBuf.ProtoReader.NoteObject(message, reader);
 							}
 							number = reader.ReadInt32();
 							{
@@ -812,25 +780,21 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 									}
 								}
 							}
-							BPProtocol.PlayType readPlayType = playType;
-							message.PlayType = readPlayType;
+							message.PlayType = playType;
 							continue;
 						}
 						if (message == null)
 						{
-							BPProtocol.StageClearRequestMessage created = new BPProtocol.StageClearRequestMessage();
-							ProtoBuf.ProtoReader.NoteObject(created, reader);
-							message = created;
+							message = new BPProtocol.StageClearRequestMessage();
+							ProtoBuf.ProtoReader.NoteObject(message, reader);
 						}
-						bool isSuccess = reader.ReadBoolean();
-						message.IsSuccess = isSuccess;
+						message.IsSuccess = reader.ReadBoolean();
 						continue;
 					}
 					if (message == null)
 					{
-						BPProtocol.StageClearRequestMessage created = new BPProtocol.StageClearRequestMessage();
-						ProtoBuf.ProtoReader.NoteObject(created, reader);
-						message = created;
+						message = new BPProtocol.StageClearRequestMessage();
+						ProtoBuf.ProtoReader.NoteObject(message, reader);
 					}
 					number = reader.ReadInt32();
 					message.Score = number;
@@ -838,18 +802,16 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 				}
 				if (message == null)
 				{
-					BPProtocol.StageClearRequestMessage created = new BPProtocol.StageClearRequestMessage();
-					ProtoBuf.ProtoReader.NoteObject(created, reader);
-					message = created;
+					message = new BPProtocol.StageClearRequestMessage();
+					ProtoBuf.ProtoReader.NoteObject(message, reader);
 				}
 				number = reader.ReadInt32();
 				message.Stage = number;
 			}
 			if (message == null)
 			{
-				BPProtocol.StageClearRequestMessage created = new BPProtocol.StageClearRequestMessage();
-				ProtoBuf.ProtoReader.NoteObject(created, reader);
-				message = created;
+				message = new BPProtocol.StageClearRequestMessage();
+				ProtoBuf.ProtoReader.NoteObject(message, reader);
 			}
 			return message;
 		}
@@ -877,8 +839,7 @@ public sealed partial class PrecompiledSerializer : ProtoBuf.Meta.TypeModel
 		System.Collections.Generic.List<BPProtocol.StageClearRewardInfo> rewardInfos = message.RewardInfos;
 		if (rewardInfos != null)
 		{
-			System.Collections.Generic.List<BPProtocol.StageClearRewardInfo> list = rewardInfos;
-			System.Collections.Generic.List<BPProtocol.StageClearRewardInfo>.Enumerator enumerator = list.GetEnumerator();
+			System.Collections.Generic.List<BPProtocol.StageClearRewardInfo>.Enumerator enumerator = rewardInfos.GetEnumerator();
 			try
 			{
 				while (enumerator.MoveNext())
