@@ -479,7 +479,7 @@ public class ClientDataManager
             }
             else
             {
-                fList.Sort(IsCompareScoreRank);
+                fList.Sort(compareScoreRank);
             }
 
         }
@@ -536,7 +536,7 @@ public class ClientDataManager
         // the friends' earlier entries.
         scoreList.RemoveAll (x => fList.Exists (f => f.UID == x.UID));
         scoreList.AddRange (fList);
-        scoreList.Sort (IsCompareScoreRank);
+        scoreList.Sort (compareScoreRank);
 
         if (m_showRankUI) showRankUI (scoreList);
     }
@@ -584,8 +584,8 @@ public class ClientDataManager
                 // entries are skipped. If no friend is found, the entry directly below is kept.
                 for (int i = currentUserRank + 1; i < scoreList.Count; i++)
                 {
-                    FriendInfo friendInfos = friendList.Find(x => (x.UID == scoreList[i].UID));
-                    if (friendInfos != null)
+                    FriendInfo friendInfo = friendList.Find(x => (x.UID == scoreList[i].UID));
+                    if (friendInfo != null)
                     {
                         nextUserRank = i + 1;
                         prevRankUser = scoreList[i];
@@ -603,7 +603,7 @@ public class ClientDataManager
         }
     }
 
-    int IsCompareScoreRank (ScoreInfo dataA, ScoreInfo dataB)
+    int compareScoreRank (ScoreInfo dataA, ScoreInfo dataB)
     {
         string txtMeWithBrackets = TMonoSingleton<LogicDataManager>.Instance.StringBagStorage.GetString ("ui.me");
         if (dataA.Score > dataB.Score)
@@ -890,12 +890,12 @@ public class ClientDataManager
         }
 
         List<string> updatableFriendList = new List<string>();
-        byte[] obj;
+        byte[] cachedInfoBytes;
         for (int i = 0; i < fList.Count; i++)
         {
-            if (m_clientCashingData.FriendsInfoDict.TryGetValue (fList[i], out obj))
+            if (m_clientCashingData.FriendsInfoDict.TryGetValue (fList[i], out cachedInfoBytes))
             {
-                FriendCachingInfo cachingInfo = ProtobufUtility.Deserialize<FriendCachingInfo>(obj);
+                FriendCachingInfo cachingInfo = ProtobufUtility.Deserialize<FriendCachingInfo>(cachedInfoBytes);
                 
                 var passedTime = DateTime.UtcNow - cachingInfo.CachingTime;
 
@@ -1163,8 +1163,8 @@ public class ClientDataManager
         {
             // Returns -1 when lives are at or above the maximum. The result can go negative if the
             // refresh is overdue and Refresh has not yet run.
-            var old = (TimeUtility.ServerBaseUtcNow - LifeInfo.LastRefreshTime);
-            remainTimeSec = System.Convert.ToInt32 ((TMonoSingleton<LogicDataManager>.Instance.GameConstantsDataStorage.GameConstantsData.LifeRefreshMinute * 60) - old.TotalSeconds);
+            var elapsed = (TimeUtility.ServerBaseUtcNow - LifeInfo.LastRefreshTime);
+            remainTimeSec = System.Convert.ToInt32 ((TMonoSingleton<LogicDataManager>.Instance.GameConstantsDataStorage.GameConstantsData.LifeRefreshMinute * 60) - elapsed.TotalSeconds);
         }
         return remainTimeSec;
     }
@@ -1264,7 +1264,7 @@ public class ClientDataManager
             {
                 // For these two modes the first-clear stars are stored as the reward tier already
                 // received.
-                stageClearInfo.ReceivedRewardTier = (int)starRate;
+                stageClearInfo.ReceivedRewardTier = starRate;
             }
             
             StageClearInfos.Add (stageClearInfo);
@@ -1315,7 +1315,7 @@ public class ClientDataManager
 
     public int GetWeeklyRankStarTier (int stageNum, int seasonID) {
         StageSpec stageSpec = TMonoSingleton<EventStageManager>.Instance.GetStageSpec (stageNum);
-        StageClearInfo stageClearInfo = StageClearInfos.Find (x => ((int)x.PlayType == (int)PlayType.EVENTWEEKLY) && (x.EventID == seasonID) && (x.Stage == stageNum));
+        StageClearInfo stageClearInfo = StageClearInfos.Find (x => (x.PlayType == PlayType.EVENTWEEKLY) && (x.EventID == seasonID) && (x.Stage == stageNum));
 
         int resultStarTier = 0;
         if (stageClearInfo != null)
@@ -1471,22 +1471,22 @@ public class ClientDataManager
         }
 
 
-        foreach (var one in ItemInfos)
+        foreach (var itemInfo in ItemInfos)
         {
-            if (one == null)
+            if (itemInfo == null)
             {
                 continue;
             }
-            if (one.ItemID == (int)IngameItemType.FREE_GOLD_GACHA_COUPON)
+            if (itemInfo.ItemID == (int)IngameItemType.FREE_GOLD_GACHA_COUPON)
             {
-                if (one.Count > 0)
+                if (itemInfo.Count > 0)
                 {
                     return true;
                 }
             }
-            if (one.ItemID == (int)IngameItemType.FREE_ALL_GACHA_COUPON)
+            if (itemInfo.ItemID == (int)IngameItemType.FREE_ALL_GACHA_COUPON)
             {
-                if (one.Count > 0)
+                if (itemInfo.Count > 0)
                 {
                     return true;
                 }
@@ -1870,15 +1870,15 @@ public class ClientDataManager
             LastClearedEventStage = 0;
             return;
         }
-        List<StageClearInfo> list = StageClearInfos.FindAll (x => (x.EventID == TMonoSingleton<EventStageManager>.Instance.CurrentEventMapData.eventID && x.PlayType == PlayType.EVENT));
+        List<StageClearInfo> eventClearInfos = StageClearInfos.FindAll (x => (x.EventID == TMonoSingleton<EventStageManager>.Instance.CurrentEventMapData.eventID && x.PlayType == PlayType.EVENT));
 
         List<int> stageIdList = new List<int>();
-        if (list != null && list.Count > 0 ) {
+        if (eventClearInfos != null && eventClearInfos.Count > 0 ) {
 
             int eventStageId = -1;
             //최종적으로 LastClearedEventStage : 마지막 플레이 가능한 스테이지를 결정함. (stage num);
-            for (int i = 0; i < list.Count; i++) {
-                eventStageId = TMonoSingleton<EventStageManager>.Instance.GetEventStageIndex(list[i].Stage) ;
+            for (int i = 0; i < eventClearInfos.Count; i++) {
+                eventStageId = TMonoSingleton<EventStageManager>.Instance.GetEventStageIndex(eventClearInfos[i].Stage) ;
                 if (eventStageId != -1) {
                     stageIdList.Add (eventStageId);
                 }
