@@ -604,12 +604,12 @@ public class BPNetworkManager : PelbeLor.Library.TMonoSingleton<BPNetworkManager
                     }
                     else
                     {
-                        string message = LogicDataManager.Instance.StringBagStorage.GetString("common.stage.bonus.notice");
+                        string title = LogicDataManager.Instance.StringBagStorage.GetString("common.stage.bonus.notice");
                         string description = LogicDataManager.Instance.StringBagStorage.GetString("error.message.account");
                         string OK_Button = LogicDataManager.Instance.StringBagStorage.GetString("main.ui.option.cs.title");
                         string Cancel_button = LogicDataManager.Instance.StringBagStorage.GetString("error.message.account.reset");
 
-                        ((UIMessagePopUp)UIManager.Instance.Open(UIType.kMessagePopUp)).SetMassegePopUp(BPMessageType.kOkAndCancel, message,
+                        ((UIMessagePopUp)UIManager.Instance.Open(UIType.kMessagePopUp)).SetMassegePopUp(BPMessageType.kOkAndCancel, title,
                             description, OK_Button, Cancel_button, "No", true, () =>
                             {
                                 SendCS(false);
@@ -1872,10 +1872,10 @@ public class BPNetworkManager : PelbeLor.Library.TMonoSingleton<BPNetworkManager
 
     public void SendRequestAD(ADType adType, Action<ADResult> onSuccess, Action<RequestErrorType> onFail)
     {
-        ADRequest adResultMessage = new ADRequest();
-        adResultMessage.adType = adType;
+        ADRequest adRequest = new ADRequest();
+        adRequest.adType = adType;
 
-        NetworkManager.Instance.RequestMessage<ADRequest, ADResult>(adResultMessage,
+        NetworkManager.Instance.RequestMessage<ADRequest, ADResult>(adRequest,
         (result) =>
         {
             onSuccess(result);

@@ -217,9 +217,9 @@ public class NetworkManager : PelbeLor.Library.TMonoSingleton<NetworkManager>
 
 							if (requestResult.UpdateInfo.AchivementList != null)
 							{
-								foreach(AchievementInfo missionInfo in requestResult.UpdateInfo.AchivementList)
+								foreach(AchievementInfo achievementInfo in requestResult.UpdateInfo.AchivementList)
 								{
-									AchievementManager.Instance.UpdateProgress(missionInfo.AchievementID, missionInfo.Count, missionInfo.IsClear);
+									AchievementManager.Instance.UpdateProgress(achievementInfo.AchievementID, achievementInfo.Count, achievementInfo.IsClear);
 								}
 							}
 						}
@@ -255,9 +255,9 @@ public class NetworkManager : PelbeLor.Library.TMonoSingleton<NetworkManager>
 					
 					if (result.UpdateInfo.AchivementList != null)
 					{
-						foreach(AchievementInfo missionInfo in result.UpdateInfo.AchivementList)
+						foreach(AchievementInfo achievementInfo in result.UpdateInfo.AchivementList)
 						{
-							AchievementManager.Instance.UpdateProgress(missionInfo.AchievementID, missionInfo.Count, missionInfo.IsClear);
+							AchievementManager.Instance.UpdateProgress(achievementInfo.AchievementID, achievementInfo.Count, achievementInfo.IsClear);
 						}
 					}
 				}
