@@ -198,13 +198,13 @@ public class SPASSNSManager : TMonoSingleton<SPASSNSManager>
     private bool checkPermissions(IEnumerable<string> permissions) {
         // Counts down once per granted permission that this app requests; reaching zero means all
         // were granted. Duplicate entries in the grant list would also reduce it.
-        int length = m_appPermissions.Count;
+        int ungrantedCount = m_appPermissions.Count;
         foreach (var perm in permissions) {
             if (m_appPermissions.Contains(perm))
-                length--;
+                ungrantedCount--;
         }
 
-        return length == 0;
+        return ungrantedCount == 0;
     }
     #endregion
 
@@ -519,33 +519,33 @@ public class SPASSNSManager : TMonoSingleton<SPASSNSManager>
     private void updateUserInfos(object infoObj, Texture2D texture ,bool isInviteFriend = false) {
         var user = (Dictionary<string, object>)infoObj;
         var userFbID = (string)user["id"];
-        var _m_userInfos = new FBUserInfos();
+        var userInfo = new FBUserInfos();
 
-        _m_userInfos.UserFbID = userFbID;
-        _m_userInfos.UserName = (string)user["name"];
+        userInfo.UserFbID = userFbID;
+        userInfo.UserName = (string)user["name"];
 
-        if (string.IsNullOrEmpty(_m_userInfos.UserName))
+        if (string.IsNullOrEmpty(userInfo.UserName))
         {
-            _m_userInfos.UserName = "Friend";
+            userInfo.UserName = "Friend";
         }
 
         // Missing or undersized textures become the default texture, so stored entries never hold
         // null unless the default failed to load.
         if(texture == null || texture.width < 77 || texture.height < 77)
-            _m_userInfos.texture = m_defalutTexture;
+            userInfo.texture = m_defalutTexture;
         else
-            _m_userInfos.texture = texture;
+            userInfo.texture = texture;
 
         var userInfoDict = isInviteFriend == false ? m_userInfoDict : m_inviteAbleFriendsInfoDict;
         if (userInfoDict.ContainsKey(userFbID))
         {
             // Overwrites rather than merging, so a later background load replaces the earlier
             // default picture.
-            userInfoDict[userFbID] = _m_userInfos;
+            userInfoDict[userFbID] = userInfo;
         }
         else
         {
-            userInfoDict.Add(userFbID, _m_userInfos);
+            userInfoDict.Add(userFbID, userInfo);
         }
     }
 
@@ -673,10 +673,10 @@ public class SPASSNSManager : TMonoSingleton<SPASSNSManager>
 
     public static string DeserializePictureURLObject(object pictureObj) {
         var dict = (Dictionary<string, object>)pictureObj;
-        var dataList = (Dictionary<string, object>)dict["data"];
+        var dataDict = (Dictionary<string, object>)dict["data"];
         
         object url = null;
-        if (dataList.TryGetValue("url", out url)) {
+        if (dataDict.TryGetValue("url", out url)) {
             return (string)url;
         }
         return null;
