@@ -315,8 +315,7 @@ public class AssetBundleDownLoader : TMonoSingleton<AssetBundleDownLoader>
 
         if (m_bundleStorage.TryGetValue(bundleName, out bundle))
         {
-            var asset = bundle.LoadAsset<T>(assetName);
-            return asset;
+            return bundle.LoadAsset<T>(assetName);
         }
         return null;
     }

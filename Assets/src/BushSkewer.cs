@@ -64,7 +64,7 @@ public class BushSkewer : MonoBehaviour {
 			totalElapsedTime += (Time.deltaTime * timeScale);
 			
 			// Mathf.Lerp clamps t to [0,1], so an overshooting frame lands exactly on targetSkew.
-			float f = Mathf.Lerp(orgSkew, targetSkew, totalElapsedTime / targetTime);
+			float currentSkew = Mathf.Lerp(orgSkew, targetSkew, totalElapsedTime / targetTime);
 			
 			if (totalElapsedTime >= targetTime)
 			{
@@ -72,7 +72,7 @@ public class BushSkewer : MonoBehaviour {
 				targetTime = Random.Range(1f, 2f);
 				increasing = !increasing;
 				// The next leg starts from where this one ended, so the motion has no jump.
-				orgSkew = f;
+				orgSkew = currentSkew;
 				if (increasing) {
 					targetSkew = Random.Range(orgSkew, maxHorizontalSkew);
 				} else {
@@ -80,7 +80,7 @@ public class BushSkewer : MonoBehaviour {
 				}
 			}
 			
-			targetMaterial.SetFloat("_HorizontalSkew", f);
+			targetMaterial.SetFloat("_HorizontalSkew", currentSkew);
 		}
 	}
 }

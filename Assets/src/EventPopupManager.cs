@@ -130,14 +130,14 @@ public class EventPopupManager : TMonoSingleton<EventPopupManager>
 
 	void setPopupNewAvailableTime(EventPopupData data)
 	{
-		DateTime nextMonday = TimeUtility.ServerBaseUtcNow;
+		DateTime nextMidnight = TimeUtility.ServerBaseUtcNow;
 		// This rounds up to the next midnight of the server day. For example, at 15:30 it adds 8.5
 		// hours to reach 00:00 of the next day.
-		nextMonday = nextMonday.AddHours(24 - nextMonday.TimeOfDay.TotalHours);
+		nextMidnight = nextMidnight.AddHours(24 - nextMidnight.TimeOfDay.TotalHours);
 
 		// The key is per resource and per user, so accounts on one device keep separate timers.
 		string key = string.Format("hudeventpopup_{0}_{1}", data.resource, ClientDataManager.Instance.UserUID);
-		PlayerPrefs.SetString(key, TimeUtility.GetUnixTimestamp(nextMonday).ToString());
+		PlayerPrefs.SetString(key, TimeUtility.GetUnixTimestamp(nextMidnight).ToString());
 	}
 
 	/// <summary>

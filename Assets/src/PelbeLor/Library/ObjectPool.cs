@@ -59,9 +59,9 @@ namespace PelbeLor.Library
         private T createPoolObject()
         {
             // Any created object joins the pool permanently, so the list only grows until Clear.
-            var obj = m_creator();
-            m_objectPoolList.Add(obj);
-            return obj;
+            var poolObject = m_creator();
+            m_objectPoolList.Add(poolObject);
+            return poolObject;
         }
         /// <summary>
         /// 미리 생성되어 있는 객체 중 하나를 받아온다.
@@ -82,9 +82,9 @@ namespace PelbeLor.Library
                 }
             }
             // When nothing is reusable the pool grows by one instead of failing or blocking.
-            var obj = createPoolObject();
-            m_initilizer(obj);
-            return obj;
+            var poolObject = createPoolObject();
+            m_initilizer(poolObject);
+            return poolObject;
         }
         /// <summary>
         /// 생성되어 있는 모든 객체들을 지운다.

@@ -165,11 +165,11 @@ namespace PelbeLor.Library
 
         private ResourceRequest loadAsync(string path)
         {
-            ResourceRequest ret = Resources.LoadAsync(path);
+            ResourceRequest request = Resources.LoadAsync(path);
             // Completion is picked up by Update on a later frame, not here.
-            m_asyncPool.Add(path.GetHashCode(), ret);
+            m_asyncPool.Add(path.GetHashCode(), request);
            
-            return ret;
+            return request;
         }
     }
 }
