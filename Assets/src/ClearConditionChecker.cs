@@ -249,10 +249,10 @@ public class ClearConditionChecker
                 }
                 // A colour changer can also feed a goal keyed as kind 1 with the tile's own
                 // colour, so one tile may lower two goals.
-                int Key2 = ClearCondition.GetKey(1, (int)tile.m_colorInfo);
-                if (m_clearCondition.m_clearConditionDictionary.ContainsKey(Key2) && m_clearCondition.m_clearConditionDictionary[Key2] > 0)
+                int normalBlockKey = ClearCondition.GetKey(1, (int)tile.m_colorInfo);
+                if (m_clearCondition.m_clearConditionDictionary.ContainsKey(normalBlockKey) && m_clearCondition.m_clearConditionDictionary[normalBlockKey] > 0)
                 {
-                    --m_clearCondition.m_clearConditionDictionary[Key2];
+                    --m_clearCondition.m_clearConditionDictionary[normalBlockKey];
                     isHaveMatch = true;
                 }
             }

@@ -647,7 +647,7 @@ public partial class GameManager : TMonoSingleton<GameManager>
 
 				endPos.m_alreadyChecked = true;
 
-				Tile t_nextTile = m_tileBoard.GetTileAt(nextPos.m_row, nextPos.m_column);
+				Tile nextTile = m_tileBoard.GetTileAt(nextPos.m_row, nextPos.m_column);
 				
 				if (movingTile != null)
 				{
@@ -673,7 +673,7 @@ public partial class GameManager : TMonoSingleton<GameManager>
 				
 				endPos = nextPos;
 				nextPos = endPos.m_prevUnderlay;
-				movingTile = t_nextTile;
+				movingTile = nextTile;
 			}
 			
 			if (nextPos != null)

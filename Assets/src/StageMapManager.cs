@@ -259,9 +259,9 @@ public class StageMapManager : TMonoSingleton<StageMapManager>
 		// by being hidden, not by being removed from m_objectPoolList. Each new map is parented
 		// under the scroll pivot so it moves with it.
 		m_stageMapPool = new ObjectPool<StageMap>(m_stageMapPoolSize, x => !x.gameObject.activeSelf, () => {
-			GameObject obj =  GameObject.Instantiate(ResourceManager.Instance.Load<GameObject>("Prefabs/StageMap/StageMap"));
-			obj.transform.SetParent(m_mapContollerTrans);
-			StageMap stageMap = obj.GetComponent<StageMap>();
+			GameObject stageMapGo =  GameObject.Instantiate(ResourceManager.Instance.Load<GameObject>("Prefabs/StageMap/StageMap"));
+			stageMapGo.transform.SetParent(m_mapContollerTrans);
+			StageMap stageMap = stageMapGo.GetComponent<StageMap>();
 			stageMap.Initialize();
 
 			return stageMap;
