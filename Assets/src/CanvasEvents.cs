@@ -78,25 +78,25 @@ public class CanvasEvents : MonoBehaviour
     /// byte.Parse throws on empty text, non-digits or values above 255, so the field must hold 0 to
     /// 255.
     /// </summary>
-    public void OnEndEditCount(string num)
+    public void OnEndEditCount(string countText)
     {
-        TMonoSingleton<StageEditorManager>.Instance.SetCurrentTileCount(byte.Parse(num));
+        TMonoSingleton<StageEditorManager>.Instance.SetCurrentTileCount(byte.Parse(countText));
     }
 
-    public void OnEndEditCharacter(string num)
+    public void OnEndEditCharacter(string characterIdText)
     {
-        TMonoSingleton<StageEditorManager>.Instance.SetCurrnetCharacter(int.Parse(num));
+        TMonoSingleton<StageEditorManager>.Instance.SetCurrnetCharacter(int.Parse(characterIdText));
     }
 
     /// <summary>
     /// The stage only changes if that number is valid for the current file; int.Parse throws on
     /// empty or non-numeric text.
     /// </summary>
-    public void OnEndEditStage(string num)
+    public void OnEndEditStage(string stageNumText)
     {
-        if (TMonoSingleton<StageEditorManager>.Instance.isEnableStage(TMonoSingleton<StageEditorManager>.Instance.CurrentFileName, int.Parse(num)))
+        if (TMonoSingleton<StageEditorManager>.Instance.isEnableStage(TMonoSingleton<StageEditorManager>.Instance.CurrentFileName, int.Parse(stageNumText)))
         {
-            TMonoSingleton<StageEditorManager>.Instance.ChangeStage(int.Parse(num));
+            TMonoSingleton<StageEditorManager>.Instance.ChangeStage(int.Parse(stageNumText));
         }
     }
 

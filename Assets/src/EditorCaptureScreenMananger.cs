@@ -68,7 +68,7 @@ public class EditorCaptureScreenMananger : TMonoSingleton<EditorCaptureScreenMan
         byte[] bytes = screenShot.EncodeToPNG();
         Destroy(screenShot);
         // Level 7 in file "Main" gives LevelImages/Main/Main0007.png.
-        string t_fileName = string.Format("LevelImages/{0}/{0}{1}.png", fileName.ToString(), level.ToString("0000"));
+        string imagePath = string.Format("LevelImages/{0}/{0}{1}.png", fileName.ToString(), level.ToString("0000"));
 
         DirectoryInfo di = new DirectoryInfo(string.Format("LevelImages/{0}", fileName.ToString()));
         if (di.Exists == false)
@@ -76,7 +76,7 @@ public class EditorCaptureScreenMananger : TMonoSingleton<EditorCaptureScreenMan
             di.Create();
         }
 
-        File.WriteAllBytes(t_fileName, bytes);
+        File.WriteAllBytes(imagePath, bytes);
         
         m_isReadyForCapture = true;
     }

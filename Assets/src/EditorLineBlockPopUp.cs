@@ -108,7 +108,7 @@ public class EditorLineBlockPopUp : MonoBehaviour
 
             // Stored indices count only non-empty next blocks, so empty slots are skipped when
             // mapping back. With slot 0 empty, stored index 0 turns on slot 1.
-            int isNoneCount = 0;
+            int emptyCount = 0;
 
             if (spawnList != null)
             {
@@ -116,9 +116,9 @@ public class EditorLineBlockPopUp : MonoBehaviour
                 {
                     if (m_nextBlockList[i].m_tileInfo.kind == 0)
                     {
-                        isNoneCount++;
+                        emptyCount++;
                     }
-                    else if (spawnList.Contains(i - isNoneCount))
+                    else if (spawnList.Contains(i - emptyCount))
                     {
                         m_toggleList[i].isOn = true;
                     }
@@ -153,18 +153,18 @@ public class EditorLineBlockPopUp : MonoBehaviour
     /// </summary>
     public bool CloseCheck()
     {
-        bool isFalse = true;
+        bool isAllOff = true;
 
         for (int i = 0; i < m_kItemMaxNum; i++)
         {
             if (m_toggleList[i].isOn == true)
             {
-                isFalse = false;
+                isAllOff = false;
                 break;
             }
         }
 
-        if (isFalse)
+        if (isAllOff)
         {
             return false;
         }

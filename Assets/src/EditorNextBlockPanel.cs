@@ -67,14 +67,14 @@ public class EditorNextBlockPanel : MonoBehaviour {
         m_nextBlockList[0].InitTileInfo( new TileInfo(1, 1, (byte)0, 0), EditorPanelType.kNextBlockPanel);
         if ( sSpec != null )
         {
-            int a = 0;
+            int slotIndex = 0;
             // Stored spawn tiles overwrite slots from 0 in order, replacing the default in slot 0;
             // more than 20 would overflow the list.
             foreach ( var spawnTile in sSpec.SpawnableTileInfos )
             {
-                m_nextBlockList[a].InitTileInfo( spawnTile, EditorPanelType.kNextBlockPanel);
-                m_inputFieldList[a].text = spawnTile.probability.ToString();
-                a++;
+                m_nextBlockList[slotIndex].InitTileInfo( spawnTile, EditorPanelType.kNextBlockPanel);
+                m_inputFieldList[slotIndex].text = spawnTile.probability.ToString();
+                slotIndex++;
             }
         }
     }

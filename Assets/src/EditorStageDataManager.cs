@@ -70,14 +70,14 @@ public class EditorStageDataManager : TMonoSingleton<EditorStageDataManager>
         CurrentVersion++;
         foreach ( KeyValuePair<string, List<StageSpec>> item in m_stageSpecDict )
         {
-            List<StageSpec> list = item.Value;
+            List<StageSpec> specDataList = item.Value;
             string fileName = item.Key;
             byte[] data = null;
 
             // Specs are rebuilt from each wrapper's ProtoBufData, so edits must reach that object
             // to be saved.
             stageSpecInfoTemp.Specs = new List<global::ProtoBufClientData.StageSpec>();
-            foreach ( StageSpec specData in list )
+            foreach ( StageSpec specData in specDataList )
             {
                 stageSpecInfoTemp.Specs.Add( specData.ProtoBufData );
             }
@@ -172,9 +172,7 @@ public class EditorStageDataManager : TMonoSingleton<EditorStageDataManager>
         m_stageSpecBufDataDict.TryGetValue( fileName, out CurrentStageSpecProtoBufDatas );
         if ( CurrentStageSpecList != null )
         {
-            StageSpec spec = CurrentStageSpecList.Find( ( StageSpec spec1 ) => { return spec1.Number == stageNum; } );
-
-            return spec;
+            return CurrentStageSpecList.Find( ( StageSpec spec ) => { return spec.Number == stageNum; } );
         }
         return null;
     }
@@ -289,11 +287,11 @@ public class EditorStageDataManager : TMonoSingleton<EditorStageDataManager>
     /// </summary>
     private void SortStage()
     {
-        int num = 1;
+        int stageNum = 1;
         foreach ( StageSpec item in CurrentStageSpecList )
         {
-            item.Number = num;
-            num++;
+            item.Number = stageNum;
+            stageNum++;
         }
     }
 
@@ -319,9 +317,9 @@ public class EditorStageDataManager : TMonoSingleton<EditorStageDataManager>
 
     public List<StageSpec> GetStageSpecList( string FileName )
     {
-        List<StageSpec> list = null;
-        m_stageSpecDict.TryGetValue( FileName, out list );
-        return list;
+        List<StageSpec> specDataList = null;
+        m_stageSpecDict.TryGetValue( FileName, out specDataList );
+        return specDataList;
     }
 
     public override void Destroy()

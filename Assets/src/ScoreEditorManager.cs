@@ -144,14 +144,14 @@ public class ScoreEditorManager : MonoBehaviour
             if (stageNum <= m_currentStageSpecList.Count)
             { 
                 m_scoreList[i - 1].gameObject.SetActive(true);
-                StageSpec temp = m_currentStageSpecList.Find(x => x.Number == stageNum);
-                if (temp == null)
+                StageSpec stageSpec = m_currentStageSpecList.Find(x => x.Number == stageNum);
+                if (stageSpec == null)
                 {
                     // Stops drawing the rest of the page at the first missing stage number,
                     // leaving later rows with their previous content.
                     return;
                 }
-                m_scoreList[i - 1].SetStageScoreItem(temp);         
+                m_scoreList[i - 1].SetStageScoreItem(stageSpec);         
             }
             else
             {

@@ -385,11 +385,11 @@ public class StageEditorManager : TMonoSingleton<StageEditorManager>
     /// </summary>
     private void SetFileNameScroll(string fileName)
     {
-        var o = Instantiate(FindObjectOfType<EditorPrefabBox>().FileNameToggle);
-        o.transform.SetParent(m_fileNameRectTrans, false);
-        o.transform.localScale = Vector3.one;
+        var newGO = Instantiate(FindObjectOfType<EditorPrefabBox>().FileNameToggle);
+        newGO.transform.SetParent(m_fileNameRectTrans, false);
+        newGO.transform.localScale = Vector3.one;
 
-        EditorFileNameToggle item = o.GetComponent<EditorFileNameToggle>();
+        EditorFileNameToggle item = newGO.GetComponent<EditorFileNameToggle>();
         item.GetComponent<UnityEngine.UI.Toggle>().isOn = (m_currentFileName.Equals(fileName));
 
         item.Initialize(fileName, m_fileNameRectTrans.GetComponent<ToggleGroup>());
@@ -611,11 +611,11 @@ public class StageEditorManager : TMonoSingleton<StageEditorManager>
     {
         if (m_stageToggleList.Count < EditorStageDataManager.Instance.CurrentStageSpecList.Count)
         {
-            var o = GameObject.Instantiate(GameObject.FindObjectOfType<EditorPrefabBox>().StageToggle);
-            o.transform.SetParent(m_stageListGridTrans, false);
-            o.transform.localScale = Vector3.one;
+            var newGO = GameObject.Instantiate(GameObject.FindObjectOfType<EditorPrefabBox>().StageToggle);
+            newGO.transform.SetParent(m_stageListGridTrans, false);
+            newGO.transform.localScale = Vector3.one;
 
-            StageEditorStageToggle item = o.GetComponent<StageEditorStageToggle>();
+            StageEditorStageToggle item = newGO.GetComponent<StageEditorStageToggle>();
             m_stageToggleList.Add(item);
             // Toggle numbers are 1-based and follow creation order.
             item.Initialize(m_stageToggleList.Count, m_listToggleGroup, PlayType.Normal);
@@ -637,8 +637,7 @@ public class StageEditorManager : TMonoSingleton<StageEditorManager>
         PlayerPrefs.SetString(m_kCurrentFileName, m_currentFileName);
         m_inputStageNum.text = m_currentStageNum.ToString();
 
-        string text = "STAGE";
-        m_currentStageLabel.text = text + m_currentStageNum.ToString();
+        m_currentStageLabel.text = "STAGE" + m_currentStageNum.ToString();
 
         m_currentStageSpec = EditorStageDataManager.Instance.GetStageSpec(m_currentStageNum, m_currentFileName);
         // A stage with no spec gets default values: 20 moves and scores of 1000, 2000, 4000 and
