@@ -221,7 +221,7 @@ public class ClearConditionChecker
         {
             if (tile.m_colorInfo != TileColorInfo.none)
             {
-                int Key = ClearCondition.GetKey((int)tile.m_kind, 1);//키는 target TileKind 가 갖고 있는 색깔이기 때문에 1로 넣어줌
+                int Key = ClearCondition.GetKey((int)tile.m_kind, (int)TileColorInfo.random);//키는 target TileKind 가 갖고 있는 색깔이기 때문에 1로 넣어줌
                 if (!m_clearCondition.m_clearConditionDictionary.ContainsKey(Key))
                 {
                     // Returning early is harmless because a tile matches only one of these kind
@@ -241,7 +241,7 @@ public class ClearConditionChecker
         {
             if(tile.m_colorInfo != TileColorInfo.none)
             {
-                int Key = ClearCondition.GetKey((int)tile.m_kind, 1);
+                int Key = ClearCondition.GetKey((int)tile.m_kind, (int)TileColorInfo.random);
                 if (m_clearCondition.m_clearConditionDictionary.ContainsKey(Key) && m_clearCondition.m_clearConditionDictionary[Key] > 0)
                 {
                     --m_clearCondition.m_clearConditionDictionary[Key];
@@ -249,7 +249,7 @@ public class ClearConditionChecker
                 }
                 // A colour changer can also feed a goal keyed as kind 1 with the tile's own
                 // colour, so one tile may lower two goals.
-                int normalBlockKey = ClearCondition.GetKey(1, (int)tile.m_colorInfo);
+                int normalBlockKey = ClearCondition.GetKey((int)TileKind.normal, (int)tile.m_colorInfo);
                 if (m_clearCondition.m_clearConditionDictionary.ContainsKey(normalBlockKey) && m_clearCondition.m_clearConditionDictionary[normalBlockKey] > 0)
                 {
                     --m_clearCondition.m_clearConditionDictionary[normalBlockKey];
@@ -262,7 +262,7 @@ public class ClearConditionChecker
         {
             if (tile.m_colorInfo != TileColorInfo.none)
             {
-                int Key = ClearCondition.GetKey((int)tile.m_kind, 1);
+                int Key = ClearCondition.GetKey((int)tile.m_kind, (int)TileColorInfo.random);
                 if (m_clearCondition.m_clearConditionDictionary.ContainsKey(Key) && m_clearCondition.m_clearConditionDictionary[Key] > 0)
                 {
                     --m_clearCondition.m_clearConditionDictionary[Key];
@@ -274,7 +274,7 @@ public class ClearConditionChecker
         {
             if (tile.m_colorInfo != TileColorInfo.none)
             {
-                int Key = ClearCondition.GetKey((int)tile.m_kind, 1);
+                int Key = ClearCondition.GetKey((int)tile.m_kind, (int)TileColorInfo.random);
                 if (m_clearCondition.m_clearConditionDictionary.ContainsKey(Key) && m_clearCondition.m_clearConditionDictionary[Key] > 0)
                 {
                     --m_clearCondition.m_clearConditionDictionary[Key];
@@ -286,7 +286,7 @@ public class ClearConditionChecker
         {
             if (tile.m_colorInfo != TileColorInfo.none)
             {
-                int Key = ClearCondition.GetKey((int)tile.m_kind, 1);
+                int Key = ClearCondition.GetKey((int)tile.m_kind, (int)TileColorInfo.random);
                 if (m_clearCondition.m_clearConditionDictionary.ContainsKey(Key) && m_clearCondition.m_clearConditionDictionary[Key] > 0)
                 {
                     --m_clearCondition.m_clearConditionDictionary[Key];
@@ -312,7 +312,7 @@ public class ClearConditionChecker
         {
             if (tile.m_colorInfo != TileColorInfo.none)
             {
-                int Key = ClearCondition.GetKey((int)tile.m_kind, 1);//키는 target TileKind 가 갖고 있는 색깔이기 때문에 1로 넣어줌
+                int Key = ClearCondition.GetKey((int)tile.m_kind, (int)TileColorInfo.random);//키는 target TileKind 가 갖고 있는 색깔이기 때문에 1로 넣어줌
                 if (!m_clearCondition.m_clearConditionDictionary.ContainsKey(Key))
                 {
                     return false;
@@ -430,7 +430,7 @@ public class ClearConditionChecker
             {
                 
             }
-            else if(m_clearCondition.m_clearConditionDictionary.TryGetValue(ClearCondition.GetKey(1, (int)tile.m_colorInfo), out count))
+            else if(m_clearCondition.m_clearConditionDictionary.TryGetValue(ClearCondition.GetKey((int)TileKind.normal, (int)tile.m_colorInfo), out count))
             {
 
             }
@@ -459,7 +459,7 @@ public class ClearConditionChecker
         int count = 0;
         // Looks only at colour 0 for this kind, so goals stored under another colour read as not
         // needed.
-        if (m_clearCondition.m_clearConditionDictionary.TryGetValue(ClearCondition.GetKey((int)tileKind, 0), out count) == false)
+        if (m_clearCondition.m_clearConditionDictionary.TryGetValue(ClearCondition.GetKey((int)tileKind, (int)TileColorInfo.none), out count) == false)
         {
             return false;
         }

@@ -33,7 +33,7 @@ public class EditorClearCondition : MonoBehaviour
         {
             GameObject button = GameObject.Instantiate(GameObject.FindObjectOfType<EditorPrefabBox>().TileButton);
             button.transform.SetParent(m_gridPanel, false);
-            button.transform.localScale = new Vector3(0.385f, 0.385f, 1.0f);
+            button.transform.localScale = new Vector3(StageEditorManager.kButtonScaleValue, StageEditorManager.kButtonScaleValue, 1.0f);
             m_buttons[i] = button.GetComponent<TileButton>();
             m_buttons[i].Initialzie(0, 0, false, EditorPanelType.kClearConditionPanel);
             m_inputfields[i] = transform.Find("TextPanel/InputField" + i).GetComponent<TMPro.TMP_InputField>();

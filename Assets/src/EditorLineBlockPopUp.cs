@@ -114,7 +114,7 @@ public class EditorLineBlockPopUp : MonoBehaviour
             {
                 for (int i = 0; i < m_kItemMaxNum; i++)
                 {
-                    if (m_nextBlockList[i].m_tileInfo.kind == 0)
+                    if (m_nextBlockList[i].m_tileInfo.kind == (int)TileKind.kEmpty)
                     {
                         emptyCount++;
                     }
@@ -182,7 +182,7 @@ public class EditorLineBlockPopUp : MonoBehaviour
 
         for (int i = 0; i < m_kItemMaxNum; i++)
         {
-            if (!m_toggleList[i].isOn && m_nextBlockList[i].m_tileInfo.kind != 0 )
+            if (!m_toggleList[i].isOn && m_nextBlockList[i].m_tileInfo.kind != (int)TileKind.kEmpty )
             {
                 isLineSpawn = true;
                 break;
@@ -205,7 +205,7 @@ public class EditorLineBlockPopUp : MonoBehaviour
             // Indices count only non-empty blocks, the inverse of the mapping in Open.
             for (int i = 0; i < m_kItemMaxNum; i++)
             {
-                if (TMonoSingleton<StageEditorManager>.Instance.NextBlockPanel.NextBlockList[i].m_tileInfo.kind != 0 )
+                if (TMonoSingleton<StageEditorManager>.Instance.NextBlockPanel.NextBlockList[i].m_tileInfo.kind != (int)TileKind.kEmpty )
                 {
                     if (m_toggleList[i].isOn)
                     {
@@ -233,7 +233,7 @@ public class EditorLineBlockPopUp : MonoBehaviour
 
             foreach(TileButton tile in m_nextBlockList)
             {
-                if(tile.m_tileInfo.kind != 0)
+                if(tile.m_tileInfo.kind != (int)TileKind.kEmpty)
                 {
                     GridCount++;
                 }

@@ -65,7 +65,7 @@ public class EditorMagicBoxPanel : MonoBehaviour {
         int probability;
         for ( int i = 0; i < m_kItemMaxNum; i++ )
         {
-            if ( m_tilebuttonList[i].m_tileInfo.kind != 0 && int.TryParse( m_inputFieldList[i].text, out probability ) == false )
+            if ( m_tilebuttonList[i].m_tileInfo.kind != (int)TileKind.kEmpty && int.TryParse( m_inputFieldList[i].text, out probability ) == false )
             {
                 return false;
             }
@@ -84,7 +84,7 @@ public class EditorMagicBoxPanel : MonoBehaviour {
         bool hasTile = false;
         for ( int i = 0; i < m_kItemMaxNum; i++ )
         {
-            if ( m_tilebuttonList[i].m_tileInfo.kind != 0 )
+            if ( m_tilebuttonList[i].m_tileInfo.kind != (int)TileKind.kEmpty )
             {
                 // Only slots holding a tile are read; their field texts were checked above.
                 m_tilebuttonList[i].m_tileInfo.probability = int.Parse( m_inputFieldList[i].text );

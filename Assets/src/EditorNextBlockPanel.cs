@@ -57,14 +57,14 @@ public class EditorNextBlockPanel : MonoBehaviour {
         {
             GameObject tileButton = Object.Instantiate( FindObjectOfType<EditorPrefabBox>().TileButton );
             tileButton.transform.SetParent( m_nextBlockGrid, false );
-            tileButton.transform.localScale = new Vector3( 0.385f, 0.385f, 1 );
+            tileButton.transform.localScale = new Vector3( StageEditorManager.kButtonScaleValue, StageEditorManager.kButtonScaleValue, 1 );
             m_nextBlockList.Add( tileButton.GetComponent<TileButton>() );
             m_nextBlockList[i].Initialzie( 0, 0, false, EditorPanelType.kNextBlockPanel ); // panel 첫 오픈(데이터 X 상태)이면 아무것도 보이지 않아야 한다
             m_inputFieldList[i].text = "0";
         }
         // Slot 0 always starts with a default tile, so a new stage shows at least one spawnable
         // tile.
-        m_nextBlockList[0].InitTileInfo( new TileInfo(1, 1, (byte)0, 0), EditorPanelType.kNextBlockPanel);
+        m_nextBlockList[0].InitTileInfo( new TileInfo((byte)TileKind.normal, (byte)TileColorInfo.random, 0, 0), EditorPanelType.kNextBlockPanel);
         if ( sSpec != null )
         {
             int slotIndex = 0;
@@ -97,7 +97,7 @@ public class EditorNextBlockPanel : MonoBehaviour {
         int probability;
         for ( int i = 0; i < m_kListMaxNum; i++ )
         {
-            if ( m_nextBlockList[i].m_tileInfo.kind != 0 && int.TryParse( m_inputFieldList[i].text, out probability ) == false )
+            if ( m_nextBlockList[i].m_tileInfo.kind != (int)TileKind.kEmpty && int.TryParse( m_inputFieldList[i].text, out probability ) == false )
             {
                 return false;
             }
@@ -108,7 +108,7 @@ public class EditorNextBlockPanel : MonoBehaviour {
         bool hasTile = false;
         for ( int i = 0; i < m_kListMaxNum; i++ )
         {
-            if ( m_nextBlockList[i].m_tileInfo.kind != 0 )
+            if ( m_nextBlockList[i].m_tileInfo.kind != (int)TileKind.kEmpty )
             {
                 m_nextBlockList[i].m_tileInfo.probability = int.Parse( m_inputFieldList[i].text );
                 sSpec.SpawnableTileInfos.Add( m_nextBlockList[i].m_tileInfo );

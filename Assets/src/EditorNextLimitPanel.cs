@@ -78,7 +78,7 @@ public class EditorNextLimitPanel : MonoBehaviour {
             m_nextBlockOverlayImageList[index].sprite = item.m_tileView.m_overlaySpriteRenderer.sprite;
             // Empty slots get their caps reset to 0 so stale values from a removed tile are not
             // saved.
-            if ( item.m_tileInfo.kind == 0 )
+            if ( item.m_tileInfo.kind == (int)TileKind.kEmpty )
             {
                 m_inputMaxInBoardList[index].text = "0";
                 m_inputMaxInStageList[index].text = "0";
@@ -118,7 +118,7 @@ public class EditorNextLimitPanel : MonoBehaviour {
 
         for (int i = 0; i < m_kListMaxNum; i++)
         {
-            if ( m_nextBlockList[i].m_tileInfo.kind != 0 && ( byte.TryParse( m_inputMaxInBoardList[i].text, out maxInBoard ) == false || byte.TryParse( m_inputMaxInStageList[i].text, out maxInStage ) == false ) )
+            if ( m_nextBlockList[i].m_tileInfo.kind != (int)TileKind.kEmpty && ( byte.TryParse( m_inputMaxInBoardList[i].text, out maxInBoard ) == false || byte.TryParse( m_inputMaxInStageList[i].text, out maxInStage ) == false ) )
             {
                 return false;
             }
@@ -126,7 +126,7 @@ public class EditorNextLimitPanel : MonoBehaviour {
 
         for (int i = 0; i < m_kListMaxNum; i++)
         {
-            if ( m_nextBlockList[i].m_tileInfo.kind != 0 )
+            if ( m_nextBlockList[i].m_tileInfo.kind != (int)TileKind.kEmpty )
             {
                 // set input data
                 maxInBoard = byte.Parse( m_inputMaxInBoardList[i].text );

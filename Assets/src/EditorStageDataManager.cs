@@ -195,15 +195,15 @@ public class EditorStageDataManager : TMonoSingleton<EditorStageDataManager>
         spec.StarMaxScore = 35000;
         spec.AddClearCondition( TileKind.normal, TileColorInfo.MyMelody, 10 );
         spec.SpawnableTileInfos = new List<global::ProtoBufClientData.TileInfo>();
-        spec.SpawnableTileInfos.Add( new TileInfo(1, 1, (byte)0, 0) );
+        spec.SpawnableTileInfos.Add( new TileInfo((byte)TileKind.normal, (byte)TileColorInfo.random, 0, 0) );
 
         spec.TileKindPreset = new byte[spec.Column * spec.Row];
         spec.TileColorPreset = new byte[spec.Column * spec.Row];
         spec.TileCountPreset = new byte[spec.Column * spec.Row];
         for ( int i = 0; i < spec.Column * spec.Row; i++ )
         {
-            spec.TileKindPreset[i] = (byte)1;
-            spec.TileColorPreset[i] = (byte)1;
+            spec.TileKindPreset[i] = (byte)TileKind.normal;
+            spec.TileColorPreset[i] = (byte)TileColorInfo.random;
             spec.TileCountPreset[i] = (byte)0;
         }
         return spec;

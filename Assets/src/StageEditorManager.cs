@@ -804,7 +804,7 @@ public class StageEditorManager : TMonoSingleton<StageEditorManager>
         }
 
         // A score of 0 in any of the four fields rejects the save.
-        for (int i = 0; i < 4; ++i)
+        for (int i = 0; i < m_kScoreMaxIndex; ++i)
         {
             if (int.Parse(m_scoreInputfields[i].text) == 0)
             {
