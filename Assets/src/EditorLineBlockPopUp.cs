@@ -108,17 +108,17 @@ public class EditorLineBlockPopUp : MonoBehaviour
 
             // Stored indices count only non-empty next blocks, so empty slots are skipped when
             // mapping back. With slot 0 empty, stored index 0 turns on slot 1.
-            int isNoneCount = 0;
+            int emptyCount = 0;
 
             if (spawnList != null)
             {
                 for (int i = 0; i < m_kItemMaxNum; i++)
                 {
-                    if (m_nextBlockList[i].m_tileInfo.kind == 0)
+                    if (m_nextBlockList[i].m_tileInfo.kind == (int)TileKind.kEmpty)
                     {
-                        isNoneCount++;
+                        emptyCount++;
                     }
-                    else if (spawnList.Contains(i - isNoneCount))
+                    else if (spawnList.Contains(i - emptyCount))
                     {
                         m_toggleList[i].isOn = true;
                     }
@@ -153,18 +153,18 @@ public class EditorLineBlockPopUp : MonoBehaviour
     /// </summary>
     public bool CloseCheck()
     {
-        bool isFalse = true;
+        bool isAllOff = true;
 
         for (int i = 0; i < m_kItemMaxNum; i++)
         {
             if (m_toggleList[i].isOn == true)
             {
-                isFalse = false;
+                isAllOff = false;
                 break;
             }
         }
 
-        if (isFalse)
+        if (isAllOff)
         {
             return false;
         }
@@ -182,7 +182,7 @@ public class EditorLineBlockPopUp : MonoBehaviour
 
         for (int i = 0; i < m_kItemMaxNum; i++)
         {
-            if (!m_toggleList[i].isOn && m_nextBlockList[i].m_tileInfo.kind != 0 )
+            if (!m_toggleList[i].isOn && m_nextBlockList[i].m_tileInfo.kind != (int)TileKind.kEmpty )
             {
                 isLineSpawn = true;
                 break;
@@ -205,7 +205,7 @@ public class EditorLineBlockPopUp : MonoBehaviour
             // Indices count only non-empty blocks, the inverse of the mapping in Open.
             for (int i = 0; i < m_kItemMaxNum; i++)
             {
-                if (TMonoSingleton<StageEditorManager>.Instance.NextBlockPanel.NextBlockList[i].m_tileInfo.kind != 0 )
+                if (TMonoSingleton<StageEditorManager>.Instance.NextBlockPanel.NextBlockList[i].m_tileInfo.kind != (int)TileKind.kEmpty )
                 {
                     if (m_toggleList[i].isOn)
                     {
@@ -233,7 +233,7 @@ public class EditorLineBlockPopUp : MonoBehaviour
 
             foreach(TileButton tile in m_nextBlockList)
             {
-                if(tile.m_tileInfo.kind != 0)
+                if(tile.m_tileInfo.kind != (int)TileKind.kEmpty)
                 {
                     GridCount++;
                 }
