@@ -118,19 +118,19 @@ public class UIResultPopUp : UIPopupBase
 			// The rank panel is skipped while the stage editor is running.
 			if (TMonoSingleton<StageEditorManager>.Instance == null)
 			{
-				UIRank uIRank = (UIRank)TMonoSingleton<UIManager>.Instance.Open(UIType.kRank);
-				if (uIRank != null)
+				UIRank uiRank = (UIRank)TMonoSingleton<UIManager>.Instance.Open(UIType.kRank);
+				if (uiRank != null)
 				{
-					uIRank.SetCurrentStage();
+					uiRank.SetCurrentStage();
 				}
 			}
 		}
 		else if (TMonoSingleton<StageManager>.Instance.CurrentStageType == PlayType.kBonus || TMonoSingleton<StageManager>.Instance.CurrentStageType == PlayType.kWeekend)
 		{
-			UIReward uIReward = (UIReward)TMonoSingleton<UIManager>.Instance.Open(UIType.kReward);
-			if (uIReward != null)
+			UIReward uiReward = (UIReward)TMonoSingleton<UIManager>.Instance.Open(UIType.kReward);
+			if (uiReward != null)
 			{
-				uIReward.setRewardInfo(TMonoSingleton<StageManager>.Instance.CurrentStageNum, TMonoSingleton<StageManager>.Instance.CurrentStageType);
+				uiReward.setRewardInfo(TMonoSingleton<StageManager>.Instance.CurrentStageNum, TMonoSingleton<StageManager>.Instance.CurrentStageType);
 			}
 		}
 
@@ -213,7 +213,7 @@ public class UIResultPopUp : UIPopupBase
 			SetShadow(characterData.type);
 			// Characters of type 11 are drawn at 1.5x; every other known type is reset to 1, since
 			// the scale is set on each fresh prefab.
-			if (characterData.type == 11)
+			if (characterData.type == (int)BPCore.Data.CharacterType.EX)
 			{
 				m_currentCharacterGo.transform.localScale = new Vector3(1.5f, 1.5f, 1f);
 			}
@@ -224,7 +224,7 @@ public class UIResultPopUp : UIPopupBase
 		}
 
 		BPUtillity.SetSortingLayer(m_currentCharacterGo, SortingLayer.NameToID("OverCharacterUI"));
-		Animator componentInChildren = m_currentCharacterGo.GetComponentInChildren<Animator>();
+		Animator characterAnimator = m_currentCharacterGo.GetComponentInChildren<Animator>();
 		// All four goal slots are hidden first, so only goals present in the clear condition show.
 		for (int i = 0; i < 4; i++)
 		{
@@ -235,26 +235,26 @@ public class UIResultPopUp : UIPopupBase
 
 		if (TMonoSingleton<StageManager>.Instance.GetStageSpec(stageNum).ClearCondition.m_clearConditionDictionary != null)
 		{
-			int num = 0;
+			int goalIndex = 0;
 			// Slots are filled in dictionary order; more than four conditions would index past the
 			// arrays. A remaining count of 0 means that goal is met.
 			foreach (KeyValuePair<int, int> clearCondition in TMonoSingleton<GameManager>.Instance.m_clearConditionChecker.m_clearCondition.m_clearConditionDictionary)
 			{
-				m_imageGoalItems[num].sprite = TMonoSingleton<SpriteManager>.Instance.GetClearTileSprite(clearCondition.Key);
-				m_imageGoalItems[num].gameObject.SetActive(true);
+				m_imageGoalItems[goalIndex].sprite = TMonoSingleton<SpriteManager>.Instance.GetClearTileSprite(clearCondition.Key);
+				m_imageGoalItems[goalIndex].gameObject.SetActive(true);
 
 				if (clearCondition.Value == 0)
 				{
-					m_imageGoalFail[num].gameObject.SetActive(false);
-					m_imageGoalClear[num].SetActive(true);
+					m_imageGoalFail[goalIndex].gameObject.SetActive(false);
+					m_imageGoalClear[goalIndex].SetActive(true);
 				}
 				else
 				{
-					m_imageGoalFail[num].gameObject.SetActive(true);
-					m_imageGoalClear[num].SetActive(false);
+					m_imageGoalFail[goalIndex].gameObject.SetActive(true);
+					m_imageGoalClear[goalIndex].SetActive(false);
 				}
 
-				num++;
+				goalIndex++;
 			}
 		}
 
@@ -278,10 +278,10 @@ public class UIResultPopUp : UIPopupBase
 					// Event progress is stored as a 1-based index, so clearing the first event
 					// stage (index 0) stores 1. The flag is reset first and set only when that
 					// index is new.
-					int num2 = TMonoSingleton<EventStageManager>.Instance.GetEventStageIndex(stageNum) + 1;
-					if (num2 > ClientDataManager.Instance.LastClearedEventStage)
+					int eventStageNum = TMonoSingleton<EventStageManager>.Instance.GetEventStageIndex(stageNum) + 1;
+					if (eventStageNum > ClientDataManager.Instance.LastClearedEventStage)
 					{
-						ClientDataManager.Instance.LastClearedEventStage = num2;
+						ClientDataManager.Instance.LastClearedEventStage = eventStageNum;
 						ClientDataManager.Instance.IsMaxEventStageCleared = true;
 					}
 
@@ -290,9 +290,9 @@ public class UIResultPopUp : UIPopupBase
 				}
 			}
 
-			if (null != componentInChildren)
+			if (null != characterAnimator)
 			{
-				componentInChildren.Play(AnimatorHash.HappyLoop);
+				characterAnimator.Play(AnimatorHash.HappyLoop);
 			}
 
 			m_clearSet.SetActive(true);
@@ -306,21 +306,21 @@ public class UIResultPopUp : UIPopupBase
 
 			// The displayed number is the stage number, except event and weekly-rank stages, which
 			// show their 1-based position, e.g. index 2 shows as 3.
-			int num3 = stageNum;
+			int displayStageNum = stageNum;
 			if (pType == PlayType.kEvent)
 			{
-				num3 = TMonoSingleton<EventStageManager>.Instance.GetEventStageIndex(stageNum) + 1;
+				displayStageNum = TMonoSingleton<EventStageManager>.Instance.GetEventStageIndex(stageNum) + 1;
 			}
 			else if (pType == PlayType.kNewStageSystem)
 			{
-				num3 = TMonoSingleton<WeeklyRankManager>.Instance.GetStageIndex(stageNum) + 1;
+				displayStageNum = TMonoSingleton<WeeklyRankManager>.Instance.GetStageIndex(stageNum) + 1;
 			}
 
-			string format = string.Format(TMonoSingleton<StageManager>.Instance.GetPlayTypeString(pType), num3);
+			string stageTitle = string.Format(TMonoSingleton<StageManager>.Instance.GetPlayTypeString(pType), displayStageNum);
 
-			m_textStageLevelForClear.text = string.Format(TMonoSingleton<LogicDataManager>.Instance.StringBagStorage.GetString("game.ui.result.cleartitle"), format, TMonoSingleton<LogicDataManager>.Instance.StringBagStorage.GetString("common.stage.clear"));
+			m_textStageLevelForClear.text = string.Format(TMonoSingleton<LogicDataManager>.Instance.StringBagStorage.GetString("game.ui.result.cleartitle"), stageTitle, TMonoSingleton<LogicDataManager>.Instance.StringBagStorage.GetString("common.stage.clear"));
 			
-			bool flag = false;
+			bool playCashChest = false;
 			if (pType == PlayType.kMain)
 			{
 				// Only main stages show the cash chest: full when the earlier amount already
@@ -352,18 +352,18 @@ public class UIResultPopUp : UIPopupBase
 					}
 
 					m_closeCashChestGo.SetActive(true);
-					flag = true;
+					playCashChest = true;
 				}
 			}
 
-			StartCoroutine(setStarRate(flag));
+			StartCoroutine(setStarRate(playCashChest));
 			TMonoSingleton<SoundManager>.Instance.PlayFX(SoundType.SFXResultSuccess, false);
 		}
 		else
 		{
-			if (null != componentInChildren)
+			if (null != characterAnimator)
 			{
-				componentInChildren.Play("Cry");
+				characterAnimator.Play("Cry");
 			}
 
 			if (pType == PlayType.kEvent)
@@ -451,20 +451,20 @@ public class UIResultPopUp : UIPopupBase
 	public void OnClickShare()
 	{
 		TMonoSingleton<SoundManager>.Instance.PlayFX(SoundType.UIButtonTouched, false);
-		string text = TMonoSingleton<LogicDataManager>.Instance.StringBagStorage.GetString("common.game.title");
-		string text2 = string.Format(TMonoSingleton<LogicDataManager>.Instance.StringBagStorage.GetString("common.result.share"), TMonoSingleton<StageManager>.Instance.CurrentStageNum, m_textScore.text);
+		string title = TMonoSingleton<LogicDataManager>.Instance.StringBagStorage.GetString("common.game.title");
+		string message = string.Format(TMonoSingleton<LogicDataManager>.Instance.StringBagStorage.GetString("common.result.share"), TMonoSingleton<StageManager>.Instance.CurrentStageNum, m_textScore.text);
 		// Uses the logged-in social feed; otherwise falls back to the NativeShare object in the
 		// scene, and does nothing if that object is absent.
 		if (TMonoSingleton<SPASSNSManager>.Instance.IsLogin)
 		{
-			TMonoSingleton<SPASSNSManager>.Instance.FeedShare(text, text2, null);
+			TMonoSingleton<SPASSNSManager>.Instance.FeedShare(title, message, null);
 		}
 		else
 		{
-			GameObject gameObject = GameObject.Find("NativeShare");
-			if (gameObject != null)
+			GameObject nativeShareGo = GameObject.Find("NativeShare");
+			if (nativeShareGo != null)
 			{
-				gameObject.GetComponent<NativeShare>().Share(text2, string.Empty, string.Empty, text);
+				nativeShareGo.GetComponent<NativeShare>().Share(message, string.Empty, string.Empty, title);
 			}
 		}
 	}
@@ -555,7 +555,7 @@ public class UIResultPopUp : UIPopupBase
 	/// </summary>
 	private void SetShadow(int characterType)
 	{
-		if (characterType == 7 || characterType == 8)
+		if (characterType == (int)BPCore.Data.CharacterType.MASTER || characterType == (int)BPCore.Data.CharacterType.GUEST)
 		{
 			m_normalClearCharacterShadow.SetActive(false);
 			m_bonusClearCharacterShadow.SetActive(false);
