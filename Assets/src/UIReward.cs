@@ -33,9 +33,9 @@ public class UIReward : UIBase
 
 		// Reward keys are 1 to 3; a missing key throws. Any other play type leaves the dictionary
 		// empty and throws here.
-		for (int i = 1; i <= 3; i++)
+		for (int i = 1; i <= m_kRankCount; i++)
 		{
-			m_rewardItems[i - 1].SetIcon(TMonoSingleton<SpriteManager>.Instance.GetRewardSprite((RewardType)rewardDatas[i].RewardType, rewardDatas[i].RewardId, true));
+			m_rewardItems[i - 1].SetIcon(TMonoSingleton<SpriteManager>.Instance.GetRewardSprite(rewardDatas[i].RewardType, rewardDatas[i].RewardId, true));
 			m_rewardItems[i - 1].SetText(rewardDatas[i].RewardAmount.ToString());
 			m_rewardItems[i - 1].SetCompleteOverlay(false);
 		}
@@ -77,10 +77,9 @@ public class UIReward : UIBase
 
 	public void TestButton()
 	{
-		UIRewardItem[] rewardItems = m_rewardItems;
-		foreach (UIRewardItem uIRewardItem in rewardItems)
+		foreach (UIRewardItem rewardItem in m_rewardItems)
 		{
-			uIRewardItem.SetIcon(uIRewardItem.GetComponentInChildren<Image>().sprite);
+			rewardItem.SetIcon(rewardItem.GetComponentInChildren<Image>().sprite);
 		}
 	}
 }

@@ -19,23 +19,23 @@ public class UIRewardItem : MonoBehaviour
 	/// </summary>
 	public void SetIcon(Sprite sprite)
 	{
-		float num = sprite.bounds.extents.y / sprite.bounds.extents.x;
-		float num2 = 45f / sprite.bounds.extents.x;
-		float num3 = 45f / sprite.bounds.extents.y;
+		float heightToWidth = sprite.bounds.extents.y / sprite.bounds.extents.x;
+		float widthScale = 45f / sprite.bounds.extents.x;
+		float heightScale = 45f / sprite.bounds.extents.y;
 		m_icon.sprite = sprite;
 		m_icon.SetNativeSize();
-		if (num >= 1f)
+		if (heightToWidth >= 1f)
 		{
-			m_icon.transform.localScale = new Vector3(num3, num3);
+			m_icon.transform.localScale = new Vector3(heightScale, heightScale);
 		}
-		else if (num < 0.6f)
+		else if (heightToWidth < 0.6f)
 		{
-			num2 = 90f / sprite.bounds.extents.x;
-			m_icon.transform.localScale = new Vector3(num2, num2);
+			widthScale = 90f / sprite.bounds.extents.x;
+			m_icon.transform.localScale = new Vector3(widthScale, widthScale);
 		}
 		else
 		{
-			m_icon.transform.localScale = new Vector3(num2, num2);
+			m_icon.transform.localScale = new Vector3(widthScale, widthScale);
 		}
 	}
 
@@ -44,10 +44,10 @@ public class UIRewardItem : MonoBehaviour
 	/// </summary>
 	public void SetText(string text)
 	{
-		int result;
-		if (int.TryParse(text, out result))
+		int amount;
+		if (int.TryParse(text, out amount))
 		{
-			if (result <= 1)
+			if (amount <= 1)
 			{
 				m_text.gameObject.SetActive(false);
 			}
