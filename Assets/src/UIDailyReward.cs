@@ -250,22 +250,22 @@ public class UIDailyReward : UIPopupBase
 
     private void setRewardInfo(RewardInfo rewardInfo, RewardResultInfo resultInfo)
     {
-        string str = string.Empty;
+        string rewardName = string.Empty;
         // Character, membership and unknown types leave the image as it was and use an empty name
         // in the message.
         switch (rewardInfo.RewardType)
         {
             case RewardType.kGold:
                 m_imageRewardItem.sprite = TMonoSingleton<SpriteManager>.Instance.DailyRewardItemGold;
-                str = TMonoSingleton<LogicDataManager>.Instance.StringBagStorage.GetString("reward.gold");
+                rewardName = TMonoSingleton<LogicDataManager>.Instance.StringBagStorage.GetString("reward.gold");
                 break;
             case RewardType.kCash:
                 m_imageRewardItem.sprite = TMonoSingleton<SpriteManager>.Instance.DailyRewardItemDiamond;
-                str = TMonoSingleton<LogicDataManager>.Instance.StringBagStorage.GetString("reward.cash");
+                rewardName = TMonoSingleton<LogicDataManager>.Instance.StringBagStorage.GetString("reward.cash");
                 break;
             case RewardType.kApple:
                 m_imageRewardItem.sprite = TMonoSingleton<SpriteManager>.Instance.DailyRewardItemApple;
-                str = TMonoSingleton<LogicDataManager>.Instance.StringBagStorage.GetString("reward.life");
+                rewardName = TMonoSingleton<LogicDataManager>.Instance.StringBagStorage.GetString("reward.life");
                 break;
             case RewardType.kCharacterPiece:
                 break;
@@ -277,11 +277,11 @@ public class UIDailyReward : UIPopupBase
                 break;
             case RewardType.kItem:
                 m_imageRewardItem.sprite = TMonoSingleton<SpriteManager>.Instance.GetItemSprite((IngameItemType)rewardInfo.TypeID);
-                str = TMonoSingleton<LogicDataManager>.Instance.StringBagStorage.GetString("reward.item." + rewardInfo.TypeID);
+                rewardName = TMonoSingleton<LogicDataManager>.Instance.StringBagStorage.GetString("reward.item." + rewardInfo.TypeID);
                 break;
         }
 
-        m_textReward.text = string.Format(TMonoSingleton<LogicDataManager>.Instance.StringBagStorage.GetString("main.ui.dailyreward.resultmessage"), str, rewardInfo.Amount);
+        m_textReward.text = string.Format(TMonoSingleton<LogicDataManager>.Instance.StringBagStorage.GetString("main.ui.dailyreward.resultmessage"), rewardName, rewardInfo.Amount);
         var match = FindMatchedItem(rewardInfo.RewardType, rewardInfo.TypeID, rewardInfo.Amount);
 
         // Refreshes the currency bar with the value the server returned; the wheel animation

@@ -105,17 +105,17 @@ public class UIFriendInfo : UIPopupBase
         m_characterGO.transform.SetParent(m_userCharacterPivot, false);
         // Character types 7, 8 and 11 get their own scale; types 7 and 8 hide the shadow, while
         // type 11 also shifts left and leaves the shadow as it was.
-        if (characterData.type == 7)
+        if (characterData.type == (int)BPCore.Data.CharacterType.MASTER)
         {
             m_characterGO.transform.localScale = new Vector3(0.8f, 0.8f, 1f);
             m_characterShadow.gameObject.SetActive(false);
         }
-        else if (characterData.type == 8)
+        else if (characterData.type == (int)BPCore.Data.CharacterType.GUEST)
         {
             m_characterGO.transform.localScale = new Vector3(0.5f, 0.5f, 1f);
             m_characterShadow.gameObject.SetActive(false);
         }
-        else if (characterData.type == 11)
+        else if (characterData.type == (int)BPCore.Data.CharacterType.EX)
         {
             m_characterGO.transform.localScale = new Vector3(1.5f, 1.5f, 1f);
             m_characterGO.transform.localPosition = new Vector3(-1f, 0f, 0f);

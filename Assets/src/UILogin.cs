@@ -210,10 +210,10 @@ public class UILogin : UIBase
     private void changeStageEnterGameScene(int stageNum)
     {
         // The tutorial stage is entered with no boost items.
-        System.Collections.Generic.List<BPProtocol.ItemInfo> balloonBoostItemList = new System.Collections.Generic.List<BPProtocol.ItemInfo>();
+        System.Collections.Generic.List<BPProtocol.ItemInfo> boostItemList = new System.Collections.Generic.List<BPProtocol.ItemInfo>();
 
         TMonoSingleton<StageManager>.Instance.SetCurrentStageNum(BPProtocol.PlayType.Normal, stageNum);
-        TMonoSingleton<BPNetworkManager>.Instance.SendStageEnter(TMonoSingleton<StageManager>.Instance.CurrentStageNum, TMonoSingleton<StageManager>.Instance.CurrentStageType, balloonBoostItemList, () =>
+        TMonoSingleton<BPNetworkManager>.Instance.SendStageEnter(TMonoSingleton<StageManager>.Instance.CurrentStageNum, TMonoSingleton<StageManager>.Instance.CurrentStageType, boostItemList, () =>
         {
             TMonoSingleton<LoginManager>.Instance.isFirstLogin = true;
             // The flag is set only once stage entry succeeds, so a failure leads to a retry of the

@@ -185,7 +185,7 @@ public class UIMainState : UIBase
         m_IconsPivot = ((RectTransform)m_UniversContentTrans.Find("IconsPivot"));
         m_worldMapBottomTrans = (RectTransform)m_UniversContentTrans.Find("BottomSpace");
 
-        m_uiMailList = (UIMailList)m_mailPanel.transform.Find("Scroll View").GetComponent<UIMailList>();
+        m_uiMailList = m_mailPanel.transform.Find("Scroll View").GetComponent<UIMailList>();
         m_receiveAllPostButton = m_mailPanel.transform.Find("Bottom/Button").GetComponent<Button>();
 
         m_findMeButtonGo = transform.Find("Bottom/MeButton").gameObject;
@@ -193,7 +193,7 @@ public class UIMainState : UIBase
         m_uiMailFriendDataList = new List<UIMailData>();
         m_uiMailPresentDataList = new List<UIMailData>();
 
-        m_uiMedalRankList = (UIMedalRankList)m_rankPanel.transform.Find("Scroll View").GetComponent<UIMedalRankList>();
+        m_uiMedalRankList = m_rankPanel.transform.Find("Scroll View").GetComponent<UIMedalRankList>();
         
         m_worldMapLoadingAnimator = transform.Find("WorldMapLoading").GetComponent<Animator>();
         m_worldMapLoadingAnimator.gameObject.SetActive(false);

@@ -483,11 +483,10 @@ public class UISpecialRewardPopup : UIPopupBase
                      error == RequestErrorType.BetaIAPDataNotFoundError.ToString())
             {
                 string title = LogicDataManager.Instance.StringBagStorage.GetString("common.stage.bonus.notice");
-                string message = error;
                 string ok = LogicDataManager.Instance.StringBagStorage.GetString("common.ui.ok");
 
                 TMonoSingleton<UIManager>.Instance.Open(UIType.kMessagePopUp).GetComponent<UIMessagePopUp>().
-                    SetMassegePopUp(BPMessageType.kOk, title, message,
+                    SetMassegePopUp(BPMessageType.kOk, title, error,
                     ok
                     , "Cancel",
                     "No"

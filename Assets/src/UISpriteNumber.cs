@@ -354,12 +354,12 @@ public class UISpriteNumber : MonoBehaviour {
             {
                 // This is the place value of digit i. For i = 3 it is 100, so 345 / 100 gives 3,
                 // and 45 is left for the next pass.
-                int result = FloatToInt((float)Math.Pow(10.0f, (float)(i - 1)));
-                int number = num / result;
+                int placeValue = FloatToInt((float)Math.Pow(10.0f, (float)(i - 1)));
+                int digit = num / placeValue;
 
-                list.Add(number);
+                list.Add(digit);
 
-                num -= (number * result);
+                num -= (digit * placeValue);
             }
         }
     }

@@ -436,12 +436,12 @@ public class UIStagePopUp : UIPopupBase {
 			// level's needStar. Otherwise the booster row is hidden and the lock panel shows the
 			// current tier. This assumes BonusStageDataDict has an entry for the current level
 			// number.
-			bool b = tierValue >= LogicDataManager.Instance.BonusStageDataStorage.BonusStageDataDict[StageManager.Instance.CurrentStageNum].needStar;
+			bool isUnlocked = tierValue >= LogicDataManager.Instance.BonusStageDataStorage.BonusStageDataDict[StageManager.Instance.CurrentStageNum].needStar;
 
-			m_startItemToggles[0].transform.parent.gameObject.SetActive ( b );
-			m_disableBonustPanel.SetActive ( !b );
+			m_startItemToggles[0].transform.parent.gameObject.SetActive ( isUnlocked );
+			m_disableBonustPanel.SetActive ( !isUnlocked );
 
-			if( !b )
+			if( !isUnlocked )
 			{
 				m_textCurrentStarValue.text = tierValue.ToString ();
 			}
