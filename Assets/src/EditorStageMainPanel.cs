@@ -150,7 +150,7 @@ public class EditorStageMainPanel : MonoBehaviour
         if (!m_isBrushShown)
         {
             m_isBrushShown = true;
-            editor.SetCurrentTileEvent(editor.CurrrentTileInfo ?? new TileInfo((byte)TileKind.normal, (byte)TileColorInfo.random, (byte)0, 0));
+            editor.SetCurrentTileEvent(editor.CurrrentTileInfo ?? new TileInfo((byte)TileKind.normal, (byte)TileColorInfo.random, 0, 0));
             editor.UpdateCurrentTile();
         }
         sSpec.Initialize();

@@ -114,7 +114,7 @@ public sealed class ProtoBufClientData_Compiler : TypeModel
 
     private static ProtoBufClientData.StageSpecInfo Read(ProtoBufClientData.StageSpecInfo message, ProtoReader reader)
     {
-        if ((object)message == null)
+        if (message == null)
         {
             message = new ProtoBufClientData.StageSpecInfo();
             ProtoReader.NoteObject(message, reader);
@@ -237,7 +237,7 @@ public sealed class ProtoBufClientData_Compiler : TypeModel
 
     private static ProtoBufClientData.StageSpec Read(ProtoBufClientData.StageSpec message, ProtoReader reader)
     {
-        if ((object)message == null)
+        if (message == null)
         {
             message = new ProtoBufClientData.StageSpec();
             ProtoReader.NoteObject(message, reader);
@@ -360,7 +360,7 @@ public sealed class ProtoBufClientData_Compiler : TypeModel
 
     private static ProtoBufClientData.TileInfo Read(ProtoBufClientData.TileInfo message, ProtoReader reader)
     {
-        if ((object)message == null)
+        if (message == null)
         {
             message = new ProtoBufClientData.TileInfo();
             ProtoReader.NoteObject(message, reader);
@@ -390,7 +390,7 @@ public sealed class ProtoBufClientData_Compiler : TypeModel
 
     private static ProtoBufClientData.TileLimit Read(ProtoBufClientData.TileLimit message, ProtoReader reader)
     {
-        if ((object)message == null)
+        if (message == null)
         {
             message = new ProtoBufClientData.TileLimit();
             ProtoReader.NoteObject(message, reader);
@@ -436,7 +436,7 @@ public sealed class ProtoBufClientData_Compiler : TypeModel
 
     private static ProtoBufClientData.Portal Read(ProtoBufClientData.Portal message, ProtoReader reader)
     {
-        if ((object)message == null)
+        if (message == null)
         {
             message = new ProtoBufClientData.Portal();
             ProtoReader.NoteObject(message, reader);
