@@ -13,7 +13,7 @@ using static TestHost;
 using GameServer = gameserver::PelbeLor.GameServer.GameServer;
 
 /// <summary>
-/// The event jobs against the stand-in server: notice banners, the event stage, the bonus, weekend
+/// The events against the stand-in server: notice banners, the event stage, the bonus, weekend
 /// and weekly rank stages, and the stage data bundle.
 /// </summary>
 public class EventTests : IDisposable

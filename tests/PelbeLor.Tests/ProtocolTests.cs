@@ -9,7 +9,7 @@ using BPProtocol.Utility;
 using ProtoBuf;
 using Xunit;
 
-// Job: encode and decode protocol messages, through the first commit's PrecompiledSerializer.
+// Encoding and decoding of protocol messages through PrecompiledSerializer.
 public class ProtocolTests
 {
 	static readonly PrecompiledSerializer Model = new PrecompiledSerializer();
@@ -50,7 +50,7 @@ public class ProtocolTests
 		AssertSame(login, ProtobufUtility.Deserialize<UserLoginResultMessage>(read.ResultMessage.Payload));
 	}
 
-	public static IEnumerable<object[]> FirstSix()
+	public static IEnumerable<object[]> ShareAndStageMessages()
 	{
 		yield return new object[] { new ShareRewardRequest { Stage = 300 }, "08AC02" };
 		yield return new object[] { new ShareRewardRequest { Stage = 300, PlatformMessageType = PlatformMessageType.Invitee, PlatformUidList = new List<string> { "a" } }, "08AC02" + "1005" + "1A0161" };
@@ -66,8 +66,8 @@ public class ProtocolTests
 	}
 
 	[Theory]
-	[MemberData(nameof(FirstSix))]
-	public void FirstSixKeepTheirWireBytes(object message, string hex)
+	[MemberData(nameof(ShareAndStageMessages))]
+	public void ShareAndStageMessagesKeepTheirWireBytes(object message, string hex)
 	{
 		byte[] data = ProtobufUtility.Serialize(message);
 

@@ -135,7 +135,7 @@ public class StageDataTests
 	{
 		// Row 0: belt right, portal 0; row 2: portal 0, belt right, belt right.
 		var spec = new StageSpec(new PB.StageSpec { row = 3, column = 3 });
-		spec.UnderlayKindPreset = new byte[] { 24, 25, 0, 0, 0, 0, 25, 24, 24 };
+		spec.UnderlayKindPreset = new byte[] { (byte)TileKind.ConveyorBelt, (byte)TileKind.ConveyorBeltPortal, 0, 0, 0, 0, (byte)TileKind.ConveyorBeltPortal, (byte)TileKind.ConveyorBelt, (byte)TileKind.ConveyorBelt };
 		spec.UnderlayCountPreset = new byte[9];
 		var board = new TileBoard(spec, new TileSpawnChecker(spec));
 		var heads = new List<TileUnderlay>();
